@@ -1,0 +1,15 @@
+using DynamicAtlas;
+using UnityEngine.U2D;
+using UnityEngine;
+
+namespace AtlasPacking
+{
+    /// <summary>
+    /// Pairs a caller's key with the texture to place.
+    /// </summary>
+    public struct AtlasTextureItem<T>
+    {
+        public T Key;
+        public Texture2D Texture;
+    }
+}// namespace AtlasPacking

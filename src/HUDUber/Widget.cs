@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace HUDUber
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class Widget
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace JsonCore
+{
+	/// <summary>
+	/// Untyped form of JsonExporter: it takes the object as object.
+	/// </summary>
+	internal delegate void JsonObjectExporter (object obj, Obf_Ue writer);
+} // namespace JsonCore

@@ -1,0 +1,7 @@
+public static class LC_Util
+{
+    public static void TryPlayTimeLine()
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace LuaBinding
+{
+    /// <summary>
+    /// The result is the number of values pushed, as Lua C functions do.
+    /// </summary>
+    public delegate int LuaMethodInvoker(IntPtr L, int top);
+}

@@ -1,0 +1,55 @@
+using System;
+
+namespace Obf_L
+{
+	internal struct ArrayMetadata
+	{
+		private Type elementType;
+
+		private bool isArray;
+
+		private bool isList;
+
+		public Type ElementType
+		{
+			get
+			{
+				// An unset element type reads as Obf_me, so a default-constructed struct never
+				// reports null here.
+				if (elementType == null)
+				{
+					return typeof(Obf_me);
+				}
+				return elementType;
+			}
+			set
+			{
+				elementType = value;
+			}
+		}
+
+		public bool IsArray
+		{
+			get
+			{
+				return isArray;
+			}
+			set
+			{
+				isArray = value;
+			}
+		}
+
+		public bool IsList
+		{
+			get
+			{
+				return isList;
+			}
+			set
+			{
+				isList = value;
+			}
+		}
+	}
+}

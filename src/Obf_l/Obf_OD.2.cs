@@ -1,0 +1,45 @@
+using System;
+
+namespace Obf_l
+{
+	/// <summary>
+	/// Static entry points that native code calls back into. They must be static and marked
+	/// MonoPInvokeCallback so they can be called on AOT (IL2CPP) builds.
+	/// </summary>
+	public static class Obf_OD
+	{
+		/// <summary>
+		/// Each callback looks up the managed context from the native pointer. The null-conditional
+		/// chain drops the event quietly if the context, its object or the handler is gone.
+		/// </summary>
+		[AOT.MonoPInvokeCallback(typeof(Obf_jD.Obf_JD))]
+		public static void Obf_hMA(IntPtr context, ref Obf_xD eventData)
+		{
+			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.Obf_jfD(eventData);
+		}
+
+		[AOT.MonoPInvokeCallback(typeof(Obf_jD.Obf_kD))]
+		public static void Obf_HMA(IntPtr context, ref Obf_xD eventData)
+		{
+			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.Obf_JfD(eventData);
+		}
+
+		[AOT.MonoPInvokeCallback(typeof(Obf_jD.Obf_KD))]
+		public static void Obf_iMA(IntPtr context, ref Obf_xD eventData, string message)
+		{
+			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.Obf_kfD(eventData, message);
+		}
+
+		[AOT.MonoPInvokeCallback(typeof(Obf_jD.Obf_lD))]
+		public static void Obf_IMA(IntPtr context, ref Obf_xD eventData)
+		{
+			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.Obf_KfD(eventData);
+		}
+
+		[AOT.MonoPInvokeCallback(typeof(Obf_jD.Obf_LD))]
+		public static void Obf_jMA(IntPtr context, ref Obf_xD eventData)
+		{
+			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.Obf_lfD(eventData);
+		}
+	}
+}

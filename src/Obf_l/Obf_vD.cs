@@ -1,0 +1,74 @@
+using GME;
+
+namespace Obf_l
+{
+	/// <summary>
+	/// Effect controls addressed by an integer id, plus voice-type, karaoke and recording settings
+	/// applied without an id.
+	/// </summary>
+	public abstract class Obf_vD
+	{
+		public abstract event Obf_ce Obf_a;
+		public abstract event Obf_Ce Obf_A;
+		public abstract event Obf_de Obf_b;
+		public abstract event Obf_De Obf_B;
+		public abstract event Obf_ee Obf_c;
+		public abstract event Obf_Ee Obf_C;
+
+		protected Obf_vD()
+		{
+		}
+
+		/// <summary>
+		/// Takes id, text and a value; most other members take only the id.
+		/// </summary>
+		public abstract int Obf_beD(int id, string text, int value);
+
+		public abstract int Obf_CeD(int id);
+
+		public abstract int Obf_BeD(int id);
+
+		public abstract int Obf_ceD(int id);
+
+		public abstract int Obf_GeD(int id);
+
+		public abstract int Obf_AeD(int id);
+
+		public abstract int Obf_XDD(int id, int value);
+
+		public abstract int Obf_yDD(int id);
+
+		public abstract int Obf_YDD(int id, int value);
+
+		public abstract int Obf_zDD(int id);
+
+		/// <summary>
+		/// The only member taking a float value.
+		/// </summary>
+		public abstract int Obf_xDD(int id, float value);
+
+		public abstract int Obf_ZDD(int id);
+
+		public abstract int Obf_aeD(int id);
+
+		public abstract int Obf_deD(int id, int value);
+
+		public abstract int Obf_DeD(int id, bool enabled);
+
+		public abstract int Obf_eeD(int id, bool enabled);
+
+		public abstract int Obf_FeD(ITMG_VOICE_TYPE voiceType);
+
+		public abstract int Obf_geD(ITMG_KARAOKE_TYPE karaokeType);
+
+		public abstract int Obf_EeD(string text, ITMG_AUDIO_RECORDING_CONTENT content);
+
+		public abstract int Obf_feD();
+
+		public abstract int Obf_heD(string text);
+
+		public abstract int Obf_HeD();
+
+		public abstract int Obf_ieD(int value);
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Script.CSharp
+{
+    /// <summary>
+    /// Marker component with no behaviour of its own.
+    /// </summary>
+    public class EmptySceneProcess : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,215 @@
+using System.Collections.Generic;
+using Google.Protobuf.Collections;
+using HappyEngine.Base;
+using UnityEngine;
+using Obf_q;
+
+/// <summary>
+/// One streamed area: the instances to merge, their materials, and the single mesh they are merged
+/// into.
+/// </summary>
+public class SceneStreamChunk {
+    public CombineInstance[] Combines;
+    public Material[] Materials;
+    public Mesh CombinedMesh;
+    public GameObject Root;
+    public float CreateTime;
+    public bool NeedsCombine;
+
+    public void Combine() {
+        // The false argument keeps one submesh per instance, so submesh k lines up with
+        // Materials[k]; lightmap data is used to rewrite UVs.
+        CombinedMesh.CombineMeshes(Combines, false, true, true);
+        NeedsCombine = false;
+    }
+}
+
+public class UM_SceneStreamManager : MonoBehaviour {
+    public TextAsset textAsset;
+
+    private Obf_SE streamData;
+    private List<int> excludedIds = new List<int>(32);
+    private Dictionary<string, long> meshLoadIds = new Dictionary<string, long>(64);
+    private List<long> materialLoadIds = new List<long>(128);
+    private SceneStreamChunk[] chunks;
+
+    private void Awake() {
+        streamData = Obf_SE.Obf_a.ParseFrom(textAsset.bytes);
+        chunks = new SceneStreamChunk[streamData.Obf_e.Count];
+
+        SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_Iq(this);
+    }
+
+    public void LoadChunkAt(Transform target) {
+        var t = target.position;
+        // Grid cell from world X and Z; each cell is Obf_C units wide. With Obf_C 64, a target at
+        // (130, y, 70) gives cell (2, 1).
+        var x = (int)(t.x / streamData.Obf_C);
+        var y = (int)(t.z / streamData.Obf_C);
+
+        // Row-major index with Obf_D cells per row. There is no range check, so positions outside
+        // the grid or below zero index out of bounds.
+        var index = y * streamData.Obf_D + x;
+
+        // A cell loads only once; later calls for the same cell do nothing.
+        if (chunks[index] != null) {
+            return;
+        }
+
+        LoadChunk(index, x, y);
+    }
+
+    public void LoadChunk(int index, int x, int y) {
+        var i = streamData.Obf_e[index];
+
+        var arr = new int[i.Obf_f.Count];
+        var count = 0;
+
+        var combines = new List<CombineInstance>(64);
+        var indexRefs = new List<int>();
+
+        for (var j = 0; j < arr.Length; j++) {
+            // Excluded ids get no combine entry and no material, so later indices follow only the
+            // included instances.
+            if (excludedIds.Contains(i.Obf_f[j])) {
+                arr[j] = 0;
+                continue;
+            }
+
+            count++;
+
+            var combineIndex = combines.Count;
+
+            // Each instance owns 16 floats of matrix and 4 floats each of baked and realtime
+            // lightmap scale-offset.
+            var start = j * 16;
+            var t = j * 4;
+
+            var float32S = i.Obf_B;
+
+            var tempCombine = new CombineInstance {
+                transform = new Matrix4x4 {
+                    m00 = float32S[start],
+                    m01 = float32S[start + 1],
+                    m02 = float32S[start + 2],
+                    m03 = float32S[start + 3],
+                    m10 = float32S[start + 4],
+                    m11 = float32S[start + 5],
+                    m12 = float32S[start + 6],
+                    m13 = float32S[start + 7],
+                    m20 = float32S[start + 8],
+                    m21 = float32S[start + 9],
+                    m22 = float32S[start + 10],
+                    m23 = float32S[start + 11],
+                    m30 = float32S[start + 12],
+                    m31 = float32S[start + 13],
+                    m32 = float32S[start + 14],
+                    m33 = float32S[start + 15]
+                },
+                lightmapScaleOffset = new Vector4 {
+                    x = i.Obf_d[t],
+                    y = i.Obf_d[t + 1],
+                    z = i.Obf_d[t + 2],
+                    w = i.Obf_d[t + 3]
+                },
+                realtimeLightmapScaleOffset = new Vector4 {
+                    x = i.Obf_D[t],
+                    y = i.Obf_D[t + 1],
+                    z = i.Obf_D[t + 2],
+                    w = i.Obf_D[t + 3]
+                }
+            };
+
+            // One load per mesh name across all chunks; later instances reuse the same load id.
+            if (!meshLoadIds.ContainsKey(i.Obf_c[j])) {
+                var tempID =
+                    UT_ResourceLoadManager.Obf_a.LoadUObjectAsync(i.Obf_c[j], OnMeshLoaded);
+                meshLoadIds.Add(i.Obf_c[j], tempID);
+            }
+
+            var idItem = meshLoadIds[i.Obf_c[j]];
+
+            var itemObj = UT_ResourceLoadManager.Obf_a.GetIDObject(idItem);
+
+            // Until the mesh arrives an empty mesh stands in, so the first merge can still run.
+            if (itemObj == null) {
+                tempCombine.mesh = new Mesh();
+            } else {
+                tempCombine.mesh = itemObj as Mesh;
+            }
+
+            combines.Add(tempCombine);
+
+            indexRefs.Add(j);
+
+            arr[j] = 1;
+
+            // Captures this chunk's index and combine slot, then merges again once the real mesh
+            // is in place. It reaches chunks[index], so it relies on the chunk being stored by
+            // then.
+            void OnMeshLoaded(Object m) {
+                chunks[index].Combines[combineIndex].mesh = m as Mesh;
+                chunks[index].Combine();
+            }
+        }
+
+        var materialArray = new Material[count];
+
+        for (var j = 0; j < count; j++) {
+            // Copied per pass so each callback fills its own material slot.
+            var slot = j;
+            var idMaterial =
+                UT_ResourceLoadManager.Obf_a.LoadUObjectAsync(i.Obf_C[indexRefs[j]], OnMaterialLoaded);
+            materialLoadIds.Add(idMaterial);
+
+            void OnMaterialLoaded(Object m) {
+                materialArray[slot] = m as Material;
+            }
+        }
+
+        var tempObj = new GameObject($"Combine({x},{y})");
+        var filter = tempObj.AddComponent<MeshFilter>();
+        tempObj.transform.parent = transform;
+        filter.sharedMesh = new Mesh();
+        // The renderer holds materialArray itself, so slots filled later by callbacks show up
+        // without reassigning.
+        tempObj.AddComponent<MeshRenderer>().sharedMaterials = materialArray;
+
+        chunks[index] = new SceneStreamChunk();
+        chunks[index].Combines = combines.ToArray();
+        chunks[index].Materials = materialArray;
+        chunks[index].CombinedMesh = filter.sharedMesh;
+        chunks[index].Root = tempObj;
+        chunks[index].CreateTime = Time.realtimeSinceStartup;
+
+        chunks[index].Combine();
+    }
+
+    public void ReleaseAll() {
+        for (var i = 0; i < materialLoadIds.Count; i++) {
+            UT_ResourceLoadManager.Obf_a.UnLoadUObjectByID(materialLoadIds[i]);
+        }
+
+        materialLoadIds.Clear();
+
+        // Left null after release, so calling this a second time or loading afterwards throws.
+        materialLoadIds = null;
+
+        foreach (var keyValuePair in meshLoadIds) {
+            var id = keyValuePair.Value;
+            UT_ResourceLoadManager.Obf_a.UnLoadUObjectByID(id);
+        }
+
+        meshLoadIds.Clear();
+
+        meshLoadIds = null;
+
+        chunks = null;
+    }
+
+    private void OnDestroy() {
+        // Handles are released before deregistering from the world manager.
+        ReleaseAll();
+        SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_Iq(null);
+    }
+}
