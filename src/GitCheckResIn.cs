@@ -2,10 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using UnityEngine;
-using UnityEngine.AI;
-using UnityEngine.Rendering;
-using UnityEngine.Rendering.LookDev;
-using UnityEngine.Rendering.Universal;
 using Debug = UnityEngine.Debug;
 
 /// <summary>

@@ -227,7 +227,7 @@ namespace FrameAnalysis {
 		/// <param name="filePath">文件路径</param>
 		/// <param name="write">数据池</param>
 		/// <returns></returns>
-		public static bool WriteData(string filePath, DataDefine write) {
+		public static bool WriteData(string filePath, EngineData.IBinarySerializable write) {
 			if(string.IsNullOrEmpty(filePath)) {
 				return false;
 			}
@@ -256,7 +256,7 @@ namespace FrameAnalysis {
 		/// <param name="filePath">文件路径</param>
 		/// <param name="define">数据池</param>
 		/// <returns></returns>
-		public static bool ReadData(string filePath, ref DataDefine define) {
+		public static bool ReadData(string filePath, ref EngineData.IBinarySerializable define) {
 			if(string.IsNullOrEmpty(filePath)) {
 				return false;
 			}

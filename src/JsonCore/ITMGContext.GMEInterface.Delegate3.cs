@@ -3,5 +3,5 @@ namespace JsonCore
 	/// <summary>
 	/// Writes obj, of type T, to the writer.
 	/// </summary>
-	public delegate void JsonExporter<T> (T obj, Obf_Ue writer);
+	public delegate void JsonExporter<T> (T obj, LitJson.JsonWriter writer);
 } // namespace JsonCore

@@ -24,19 +24,19 @@ namespace JsonCore
 		bool GetBoolean ();
 		double GetDouble ();
 		int GetInt ();
-		UWA.LitJson.JsonType GetJsonType ();
+		LitJson.JsonType GetJsonType ();
 		long GetLong ();
 		string GetString ();
 		void SetBoolean (bool x);
 		void SetDouble (double x);
 		void SetInt (int x);
-		void SetJsonType (UWA.LitJson.JsonType x);
+		void SetJsonType (LitJson.JsonType x);
 		void SetLong (long x);
 		void SetString (string x);
 		/// <summary>
 		/// The overload without arguments returns JSON text; the other writes to the given writer.
 		/// </summary>
 		string ToJson();
-		void ToJson (Obf_Ue writer);
+		void ToJson (LitJson.JsonWriter writer);
 	}
 } // namespace JsonCore

@@ -14,11 +14,11 @@ namespace Obf_L
 		{
 			get
 			{
-				// An unset element type reads as Obf_me, so a default-constructed struct never
+				// An unset element type reads as LitJson.JsonData, so a default-constructed struct never
 				// reports null here.
 				if (elementType == null)
 				{
-					return typeof(Obf_me);
+					return typeof(LitJson.JsonData);
 				}
 				return elementType;
 			}

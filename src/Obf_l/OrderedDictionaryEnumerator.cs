@@ -6,7 +6,7 @@ namespace Obf_L
 	/// </summary>
 	internal class OrderedDictionaryEnumerator : System.Collections.IDictionaryEnumerator, System.Collections.IEnumerator
 	{
-		private System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<string, Obf_me>> listEnumerator;
+		private System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<string, LitJson.JsonData>> listEnumerator;
 
 		public object Current => Entry;
 
@@ -14,7 +14,7 @@ namespace Obf_L
 		{
 			get
 			{
-				System.Collections.Generic.KeyValuePair<string, Obf_me> a = listEnumerator.Current;
+				System.Collections.Generic.KeyValuePair<string, LitJson.JsonData> a = listEnumerator.Current;
 				return new System.Collections.DictionaryEntry(a.Key, a.Value);
 			}
 		}
@@ -23,7 +23,7 @@ namespace Obf_L
 
 		public object Value => listEnumerator.Current.Value;
 
-		public OrderedDictionaryEnumerator(System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<string, Obf_me>> enumerator)
+		public OrderedDictionaryEnumerator(System.Collections.Generic.IEnumerator<System.Collections.Generic.KeyValuePair<string, LitJson.JsonData>> enumerator)
 		{
 			listEnumerator = enumerator;
 		}

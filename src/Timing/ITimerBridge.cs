@@ -1,5 +1,4 @@
 using System;
-using XLua;
 
 namespace Timing
 {

@@ -1,0 +1,58 @@
+// Stand-in for UnityEngine.Application: folders under a root that the GAME_DATA_ROOT setting names
+// (a folder in the temp directory when unset), the platform this runs on, and the quit, low-memory
+// and log events.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16
+    }
+
+    public static class Application
+    {
+        public delegate void LowMemoryCallback();
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LowMemoryCallback lowMemory;
+        public static event LogCallback logMessageReceived;
+        public static event Func<bool> wantsToQuit;
+        public static event Action quitting;
+
+        static string Root => Environment.GetEnvironmentVariable("GAME_DATA_ROOT") is string root && root.Length > 0
+            ? root : Path.Combine(Path.GetTempPath(), "game-client");
+
+        public static string dataPath => Path.Combine(Root, "Data");
+        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
+        public static string persistentDataPath => Path.Combine(Root, "Persistent");
+        public static string temporaryCachePath => Path.Combine(Root, "Cache");
+
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static bool isPlaying => true;
+        public static bool isEditor => false;
+
+        // The loop quits after the current frame unless a wantsToQuit handler says no.
+        public static void Quit() => EngineLoop.s_QuitRequested = true;
+
+        internal static bool AllowQuit()
+        {
+            if (wantsToQuit != null)
+                foreach (Func<bool> handler in wantsToQuit.GetInvocationList())
+                    if (!handler())
+                        return false;
+            return true;
+        }
+
+        internal static void RaiseQuitting() => quitting?.Invoke();
+        internal static void RaiseLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
+    }
+}

@@ -1,0 +1,189 @@
+// Stand-in for UnityEngine.Transform and RectTransform: the hierarchy and local/world position,
+// rotation and scale, computed from each level's translation, rotation and scale.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        internal readonly List<Transform> m_Children = new List<Transform>();
+        Transform m_Parent;
+
+        protected internal Transform() { }
+
+        public Vector3 localPosition { get; set; }
+        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        public Vector3 localScale { get; set; } = Vector3.one;
+
+        public Transform parent
+        {
+            get => m_Parent;
+            set => SetParent(value, true);
+        }
+
+        public Transform root => m_Parent == null ? this : m_Parent.root;
+        public int childCount => m_Children.Count;
+        public Transform GetChild(int index) => m_Children[index];
+        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
+
+        public void SetParent(Transform parent) => SetParent(parent, true);
+
+        public void SetParent(Transform parent, bool worldPositionStays)
+        {
+            if (parent == m_Parent)
+                return;
+            for (Transform t = parent; t != null; t = t.m_Parent)
+                if (t == this)
+                    throw new InvalidOperationException("A transform can't be parented to itself or its children.");
+            Vector3 worldPosition = position, worldScale = lossyScale;
+            Quaternion worldRotation = rotation;
+            bool wasActive = gameObject.activeInHierarchy;
+            m_Parent?.m_Children.Remove(this);
+            m_Parent = parent;
+            parent?.m_Children.Add(this);
+            if (worldPositionStays)
+            {
+                position = worldPosition;
+                rotation = worldRotation;
+                Vector3 parentScale = parent == null ? Vector3.one : parent.lossyScale;
+                localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
+            }
+            if (wasActive != gameObject.activeInHierarchy)
+                EngineLoop.OnHierarchyActiveChanged(gameObject, !wasActive);
+        }
+
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; t != null; t = t.m_Parent)
+                if (t == parent)
+                    return true;
+            return false;
+        }
+
+        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
+
+        public void SetSiblingIndex(int index)
+        {
+            if (m_Parent == null)
+                return;
+            m_Parent.m_Children.Remove(this);
+            m_Parent.m_Children.Insert(Math.Max(0, Math.Min(index, m_Parent.m_Children.Count)), this);
+        }
+
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+
+        // A child by name, or by a path of names ("a/b"), below this transform; inactive ones too.
+        public Transform Find(string n)
+        {
+            Transform current = this;
+            foreach (string part in n.Split('/'))
+            {
+                Transform next = null;
+                foreach (Transform child in current.m_Children)
+                    if (child.name == part)
+                    {
+                        next = child;
+                        break;
+                    }
+                if (next == null)
+                    return null;
+                current = next;
+            }
+            return current;
+        }
+
+        public Vector3 position
+        {
+            get => m_Parent == null ? localPosition : m_Parent.TransformPoint(localPosition);
+            set => localPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value);
+        }
+
+        public Quaternion rotation
+        {
+            get => m_Parent == null ? localRotation : m_Parent.rotation * localRotation;
+            set => localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
+        }
+
+        public Vector3 lossyScale => m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale);
+
+        public Vector3 eulerAngles
+        {
+            get => rotation.eulerAngles;
+            set => rotation = Quaternion.Euler(value);
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get => localRotation.eulerAngles;
+            set => localRotation = Quaternion.Euler(value);
+        }
+
+        public Vector3 forward
+        {
+            get => rotation * Vector3.forward;
+            set => rotation = Quaternion.LookRotation(value);
+        }
+
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
+
+        public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
+
+        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
+        {
+            this.position = position;
+            this.rotation = rotation;
+        }
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            Vector3 v = localRotation * Vector3.Scale(localScale, p) + localPosition;
+            return m_Parent == null ? v : m_Parent.TransformPoint(v);
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 v = Quaternion.Inverse(localRotation) * ((m_Parent == null ? p : m_Parent.InverseTransformPoint(p)) - localPosition);
+            return new Vector3(Divide(v.x, localScale.x), Divide(v.y, localScale.y), Divide(v.z, localScale.z));
+        }
+
+        public void Translate(Vector3 translation) => position += rotation * translation;
+
+        public void LookAt(Transform target) => LookAt(target.position);
+
+        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 direction = worldPosition - position;
+            if (direction.sqrMagnitude > 0)
+                rotation = Quaternion.LookRotation(direction, worldUp);
+        }
+
+        static float Divide(float a, float b) => b == 0 ? 0 : a / b;
+
+        // Takes the local values of another transform; when that one was this object's own (a
+        // RectTransform replacing a Transform), also its place in the hierarchy.
+        internal void CopyFrom(Transform other)
+        {
+            localPosition = other.localPosition;
+            localRotation = other.localRotation;
+            localScale = other.localScale;
+            if (other.gameObject != gameObject)
+                return;
+            m_Parent = other.m_Parent;
+            if (m_Parent != null)
+                m_Parent.m_Children[m_Parent.m_Children.IndexOf(other)] = this;
+            m_Children.AddRange(other.m_Children);
+            foreach (Transform child in m_Children)
+                child.m_Parent = this;
+        }
+    }
+
+    public class RectTransform : Transform
+    {
+    }
+}
