@@ -38,25 +38,21 @@ namespace UnityEngine
         {
             get
             {
-                // Entries of the rotation matrix R = Ry * Rx * Rz, in double precision.
+                // Entries of the rotation matrix R = Ry(b) * Rx(a) * Rz(c), in double precision.
                 double qx = x, qy = y, qz = z, qw = w;
-                double m02 = 2 * (qx * qz + qw * qy), m22 = 1 - 2 * (qx * qx + qy * qy);
-                double m12 = 2 * (qy * qz - qw * qx);
-                double m10 = 2 * (qx * qy + qw * qz), m11 = 1 - 2 * (qx * qx + qz * qz);
+                double m00 = 1 - 2 * (qy * qy + qz * qz), m01 = 2 * (qx * qy - qw * qz);
+                double m10 = 2 * (qx * qy + qw * qz), m11 = 1 - 2 * (qx * qx + qz * qz), m12 = 2 * (qy * qz - qw * qx);
+                double m20 = 2 * (qx * qz - qw * qy), m21 = 2 * (qy * qz + qw * qx);
+                // m12 = -sin a; m10, m11 = cos a * (sin c, cos c).
                 double cosX = Math.Sqrt(m10 * m10 + m11 * m11);
-                double ex = Math.Atan2(-m12, cosX), ey, ez;
-                if (cosX > 1e-6)
-                {
-                    ey = Math.Atan2(m02, m22);
-                    ez = Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    // Gimbal lock: only y + z (or y - z) is defined, so z is taken as 0.
-                    double m00 = 1 - 2 * (qy * qy + qz * qz), m20 = 2 * (qx * qz - qw * qy);
-                    ey = Math.Atan2(-m20, m00);
-                    ez = 0;
-                }
+                double ex = Math.Atan2(-m12, cosX);
+                // At gimbal lock (cos a = 0) z is taken as 0.
+                double ez = cosX > 1e-6 ? Math.Atan2(m10, m11) : 0;
+                // b - c and b + c come from sums of entries scaled by (1 + sin a) and (1 - sin a),
+                // so the one used stays exact near the lock.
+                double ey = -m12 >= 0
+                    ? Math.Atan2(m01 - m20, m00 + m21) + ez
+                    : Math.Atan2(-(m01 + m20), m00 - m21) - ez;
                 return new Vector3(Wrap360((float)(ex * 180.0 / Math.PI)), Wrap360((float)(ey * 180.0 / Math.PI)), Wrap360((float)(ez * 180.0 / Math.PI)));
             }
         }
