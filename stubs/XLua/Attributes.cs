@@ -1,0 +1,41 @@
+// Stand-in for XLua's configuration attributes: markers read by XLua's code generator, which this
+// stand-in does not have (every public member is reachable by reflection).
+using System;
+
+namespace XLua
+{
+    [AttributeUsage(AttributeTargets.All)]
+    public class LuaCallCSharpAttribute : Attribute
+    {
+        public LuaCallCSharpAttribute() { }
+        // The flag is XLua's GenFlag, which the scripts declare themselves.
+        public LuaCallCSharpAttribute(object flag) { }
+    }
+
+    [AttributeUsage(AttributeTargets.All)]
+    public class CSharpCallLuaAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.All)]
+    public class BlackListAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.All)]
+    public class DoNotGenAttribute : Attribute { }
+
+    public enum HotfixFlag
+    {
+        Stateless = 0
+    }
+
+    [AttributeUsage(AttributeTargets.All)]
+    public class HotfixAttribute : Attribute
+    {
+        public HotfixAttribute() { }
+        public HotfixAttribute(HotfixFlag flag) { }
+    }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public class MonoPInvokeCallbackAttribute : Attribute
+    {
+        public MonoPInvokeCallbackAttribute(Type type) { }
+    }
+}
