@@ -535,12 +535,12 @@ public class CP_SceneProfilerTools : MonoBehaviour
         // is dropped and the lookup is tried again next time.
         if (_applicationOnPause is null)
         {
-            Obf_R.Obf_Cf ob = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD();
+            XLua.LuaEnv ob = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD();
             if (ob == null)
             {
                 return;
             }
-            _applicationOnPause =  ob.Obf_A.Obf_RuA<Action<bool>>("OnApplicationPause");
+            _applicationOnPause =  ob.Global.Get<Action<bool>>("OnApplicationPause");
         }
         if (_applicationOnPause != null)
         {
@@ -552,12 +552,12 @@ public class CP_SceneProfilerTools : MonoBehaviour
     {
         if (_applicationOnFocus is null)
         {
-            Obf_R.Obf_Cf ob = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD();
+            XLua.LuaEnv ob = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD();
             if (ob == null)
             {
                 return;
             }
-            _applicationOnFocus = ob.Obf_A.Obf_RuA<Action<bool>>("OnApplicationFocus");
+            _applicationOnFocus = ob.Global.Get<Action<bool>>("OnApplicationFocus");
         }
         if (_applicationOnFocus != null)
         {

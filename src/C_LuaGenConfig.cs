@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public class C_LuaGenConfig
 {
-    [Obf_R.Obf_WE]
+    [XLua.BlackList]
     public static List<string> m_listLuaBaseType = new List<string>()
     {
         "number",
@@ -13,7 +13,7 @@ public class C_LuaGenConfig
     /// Names are matched as plain strings, so each entry must match the type's name exactly as
     /// written.
     /// </summary>
-    [Obf_R.Obf_WE]
+    [XLua.BlackList]
     public static List<string> m_listComponentType = new List<string>()
     {
         "LA_LuaComponent",
@@ -93,7 +93,7 @@ public class C_LuaGenConfig
     /// Strips the namespace only for the listed types. For example, "UnityEngine.AI.NavMeshAgent"
     /// becomes "NavMeshAgent", while "UnityEngine.UI.Image" is returned unchanged.
     /// </summary>
-    [Obf_R.Obf_WE]
+    [XLua.BlackList]
     public static string GetChangedName(string name)
     {
         switch (name)

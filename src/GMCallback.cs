@@ -10,7 +10,6 @@ using HappyEngine.HLAsset;
 using MonoMemoryAnalyzer;
 using Obf_f;
 using Obf_Q;
-using Obf_R;
 using RuntimeInspectorNamespace;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
@@ -19,7 +18,7 @@ using WwisePerformance;
 using XLua;
 using XLua.LuaDLL;
 
-[Obf_VE(GenFlag.No)]
+[XLua.LuaCallCSharp(GenFlag.No)]
 public class GMCallback
 {
 	/// <summary>
@@ -192,7 +191,7 @@ public class GMCallback
 			num = 0;
 			s_bOldGMOpen = false;
 		}
-		Obf_ff luaTable = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD().Obf_A.Obf_RuA<Obf_ff>("GameLogic");
+		XLua.LuaTable luaTable = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD().Global.Get<XLua.LuaTable>("GameLogic");
 		SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_OD(luaTable, "OpenOldGMCallBack", num);
 	}
 
@@ -212,7 +211,7 @@ public class GMCallback
 		object luaTable = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_oD<object>("enum_SceneShowLayer.SSL_MAIN");
 		// The dictionary must hold "name" and "id"; a missing key or a non-numeric id throws
 		// before the scene is shown.
-		using (Obf_ff luaTable2 = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_ND("m_kSceneResName", obj["name"], "m_iSceneId", int.Parse(obj["id"])))
+		using (XLua.LuaTable luaTable2 = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_ND("m_kSceneResName", obj["name"], "m_iSceneId", int.Parse(obj["id"])))
 		{
 			LA_LuaBridge.Obf_OO("LC_SceneManager", "ShowScene", luaTable, luaTable2, false);
 			// The UI camera is switched off after the scene call and is not switched back on here.
@@ -234,7 +233,7 @@ public class GMCallback
 			num = 0;
 			s_bGMCameraOpen = false;
 		}
-		Obf_ff luaTable = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD().Obf_A.Obf_RuA<Obf_ff>("GameLogic");
+		XLua.LuaTable luaTable = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD().Global.Get<XLua.LuaTable>("GameLogic");
 		SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_OD(luaTable, "OpenGMCameraCallBack", num);
 	}
 
@@ -640,14 +639,14 @@ public class GMCallback
 	}
 
 	[Obf_bC("资源统计", "开关 HappyResStatistics 资源引用统计面板")]
-	[Obf_VE(GenFlag.No)]
+	[XLua.LuaCallCSharp(GenFlag.No)]
 	public static void Obf_ll()
 	{
 		GM_ResourceStatPanel.Obf_IL();
 	}
 
 	[Obf_bC("内存-C#", "截取C#托管堆内存快照")]
-	[Obf_VE(GenFlag.No)]
+	[XLua.LuaCallCSharp(GenFlag.No)]
 	public static void Obf_Ll()
 	{
 		try
@@ -667,14 +666,14 @@ public class GMCallback
 		}
 	}
 
-	[Obf_VE(GenFlag.No)]
+	[XLua.LuaCallCSharp(GenFlag.No)]
 	[Obf_bC("内存-Lua", "截取Lua Registry内存快照(BFS遍历)")]
 	public static void Obf_ml()
 	{
 		try
 		{
 			Debug.Log("[GM] 开始截取Lua内存...");
-			Obf_Cf luaEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD();
+			XLua.LuaEnv luaEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD();
 			if (luaEnv == null)
 			{
 				Debug.LogError("[GM] 无法获取LuaEnv");
@@ -690,7 +689,7 @@ public class GMCallback
 		}
 	}
 
-	[Obf_VE(GenFlag.No)]
+	[XLua.LuaCallCSharp(GenFlag.No)]
 	[Obf_bC("内存-全部", "同时截取C#和Lua内存快照")]
 	public static void Obf_Ml()
 	{

@@ -1,6 +1,6 @@
 using System.Linq;
 
-[Obf_R.Obf_VE(XLua.GenFlag.No)]
+[XLua.LuaCallCSharp(XLua.GenFlag.No)]
 [LuaWhiteListAttribute]
 public partial class InputSystemManager : HappyEngine.Base.SingletonMonoBehaviour<InputSystemManager>
 {

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using XLua;
-using RO3.ClientSecurity;
 using HappyEngine;
 using HappyEngine.Base;
 using HappyEngine.Runtime.NewRuntimeSystem;
-using Obf_R;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 
@@ -32,28 +30,28 @@ public class LA_LuaLoader
         return ReadLuaBytes(ref fileName);
     }
 
-    public static unsafe Obf_Gf LoadLuaView(ref string fileName)
+    public static unsafe XLua.LuaDataView LoadLuaView(ref string fileName)
     {
         var v = NewResourceManager.Instance.LoadLuaFromFile(fileName);
         if (v.IsNull())
         {
             Debug.LogError("Can't Load Lua File: " + fileName);
-            return Obf_Gf.Obf_TlA;
+            return XLua.LuaDataView.Empty;
         }
 
         // Reinterprets the view's bytes as the script-side view type; both structs must keep the
         // same layout and size.
-        return *(Obf_Gf*)&v;
+        return *(XLua.LuaDataView*)&v;
     }
 
     /// <summary>
     /// Releases a view obtained from LoadLuaView by reinterpreting it back to the resource view
     /// type.
     /// </summary>
-    public static unsafe void ReleaseLuaView(ref Obf_Gf v)
+    public static unsafe void ReleaseLuaView(ref XLua.LuaDataView v)
     {
         UnmanagedDataView view;
-        fixed (Obf_Gf* p = &v)
+        fixed (XLua.LuaDataView* p = &v)
         {
             view = *(UnmanagedDataView*)p;
         }

@@ -3,17 +3,17 @@ using HappyEngine;
 using HappyEngine.Base;
 using HappyEngine.Runtime.NewRuntimeSystem;
 using RO3.ClientSecurity;
-using Obf_R;
+using XLua;
 using Obf_T;
 using UnityEngine;
 
-[Obf_R.Obf_VE(XLua.GenFlag.No)]
+[XLua.LuaCallCSharp(XLua.GenFlag.No)]
 public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
 {
-    protected Obf_R.Obf_Cf m_luaEnv;
+    protected XLua.LuaEnv m_luaEnv;
     protected Obf_YB m_luaBehaviour;
     protected LA_XLuaUpdate m_xluaUpdate;
-    private Obf_RF m_luaExtension;
+    private TransformNoGcLuaFunctions m_luaExtension;
     private bool m_inited;
     private byte[] m_hotfixBytes;
 
@@ -23,7 +23,7 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
     /// <summary>
     /// Runs once; a second call returns early until UnInit clears the environment.
     /// </summary>
-    public void Init(bool useNativeEnv = true, Obf_sf loader = null)
+    public void Init(bool useNativeEnv = true, XLua.ObjectTranslator loader = null)
     {
         if (m_luaEnv != null)
             return;
@@ -33,21 +33,21 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
         }
 
         m_luaBehaviour.Obf_OZ(1f, false);
-        m_luaEnv = new Obf_R.Obf_Cf(useNativeEnv, loader);
+        m_luaEnv = new XLua.LuaEnv(useNativeEnv, loader);
         m_inited = true;
 
         if (m_luaExtension == null)
         {
-            m_luaExtension = new Obf_RF(m_luaEnv.Obf_a);
+            m_luaExtension = new TransformNoGcLuaFunctions(m_luaEnv.L);
         }
 
         // The file loader and the native modules are registered after the environment exists and
         // before any script is required.
-        m_luaEnv.Obf_zTA(LA_LuaLoader.LoadLuaView);
-        m_luaEnv.Obf_ZTA("pb", Obf_sF.Obf_bbC);
-        m_luaEnv.Obf_ZTA("rapidjson", Obf_sF.Obf_zAC);
-        m_luaEnv.Obf_ZTA("cmsgpack", Obf_sF.Obf_cbC);
-        LuaArrAccessAPI.Obf_hd(m_luaEnv.Obf_a);
+        m_luaEnv.AddLoader(LA_LuaLoader.LoadLuaView);
+        m_luaEnv.AddBuildin("pb", XLua.LuaDLL.Lua.luaopen_pb);
+        m_luaEnv.AddBuildin("rapidjson", XLua.LuaDLL.Lua.luaopen_rapidjson);
+        m_luaEnv.AddBuildin("cmsgpack", XLua.LuaDLL.Lua.luaopen_cmsgpack);
+        LuaArrAccessAPI.Register(m_luaEnv.L);
     }
 
     public LA_XLuaUpdate GetXLuaUpdate()
@@ -63,7 +63,7 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
         return m_xluaUpdate;
     }
 
-    public Obf_Cf GetLuaEnv()
+    public XLua.LuaEnv GetLuaEnv()
     {
         return m_luaEnv;
     }
@@ -72,16 +72,16 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
     {
         if (m_luaEnv == null)
             return;
-        m_luaEnv.Obf_cuA();
+        m_luaEnv.FullGc();
     }
 
-    public object[] DoFileFromAsset(string assetName, string moduleName, Obf_ff env = null)
+    public object[] DoFileFromAsset(string assetName, string moduleName, XLua.LuaTable env = null)
     {
         UnmanagedDataView v = NewResourceManager.Instance.LoadDataViewFromFile(assetName);
         string chunkName = moduleName;
         // The view stays loaded until the chunk has run; it is released only after the call
         // returns.
-        object[] ret = m_luaEnv.Obf_RTA(v.pointer, v.length, chunkName, env);
+        object[] ret = m_luaEnv.DoString(v.pointer, v.length, chunkName, env);
 
         NewResourceManager.Instance.ReleaseUnmanagedView(ref v);
         return ret;
@@ -89,7 +89,7 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
 
     public object[] DoString(string script)
     {
-        return Obf_N.Obf_qd(m_luaEnv, script, "chunk", null);
+        return LuaExtension.DoString(m_luaEnv, script, "chunk", null);
     }
 
     private bool CheckLuaEnv(string step)
@@ -111,14 +111,14 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
     {
         if (!CheckLuaEnv("DoLuaFunc " + tableName + " " + funcName))
             return null;
-        return Obf_N.Obf_Qd(m_luaEnv, tableName, funcName, bIsGlobal, isLogError, args);
+        return LuaExtension.SafeDoString(m_luaEnv, tableName, funcName, bIsGlobal, isLogError, args);
     }
 
     public object[] DoGlobalLuaFunc(string funcName, params object[] args)
     {
         if (!CheckLuaEnv("DoLuaFunc " + funcName))
             return null;
-        return Obf_N.Obf_rd(m_luaEnv, funcName, args);
+        return LuaExtension.SafeCall(m_luaEnv, funcName, args);
     }
 
     public object[] DoRequire(string file)
@@ -126,16 +126,16 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
         if (!CheckLuaEnv("DoRequire " + file))
             return null;
 
-        return Obf_N.Obf_sd(m_luaEnv, file);
+        return LuaExtension.RequireScriptInLua(m_luaEnv, file);
     }
 
-    public Obf_ff CreateArrayTable(params object[] args)
+    public XLua.LuaTable CreateArrayTable(params object[] args)
     {
-        Obf_ff table = m_luaEnv.Obf_wTA();
+        XLua.LuaTable table = m_luaEnv.NewTable();
         for (var i = 0; i < args.Length; i++)
         {
             // Lua arrays start at 1, so args[0] is stored under key 1.
-            table.Obf_luA<int, object>(i + 1, args[i]);
+            table.Set<int, object>(i + 1, args[i]);
         }
 
         return table;
@@ -144,14 +144,14 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
     /// <summary>
     /// 获取一组参数
     /// </summary>
-    public Obf_ff CreateMapTable(params object[] args)
+    public XLua.LuaTable CreateMapTable(params object[] args)
     {
-        Obf_ff table = m_luaEnv.Obf_wTA();
+        XLua.LuaTable table = m_luaEnv.NewTable();
         // Reads name/value pairs; keys that are not strings become null, and an odd trailing
         // argument is ignored, e.g. ("a",1,"b") yields only a=1.
         for (var i = 0; i + 1 < args.Length; i = i + 2)
         {
-            table.Obf_luA<string, object>(args[i] as string, args[i + 1]);
+            table.Set<string, object>(args[i] as string, args[i + 1]);
         }
 
         return table;
@@ -162,7 +162,7 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
     {
         if (!CheckLuaEnv("GetGlobalPath " + path))
             return default(T);
-        return Obf_N.Obf_Rd<T>(m_luaEnv, path);
+        return LuaExtension.SafeGet<T>(m_luaEnv, path);
     }
 
     /// <summary>
@@ -171,7 +171,7 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
     /// <param name="indexed">lua方法所在表名（对带.符号形式的路径无效，例如路径为A.B.C这种只会获取A,B,C是无效的key）</param>
     /// <param name="luaFuncName">lua方法名</param>
     /// <param name="args">参数</param>
-    public object[] CallLuaFunction(Obf_ff indexed, string luaFuncName, params object[] args)
+    public object[] CallLuaFunction(XLua.LuaTable indexed, string luaFuncName, params object[] args)
     {
         if (m_luaEnv == null)
         {
@@ -182,14 +182,14 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
         if (indexed == null || string.IsNullOrEmpty(luaFuncName))
             return null;
         // Looks up only a direct key of the table; dotted paths are not resolved.
-        var luaFunc = indexed.Obf_RuA<Obf_Ef>(luaFuncName);
+        var luaFunc = indexed.Get<XLua.LuaFunction>(luaFuncName);
         if (luaFunc == null)
         {
             GS_Debug.LogError("Can not found lua function:" + luaFuncName);
             return null;
         }
 
-        return luaFunc.Obf_HuA(args);
+        return luaFunc.Call(args);
     }
 
     public void LoadHotfix(byte[] data)
@@ -201,12 +201,12 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
     {
         if (null == m_luaEnv)
             return "";
-        return m_luaEnv.Obf_STA();
+        return m_luaEnv.Traceback();
     }
 
     public string GetGlobalString(string exp)
     {
-        return m_luaEnv.Obf_A.Obf_RuA<string>(exp);
+        return m_luaEnv.Global.Get<string>(exp);
     }
 
     /// <summary>
@@ -222,7 +222,7 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
             m_xluaUpdate.Clear();
 
         if (null != m_luaExtension)
-            m_luaExtension.Obf_cAC();
+            m_luaExtension.Release();
 
         if (null != m_luaEnv)
         {
@@ -251,14 +251,14 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
     {
         if (null == m_luaEnv)
             return;
-        m_luaEnv.Obf_vTA();
+        m_luaEnv.Tick();
     }
 
     public void ApplyHotfix()
     {
         if (null == m_hotfixBytes)
             return;
-        m_luaEnv.Obf_sTA(m_hotfixBytes, "chunk");
+        m_luaEnv.DoString(m_hotfixBytes, "chunk");
         Debug.Log("Hotfix loaded");
     }
 
@@ -267,7 +267,7 @@ public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
         // The snapshot pointer and length come from native code; GetSnapshotString reads them as
         // UTF-8 until the next snapshot.
         if (null != m_luaEnv)
-            m_luaEnv.Obf_duA(m_luaEnv.Obf_a, out m_snapshotPtr, out m_snapshotLength);
+            m_luaEnv.TakeSnapshot(m_luaEnv.L, out m_snapshotPtr, out m_snapshotLength);
     }
 
     public string GetSnapshotString()

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using RO3.ClientSecurity;
 using HappyEngine;
-using Obf_R;
+using XLua;
 using HappyEngine.Runtime.NewRuntimeSystem;
 using UnityEngine;
 
-[Obf_VE(XLua.GenFlag.No)]
+[XLua.LuaCallCSharp(XLua.GenFlag.No)]
 public class LA_Utils
 {
     // SDK类型
@@ -64,9 +64,9 @@ public class LA_Utils
         return (int) ts.TotalSeconds;
     }
 
-    [Obf_WE] public static string LuaExtension = ".lua";
+    [XLua.BlackList] public static string LuaExtension = ".lua";
 
-    [Obf_WE]
+    [XLua.BlackList]
     public static string ToLuaFilePath(string file)
     {
         // Replace removes every occurrence of the extension, not just the suffix; dots then become
@@ -121,14 +121,14 @@ public class LA_Utils
         return null;
     }
 
-    [Obf_WE]
-    public static Obf_ff GetFirstTable(object[] args)
+    [XLua.BlackList]
+    public static XLua.LuaTable GetFirstTable(object[] args)
     {
         if (null == args)
             return null;
         // Assumes the first argument is a table; an empty array throws and another type fails the
         // cast.
-        return (Obf_ff) args[0];
+        return (XLua.LuaTable) args[0];
     }
 
     /// <summary>

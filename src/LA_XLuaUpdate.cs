@@ -1,13 +1,12 @@
 using System;
 using HappyEngine;
-using Obf_R;
 using UnityEngine;
 using XLua;
 
 /// <summary>
 /// Holds delegates to the global script functions Update, LateUpdate, FixedUpdate and FinalUpdate.
 /// </summary>
-[Obf_zE(HotfixFlag.Stateless)]
+[XLua.Hotfix(HotfixFlag.Stateless)]
 public class LA_XLuaUpdate
 {
     protected Action<float, float> m_update;
@@ -15,7 +14,7 @@ public class LA_XLuaUpdate
     protected Action<float> m_fixedUpdate;
     protected Action m_finalUpdate;
 
-    public void Init(Obf_Cf luaEnv)
+    public void Init(XLua.LuaEnv luaEnv)
     {
         BindLuaFunctions(luaEnv);
     }
@@ -23,12 +22,12 @@ public class LA_XLuaUpdate
     /// <summary>
     /// A global that is missing binds as null, and the matching call is skipped.
     /// </summary>
-    public void BindLuaFunctions(Obf_Cf luaEnv)
+    public void BindLuaFunctions(XLua.LuaEnv luaEnv)
     {
-        m_update = luaEnv.Obf_A.Obf_RuA<Action<float, float>>("Update");
-        m_lateUpdate = luaEnv.Obf_A.Obf_RuA<Action>("LateUpdate");
-        m_fixedUpdate = luaEnv.Obf_A.Obf_RuA<Action<float>>("FixedUpdate");
-        m_finalUpdate = luaEnv.Obf_A.Obf_RuA<Action>("FinalUpdate");
+        m_update = luaEnv.Global.Get<Action<float, float>>("Update");
+        m_lateUpdate = luaEnv.Global.Get<Action>("LateUpdate");
+        m_fixedUpdate = luaEnv.Global.Get<Action<float>>("FixedUpdate");
+        m_finalUpdate = luaEnv.Global.Get<Action>("FinalUpdate");
     }
 
     public void Clear()

@@ -6,14 +6,14 @@ public class LuaArrAccessAPI
     /// <summary>
     /// Lets native code call back into this method under AOT builds.
     /// </summary>
-    [XLua.MonoPInvokeCallback(typeof(Obf_T.Obf_SF))]
+    [XLua.MonoPInvokeCallback(typeof(XLua.LuaDLL.lua_CSFunction))]
     public static int SafePinBind(IntPtr L)
     {
         {
-            Obf_R.Obf_sf translator = Obf_R.Obf_Yf.Obf_a.Obf_hwA(L);
-            IntPtr ptr = Obf_T.Obf_TF.Obf_mBC(L, 1);
-            LuaArrAccess obj = (LuaArrAccess)translator.Obf_hVA(L, 2);
-            if (ptr != IntPtr.Zero && Obf_T.Obf_TF.Obf_GbC(L, 1))
+            XLua.ObjectTranslator translator = XLua.ObjectTranslatorPool.Instance.Find(L);
+            IntPtr ptr = XLua.LuaDLL.Lua.lua_topointer(L, 1);
+            LuaArrAccess obj = (LuaArrAccess)translator.GetObject(L, 2);
+            if (ptr != IntPtr.Zero && XLua.LuaDLL.Lua.lua_istable(L, 1))
             {
                 obj.Obf_mAD(ptr);
             }
@@ -26,9 +26,9 @@ public class LuaArrAccessAPI
     {
         {
             const string cmd = @"lua_safe_pin_bind";
-            Obf_T.Obf_TF.Obf_IBC(L, SafePinBind, 0);
+            XLua.LuaDLL.Lua.lua_pushstdcallcfunction(L, SafePinBind, 0);
             // A nonzero result aborts registration.
-            if (Obf_T.Obf_TF.Obf_sbC(L, cmd) != 0)
+            if (XLua.LuaDLL.Lua.xlua_setglobal(L, cmd) != 0)
                 throw new Exception("call xlua_setglobal fail!");
         }
     }
@@ -38,7 +38,7 @@ public class LuaArrAccessAPI
     public static LuaArrAccess Get()
     {
         {
-            return new Obf_n();
+            return new LuaArrAccess();
         }
     }
 }

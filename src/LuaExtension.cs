@@ -6,12 +6,11 @@ using UnityEngine;
 public static class LuaExtension
 {
 		/// <summary>
-		/// This overload only logs the script text and returns null; it never runs any code.
+		/// Runs the script text in the environment and returns its results.
 		/// </summary>
 		public static object[] DoString(this XLua.LuaEnv pLua, string kScriptText, string kChunkName = "chunk", XLua.LuaTable kScriptEnv = null)
 		{
-            GS_Debug.LogError("DoString在非Editor下已禁用：" + kScriptText);
-			return null;
+			return pLua.DoString(kScriptText, kChunkName, kScriptEnv);
 		}
 
 		/// <summary>

@@ -80,7 +80,7 @@ public class MapObjMgr : MSingleton<MapObjMgr>
     /// <summary>
     /// 当指定迷你地图数据到当前，把相关的AOI页面INIT下
     /// </summary>
-    public bool Obf_zE;
+    public bool XLua.Hotfix;
 
     /// <summary>
     /// 保存地图添加对象角色的父类，主要是为了分层，玩家坐标，玩家移动时自己对应的父类
@@ -107,7 +107,7 @@ public class MapObjMgr : MSingleton<MapObjMgr>
         borderMaterial = initBorderMaterial;
         // Marks that map data exists, so a view created after this call is refreshed at once in
         // Obf_ph instead of waiting for the next Obf_Mh.
-        Obf_zE = true;
+        XLua.Hotfix = true;
         // Every view already open is refreshed with the new settings and materials; views made
         // afterwards rely on the flag above.
         foreach (KeyValuePair<ulong, MapView> pair in mapViews)
@@ -181,7 +181,7 @@ public class MapObjMgr : MSingleton<MapObjMgr>
             value = new MapView(mapId.ToString());
             // Views created before any map data is set skip this refresh; they get it later when
             // Obf_Mh loops over every stored view.
-            if (Obf_zE)
+            if (XLua.Hotfix)
             {
                 value.Obf_th();
             }

@@ -213,9 +213,9 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     }
 
     // 方法: CollectTableField (private)
-    private void _collectTableField(string configKey, List<string> buffer, Obf_R.Obf_Cf controllerLuaTable)
+    private void _collectTableField(string configKey, List<string> buffer, XLua.LuaEnv controllerLuaTable)
     {
-        Obf_R.Obf_ff luaTable = controllerLuaTable.Obf_A.Obf_RuA<Obf_R.Obf_ff>(configKey);
+        XLua.LuaTable luaTable = controllerLuaTable.Global.Get<XLua.LuaTable>(configKey);
         if (luaTable is null)
         {
             GS_Debug.LogFormat(LogType.Error, true, "{0} table is null", configKey);
@@ -369,7 +369,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         AppConst.LogLoad = true;
         // The restart table is read before _unregisterLuaInterface, while the old controller is
         // still reachable, and is then handed to the new Lua state.
-        Obf_R.Obf_sf restartTable = LA_LuaManager.Instance.Obf_jD()?.Obf_DlA;
+        XLua.ObjectTranslator restartTable = LA_LuaManager.Instance.Obf_jD()?.translator;
         _unregisterLuaInterface();
         GS_Debug.ClearLog();
         // Resource handles are disposed before UnloadUnusedAssets so that the assets they held can
@@ -497,7 +497,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
 
     // _initModuleLua (private)
     // 初始化Lua层并启动入口文件
-    private void _initModuleLua(bool isTestScene, bool loadFinalScript = true, Obf_R.Obf_sf restartTable = null)
+    private void _initModuleLua(bool isTestScene, bool loadFinalScript = true, XLua.ObjectTranslator restartTable = null)
     {
         // 初始化Lua层
         LA_LuaManager.Instance.Obf_iD(loadFinalScript, restartTable);
@@ -512,7 +512,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         LA_LuaManager.Instance.Obf_LD("Launch", "Init", true, true, isTestScene ? (object)true : null);
 
         // 设置资源版本号
-        LA_LuaManager.Instance.Obf_jD().Obf_A.Obf_luA<string, string>("ResVersion", Singleton<VersionManager>.Instance.GetResVersion());
+        LA_LuaManager.Instance.Obf_jD().Global.Set<string, string>("ResVersion", Singleton<VersionManager>.Instance.GetResVersion());
 
         // 设置热更dll版本号
         HotFixManager.Obf_zeA();
@@ -536,7 +536,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
                 {
                     GS_Debug.LogFormat(LogType.Warning, true, "ro3ml mode is enabled");
                     Application.targetFrameRate = 30;
-                    using (Obf_R.Obf_ff luaTable = LA_LuaManager.Instance.Obf_nD(0, 1))
+                    using (XLua.LuaTable luaTable = LA_LuaManager.Instance.Obf_nD(0, 1))
                     {
                         LA_LuaManager.Instance.Obf_LD("gmglobalmock", "SetQualityLevel", false, true, luaTable);
                     }
@@ -548,7 +548,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
                     string account = x.Split('=')[1]?.Trim();
                     if (!string.IsNullOrEmpty(account))
                     {
-                        LA_LuaManager.Instance.Obf_jD().Obf_A.Obf_luA<string, string>("CustomAcc", account);
+                        LA_LuaManager.Instance.Obf_jD().Global.Set<string, string>("CustomAcc", account);
                         GS_Debug.LogFormat(LogType.Warning, true, "ro3ml mode acc is {0}", account);
                     }
                 }
@@ -828,10 +828,10 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // returns early, and EasyTouch is not told about the focus change.
         if (_onApplicationFocusDelegate is null)
         {
-            Obf_R.Obf_Cf mainController = LA_LuaManager.Instance.Obf_jD();
+            XLua.LuaEnv mainController = LA_LuaManager.Instance.Obf_jD();
             if (mainController is null)
                 return;
-            _onApplicationFocusDelegate = mainController.Obf_A.Obf_RuA<Action<bool>>("OnApplicationFocus");
+            _onApplicationFocusDelegate = mainController.Global.Get<Action<bool>>("OnApplicationFocus");
         }
 
         if (_onApplicationFocusDelegate is not null)
@@ -852,10 +852,10 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // dropped.
         if (_onApplicationPauseDelegate is null)
         {
-            Obf_R.Obf_Cf mainController = LA_LuaManager.Instance.Obf_jD();
+            XLua.LuaEnv mainController = LA_LuaManager.Instance.Obf_jD();
             if (mainController is null)
                 return;
-            _onApplicationPauseDelegate = mainController.Obf_A.Obf_RuA<Action<bool>>("OnApplicationPause");
+            _onApplicationPauseDelegate = mainController.Global.Get<Action<bool>>("OnApplicationPause");
         }
 
         if (_onApplicationPauseDelegate is not null)
@@ -880,7 +880,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
 
     private void _getStateIndexMappingName(List<string> identify, List<string> mapping, List<string> bind, List<string> textureIdentify, List<string> spritesIdentify)
     {
-        Obf_R.Obf_Cf controllerLuaTable = LA_LuaManager.Instance.Obf_jD();
+        XLua.LuaEnv controllerLuaTable = LA_LuaManager.Instance.Obf_jD();
         // Without a Lua controller, the five lists are left untouched.
         if (controllerLuaTable != null)
         {
@@ -925,10 +925,10 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // set even when no Lua controller exists yet.
         if (_languageFunc is null)
         {
-            Obf_R.Obf_Cf mainController = LA_LuaManager.Instance.Obf_jD();
+            XLua.LuaEnv mainController = LA_LuaManager.Instance.Obf_jD();
             if (mainController is null)
                 return;
-            _languageFunc = mainController.Obf_A.Obf_RuA<Action>("OnChangeLanguage");
+            _languageFunc = mainController.Global.Get<Action>("OnChangeLanguage");
         }
         if (_languageFunc is not null)
             _languageFunc.Invoke();

@@ -7,7 +7,7 @@ using HappyEngine.Runtime.NewRuntimeSystem;
 using Vector2 = UnityEngine.Vector2;
 
 using Obf_c;
-using Obf_R;
+using XLua;
 using RoSceneSpace;
 
 /// <summary>
@@ -821,7 +821,7 @@ public class RoSpace
     /// <param name="groupId">空气墙组id</param>
     /// <param name="arg">点数据表</param>
     /// <param name="force_override">是否强制覆盖</param>
-    public static void Obf_bv(int groupId, Obf_ff arg, bool force_override = false)
+    public static void Obf_bv(int groupId, XLua.LuaTable arg, bool force_override = false)
     {
         if (arg == null) return;
         // An existing group's points are kept unless force_override is set. The else branch
@@ -840,13 +840,13 @@ public class RoSpace
         // The Lua table is read as 1-based, from 1 to Obf_b. Rows that are missing are skipped.
         for (int i = 1; i <= itemCount; i++)
         {
-            using (var recordData = arg.Obf_ruA<int, Obf_ff>(i))
+            using (var recordData = arg.Obf_ruA<int, XLua.LuaTable>(i))
             {
                 if (recordData != null)
                 {
-                    float x = recordData.Obf_RuA<float>("x");
-                    float y = recordData.Obf_RuA<float>("y");
-                    float z = recordData.Obf_RuA<float>("z");
+                    float x = recordData.Get<float>("x");
+                    float y = recordData.Get<float>("y");
+                    float z = recordData.Get<float>("z");
                     list.Add(new Vector3(x, y, z).Obf_pU());
                 }
             }
@@ -1806,7 +1806,7 @@ public class RoSpace
     // 在多个目标中寻找最容易到达的1个目标
     public static bool Obf_Mv(
         Vector3 worldSrcPos,
-        Obf_ff worldPosList,
+        XLua.LuaTable worldPosList,
         float reachDistance,
         float reachHeightDiff,
         out float pos_x,
@@ -1825,13 +1825,13 @@ public class RoSpace
         int count = worldPosList.Obf_b;
         for (int i = 1; i <= count; ++i)
         {
-            using (var row = worldPosList.Obf_ruA<int, Obf_ff>(i))
+            using (var row = worldPosList.Obf_ruA<int, XLua.LuaTable>(i))
             {
                 if (row != null)
                 {
-                    float worldX = row.Obf_RuA<float>("x");
-                    float worldY = row.Obf_RuA<float>("y");
-                    float worldZ = row.Obf_RuA<float>("z");
+                    float worldX = row.Get<float>("x");
+                    float worldY = row.Get<float>("y");
+                    float worldZ = row.Get<float>("z");
                     // The SpacePosition constructor takes (x, z, height), so world z is stored in
                     // Y.
                     m_FindMostReachableTargetPositions.Add(new SpacePosition(worldX, worldZ, worldY));

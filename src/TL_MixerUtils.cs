@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Obf_R;
+using XLua;
 using Cinemachine;
 using UnityEngine;
 

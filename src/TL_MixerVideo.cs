@@ -146,10 +146,10 @@ public class TL_MixerVideo : PlayableBehaviour
                 var language = LanguageMain.Obf_EO();
                 // A per-language entry is preferred, with the generic _kVideo entry as the
                 // fallback; cfg is disposed even if reading throws.
-                resourceString = cfg.Obf_RuA<string>("_kVideo" + language);
+                resourceString = cfg.Get<string>("_kVideo" + language);
                 if (string.IsNullOrEmpty(resourceString))
                 {
-                    resourceString = cfg.Obf_RuA<string>("_kVideo");
+                    resourceString = cfg.Get<string>("_kVideo");
                 }
             }
             finally

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using HappyEngine.Base;
-using Obf_R;
 using UnityEngine;
 using XLua;
 
@@ -12,7 +11,7 @@ using XLua;
 /// Editor helper that writes this node's display pose and camera settings as one keyed entry of a
 /// Lua table file, replacing any earlier entry with the same key.
 /// </summary>
-[Obf_VE(GenFlag.No)]
+[XLua.LuaCallCSharp(GenFlag.No)]
 [DisallowMultipleComponent]
 public class TransformLuaExporter : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using HappyEngine.Base;
-using Obf_R;
 using UIAnimation;
 using UnityEngine;
 using XLua;

@@ -1,11 +1,10 @@
 using System;
 using HappyEngine.Base;
-using Obf_R;
 using UnityEngine;
 using XLua;
 
 // 动态头像渲染组件
-[Obf_VE(GenFlag.No)] //混淆生成规则
+[XLua.LuaCallCSharp(GenFlag.No)] //混淆生成规则
 public class UI_Live2d : MonoBehaviour
 {
     /// <summary>

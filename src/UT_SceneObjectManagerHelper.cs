@@ -5,7 +5,7 @@ using HappyEngine.ShawnLib;
 using HappyEngine.ShawnLib.Utility;
 using System.Diagnostics;
 
-[Obf_R.Obf_VE(GenFlag.No)]
+[XLua.LuaCallCSharp(GenFlag.No)]
 public static class UT_SceneObjectManagerHelper
 {
     /// <summary>

@@ -4,7 +4,7 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using UnityEngine;
-using Obf_R; using Obf_T;
+using XLua;
 
 
 
@@ -143,7 +143,7 @@ namespace Obf_Q
         private int referenceCount;
         
         // 公共方法：分析并返回XmlDocument
-        public XmlDocument Analyze(Obf_Cf luaEnv) {
+        public XmlDocument Analyze(XLua.LuaEnv luaEnv) {
             // Returns null only for a null environment. If a limit exception propagates out, the
             // public counters keep the zeros set below, since they are synced only after a
             // completed scan.
@@ -152,7 +152,7 @@ namespace Obf_Q
                 return null;
             }
             
-            IntPtr luaState = luaEnv.Obf_a;
+            IntPtr luaState = luaEnv.L;
             
             // 初始化内部状态
             visitedDepths = new Dictionary<IntPtr, int>();
@@ -191,7 +191,7 @@ namespace Obf_Q
         }
         
         // 便捷方法：分析并保存到文件
-        public void AnalyzeToFile(Obf_Cf luaEnv, string filePath) {
+        public void AnalyzeToFile(XLua.LuaEnv luaEnv, string filePath) {
             // Nothing is written when Analyze returns null, and a limit exception propagates
             // before any file is created.
             XmlDocument doc = Analyze(luaEnv);
@@ -237,16 +237,16 @@ namespace Obf_Q
             nextQueue = new Queue<QueueItem>();
             
             // 获取Registry
-            Obf_TF.Obf_YbC(luaState, Obf_rf.Obf_a);  // Registry = LUA_REGISTRYINDEX
+            XLua.LuaDLL.Lua.lua_pushvalue(luaState, XLua.LuaIndexes.LUA_REGISTRYINDEX);  // Registry = LUA_REGISTRYINDEX
             
-            if (!Obf_TF.Obf_GbC(luaState, -1)) {
+            if (!XLua.LuaDLL.Lua.lua_istable(luaState, -1)) {
                 Log("    ⚠️ 无法获取Registry");
-                Obf_TF.Obf_ubC(luaState, 1);
+                XLua.LuaDLL.Lua.lua_pop(luaState, 1);
                 return 0;
             }
             
             // 获取Registry的指针作为hash
-            IntPtr registryHash = Obf_TF.Obf_mBC(luaState, -1);
+            IntPtr registryHash = XLua.LuaDLL.Lua.lua_topointer(luaState, -1);
             
             // 创建Registry根节点
             XmlElement registryNode = doc.CreateElement("Object");
@@ -262,7 +262,7 @@ namespace Obf_Q
             visitedPaths[registryHash] = "Registry";
             
             ExpandTable(luaState, -1, registryNode, 0, "Registry", doc);
-            Obf_TF.Obf_ubC(luaState, 1);
+            XLua.LuaDLL.Lua.lua_pop(luaState, 1);
             
             // 交换队列:将下一层队列设为当前队列
             Queue<QueueItem> swap = currentQueue;
@@ -330,7 +330,7 @@ namespace Obf_Q
                     // scan as soon as another queued item is reached.
                     try {
                         // 将对象推送到栈顶
-                        Obf_TF.Obf_fBC(luaState, item.Reference);
+                        XLua.LuaDLL.Lua.lua_getref(luaState, item.Reference);
                         
                         // 根据对象类型选择处理方法
                         if (item.IsFunction) {
@@ -342,12 +342,12 @@ namespace Obf_Q
                         }
                         
                         // 弹出对象
-                        Obf_TF.Obf_ubC(luaState, 1);
+                        XLua.LuaDLL.Lua.lua_pop(luaState, 1);
                     } catch (Exception ex) {
                         Log("    ⚠️ 展开对象失败 [" + item.Name + "]: " + ex.Message);
                     } finally {
                         // 始终释放引用
-                        Obf_TF.Obf_GBC(luaState, item.Reference);
+                        XLua.LuaDLL.Lua.lua_unref(luaState, item.Reference);
                     }
                 }
                 
@@ -363,22 +363,22 @@ namespace Obf_Q
         // 展开表对象
         private void ExpandTable(IntPtr luaState, int index, XmlElement node, int depth, string path, XmlDocument doc) {
             // 获取表的绝对索引
-            int tableIndex = Obf_TF.Obf_wbC(luaState, index);
+            int tableIndex = XLua.LuaDLL.Lua.lua_absindex(luaState, index);
             
             // 遍历表的所有键值对
-            IntPtr tableHash = Obf_TF.Obf_mBC(luaState, tableIndex);
+            IntPtr tableHash = XLua.LuaDLL.Lua.lua_topointer(luaState, tableIndex);
             int count = 0; // 表中元素数量
             
-            Obf_TF.Obf_iBC(luaState);  // 初始化遍历:推送nil
+            XLua.LuaDLL.Lua.lua_pushnil(luaState);  // 初始化遍历:推送nil
             // count includes entries whose processing failed and became Error nodes.
-            while (Obf_TF.Obf_zBC(luaState, tableIndex) != 0) {
+            while (XLua.LuaDLL.Lua.lua_next(luaState, tableIndex) != 0) {
                 // 到达这里时,栈上: [Table, Key, Value]
                 count++;
                 
                 // 检查对象数量限制
                 if (scannedObjects >= this.MaxObjects) {
                     // 清理键值
-                    Obf_TF.Obf_ubC(luaState, 2);
+                    XLua.LuaDLL.Lua.lua_pop(luaState, 2);
                     throw new InvalidOperationException(string.Format(
                         "达到最大对象数量限制: {0}，扫描未完成。请增加MaxObjects参数。", 
                         this.MaxObjects));
@@ -386,13 +386,13 @@ namespace Obf_Q
                 
                 try {
                     // 获取键类型
-                    XLua.LuaTypes keyType = Obf_TF.Obf_bBC(luaState, -2);
+                    XLua.LuaTypes keyType = XLua.LuaDLL.Lua.lua_type(luaState, -2);
                     string keyName = "";
                     
                     // 使用统一的ProcessTableKey方法处理table和function类型的Key
                     if (keyType == XLua.LuaTypes.LUA_TTABLE || keyType == XLua.LuaTypes.LUA_TFUNCTION) {
                         // table和function作为Key 用[KEY:0x地址]表示
-                        IntPtr keyHash = Obf_TF.Obf_mBC(luaState, -2);
+                        IntPtr keyHash = XLua.LuaDLL.Lua.lua_topointer(luaState, -2);
                         keyName = string.Format("[KEY:0x{0:X}]", keyHash);
                         
                         ProcessTableKey(luaState, -2, keyHash, keyType, node, depth, path, doc);
@@ -409,10 +409,10 @@ namespace Obf_Q
                     
                     // 获取值类型
                     // 统一的值处理逻辑（table和function值）
-                    XLua.LuaTypes valueType = Obf_TF.Obf_bBC(luaState, -1);
+                    XLua.LuaTypes valueType = XLua.LuaDLL.Lua.lua_type(luaState, -1);
                     if (valueType == XLua.LuaTypes.LUA_TTABLE) {
                         // 表
-                        IntPtr valueHash = Obf_TF.Obf_mBC(luaState, -1);
+                        IntPtr valueHash = XLua.LuaDLL.Lua.lua_topointer(luaState, -1);
                         
                         int visitedDepth;
                         if (visitedDepths.TryGetValue(valueHash, out visitedDepth)) {
@@ -443,8 +443,8 @@ namespace Obf_Q
                                     node.AppendChild(tableNode);
                                     
                                     // 复制值到栈顶并入队
-                                    Obf_TF.Obf_YbC(luaState, -1);
-                                    int reference = Obf_TF.Obf_dBC(luaState, Obf_rf.Obf_a);
+                                    XLua.LuaDLL.Lua.lua_pushvalue(luaState, -1);
+                                    int reference = XLua.LuaDLL.Lua.luaL_ref(luaState, XLua.LuaIndexes.LUA_REGISTRYINDEX);
                                     nextQueue.Enqueue(new QueueItem {
                                         Reference = reference,
                                         Node = tableNode,
@@ -471,8 +471,8 @@ namespace Obf_Q
                             node.AppendChild(tableNode);
                             
                             // 复制值到栈顶并入队
-                            Obf_TF.Obf_YbC(luaState, -1);
-                            int reference = Obf_TF.Obf_dBC(luaState, Obf_rf.Obf_a);
+                            XLua.LuaDLL.Lua.lua_pushvalue(luaState, -1);
+                            int reference = XLua.LuaDLL.Lua.luaL_ref(luaState, XLua.LuaIndexes.LUA_REGISTRYINDEX);
                             nextQueue.Enqueue(new QueueItem {
                                 Reference = reference,
                                 Node = tableNode,
@@ -484,7 +484,7 @@ namespace Obf_Q
                         }
                     } else if (valueType == XLua.LuaTypes.LUA_TFUNCTION) {
                         // function
-                        IntPtr functionHash = Obf_TF.Obf_mBC(luaState, -1);
+                        IntPtr functionHash = XLua.LuaDLL.Lua.lua_topointer(luaState, -1);
                         
                         int visitedDepth;
                         // A function already seen always becomes a zero-size ref field, whatever
@@ -512,8 +512,8 @@ namespace Obf_Q
                             node.AppendChild(functionNode);
                             
                             // 复制值到栈顶并放入下一层队列
-                            Obf_TF.Obf_YbC(luaState, -1);
-                            int reference = Obf_TF.Obf_dBC(luaState, Obf_rf.Obf_a);
+                            XLua.LuaDLL.Lua.lua_pushvalue(luaState, -1);
+                            int reference = XLua.LuaDLL.Lua.luaL_ref(luaState, XLua.LuaIndexes.LUA_REGISTRYINDEX);
                             nextQueue.Enqueue(new QueueItem {
                                 Reference = reference,
                                 Node = functionNode,
@@ -544,7 +544,7 @@ namespace Obf_Q
                 }
                 
                 // 弹出value,保留key供下一次_next使用
-                Obf_TF.Obf_ubC(luaState, 1);
+                XLua.LuaDLL.Lua.lua_pop(luaState, 1);
             }
             
             // 计算表的浅层大小
@@ -555,9 +555,9 @@ namespace Obf_Q
             tableCounts[tableHash] = count;
             
             // 检查并添加 metatable 引用（如果有）
-            if (Obf_TF.Obf_XbC(luaState, tableIndex) != 0) {
+            if (XLua.LuaDLL.Lua.lua_getmetatable(luaState, tableIndex) != 0) {
                 // 表有 metatable，推送到栈顶并处理
-                IntPtr metatableHash = Obf_TF.Obf_mBC(luaState, -1);
+                IntPtr metatableHash = XLua.LuaDLL.Lua.lua_topointer(luaState, -1);
                 
                 // 检查是否已访问
                 if (!visitedDepths.ContainsKey(metatableHash)) {
@@ -569,8 +569,8 @@ namespace Obf_Q
                     node.AppendChild(metaNode);
                     
                     // 复制到栈顶并添加到队列
-                    Obf_TF.Obf_YbC(luaState, -1);
-                    int metaReference = Obf_TF.Obf_dBC(luaState, Obf_rf.Obf_a);
+                    XLua.LuaDLL.Lua.lua_pushvalue(luaState, -1);
+                    int metaReference = XLua.LuaDLL.Lua.luaL_ref(luaState, XLua.LuaIndexes.LUA_REGISTRYINDEX);
                     nextQueue.Enqueue(new QueueItem {
                         Reference = metaReference,
                         Node = metaNode,
@@ -587,7 +587,7 @@ namespace Obf_Q
                 }
                 
                 // 弹出 metatable
-                Obf_TF.Obf_ubC(luaState, 1);
+                XLua.LuaDLL.Lua.lua_pop(luaState, 1);
             }
         }
         
@@ -613,8 +613,8 @@ namespace Obf_Q
                         keyNode.SetAttribute("keyType", "LUA_TTABLE");
                         parent.AppendChild(keyNode);
                         
-                        Obf_TF.Obf_YbC(luaState, keyIndex);
-                        int reference = Obf_TF.Obf_dBC(luaState, Obf_rf.Obf_a);
+                        XLua.LuaDLL.Lua.lua_pushvalue(luaState, keyIndex);
+                        int reference = XLua.LuaDLL.Lua.luaL_ref(luaState, XLua.LuaIndexes.LUA_REGISTRYINDEX);
                         nextQueue.Enqueue(new QueueItem {
                             Reference = reference,
                             Node = keyNode,
@@ -642,8 +642,8 @@ namespace Obf_Q
                     keyNode.SetAttribute("keyType", "LUA_TTABLE");
                     parent.AppendChild(keyNode);
                     
-                    Obf_TF.Obf_YbC(luaState, keyIndex);
-                    int reference = Obf_TF.Obf_dBC(luaState, Obf_rf.Obf_a);
+                    XLua.LuaDLL.Lua.lua_pushvalue(luaState, keyIndex);
+                    int reference = XLua.LuaDLL.Lua.luaL_ref(luaState, XLua.LuaIndexes.LUA_REGISTRYINDEX);
                     nextQueue.Enqueue(new QueueItem {
                         Reference = reference,
                         Node = keyNode,
@@ -677,8 +677,8 @@ namespace Obf_Q
                     keyNode.SetAttribute("keyType", "LUA_TFUNCTION");
                     parent.AppendChild(keyNode);
                     
-                    Obf_TF.Obf_YbC(luaState, keyIndex);
-                    int reference = Obf_TF.Obf_dBC(luaState, Obf_rf.Obf_a);
+                    XLua.LuaDLL.Lua.lua_pushvalue(luaState, keyIndex);
+                    int reference = XLua.LuaDLL.Lua.luaL_ref(luaState, XLua.LuaIndexes.LUA_REGISTRYINDEX);
                     nextQueue.Enqueue(new QueueItem {
                         Reference = reference,
                         Node = keyNode,
@@ -693,7 +693,7 @@ namespace Obf_Q
         
         // 展开函数对象的upvalues
         private void ExpandFunction(IntPtr luaState, int index, XmlElement node, int depth, string path, XmlDocument doc) {
-            int functionIndex = Obf_TF.Obf_wbC(luaState, index);
+            int functionIndex = XLua.LuaDLL.Lua.lua_absindex(luaState, index);
             
             // 遍历upvalues
             int upvalueIndex = 1;
@@ -701,7 +701,7 @@ namespace Obf_Q
             // Upvalues are numbered from 1, as Lua numbers them. The loop ends at the first index
             // whose name pointer is null.
             while (true) {
-                IntPtr namePtr = Obf_TF.Obf_ebC(luaState, functionIndex, upvalueIndex);
+                IntPtr namePtr = XLua.LuaDLL.Lua.lua_getupvalue(luaState, functionIndex, upvalueIndex);
                 if (namePtr == IntPtr.Zero) break;
                 
                 string upvalueName = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(namePtr);
@@ -711,11 +711,11 @@ namespace Obf_Q
                     // repeat or are empty.
                     string upvaluePath = string.Format("{0}.upvalue[{1}]:{2}", path, upvalueIndex, upvalueName);
                     
-                    XLua.LuaTypes valueType = Obf_TF.Obf_bBC(luaState, -1);
+                    XLua.LuaTypes valueType = XLua.LuaDLL.Lua.lua_type(luaState, -1);
                     
                     
                     if (valueType == XLua.LuaTypes.LUA_TTABLE) {
-                        IntPtr tableHash = Obf_TF.Obf_mBC(luaState, -1);
+                        IntPtr tableHash = XLua.LuaDLL.Lua.lua_topointer(luaState, -1);
                         
                         int visitedDepth;
                         if (visitedDepths.TryGetValue(tableHash, out visitedDepth)) {
@@ -730,8 +730,8 @@ namespace Obf_Q
                                 string.Format("upvalue[{0}]:{1}", upvalueIndex, upvalueName), depth + 1, doc);
                             node.AppendChild(tableNode);
                             
-                            Obf_TF.Obf_YbC(luaState, -1);
-                            int reference = Obf_TF.Obf_dBC(luaState, Obf_rf.Obf_a);
+                            XLua.LuaDLL.Lua.lua_pushvalue(luaState, -1);
+                            int reference = XLua.LuaDLL.Lua.luaL_ref(luaState, XLua.LuaIndexes.LUA_REGISTRYINDEX);
                             nextQueue.Enqueue(new QueueItem {
                                 Reference = reference,
                                 Node = tableNode,
@@ -743,7 +743,7 @@ namespace Obf_Q
                         }
                     } else if (valueType == XLua.LuaTypes.LUA_TFUNCTION) {
                         // function upvalue
-                        IntPtr functionHash = Obf_TF.Obf_mBC(luaState, -1);
+                        IntPtr functionHash = XLua.LuaDLL.Lua.lua_topointer(luaState, -1);
                         
                         int visitedDepth;
                         if (visitedDepths.TryGetValue(functionHash, out visitedDepth)) {
@@ -764,8 +764,8 @@ namespace Obf_Q
                             XmlElement functionNode = CreateFunctionNode(string.Format("upvalue[{0}]:{1}", upvalueIndex, upvalueName), depth + 1, doc);
                             node.AppendChild(functionNode);
                             
-                            Obf_TF.Obf_YbC(luaState, -1);
-                            int reference = Obf_TF.Obf_dBC(luaState, Obf_rf.Obf_a);
+                            XLua.LuaDLL.Lua.lua_pushvalue(luaState, -1);
+                            int reference = XLua.LuaDLL.Lua.luaL_ref(luaState, XLua.LuaIndexes.LUA_REGISTRYINDEX);
                             nextQueue.Enqueue(new QueueItem {
                                 Reference = reference,
                                 Node = functionNode,
@@ -805,7 +805,7 @@ namespace Obf_Q
                 }
                 
                 // 弹出upvalue
-                Obf_TF.Obf_ubC(luaState, 1);
+                XLua.LuaDLL.Lua.lua_pop(luaState, 1);
                 upvalueIndex++;
             }
             
@@ -920,13 +920,13 @@ namespace Obf_Q
             // 清理主队列
             while (currentQueue != null && currentQueue.Count > 0) {
                 QueueItem item = currentQueue.Dequeue();
-                Obf_TF.Obf_GBC(luaState, item.Reference);
+                XLua.LuaDLL.Lua.lua_unref(luaState, item.Reference);
             }
             
             // 清理下一层队列
             while (nextQueue != null && nextQueue.Count > 0) {
                 QueueItem item = nextQueue.Dequeue();
-                Obf_TF.Obf_GBC(luaState, item.Reference);
+                XLua.LuaDLL.Lua.lua_unref(luaState, item.Reference);
             }
             
             Log("    ✓ 清理BFS队列中的所有Lua引用");
@@ -934,7 +934,7 @@ namespace Obf_Q
         
         // 处理字符串
         private XmlElement CreateStringNode(IntPtr luaState, int index, string name, XmlDocument doc) {
-            string value = Obf_TF.Obf_NBC(luaState, index);
+            string value = XLua.LuaDLL.Lua.lua_tostring(luaState, index);
             // size counts the full string, even when the value attribute below is truncated.
             long size = EstimateStringSize(value);
             scannedSize += size;
@@ -971,11 +971,11 @@ namespace Obf_Q
             element.SetAttribute("totalSizeFormatted", "0 B");
             
             // Integers and floats are read separately so integers print without a fractional part.
-            if (Obf_TF.Obf_HBC(luaState, index)) {
-                long integerValue = Obf_TF.Obf_KBC(luaState, index);
+            if (XLua.LuaDLL.Lua.lua_isinteger(luaState, index)) {
+                long integerValue = XLua.LuaDLL.Lua.xlua_tointeger(luaState, index);
                 element.SetAttribute("value", integerValue.ToString());
             } else {
-                double numberValue = Obf_TF.Obf_kBC(luaState, index);
+                double numberValue = XLua.LuaDLL.Lua.lua_tonumber(luaState, index);
                 element.SetAttribute("value", numberValue.ToString());
             }
             
@@ -993,7 +993,7 @@ namespace Obf_Q
             element.SetAttribute("size", size.ToString());
             element.SetAttribute("totalSize", size.ToString());
             element.SetAttribute("totalSizeFormatted", "0 B");
-            element.SetAttribute("value", Obf_TF.Obf_LBC(luaState, index).ToString());
+            element.SetAttribute("value", XLua.LuaDLL.Lua.lua_toboolean(luaState, index).ToString());
             
             return element;
         }
@@ -1029,16 +1029,16 @@ namespace Obf_Q
         
         // 获取Key的显示名称（用于浅层扫描）
         private string GetKeyName(IntPtr luaState, int index) {
-            XLua.LuaTypes type = Obf_TF.Obf_bBC(luaState, index);
+            XLua.LuaTypes type = XLua.LuaDLL.Lua.lua_type(luaState, index);
             
             switch (type) {
                 case XLua.LuaTypes.LUA_TSTRING:
-                    string text = Obf_TF.Obf_NBC(luaState, index);
+                    string text = XLua.LuaDLL.Lua.lua_tostring(luaState, index);
                     return FormatKeyString(text);
                     
                 case XLua.LuaTypes.LUA_TNUMBER:
-                    if (Obf_TF.Obf_HBC(luaState, index)) {
-                        long integerKey = Obf_TF.Obf_KBC(luaState, index);
+                    if (XLua.LuaDLL.Lua.lua_isinteger(luaState, index)) {
+                        long integerKey = XLua.LuaDLL.Lua.xlua_tointeger(luaState, index);
                         // These labels apply to integer keys 1 and 2 in any table, not only the
                         // registry, where Lua reserves those slots for the main thread and the
                         // globals table. Key 2 becomes _G only when the check on index + 1 passes;
@@ -1046,7 +1046,7 @@ namespace Obf_Q
                         // prints as [2].
                         if (integerKey == 2) {
                             int valueIndex = index + 1;
-                            if (Obf_TF.Obf_GbC(luaState, valueIndex)) {
+                            if (XLua.LuaDLL.Lua.lua_istable(luaState, valueIndex)) {
                                 return "_G";
                             }
                         } else if (integerKey == 1) {
@@ -1055,12 +1055,12 @@ namespace Obf_Q
                         // 不是保留引用，显示为普通数字
                         return string.Format("[{0}]", integerKey);
                     } else {
-                        double numberKey = Obf_TF.Obf_kBC(luaState, index);
+                        double numberKey = XLua.LuaDLL.Lua.lua_tonumber(luaState, index);
                         return string.Format("[{0}]", numberKey);
                     }
                     
                 case XLua.LuaTypes.LUA_TTABLE:
-                    IntPtr tableHash = Obf_TF.Obf_mBC(luaState, index);
+                    IntPtr tableHash = XLua.LuaDLL.Lua.lua_topointer(luaState, index);
                     return string.Format("[table:0x{0:X}]", tableHash);
                     
                 default:
@@ -1099,13 +1099,13 @@ namespace Obf_Q
         private long EstimateTableSize(IntPtr luaState, int index) {
             long size = 56;
             try {
-                int tableIndex = Obf_TF.Obf_wbC(luaState, index);
+                int tableIndex = XLua.LuaDLL.Lua.lua_absindex(luaState, index);
                 int count = 0;
                 
-                Obf_TF.Obf_iBC(luaState);
-                while (Obf_TF.Obf_zBC(luaState, tableIndex) != 0) {
+                XLua.LuaDLL.Lua.lua_pushnil(luaState);
+                while (XLua.LuaDLL.Lua.lua_next(luaState, tableIndex) != 0) {
                     count++;
-                    Obf_TF.Obf_ubC(luaState, 1);
+                    XLua.LuaDLL.Lua.lua_pop(luaState, 1);
                     
                     if (count >= 1000) break;
                 }
@@ -1263,7 +1263,7 @@ namespace Obf_Q
         // 统一的BFS队列节点
         private class QueueItem {
             /// <summary>
-            /// Each Reference that enters a queue is handed to Obf_TF.Obf_GBC exactly once. That
+            /// Each Reference that enters a queue is handed to XLua.LuaDLL.Lua.lua_unref exactly once. That
             /// happens either in ProcessQueue's finally block after expansion, or in
             /// ReleaseQueuedReferences when a limit stops the scan.
             /// </summary>

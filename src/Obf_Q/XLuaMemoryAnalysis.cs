@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
-using Obf_R;
+using XLua;
 using UnityEngine;
 
 namespace Obf_Q
@@ -20,7 +20,7 @@ namespace Obf_Q
         /// <param name="maxTableCount">table最大展开数</param>
         /// <param name="logProgress">是否输出扫描日志</param>
         /// <param name="prettyPrint">是否格式化XML</param>
-        public static void Export(Obf_R.Obf_Cf luaEnv, string outputPath, int maxListCount = 100, int maxTableCount = 100000000, bool logProgress = true, bool prettyPrint = false)
+        public static void Export(XLua.LuaEnv luaEnv, string outputPath, int maxListCount = 100, int maxTableCount = 100000000, bool logProgress = true, bool prettyPrint = false)
         {
             // Invalid arguments are logged and ignored rather than thrown, so callers get no error
             // signal.
@@ -38,28 +38,28 @@ namespace Obf_Q
             // the caller.
             try
             {
-                Obf_TE scanner = new Obf_TE();
-                scanner.Obf_a = maxListCount;
-                scanner.Obf_A = maxTableCount;
-                scanner.Obf_b = prettyPrint;
+                LuaHeapAnalyzer scanner = new LuaHeapAnalyzer();
+                scanner.MaxDepth = maxListCount;
+                scanner.MaxObjects = maxTableCount;
+                scanner.AllowMultipleRef = prettyPrint;
                 if (logProgress)
                 {
                     // Progress messages are forwarded only when logProgress is set; otherwise
-                    // Obf_B stays unassigned.
-                    scanner.Obf_B = delegate (string message)
+                    // LogCallback stays unassigned.
+                    scanner.LogCallback = delegate (string message)
                     {
                         UnityEngine.Debug.Log("[XLuaMemory] " + message);
                     };
                 }
                 UnityEngine.Debug.Log("[XLuaMemory] 开始扫描Lua内存...");
-                scanner.Obf_gtA(luaEnv, outputPath);
+                scanner.AnalyzeToFile(luaEnv, outputPath);
                 UnityEngine.Debug.Log("[XLuaMemory] ✓ 扫描完成");
-                UnityEngine.Debug.Log($"[XLuaMemory]   对象数: {scanner.Obf_c}");
-                // Obf_C is divided by 1048576 to give MiB, e.g. 3145728 gives "3.00 MB"; the float
+                UnityEngine.Debug.Log($"[XLuaMemory]   对象数: {scanner.ObjectCount}");
+                // TotalSize is divided by 1048576 to give MiB, e.g. 3145728 gives "3.00 MB"; the float
                 // cast keeps the fraction.
-                UnityEngine.Debug.Log($"[XLuaMemory]   总内存: {(float)scanner.Obf_C / 1048576f:F2} MB");
-                UnityEngine.Debug.Log($"[XLuaMemory]   循环引用: {scanner.Obf_d}");
-                UnityEngine.Debug.Log($"[XLuaMemory]   引用数: {scanner.Obf_D}");
+                UnityEngine.Debug.Log($"[XLuaMemory]   总内存: {(float)scanner.TotalSize / 1048576f:F2} MB");
+                UnityEngine.Debug.Log($"[XLuaMemory]   循环引用: {scanner.CircularRefCount}");
+                UnityEngine.Debug.Log($"[XLuaMemory]   引用数: {scanner.RefCount}");
                 UnityEngine.Debug.Log("[XLuaMemory]   输出文件: " + outputPath);
                 OpenOutputFolder(outputPath);
             }
@@ -134,7 +134,7 @@ namespace Obf_Q
         /// <param name="maxListCount">集合最大展开数</param>
         /// <param name="maxTableCount">table最大展开数</param>
         /// <returns>输出文件路径</returns>
-        public static string ExportToPersistentDataPath(Obf_R.Obf_Cf luaEnv, int maxListCount = 100, int maxTableCount = 100000000)
+        public static string ExportToPersistentDataPath(XLua.LuaEnv luaEnv, int maxListCount = 100, int maxTableCount = 100000000)
         {
             // CreateDirectory makes any missing parent folders; the Exists check just skips the
             // call when the folder is already there.
@@ -155,7 +155,7 @@ namespace Obf_Q
         /// <summary>
         /// 快捷方法：导出（默认参数，自动保存到persistentDataPath）
         /// </summary>
-        public static string ExportDefault(Obf_R.Obf_Cf luaEnv)
+        public static string ExportDefault(XLua.LuaEnv luaEnv)
         {
             return ExportToPersistentDataPath(luaEnv);
         }

@@ -12,7 +12,7 @@ using HappyEngine;
 using HappyEngine.Base;
 using NetworkLib;
 using Obf_cA;
-using Obf_R;
+using XLua;
 using UnityEngine;
 
 namespace Obf_CA {
@@ -98,7 +98,7 @@ namespace Obf_CA {
 
         private LuaArrAccess _luaArgs;
 
-        private Obf_ff _reserved;
+        private XLua.LuaTable _reserved;
 
         private const string LogTag = "Chat:TencentImAdapter";
 

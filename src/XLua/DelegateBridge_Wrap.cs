@@ -2,7 +2,7 @@ namespace XLua
 {
     public class DelegateBridge_Wrap : DelegateBridge
     {
-        public DelegateBridge_Wrap(int reference, Obf_R.Obf_Cf luaenv) : base(reference, luaenv)
+        public DelegateBridge_Wrap(int reference, XLua.LuaEnv luaenv) : base(reference, luaenv)
         {
         }
 
@@ -13,53 +13,53 @@ namespace XLua
         /// </summary>
         public void __Gen_Delegate_Imp0()
         {
-            System.IntPtr L = Obf_blA.Obf_a;
+            System.IntPtr L = luaEnv.L;
             // errFunc is the stack index that the later steps count from. Arguments are pushed
             // after it, a single result is read at errFunc + 1, and the closing call uses errFunc
             // - 1.
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
             // The second argument to PCall must equal the number of values pushed since errFunc
             // was taken, here none. The third is the number of results, which is 0 in every void
             // forwarder.
             PCall(L, 0, 0, errFunc);
             // This closing call runs last in every method and takes errFunc - 1, one below the
             // index returned at the start.
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp1(float p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
             // A float goes through the same push call as a double (see Imp15), so Lua receives it
             // widened to double.
-            Obf_T.Obf_TF.Obf_OBC(L, p0);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp2(float p0, float p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_OBC(L, p0);
-            Obf_T.Obf_TF.Obf_OBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p0);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp3(float p0, float p1, float p2, float p3)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
             // The pushes run in parameter order. PCall's count of 4 has to change together with
             // them.
-            Obf_T.Obf_TF.Obf_OBC(L, p0);
-            Obf_T.Obf_TF.Obf_OBC(L, p1);
-            Obf_T.Obf_TF.Obf_OBC(L, p2);
-            Obf_T.Obf_TF.Obf_OBC(L, p3);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p0);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p1);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p2);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p3);
             PCall(L, 4, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         /// <summary>
@@ -68,35 +68,35 @@ namespace XLua
         /// </summary>
         public DynamicListItem __Gen_Delegate_Imp4(int p0, object p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
             // p1 is typed object, so it goes through the translator's general push rather than a
             // typed one.
-            translator.Obf_CVA(L, p1);
+            translator.PushAny(L, p1);
             PCall(L, 2, 1, errFunc);
             DynamicListItem result;
             // The translator's return value is cast to DynamicListItem. That cast fixes which Lua
             // return values this callback can pass back to C#.
-            result = (DynamicListItem)translator.Obf_XvA(L, errFunc + 1, typeof(DynamicListItem));
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = (DynamicListItem)translator.GetObject(L, errFunc + 1, typeof(DynamicListItem));
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
-        public Obf_R.Obf_ff __Gen_Delegate_Imp5(string p0, int p1)
+        public XLua.LuaTable __Gen_Delegate_Imp5(string p0, int p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
-            Obf_T.Obf_TF.Obf_QBC(L, p0);
-            Obf_T.Obf_TF.Obf_PBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
+            XLua.LuaDLL.Lua.lua_pushstring(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p1);
             PCall(L, 2, 1, errFunc);
-            Obf_R.Obf_ff result;
+            XLua.LuaTable result;
             // Same pattern as Imp4: the single result at errFunc + 1 is converted by the
             // translator, then cast to the declared return type.
-            result = (Obf_R.Obf_ff)translator.Obf_XvA(L, errFunc + 1, typeof(Obf_R.Obf_ff));
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = (XLua.LuaTable)translator.GetObject(L, errFunc + 1, typeof(XLua.LuaTable));
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
@@ -105,26 +105,26 @@ namespace XLua
         /// </summary>
         public object[] __Gen_Delegate_Imp6(string p0, string p1, object[] p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
-            Obf_T.Obf_TF.Obf_QBC(L, p0);
-            Obf_T.Obf_TF.Obf_QBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
+            XLua.LuaDLL.Lua.lua_pushstring(L, p0);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p1);
             // A null p2 pushes nothing, and the count below drops to 2. Lua then receives only the
             // two strings.
             if (p2 != null)
             {
                 for (int i = 0; i < p2.Length; i++)
                 {
-                    translator.Obf_CVA(L, p2[i]);
+                    translator.PushAny(L, p2[i]);
                 }
             }
             // The count has to match the pushes above. For example, a p2 of length 3 pushes 2 + 3
             // = 5 values. A null array or an empty one both give 2.
             PCall(L, 2 + (p2 == null ? 0 : p2.Length), 1, errFunc);
             object[] result;
-            result = (object[])translator.Obf_XvA(L, errFunc + 1, typeof(object[]));
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = (object[])translator.GetObject(L, errFunc + 1, typeof(object[]));
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
@@ -134,840 +134,840 @@ namespace XLua
         /// </summary>
         public object[] __Gen_Delegate_Imp7(string p0, string p1, object p2, object[] p3)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
-            Obf_T.Obf_TF.Obf_QBC(L, p0);
-            Obf_T.Obf_TF.Obf_QBC(L, p1);
-            translator.Obf_CVA(L, p2);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
+            XLua.LuaDLL.Lua.lua_pushstring(L, p0);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p1);
+            translator.PushAny(L, p2);
             if (p3 != null)
             {
                 for (int i = 0; i < p3.Length; i++)
                 {
-                    translator.Obf_CVA(L, p3[i]);
+                    translator.PushAny(L, p3[i]);
                 }
             }
             // Fixed part is 3 (p0, p1, p2). For example, a p3 of length 2 gives 3 + 2 = 5, and a
             // null p3 gives 3.
             PCall(L, 3 + (p3 == null ? 0 : p3.Length), 1, errFunc);
             object[] result;
-            result = (object[])translator.Obf_XvA(L, errFunc + 1, typeof(object[]));
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = (object[])translator.GetObject(L, errFunc + 1, typeof(object[]));
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
         public string __Gen_Delegate_Imp8(UnityEngine.Transform p0, int p1, int p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
             // Reference types such as Transform are pushed through the translator. Primitives go
             // through the direct push calls.
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
-            Obf_T.Obf_TF.Obf_PBC(L, p1);
-            Obf_T.Obf_TF.Obf_PBC(L, p2);
+            luaEnv.translator.Push(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p1);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p2);
             PCall(L, 3, 1, errFunc);
             string result;
             // The string result is read from errFunc + 1 before the closing call.
-            result = Obf_T.Obf_TF.Obf_NBC(L, errFunc + 1);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = XLua.LuaDLL.Lua.lua_tostring(L, errFunc + 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
         public int __Gen_Delegate_Imp9()
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
             // There are no arguments, but one result is expected, so the counts are 0 and 1.
             PCall(L, 0, 1, errFunc);
             int result;
-            result = Obf_T.Obf_TF.Obf_KBC(L, errFunc + 1);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = XLua.LuaDLL.Lua.xlua_tointeger(L, errFunc + 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
         public void __Gen_Delegate_Imp10(UnityEngine.Transform p0, TransformLuaExporter p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
             // Both parameters are reference types, so both go through the translator in parameter
             // order.
-            translator.Obf_EVA(L, p0);
-            translator.Obf_EVA(L, p1);
+            translator.Push(L, p0);
+            translator.Push(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp11(bool p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_pBC(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushboolean(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp12(int p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp13(long p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
             // long values use a push call separate from int.
-            Obf_T.Obf_TF.Obf_gcC(L, p0);
+            XLua.LuaDLL.Lua.lua_pushint64(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp14(string p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_QBC(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp15(double p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
             // Imp1 uses the same push call for float, so float and double callbacks reach Lua in
             // the same form.
-            Obf_T.Obf_TF.Obf_OBC(L, p0);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp16(int p0, bool p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
-            Obf_T.Obf_TF.Obf_pBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
+            XLua.LuaDLL.Lua.lua_pushboolean(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp17(long p0, bool p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_gcC(L, p0);
-            Obf_T.Obf_TF.Obf_pBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushint64(L, p0);
+            XLua.LuaDLL.Lua.lua_pushboolean(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp18(float p0, bool p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_OBC(L, p0);
-            Obf_T.Obf_TF.Obf_pBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p0);
+            XLua.LuaDLL.Lua.lua_pushboolean(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp19(Velrozo.Common.Micro.RpcStatus p0, byte[] p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
             // The RpcStatus goes through the translator. The byte[] after it uses a direct push
             // call of its own.
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
-            Obf_T.Obf_TF.Obf_SBC(L, p1);
+            luaEnv.translator.Push(L, p0);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp20(Velrozo.Common.Micro.RpcStatus p0, long p1, long p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
-            Obf_T.Obf_TF.Obf_gcC(L, p1);
-            Obf_T.Obf_TF.Obf_gcC(L, p2);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            luaEnv.translator.Push(L, p0);
+            XLua.LuaDLL.Lua.lua_pushint64(L, p1);
+            XLua.LuaDLL.Lua.lua_pushint64(L, p2);
             PCall(L, 3, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp21(UnityEngine.Transform p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            luaEnv.translator.Push(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp22(UnityEngine.Transform p0, int p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
-            Obf_T.Obf_TF.Obf_PBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            luaEnv.translator.Push(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp23(int p0, int p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
-            Obf_T.Obf_TF.Obf_PBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp24(UnityEngine.Transform p0, UnityEngine.Vector2 p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
-            translator.Obf_EVA(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
+            translator.Push(L, p0);
             // Vector2 is pushed by a dedicated helper that takes the translator, not by the
             // translator's general push.
-            Obf_R.Obf_GF.Obf_yxc(translator, L, p1);
+            XLua.ValuePusher.PushVector2(translator, L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public double __Gen_Delegate_Imp25(double p0, double p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_OBC(L, p0);
-            Obf_T.Obf_TF.Obf_OBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p0);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p1);
             PCall(L, 2, 1, errFunc);
             double result;
-            result = Obf_T.Obf_TF.Obf_kBC(L, errFunc + 1);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = XLua.LuaDLL.Lua.lua_tonumber(L, errFunc + 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
         public bool __Gen_Delegate_Imp26()
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
             PCall(L, 0, 1, errFunc);
             bool result;
-            result = Obf_T.Obf_TF.Obf_LBC(L, errFunc + 1);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = XLua.LuaDLL.Lua.lua_toboolean(L, errFunc + 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
         public bool __Gen_Delegate_Imp27(string p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_QBC(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p0);
             PCall(L, 1, 1, errFunc);
             bool result;
-            result = Obf_T.Obf_TF.Obf_LBC(L, errFunc + 1);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = XLua.LuaDLL.Lua.lua_toboolean(L, errFunc + 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
         public void __Gen_Delegate_Imp28(UnityEngine.Vector2 p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_GF.Obf_yxc(Obf_blA.Obf_DlA, L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ValuePusher.PushVector2(luaEnv.translator, L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp29(UnityEngine.Vector3 p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
             // Vector3 has its own helper. Imp30 and Imp31 through Imp33 use it as well.
-            Obf_R.Obf_GF.Obf_Zxc(Obf_blA.Obf_DlA, L, p0);
+            XLua.ValuePusher.PushVector3(luaEnv.translator, L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp30(UnityEngine.Vector3 p0, UnityEngine.Vector2 p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
-            Obf_R.Obf_GF.Obf_Zxc(translator, L, p0);
-            Obf_R.Obf_GF.Obf_yxc(translator, L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
+            XLua.ValuePusher.PushVector3(translator, L, p0);
+            XLua.ValuePusher.PushVector2(translator, L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp31(UnityEngine.Vector3 p0, Game.Collider.CP_ColliderBase p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
-            Obf_R.Obf_GF.Obf_Zxc(translator, L, p0);
-            translator.Obf_EVA(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
+            XLua.ValuePusher.PushVector3(translator, L, p0);
+            translator.Push(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp32(UnityEngine.Vector3 p0, Game.Collider.CP_ColliderBase p1, bool p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
-            Obf_R.Obf_GF.Obf_Zxc(translator, L, p0);
-            translator.Obf_EVA(L, p1);
-            Obf_T.Obf_TF.Obf_pBC(L, p2);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
+            XLua.ValuePusher.PushVector3(translator, L, p0);
+            translator.Push(L, p1);
+            XLua.LuaDLL.Lua.lua_pushboolean(L, p2);
             PCall(L, 3, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp33(UnityEngine.Vector3 p0, Game.Collider.CP_ColliderBase p1, bool p2, UnityEngine.Vector3 p3)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
-            Obf_R.Obf_GF.Obf_Zxc(translator, L, p0);
-            translator.Obf_EVA(L, p1);
-            Obf_T.Obf_TF.Obf_pBC(L, p2);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
+            XLua.ValuePusher.PushVector3(translator, L, p0);
+            translator.Push(L, p1);
+            XLua.LuaDLL.Lua.lua_pushboolean(L, p2);
             // The second Vector3 is pushed last, after the collider and the bool, to match the
             // parameter order. The count of 4 covers all four pushes.
-            Obf_R.Obf_GF.Obf_Zxc(translator, L, p3);
+            XLua.ValuePusher.PushVector3(translator, L, p3);
             PCall(L, 4, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public UnityEngine.Vector3 __Gen_Delegate_Imp34()
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
             PCall(L, 0, 1, errFunc);
             UnityEngine.Vector3 result;
             // The Vector3 result is filled through a generic out-parameter read at errFunc + 1,
             // not by a cast.
-            translator.Obf_yvA<UnityEngine.Vector3>(L, errFunc + 1, out result);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            translator.Get<UnityEngine.Vector3>(L, errFunc + 1, out result);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
         public void __Gen_Delegate_Imp35(UnityEngine.Collider p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            luaEnv.translator.Push(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp36(ulong p0, UnityEngine.Transform p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
             // ulong uses its own push call, separate from the one used for long.
-            Obf_T.Obf_TF.Obf_GcC(L, p0);
-            translator.Obf_EVA(L, p1);
+            XLua.LuaDLL.Lua.lua_pushuint64(L, p0);
+            translator.Push(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp37(int p0, ulong p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
-            Obf_T.Obf_TF.Obf_GcC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
+            XLua.LuaDLL.Lua.lua_pushuint64(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp38(ulong p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_GcC(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushuint64(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp39(int p0, int p1, bool p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
-            Obf_T.Obf_TF.Obf_PBC(L, p1);
-            Obf_T.Obf_TF.Obf_pBC(L, p2);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p1);
+            XLua.LuaDLL.Lua.lua_pushboolean(L, p2);
             PCall(L, 3, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp40(bool p0, UnityEngine.Color p1, float p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
-            Obf_T.Obf_TF.Obf_pBC(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
+            XLua.LuaDLL.Lua.lua_pushboolean(L, p0);
             // Color has its own helper that takes the translator, placed between the two primitive
             // pushes.
-            Obf_R.Obf_GF.Obf_CXc(translator, L, p1);
-            Obf_T.Obf_TF.Obf_OBC(L, p2);
+            XLua.ValuePusher.PushColor(translator, L, p1);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p2);
             PCall(L, 3, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp41(int p0, long p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
-            Obf_T.Obf_TF.Obf_gcC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
+            XLua.LuaDLL.Lua.lua_pushint64(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp42(System.Nullable<int> p0, System.Nullable<long> p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
             // Nullable values go through the object push, so a value without HasValue is boxed as
             // null.
-            translator.Obf_CVA(L, p0);
-            translator.Obf_CVA(L, p1);
+            translator.PushAny(L, p0);
+            translator.PushAny(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp43(string p0, int p1, int p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_QBC(L, p0);
-            Obf_T.Obf_TF.Obf_PBC(L, p1);
-            Obf_T.Obf_TF.Obf_PBC(L, p2);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p1);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p2);
             PCall(L, 3, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp44(string p0, float p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_QBC(L, p0);
-            Obf_T.Obf_TF.Obf_OBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p0);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp45(int p0, int p1, int p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
-            Obf_T.Obf_TF.Obf_PBC(L, p1);
-            Obf_T.Obf_TF.Obf_PBC(L, p2);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p1);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p2);
             PCall(L, 3, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp46(int p0, int p1, float p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
-            Obf_T.Obf_TF.Obf_PBC(L, p1);
-            Obf_T.Obf_TF.Obf_OBC(L, p2);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p1);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p2);
             PCall(L, 3, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp47(int p0, int p1, float p2, int p3)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
-            Obf_T.Obf_TF.Obf_PBC(L, p1);
-            Obf_T.Obf_TF.Obf_OBC(L, p2);
-            Obf_T.Obf_TF.Obf_PBC(L, p3);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p1);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p2);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p3);
             PCall(L, 4, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp48(float p0, float p1, float p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_OBC(L, p0);
-            Obf_T.Obf_TF.Obf_OBC(L, p1);
-            Obf_T.Obf_TF.Obf_OBC(L, p2);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p0);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p1);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p2);
             PCall(L, 3, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp49(int p0, float p1, float p2, float p3)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
-            Obf_T.Obf_TF.Obf_OBC(L, p1);
-            Obf_T.Obf_TF.Obf_OBC(L, p2);
-            Obf_T.Obf_TF.Obf_OBC(L, p3);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p1);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p2);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p3);
             PCall(L, 4, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp50(bool p0, bool p1, string p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_pBC(L, p0);
-            Obf_T.Obf_TF.Obf_pBC(L, p1);
-            Obf_T.Obf_TF.Obf_QBC(L, p2);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushboolean(L, p0);
+            XLua.LuaDLL.Lua.lua_pushboolean(L, p1);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p2);
             PCall(L, 3, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp51(float p0, float p1, string p2, string p3)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_OBC(L, p0);
-            Obf_T.Obf_TF.Obf_OBC(L, p1);
-            Obf_T.Obf_TF.Obf_QBC(L, p2);
-            Obf_T.Obf_TF.Obf_QBC(L, p3);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p0);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p1);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p2);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p3);
             PCall(L, 4, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp52(string p0, string p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_QBC(L, p0);
-            Obf_T.Obf_TF.Obf_QBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p0);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp53(int p0, byte[] p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
-            Obf_T.Obf_TF.Obf_SBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp54(bool p0, byte[] p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_pBC(L, p0);
-            Obf_T.Obf_TF.Obf_SBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushboolean(L, p0);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp55(string p0, byte[] p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_QBC(L, p0);
-            Obf_T.Obf_TF.Obf_SBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p0);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp56(string p0, long p1, long p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_QBC(L, p0);
-            Obf_T.Obf_TF.Obf_gcC(L, p1);
-            Obf_T.Obf_TF.Obf_gcC(L, p2);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p0);
+            XLua.LuaDLL.Lua.lua_pushint64(L, p1);
+            XLua.LuaDLL.Lua.lua_pushint64(L, p2);
             PCall(L, 3, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp57(long p0, long p1, long p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_gcC(L, p0);
-            Obf_T.Obf_TF.Obf_gcC(L, p1);
-            Obf_T.Obf_TF.Obf_gcC(L, p2);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushint64(L, p0);
+            XLua.LuaDLL.Lua.lua_pushint64(L, p1);
+            XLua.LuaDLL.Lua.lua_pushint64(L, p2);
             PCall(L, 3, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp58(string p0, int p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_QBC(L, p0);
-            Obf_T.Obf_TF.Obf_PBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp59(string p0, int p1, string p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_QBC(L, p0);
-            Obf_T.Obf_TF.Obf_PBC(L, p1);
-            Obf_T.Obf_TF.Obf_QBC(L, p2);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p1);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p2);
             PCall(L, 3, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp60(int p0, float p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
-            Obf_T.Obf_TF.Obf_OBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
+            XLua.LuaDLL.Lua.lua_pushnumber(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp61(RD_Gfx p0, long p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
-            Obf_T.Obf_TF.Obf_gcC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            luaEnv.translator.Push(L, p0);
+            XLua.LuaDLL.Lua.lua_pushint64(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp62(UILayoutPlugin p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            luaEnv.translator.Push(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp63(bool p0, string p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_pBC(L, p0);
-            Obf_T.Obf_TF.Obf_QBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushboolean(L, p0);
+            XLua.LuaDLL.Lua.lua_pushstring(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp64(Obf_u.Obf_tg p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            luaEnv.translator.Push(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public bool __Gen_Delegate_Imp65(UnityEngine.Vector2 p0, UnityEngine.Camera p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
-            Obf_R.Obf_GF.Obf_yxc(translator, L, p0);
-            translator.Obf_EVA(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
+            XLua.ValuePusher.PushVector2(translator, L, p0);
+            translator.Push(L, p1);
             PCall(L, 2, 1, errFunc);
             bool result;
-            result = Obf_T.Obf_TF.Obf_LBC(L, errFunc + 1);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = XLua.LuaDLL.Lua.lua_toboolean(L, errFunc + 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
         public bool __Gen_Delegate_Imp66(long p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_gcC(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushint64(L, p0);
             PCall(L, 1, 1, errFunc);
             bool result;
-            result = Obf_T.Obf_TF.Obf_LBC(L, errFunc + 1);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = XLua.LuaDLL.Lua.lua_toboolean(L, errFunc + 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
         public int __Gen_Delegate_Imp67(long p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_gcC(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.lua_pushint64(L, p0);
             PCall(L, 1, 1, errFunc);
             int result;
-            result = Obf_T.Obf_TF.Obf_KBC(L, errFunc + 1);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = XLua.LuaDLL.Lua.xlua_tointeger(L, errFunc + 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
         public int __Gen_Delegate_Imp68(int p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
             PCall(L, 1, 1, errFunc);
             int result;
-            result = Obf_T.Obf_TF.Obf_KBC(L, errFunc + 1);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = XLua.LuaDLL.Lua.xlua_tointeger(L, errFunc + 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
         public void __Gen_Delegate_Imp69(int p0, int p1, int p2, int p3)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
-            Obf_T.Obf_TF.Obf_PBC(L, p1);
-            Obf_T.Obf_TF.Obf_PBC(L, p2);
-            Obf_T.Obf_TF.Obf_PBC(L, p3);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p1);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p2);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p3);
             PCall(L, 4, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp70(RD_Gfx p0, int p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
-            Obf_T.Obf_TF.Obf_PBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            luaEnv.translator.Push(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public bool __Gen_Delegate_Imp71(char p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
             // A char converts implicitly to int, so this is the int push and Lua receives the
             // character's code. For example, 'A' arrives as 65.
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
             PCall(L, 1, 1, errFunc);
             bool result;
-            result = Obf_T.Obf_TF.Obf_LBC(L, errFunc + 1);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = XLua.LuaDLL.Lua.lua_toboolean(L, errFunc + 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
         public void __Gen_Delegate_Imp72(UI_TouchEvent.UITouchEventData p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            luaEnv.translator.Push(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp73(UI_TouchEvent.UITouchEventData p0, UI_TouchEvent.UITouchEventData p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
-            translator.Obf_EVA(L, p0);
-            translator.Obf_EVA(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
+            translator.Push(L, p0);
+            translator.Push(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public bool __Gen_Delegate_Imp74(int p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_T.Obf_TF.Obf_PBC(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p0);
             PCall(L, 1, 1, errFunc);
             bool result;
-            result = Obf_T.Obf_TF.Obf_LBC(L, errFunc + 1);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            result = XLua.LuaDLL.Lua.lua_toboolean(L, errFunc + 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
             return result;
         }
 
         public void __Gen_Delegate_Imp75(DORBENO.VersionNotice p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            luaEnv.translator.Push(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp76(DORBENO.VersionNotice p0, int p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
-            Obf_T.Obf_TF.Obf_PBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            luaEnv.translator.Push(L, p0);
+            XLua.LuaDLL.Lua.xlua_pushinteger(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp77(string[] p0, System.Collections.Generic.List<uint> p1, System.Collections.Generic.List<uint> p2)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
             // The array and both lists are pushed through the translator as whole objects, not
             // spread into separate arguments.
-            translator.Obf_EVA(L, p0);
-            translator.Obf_EVA(L, p1);
-            translator.Obf_EVA(L, p2);
+            translator.Push(L, p0);
+            translator.Push(L, p1);
+            translator.Push(L, p2);
             PCall(L, 3, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp78(UnityEngine.Transform p0, bool p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
-            Obf_T.Obf_TF.Obf_pBC(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            luaEnv.translator.Push(L, p0);
+            XLua.LuaDLL.Lua.lua_pushboolean(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp79(Dependency.SDK.ISDKInterface.MetaAccountBindChannels p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_blA.Obf_DlA.Obf_EVA(L, p0);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            luaEnv.translator.Push(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp80(object p0, object p1)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
-            Obf_R.Obf_sf translator = Obf_blA.Obf_DlA;
-            translator.Obf_CVA(L, p0);
-            translator.Obf_CVA(L, p1);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
+            XLua.ObjectTranslator translator = luaEnv.translator;
+            translator.PushAny(L, p0);
+            translator.PushAny(L, p1);
             PCall(L, 2, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         public void __Gen_Delegate_Imp81(object p0)
         {
-            System.IntPtr L = Obf_blA.Obf_a;
-            int errFunc = Obf_T.Obf_TF.Obf_FBC(L, errorFuncRef, Obf_AlA);
+            System.IntPtr L = luaEnv.L;
+            int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
             // Same object push as Imp80, with one argument instead of two.
-            Obf_blA.Obf_DlA.Obf_CVA(L, p0);
+            luaEnv.translator.PushAny(L, p0);
             PCall(L, 1, 0, errFunc);
-            Obf_T.Obf_TF.Obf_TbC(L, errFunc - 1);
+            XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
         /// <summary>

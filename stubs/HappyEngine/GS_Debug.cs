@@ -1,10 +1,14 @@
 // Stand-in for the in-house engine's logger: messages go to UnityEngine.Debug.
+using System;
 using UnityEngine;
 
 namespace HappyEngine
 {
     public static class GS_Debug
     {
+        // Where messages from outside C# (the Lua side) go; the program may point it elsewhere.
+        public static Action<LogType, string> LogExternal = (type, message) => LogFormat(type, false, message);
+
         public static void LogError(string message) => Debug.LogError(message);
 
         public static void LogFormat(LogType type, bool force, string format, params object[] args)

@@ -19,6 +19,12 @@ namespace UnityEngine
         HideAndDontSave = 61
     }
 
+    public enum FindObjectsInactive
+    {
+        Exclude,
+        Include
+    }
+
     public enum FindObjectsSortMode
     {
         None,
@@ -128,14 +134,16 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
         public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object => FindObjectsOfType<T>();
+        public static T[] FindObjectsByType<T>(FindObjectsInactive findObjectsInactive, FindObjectsSortMode sortMode) where T : Object
+            => FindObjectsOfType<T>(findObjectsInactive == FindObjectsInactive.Include);
 
-        // Objects of active GameObjects, in creation order.
-        public static T[] FindObjectsOfType<T>() where T : Object
+        // Objects of active GameObjects (or of all, with includeInactive), in creation order.
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
         {
             var found = new List<T>();
             foreach (GameObject go in EngineLoop.Objects)
             {
-                if (!go.activeInHierarchy)
+                if (!includeInactive && !go.activeInHierarchy)
                     continue;
                 if (go is T g)
                     found.Add(g);

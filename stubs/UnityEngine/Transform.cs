@@ -183,7 +183,80 @@ namespace UnityEngine
         }
     }
 
+    // A rectangle in its parent's space: the anchors (fractions of the parent rectangle), the size
+    // beyond them and the pivot place it; the transform's local position follows anchoredPosition.
     public class RectTransform : Transform
     {
+        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+
+        public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
+
+        Rect ParentRect => parent is RectTransform p ? p.rect : new Rect(0, 0, 0, 0);
+
+        public Rect rect
+        {
+            get
+            {
+                Rect parentRect = ParentRect;
+                var size = new Vector2(sizeDelta.x + parentRect.width * (anchorMax.x - anchorMin.x), sizeDelta.y + parentRect.height * (anchorMax.y - anchorMin.y));
+                return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
+            }
+        }
+
+        // Where the anchors put the pivot in the parent's space, before anchoredPosition.
+        Vector2 AnchorReference
+        {
+            get
+            {
+                Rect parentRect = ParentRect;
+                return new Vector2(parentRect.x + parentRect.width * Mathf.Lerp(anchorMin.x, anchorMax.x, pivot.x),
+                    parentRect.y + parentRect.height * Mathf.Lerp(anchorMin.y, anchorMax.y, pivot.y));
+            }
+        }
+
+        public Vector2 anchoredPosition
+        {
+            get
+            {
+                Vector2 reference = AnchorReference;
+                return new Vector2(localPosition.x - reference.x, localPosition.y - reference.y);
+            }
+            set
+            {
+                Vector2 reference = AnchorReference;
+                localPosition = new Vector3(value.x + reference.x, value.y + reference.y, localPosition.z);
+            }
+        }
+    }
+
+    public static class RectTransformUtility
+    {
+        // The screen point on the rectangle's plane, in its local space: seen through the camera, or
+        // straight on (overlay) without one. False when the camera's ray misses the plane.
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = Vector2.zero;
+            Vector3 world;
+            if (cam == null)
+                world = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
+            else
+            {
+                Vector3 origin = cam.transform.position;
+                Vector3 direction = cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 1f)) - origin;
+                Vector3 normal = rect.rotation * Vector3.forward;
+                float denominator = Vector3.Dot(normal, direction);
+                if (Mathf.Abs(denominator) < 1e-6f)
+                    return false;
+                float distance = Vector3.Dot(normal, rect.position - origin) / denominator;
+                if (distance < 0)
+                    return false;
+                world = origin + direction * distance;
+            }
+            Vector3 local = rect.InverseTransformPoint(world);
+            localPoint = new Vector2(local.x, local.y);
+            return true;
+        }
     }
 }

@@ -79,6 +79,8 @@ namespace XLua
             return value;
         }
 
+        public void Get<TKey, TValue>(TKey key, out TValue value) => value = Get<TKey, TValue>(key);
+
         public void Set<TKey, TValue>(TKey key, TValue value)
         {
             IntPtr L = luaEnv.L;

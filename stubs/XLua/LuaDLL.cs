@@ -12,7 +12,7 @@ namespace XLua.LuaDLL
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     public delegate int lua_CSFunction(IntPtr L);
 
-    public static class Lua
+    public static partial class Lua
     {
         const string LIBNAME = "lua54";
         const int LUA_MULTRET = -1;

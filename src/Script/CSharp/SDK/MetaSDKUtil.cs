@@ -30,7 +30,7 @@ namespace Script.CSharp.SDK
         }
         const string NativeLibName = "native-lib";
         private const long WtLoginHttpFailedErrorCode = 10630000002L;
-        Obf_R.Obf_ff _gameLogicComp;
+        XLua.LuaTable _gameLogicComp;
 
         private bool _bIsInitialized = false;
         private int _province = -1;
@@ -279,13 +279,13 @@ namespace Script.CSharp.SDK
             return _bIsSdkInit;
         }
 
-        private Obf_R.Obf_ff ScriptsHotfix()
+        private XLua.LuaTable ScriptsHotfix()
         {
             // The GameLogic table is looked up once and cached until a login call clears it.
             if (_gameLogicComp == null)
             {
                 var script = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv();
-                _gameLogicComp = script.Global.Get<Obf_R.Obf_ff>("GameLogic");
+                _gameLogicComp = script.Global.Get<XLua.LuaTable>("GameLogic");
             }
             return _gameLogicComp;
         }

@@ -1,0 +1,9 @@
+// Stand-in for the in-house launcher's configuration (HappyEngine.Runtime.NewRuntimeSystem): this
+// program is built without a build configuration, so every key reads as its default.
+namespace HappyEngine.Runtime.NewRuntimeSystem
+{
+    public static class LauncherConfig
+    {
+        public static T GetBuildConfig<T>(string key, T defaultValue) => defaultValue;
+    }
+}

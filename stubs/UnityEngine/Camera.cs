@@ -1,0 +1,54 @@
+// Stand-in for UnityEngine.Camera: a pinhole (or orthographic) projection from the camera's
+// transform onto the screen; nothing is rendered.
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public float fieldOfView { get; set; } = 60f;
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
+        public int pixelWidth => Screen.width;
+        public int pixelHeight => Screen.height;
+        public float aspect => (float)pixelWidth / pixelHeight;
+
+        // Half the view's height at distance z in front of the camera.
+        float HalfHeight(float z) => orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float h = HalfHeight(local.z);
+            if (h == 0)
+                return new Vector3(0.5f, 0.5f, local.z);
+            return new Vector3(local.x / (h * aspect) * 0.5f + 0.5f, local.y / h * 0.5f + 0.5f, local.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 v = WorldToViewportPoint(position);
+            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            float h = HalfHeight(position.z);
+            var local = new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z);
+            return transform.position + transform.rotation * local;
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
+    }
+
+    // The display: a window of the standalone player's default size.
+    public static class Screen
+    {
+        public static int width => 1920;
+        public static int height => 1080;
+    }
+
+    // No input device is attached, so the pointer stays at the screen's origin.
+    public static class Input
+    {
+        public static Vector3 mousePosition => Vector3.zero;
+    }
+}
