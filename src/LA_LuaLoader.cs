@@ -20,6 +20,8 @@ public class LA_LuaLoader
 
     public static void RemoveCache(string fileName)
     {
+        // Cache keys are normalised names, so the name is normalised the same way first.
+        NormalizeLuaName(ref fileName);
         if (!s_luaBytesCache.ContainsKey(fileName))
             return;
         s_luaBytesCache.Remove(fileName);
@@ -64,11 +66,7 @@ public class LA_LuaLoader
         return null;
     }
 
-    /// <summary>
-    /// Normalises the name to its last path segment, so "ui.login.lua" and "Lua/ui/login" both
-    /// become "login"; files sharing a final name in different folders share one cache entry.
-    /// </summary>
-    public static byte[] ReadLuaBytes(ref string fileName)
+    private static void NormalizeLuaName(ref string fileName)
     {
         if (fileName.EndsWith(".lua"))
             fileName = fileName.Replace(".lua", "");
@@ -86,6 +84,15 @@ public class LA_LuaLoader
             fileName = arr[arr.Length - 1];
         }
 
+    }
+
+    /// <summary>
+    /// Normalises the name to its last path segment, so "ui.login.lua" and "Lua/ui/login" both
+    /// become "login"; files sharing a final name in different folders share one cache entry.
+    /// </summary>
+    public static byte[] ReadLuaBytes(ref string fileName)
+    {
+        NormalizeLuaName(ref fileName);
         // Returning null for this name makes the lookup fall through to the next loader without
         // touching the resource system.
         if (fileName.Contains("emmy_core"))

@@ -1214,16 +1214,14 @@ namespace Obf_Q
                 Directory.CreateDirectory(directory);
             }
             
-            using (StringWriter stringWriter = new StringWriter()) {
-                using (System.Xml.XmlWriter xmlWriter = System.Xml.XmlWriter.Create(stringWriter, new System.Xml.XmlWriterSettings {
-                    Indent = true,
-                    IndentChars = "  ",
-                    Encoding = Encoding.UTF8
-                })) {
-                    doc.Save(xmlWriter);
-                    // Encoding.UTF8 here writes a byte order mark at the start of the file.
-                    File.WriteAllText(filePath, stringWriter.ToString(), Encoding.UTF8);
-                }
+            // Written straight to the file, so the declared encoding is the file's; Encoding.UTF8
+            // writes a byte order mark at the start of the file.
+            using (System.Xml.XmlWriter xmlWriter = System.Xml.XmlWriter.Create(filePath, new System.Xml.XmlWriterSettings {
+                Indent = true,
+                IndentChars = "  ",
+                Encoding = Encoding.UTF8
+            })) {
+                doc.Save(xmlWriter);
             }
         }
         

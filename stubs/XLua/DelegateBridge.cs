@@ -40,22 +40,31 @@ namespace XLua
             var ps = invoke.GetParameters().Select(p => Expression.Parameter(p.ParameterType, p.Name)).ToArray();
             if (ps.Any(p => p.IsByRef))
                 throw new InvalidCastException("no bridge for " + delegateType + " (ref or out parameters)");
+            var parameters = invoke.GetParameters();
+            bool spreadLast = parameters.Length > 0 && parameters[parameters.Length - 1].IsDefined(typeof(ParamArrayAttribute), false);
             Expression body = Expression.Call(Expression.Constant(this), typeof(DelegateBridge).GetMethod(nameof(InvokeWith), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance),
                 Expression.NewArrayInit(typeof(object), ps.Select(p => Expression.Convert(p, typeof(object)))),
-                Expression.Constant(invoke.ReturnType));
+                Expression.Constant(invoke.ReturnType), Expression.Constant(spreadLast));
             if (invoke.ReturnType != typeof(void))
                 body = Expression.Convert(body, invoke.ReturnType);
             return Expression.Lambda(delegateType, body, ps).Compile();
         }
 
-        object InvokeWith(object[] args, Type returnType)
+        // A params array at the end goes to Lua as separate arguments.
+        object InvokeWith(object[] args, Type returnType, bool spreadLast)
         {
             IntPtr L = luaEnv.L;
             int errFunc = LuaAPI.pcall_prepare(L, errorFuncRef, luaReference);
-            foreach (object arg in args)
+            var values = args.ToList();
+            if (spreadLast && values[values.Count - 1] is Array rest)
+            {
+                values.RemoveAt(values.Count - 1);
+                values.AddRange(rest.Cast<object>());
+            }
+            foreach (object arg in values)
                 luaEnv.translator.PushAny(L, arg);
             bool returns = returnType != typeof(void);
-            PCall(L, args.Length, returns ? 1 : 0, errFunc);
+            PCall(L, values.Count, returns ? 1 : 0, errFunc);
             object result = returns ? luaEnv.translator.GetObject(L, errFunc + 1, returnType) : null;
             LuaAPI.lua_settop(L, errFunc - 1);
             return result;
