@@ -53,7 +53,7 @@ public class LA_LuaComponent : MonoBehaviour
         // that created the instance.
         if (Lua == null)
         {
-            Lua = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLua();
+            Lua = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv();
         }
 
         if (Lua == null)
@@ -64,7 +64,7 @@ public class LA_LuaComponent : MonoBehaviour
 
         // The class is looked up by the configured short path; an empty or wrong path ends here
         // with a null instance.
-        var tClass = LA_Utils.ToLuaTable(SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaClass(m_kLuaFileShortPath));
+        var tClass = LA_Utils.GetFirstTable(SingletonMonoBehaviour<LA_LuaManager>.Instance.DoRequire(m_kLuaFileShortPath));
         if (tClass == null)
         {
             LuaLogger("Lua Component fail,lua file:" + m_kLuaFileShortPath + "  game object:" + name);
@@ -81,7 +81,7 @@ public class LA_LuaComponent : MonoBehaviour
 
         // The Lua constructor receives the object name and the GameObject, and its first return
         // value is taken as the instance table.
-        return LA_Utils.ToLuaTable(newFun.Call(name, gameObject));
+        return LA_Utils.GetFirstTable(newFun.Call(name, gameObject));
     }
 
     public LuaTable GetLuaClass()
@@ -167,8 +167,8 @@ public class LA_LuaComponent : MonoBehaviour
             return;
         }
 
-        var pLua = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLua();
-        if (m_kSelfTable != null && Lua != null && pLua != null && pLua == Lua && pLua.luaEnv != null)
+        var pLua = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv();
+        if (m_kSelfTable != null && Lua != null && pLua != null && pLua == Lua && pLua.L != IntPtr.Zero)
         {
             m_kSelfTable.Dispose();
         }
