@@ -1455,6 +1455,12 @@ namespace XLua
                 return new Dependency.SDK.ISDKInterface.GetBindChannelCallback(__Gen_Delegate_Imp79);
             }
 
+            // UT_ResourceLoadManager.LoadSceneResAsync takes its callback as an Action<object>.
+            if (type == typeof(System.Action<object>))
+            {
+                return new System.Action<object>(__Gen_Delegate_Imp81);
+            }
+
             // Any type not listed here gives null, and no forwarder is created. A new delegate
             // type needs its own branch above, plus a forwarder whose push order and PCall counts
             // match it.
