@@ -1,6 +1,5 @@
 using HappyEngine.Base;
 using UnityEngine;
-using HappyEngine.Resource;
 
 /// <summary>
 /// Reference-counted handle for one asset loaded by HUD; ResID -1 means not loaded, or already

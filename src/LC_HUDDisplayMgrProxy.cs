@@ -1,6 +1,5 @@
 using HappyEngine.Base;
 using UnityEngine;
-using HappyEngine.Resource;
 
 /// <summary>
 /// Gives HUD_DisplayMgr its nodes, cameras and a reference-counted resource loader, and splits HUD
@@ -134,7 +133,7 @@ public class LC_HUDDisplayMgrProxy : SingletonMonoBehaviour<LC_HUDDisplayMgrProx
     public void UpdateHUDScale()
     {
         Camera mainCamera = SingletonMonoBehaviour<LC_WorldManager>.Instance.m_kMainCamera;
-        Transform playerTrans = SingletonMonoBehaviour<LC_WorldManager>.Instance.GetPlayerHUDAnchor();
+        Transform playerTrans = SingletonMonoBehaviour<LC_WorldManager>.Instance.GetPlayerInFocus();
 
         if (mainCamera == null || playerTrans == null)
             return;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HappyEngine.Resource;
 using HappyEngine.Base;
 
 public class LC_HUDHandle

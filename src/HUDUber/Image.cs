@@ -1,8 +1,6 @@
 using Unity.Collections.LowLevel.Unsafe;
 using UnityEngine;
-using Google.Protobuf.WellKnownTypes;
 using Unity.Collections;
-using MSDFSetting;
 using System;
 namespace HUDUber
 {

@@ -1,5 +1,4 @@
 using HappyEngine.Base;
-using HappyEngine.Resource;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -56,7 +55,7 @@ namespace HUDUber
 
             // The name map fills only when this callback runs; until then PlayAnim ignores every
             // name.
-            UT_ResourceLoadManager.Instance.LoadResource("meshuianimconfig.asset", 7, (obj) =>
+            UT_ResourceLoadManager.Instance.BaseLoadUObject("meshuianimconfig.asset", 7, (obj) =>
             {
                 MeshUIAnimConfig config = obj as MeshUIAnimConfig;
                 if (config)

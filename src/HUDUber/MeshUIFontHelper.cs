@@ -96,7 +96,7 @@ namespace HUDUber
             m_kCharToFondIdx = new Dictionary<char, byte>();
             m_kMeshRender = kMeshRender;
             //设置文本字体
-            UT_ResourceLoadManager.Instance.LoadAssetAsync("sdf font.asset", 7, (tmpFont) =>
+            UT_ResourceLoadManager.Instance.BaseLoadUObject("sdf font.asset", 7, (tmpFont) =>
             {
                 SdfFont ttfFont = tmpFont != null ? tmpFont as SdfFont : null;
                 if (ttfFont != null)
@@ -129,7 +129,7 @@ namespace HUDUber
             // always has a map to clear.
             m_kSDFCfgName_IndexMap = new Dictionary<string, int>();
             //加载SDF配置
-            UT_ResourceLoadManager.Instance.LoadAssetAsync("sdftextconfig.asset", 7, (obj) =>
+            UT_ResourceLoadManager.Instance.BaseLoadUObject("sdftextconfig.asset", 7, (obj) =>
             {
                 SDFTextConfig SDFTextConfig = obj as SDFTextConfig;
                 if (SDFTextConfig)

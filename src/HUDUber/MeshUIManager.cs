@@ -501,7 +501,7 @@ namespace HUDUber
         public float GetScaleWithCameraDist()
         {
             Vector3 camWorldPos = m_kMainCamera.transform.position;
-            Transform lookAtTarget = SingletonMonoBehaviour<LC_WorldManager>.Instance.GetLookAtTarget();
+            Transform lookAtTarget = SingletonMonoBehaviour<LC_WorldManager>.Instance.GetPlayerInFocus();
             // Ratio of FOV tangents times baseScale over the camera-to-target distance, e.g. at a
             // 50 degree FOV and a distance of 110 it gives about 0.233 * 55 / 110 * 0.5 / 0.466,
             // roughly 0.25; a zero distance divides by zero.
@@ -517,7 +517,7 @@ namespace HUDUber
             // then refreshes positions and scales for the job that OnDraw starts.
             if (!IsReady()) return;
 
-            var trackTarget = SingletonMonoBehaviour<LC_WorldManager>.Instance.GetLookAtTarget();
+            var trackTarget = SingletonMonoBehaviour<LC_WorldManager>.Instance.GetPlayerInFocus();
             if (trackTarget == null)
             {
                 // With no look-at target nothing is drawn; the mesh is cleared only if it holds
@@ -699,7 +699,7 @@ namespace HUDUber
                 MainCameraVP = m_kMainCamera.projectionMatrix * m_kMainCamera.worldToCameraMatrix;
                 Vector2 rtHalf = m_kCanvasRect.sizeDelta / 2;
 
-                var trackTarget = SingletonMonoBehaviour<LC_WorldManager>.Instance.GetLookAtTarget();
+                var trackTarget = SingletonMonoBehaviour<LC_WorldManager>.Instance.GetPlayerInFocus();
                 if (trackTarget == null)
                 {
                     if (m_kMesh.vertexCount > 0)
@@ -884,7 +884,7 @@ namespace HUDUber
             
             // Loading is chained: the background texture and prefabs are requested only after the
             // config arrives, because their paths come from it.
-            UT_ResourceLoadManager.Instance.LoadAsset(CONFIG_PATH, 7, new Action<UnityEngine.Object>((obj) =>
+            UT_ResourceLoadManager.Instance.BaseLoadUObject(CONFIG_PATH, 7, new Action<UnityEngine.Object>((obj) =>
             {
                 m_kConfig = obj as MeshUIConfig;
                 if (m_kConfig)

@@ -4,7 +4,6 @@ using HappyEngine.Base;
 using HUDUber;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
-using LanguageMain = HUDUber.LanguageMain;
 
 namespace HUDUber
 {

@@ -1,10 +1,6 @@
-using HappyEngine.Runtime.BatchDraw;
 using HappyEngine.Runtime.NewRuntimeSystem;
 using System.Collections.Generic;
-using StageStack;
-using GPUSkinning;
 using HUDUber;
-using ST.Scene;
 using Unity.Burst;
 using Unity.Collections;
 using Unity.Collections.LowLevel.Unsafe;

@@ -10,6 +10,47 @@ namespace UnityEngine
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
         public float aspect => (float)pixelWidth / pixelHeight;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+
+        // World to camera space, which looks down -z as in OpenGL (Unity's convention).
+        public Matrix4x4 worldToCameraMatrix
+        {
+            get
+            {
+                Matrix4x4 m = Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
+                m.m20 = -m.m20; m.m21 = -m.m21; m.m22 = -m.m22; m.m23 = -m.m23;
+                return m;
+            }
+        }
+
+        // Camera space to clip space, OpenGL style (depth -1..1 between the clip planes).
+        public Matrix4x4 projectionMatrix
+        {
+            get
+            {
+                float n = nearClipPlane, f = farClipPlane;
+                var m = new Matrix4x4();
+                if (orthographic)
+                {
+                    m.m00 = 1f / (orthographicSize * aspect);
+                    m.m11 = 1f / orthographicSize;
+                    m.m22 = -2f / (f - n);
+                    m.m23 = -(f + n) / (f - n);
+                    m.m33 = 1f;
+                }
+                else
+                {
+                    float cot = 1f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+                    m.m00 = cot / aspect;
+                    m.m11 = cot;
+                    m.m22 = -(f + n) / (f - n);
+                    m.m23 = -2f * f * n / (f - n);
+                    m.m32 = -1f;
+                }
+                return m;
+            }
+        }
 
         // Half the view's height at distance z in front of the camera.
         float HalfHeight(float z) => orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;

@@ -1,11 +1,26 @@
-// Stand-in for UnityEngine.Renderer and Material (nothing is drawn).
+// Stand-in for UnityEngine.Renderer and Material (nothing is drawn; a material keeps the values set on it).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class Renderer : Component
     {
+        public bool enabled { get; set; } = true;
+        public int sortingLayerID { get; set; }
+        public int sortingOrder { get; set; }
+        public Material sharedMaterial { get; set; }
+        public Bounds bounds { get; set; }
     }
 
     public class Material : Object
     {
+        readonly Dictionary<int, object> m_Values = new Dictionary<int, object>();
+
+        public void SetTexture(int nameID, Texture value) => m_Values[nameID] = value;
+        public Texture GetTexture(int nameID) => m_Values.TryGetValue(nameID, out object v) ? v as Texture : null;
+        public void SetColorArray(int nameID, Color[] values) => m_Values[nameID] = (Color[])values.Clone();
+        public Color[] GetColorArray(int nameID) => m_Values.TryGetValue(nameID, out object v) ? v as Color[] : null;
+        public void SetFloatArray(int nameID, float[] values) => m_Values[nameID] = (float[])values.Clone();
+        public float[] GetFloatArray(int nameID) => m_Values.TryGetValue(nameID, out object v) ? v as float[] : null;
     }
 }

@@ -1,0 +1,18 @@
+/// <summary>
+/// Plain (non-component) singleton of the HUD and map code: one instance per type, made at first
+/// use of singleton.
+/// </summary>
+public class MSingleton<T> where T : class, new()
+{
+    private static T s_kInstance;
+
+    public static T singleton
+    {
+        get
+        {
+            if (s_kInstance == null)
+                s_kInstance = new T();
+            return s_kInstance;
+        }
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in for UnityEngine.Mesh: stores the vertex, uv, colour and index arrays it is given; nothing is drawn.
+using System.Collections.Generic;
+using Unity.Collections;
+
+namespace UnityEngine
+{
+    public enum MeshTopology
+    {
+        Triangles = 0,
+        Quads = 2,
+        Lines = 3,
+        LineStrip = 4,
+        Points = 5
+    }
+
+    public sealed class Mesh : Object
+    {
+        Vector3[] m_Vertices = new Vector3[0];
+        Color[] m_Colors = new Color[0];
+        int[] m_Indices = new int[0];
+        readonly Dictionary<int, Vector4[]> m_UVs = new Dictionary<int, Vector4[]>();
+
+        public int vertexCount => m_Vertices.Length;
+        public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set => m_Vertices = (Vector3[])value.Clone(); }
+        public Color[] colors => (Color[])m_Colors.Clone();
+        public int[] triangles { get => (int[])m_Indices.Clone(); set => m_Indices = (int[])value.Clone(); }
+        public MeshTopology topology { get; private set; }
+        public bool isDynamic { get; private set; }
+
+        public void Clear()
+        {
+            m_Vertices = new Vector3[0];
+            m_Colors = new Color[0];
+            m_Indices = new int[0];
+            m_UVs.Clear();
+        }
+
+        static T[] Slice<T>(NativeArray<T> data, int start, int length) where T : struct
+        {
+            var array = new T[length];
+            for (int i = 0; i < length; i++)
+                array[i] = data[start + i];
+            return array;
+        }
+
+        public void SetVertices(List<Vector3> inVertices) => m_Vertices = inVertices.ToArray();
+        public void SetVertices(NativeArray<Vector3> inVertices, int start, int length) => m_Vertices = Slice(inVertices, start, length);
+        public void SetUVs(int channel, List<Vector4> uvs) => m_UVs[channel] = uvs.ToArray();
+        public void SetColors(List<Color> inColors) => m_Colors = inColors.ToArray();
+        public void SetUVs(int channel, NativeArray<Vector4> uvs, int start, int length) => m_UVs[channel] = Slice(uvs, start, length);
+        public void SetColors(NativeArray<Color> inColors, int start, int length) => m_Colors = Slice(inColors, start, length);
+
+        public void GetUVs(int channel, List<Vector4> uvs)
+        {
+            uvs.Clear();
+            if (m_UVs.TryGetValue(channel, out Vector4[] stored))
+                uvs.AddRange(stored);
+        }
+
+        public void SetIndices(List<int> indices, MeshTopology topology, int submesh)
+        {
+            m_Indices = indices.ToArray();
+            this.topology = topology;
+        }
+
+        public void SetIndices(NativeArray<int> indices, int indicesStart, int indicesLength, MeshTopology topology, int submesh, bool calculateBounds = true, int baseVertex = 0)
+        {
+            m_Indices = Slice(indices, indicesStart, indicesLength);
+            for (int i = 0; i < m_Indices.Length; i++)
+                m_Indices[i] += baseVertex;
+            this.topology = topology;
+        }
+
+        public void MarkDynamic() => isDynamic = true;
+
+        public void MarkModified() { }
+    }
+}
