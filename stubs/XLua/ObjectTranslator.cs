@@ -60,6 +60,8 @@ namespace XLua
         readonly Dictionary<object, int> m_Indexes = new Dictionary<object, int>(ReferenceEqualityComparer.Instance);
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
         Type m_BridgeType;
+        MethodInfo m_ArrayGet, m_ArraySet;
+        bool m_ArrayHooksLooked;
 
         // A type reached through CS: its static members and constructors.
         sealed class StaticType
@@ -355,6 +357,8 @@ end", "xlua_cs");
                 if (LuaAPI.lua_type(L, 2) == LuaTypes.LUA_TNUMBER)
                 {
                     int i = LuaAPI.xlua_tointeger(L, 2);
+                    if (o is Array && ArrayHook(ref m_ArrayGet, o, L, i, 0))
+                        return 1;
                     if (o is IList list)
                     {
                         PushAny(L, list[i]);
@@ -397,6 +401,25 @@ end", "xlua_cs");
             return 0;
         }
 
+        // The generated array accessors (ScriptBridge.ArrayValueAccessor's TryArrayGet/TryArraySet),
+        // when the program has them, read and write typed arrays' elements first.
+        bool ArrayHook(ref MethodInfo hook, object array, IntPtr L, int index, int valueIndex)
+        {
+            if (!m_ArrayHooksLooked)
+            {
+                m_ArrayHooksLooked = true;
+                Type accessor = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("ScriptBridge.ArrayValueAccessor")).FirstOrDefault(t => t != null);
+                m_ArrayGet = accessor?.GetMethod("TryArrayGet", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+                m_ArraySet = accessor?.GetMethod("TryArraySet", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+            }
+            if (hook == null)
+                return false;
+            object[] args = valueIndex == 0
+                ? new object[] { array.GetType(), L, this, array, index }
+                : new object[] { array.GetType(), L, this, array, index, valueIndex };
+            return (bool)hook.Invoke(null, args);
+        }
+
         int NewIndex(IntPtr L)
         {
             try
@@ -408,6 +431,8 @@ end", "xlua_cs");
                     return LuaAPI.luaL_error(L, "attempt to index a released C# object");
                 if (target is IList list && LuaAPI.lua_type(L, 2) == LuaTypes.LUA_TNUMBER)
                 {
+                    if (target is Array && ArrayHook(ref m_ArraySet, target, L, LuaAPI.xlua_tointeger(L, 2), 3))
+                        return 0;
                     Type element = type.IsArray ? type.GetElementType() : typeof(object);
                     list[LuaAPI.xlua_tointeger(L, 2)] = GetObject(L, 3, element);
                     return 0;
