@@ -31,6 +31,8 @@ namespace XLua
     {
         public HotfixAttribute() { }
         public HotfixAttribute(HotfixFlag flag) { }
+        // LC_WorldManager passes XLua's GenFlag, which the scripts declare themselves.
+        public HotfixAttribute(object flag) { }
     }
 
     [AttributeUsage(AttributeTargets.Method)]

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.RenderTexture (a texture a camera renders into; nothing is drawn).
+namespace UnityEngine
+{
+    public class RenderTexture : Texture
+    {
+    }
+}
