@@ -1,17 +1,12 @@
 using System;
 using Cinemachine;
-using GPUTerrain;
 using HappyEngine.Base;
-using SceneForShowModel;
-using Syn.WorldStream;
 using TMPro;
 using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Rendering;
-using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
-using UT_ResourceLoadManager = HappyEngine.Resource.UT_ResourceLoadManager;
 using XLua;
 using Object = UnityEngine.Object;
 
