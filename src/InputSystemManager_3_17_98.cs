@@ -375,7 +375,7 @@ public partial class InputSystemManager : HappyEngine.Base.SingletonMonoBehaviou
             HappyEngine.Base.SingletonMonoBehaviour<LC_WorldManager>.Instance;
         // A missing world manager reports false.
         bool rawWorldBlock =
-            worldManager != null && worldManager.Obf_a;
+            worldManager != null && worldManager.m_bBlockInput;
         UnityEngine.Debug.Log(
             $"[RecoveryInputTrace] kind=action" +
             $" frame={UnityEngine.Time.frameCount}" +
@@ -399,7 +399,7 @@ public partial class InputSystemManager : HappyEngine.Base.SingletonMonoBehaviou
 
         if (CanHandleShortcut && startedCallbacks.TryGetValue(actionName, out var callbacks))
         {
-            var worldState = HappyEngine.Base.SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_kq();
+            var worldState = HappyEngine.Base.SingletonMonoBehaviour<LC_WorldManager>.Instance.CanHandleInput();
             // Callbacks run from last to first. A callback that removes itself during the call
             // does not shift any entry that has not run yet.
             for (int i = callbacks.Count - 1; i >= 0; i--)
@@ -419,7 +419,7 @@ public partial class InputSystemManager : HappyEngine.Base.SingletonMonoBehaviou
         if (CanHandleShortcut && performedCallbacks.TryGetValue(actionName, out var callbacks))
         {
             // The world state is read once and the same value goes to every callback.
-            var worldState = HappyEngine.Base.SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_kq();
+            var worldState = HappyEngine.Base.SingletonMonoBehaviour<LC_WorldManager>.Instance.CanHandleInput();
             for (int i = callbacks.Count - 1; i >= 0; i--)
             {
                 callbacks[i].Invoke(worldState);
@@ -438,7 +438,7 @@ public partial class InputSystemManager : HappyEngine.Base.SingletonMonoBehaviou
         {
             // These run only when CanHandleShortcut is true. A release that happens while
             // capturing or typing is dropped.
-            var worldState = HappyEngine.Base.SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_kq();
+            var worldState = HappyEngine.Base.SingletonMonoBehaviour<LC_WorldManager>.Instance.CanHandleInput();
             for (int i = callbacks.Count - 1; i >= 0; i--)
             {
                 callbacks[i].Invoke(worldState);

@@ -37,7 +37,7 @@ public class UM_SceneStreamManager : MonoBehaviour {
         streamData = Obf_SE.Obf_a.ParseFrom(textAsset.bytes);
         chunks = new SceneStreamChunk[streamData.Obf_e.Count];
 
-        SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_Iq(this);
+        SingletonMonoBehaviour<LC_WorldManager>.Instance.SetSceneStreamManager(this);
     }
 
     public void LoadChunkAt(Transform target) {
@@ -123,13 +123,13 @@ public class UM_SceneStreamManager : MonoBehaviour {
             // One load per mesh name across all chunks; later instances reuse the same load id.
             if (!meshLoadIds.ContainsKey(i.Obf_c[j])) {
                 var tempID =
-                    UT_ResourceLoadManager.Obf_a.LoadUObjectAsync(i.Obf_c[j], OnMeshLoaded);
+                    UT_ResourceLoadManager.Instance.LoadUObjectAsync(i.Obf_c[j], OnMeshLoaded);
                 meshLoadIds.Add(i.Obf_c[j], tempID);
             }
 
             var idItem = meshLoadIds[i.Obf_c[j]];
 
-            var itemObj = UT_ResourceLoadManager.Obf_a.GetIDObject(idItem);
+            var itemObj = UT_ResourceLoadManager.Instance.GetIDObject(idItem);
 
             // Until the mesh arrives an empty mesh stands in, so the first merge can still run.
             if (itemObj == null) {
@@ -159,7 +159,7 @@ public class UM_SceneStreamManager : MonoBehaviour {
             // Copied per pass so each callback fills its own material slot.
             var slot = j;
             var idMaterial =
-                UT_ResourceLoadManager.Obf_a.LoadUObjectAsync(i.Obf_C[indexRefs[j]], OnMaterialLoaded);
+                UT_ResourceLoadManager.Instance.LoadUObjectAsync(i.Obf_C[indexRefs[j]], OnMaterialLoaded);
             materialLoadIds.Add(idMaterial);
 
             void OnMaterialLoaded(Object m) {
@@ -187,7 +187,7 @@ public class UM_SceneStreamManager : MonoBehaviour {
 
     public void ReleaseAll() {
         for (var i = 0; i < materialLoadIds.Count; i++) {
-            UT_ResourceLoadManager.Obf_a.UnLoadUObjectByID(materialLoadIds[i]);
+            UT_ResourceLoadManager.Instance.UnLoadUObjectByID(materialLoadIds[i]);
         }
 
         materialLoadIds.Clear();
@@ -197,7 +197,7 @@ public class UM_SceneStreamManager : MonoBehaviour {
 
         foreach (var keyValuePair in meshLoadIds) {
             var id = keyValuePair.Value;
-            UT_ResourceLoadManager.Obf_a.UnLoadUObjectByID(id);
+            UT_ResourceLoadManager.Instance.UnLoadUObjectByID(id);
         }
 
         meshLoadIds.Clear();
@@ -210,6 +210,6 @@ public class UM_SceneStreamManager : MonoBehaviour {
     private void OnDestroy() {
         // Handles are released before deregistering from the world manager.
         ReleaseAll();
-        SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_Iq(null);
+        SingletonMonoBehaviour<LC_WorldManager>.Instance.SetSceneStreamManager(null);
     }
 }

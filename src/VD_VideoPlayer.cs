@@ -3,7 +3,6 @@ using System.Collections;
 using HappyEngine;
 using HappyEngine.Base;
 using UnityEngine;
-using UnityEngine.Scripting;
 using UnityEngine.Video;
 
 /// <summary>
@@ -65,7 +64,7 @@ public class VD_VideoPlayer : MonoBehaviour
         // video after 30 seconds.
         StartPlayTimeout();
 
-        UT_ResourceLoadManager.Obf_a.LoadUObjectAsync(path, asset =>
+        UT_ResourceLoadManager.Instance.LoadUObjectAsync(path, asset =>
         {
             // The load can finish after a skip or timeout has already ended playback; the late
             // clip is then dropped.
