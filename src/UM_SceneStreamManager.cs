@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Google.Protobuf.Collections;
 using HappyEngine.Base;
 using UnityEngine;
-using Obf_q;
+using SceneStream;
 
 /// <summary>
 /// One streamed area: the instances to merge, their materials, and the single mesh they are merged
@@ -27,29 +27,29 @@ public class SceneStreamChunk {
 public class UM_SceneStreamManager : MonoBehaviour {
     public TextAsset textAsset;
 
-    private Obf_SE streamData;
+    private MapInfo streamData;
     private List<int> excludedIds = new List<int>(32);
     private Dictionary<string, long> meshLoadIds = new Dictionary<string, long>(64);
     private List<long> materialLoadIds = new List<long>(128);
     private SceneStreamChunk[] chunks;
 
     private void Awake() {
-        streamData = Obf_SE.Obf_a.ParseFrom(textAsset.bytes);
-        chunks = new SceneStreamChunk[streamData.Obf_e.Count];
+        streamData = MapInfo.Parser.ParseFrom(textAsset.bytes);
+        chunks = new SceneStreamChunk[streamData.MKMapElements.Count];
 
         SingletonMonoBehaviour<LC_WorldManager>.Instance.SetSceneStreamManager(this);
     }
 
     public void LoadChunkAt(Transform target) {
         var t = target.position;
-        // Grid cell from world X and Z; each cell is Obf_C units wide. With Obf_C 64, a target at
-        // (130, y, 70) gives cell (2, 1).
-        var x = (int)(t.x / streamData.Obf_C);
-        var y = (int)(t.z / streamData.Obf_C);
+        // Grid cell from world X and Z; each cell is MISplitCount units wide. With MISplitCount 64,
+        // a target at (130, y, 70) gives cell (2, 1).
+        var x = (int)(t.x / streamData.MISplitCount);
+        var y = (int)(t.z / streamData.MISplitCount);
 
-        // Row-major index with Obf_D cells per row. There is no range check, so positions outside
+        // Row-major index with MIRow cells per row. There is no range check, so positions outside
         // the grid or below zero index out of bounds.
-        var index = y * streamData.Obf_D + x;
+        var index = y * streamData.MIRow + x;
 
         // A cell loads only once; later calls for the same cell do nothing.
         if (chunks[index] != null) {
@@ -60,9 +60,9 @@ public class UM_SceneStreamManager : MonoBehaviour {
     }
 
     public void LoadChunk(int index, int x, int y) {
-        var i = streamData.Obf_e[index];
+        var i = streamData.MKMapElements[index];
 
-        var arr = new int[i.Obf_f.Count];
+        var arr = new int[i.MKID.Count];
         var count = 0;
 
         var combines = new List<CombineInstance>(64);
@@ -71,7 +71,7 @@ public class UM_SceneStreamManager : MonoBehaviour {
         for (var j = 0; j < arr.Length; j++) {
             // Excluded ids get no combine entry and no material, so later indices follow only the
             // included instances.
-            if (excludedIds.Contains(i.Obf_f[j])) {
+            if (excludedIds.Contains(i.MKID[j])) {
                 arr[j] = 0;
                 continue;
             }
@@ -85,7 +85,7 @@ public class UM_SceneStreamManager : MonoBehaviour {
             var start = j * 16;
             var t = j * 4;
 
-            var float32S = i.Obf_B;
+            var float32S = i.MKWorldMatrix4X4;
 
             var tempCombine = new CombineInstance {
                 transform = new Matrix4x4 {
@@ -107,27 +107,27 @@ public class UM_SceneStreamManager : MonoBehaviour {
                     m33 = float32S[start + 15]
                 },
                 lightmapScaleOffset = new Vector4 {
-                    x = i.Obf_d[t],
-                    y = i.Obf_d[t + 1],
-                    z = i.Obf_d[t + 2],
-                    w = i.Obf_d[t + 3]
+                    x = i.MLightmapScaleOffset[t],
+                    y = i.MLightmapScaleOffset[t + 1],
+                    z = i.MLightmapScaleOffset[t + 2],
+                    w = i.MLightmapScaleOffset[t + 3]
                 },
                 realtimeLightmapScaleOffset = new Vector4 {
-                    x = i.Obf_D[t],
-                    y = i.Obf_D[t + 1],
-                    z = i.Obf_D[t + 2],
-                    w = i.Obf_D[t + 3]
+                    x = i.MRealtimeLightmapScaleOffset[t],
+                    y = i.MRealtimeLightmapScaleOffset[t + 1],
+                    z = i.MRealtimeLightmapScaleOffset[t + 2],
+                    w = i.MRealtimeLightmapScaleOffset[t + 3]
                 }
             };
 
             // One load per mesh name across all chunks; later instances reuse the same load id.
-            if (!meshLoadIds.ContainsKey(i.Obf_c[j])) {
+            if (!meshLoadIds.ContainsKey(i.MKMeshPaths[j])) {
                 var tempID =
-                    UT_ResourceLoadManager.Instance.LoadUObjectAsync(i.Obf_c[j], OnMeshLoaded);
-                meshLoadIds.Add(i.Obf_c[j], tempID);
+                    UT_ResourceLoadManager.Instance.LoadUObjectAsync(i.MKMeshPaths[j], OnMeshLoaded);
+                meshLoadIds.Add(i.MKMeshPaths[j], tempID);
             }
 
-            var idItem = meshLoadIds[i.Obf_c[j]];
+            var idItem = meshLoadIds[i.MKMeshPaths[j]];
 
             var itemObj = UT_ResourceLoadManager.Instance.GetIDObject(idItem);
 
@@ -159,7 +159,7 @@ public class UM_SceneStreamManager : MonoBehaviour {
             // Copied per pass so each callback fills its own material slot.
             var slot = j;
             var idMaterial =
-                UT_ResourceLoadManager.Instance.LoadUObjectAsync(i.Obf_C[indexRefs[j]], OnMaterialLoaded);
+                UT_ResourceLoadManager.Instance.LoadUObjectAsync(i.MKMaterialPaths[indexRefs[j]], OnMaterialLoaded);
             materialLoadIds.Add(idMaterial);
 
             void OnMaterialLoaded(Object m) {
