@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ShelfPacking;
+using DynamicAtlas;
 
 namespace AtlasLayout
 {
@@ -9,7 +9,7 @@ namespace AtlasLayout
     /// Keeps the placed rects in index order, and subclasses compute the layout. ATLAS_SIZE values
     /// are cast and used directly as pixel sizes.
     /// </summary>
-    public abstract class AtlasLayoutBase : Obf_MC
+    public abstract class AtlasLayoutBase
     {
         protected List<RectInt> placedRects;
         int width;
@@ -23,8 +23,8 @@ namespace AtlasLayout
         public DynamicAtlas.ATLAS_SIZE InitialSize { get { return initialSize; } set { initialSize = value; } }
         public DynamicAtlas.ATLAS_SIZE MaxSize { get { return maxSize; } set { maxSize = value; } }
         public int Padding { get { return padding; } set { padding = value; } }
-        protected abstract Obf_rC? LayoutAll(IReadOnlyList<Vector2Int> sizes);
-        protected abstract Obf_RC? LayoutAdd(Vector2Int size);
+        protected abstract PackResult? LayoutAll(IReadOnlyList<Vector2Int> sizes);
+        protected abstract InsertResult? LayoutAdd(Vector2Int size);
         /// <summary>
         /// Defaults: padding 1, starting at 256 and allowed to grow to 4096.
         /// </summary>
@@ -58,11 +58,11 @@ namespace AtlasLayout
             if (result.HasValue)
             {
                 placedRects.Clear();
-                for (int i = 0, n = result.Value.Obf_mbA.Count; i < n; i++)
+                for (int i = 0, n = result.Value.Rects.Count; i < n; i++)
                 {
-                    placedRects.Add(result.Value.Obf_mbA[i]);
+                    placedRects.Add(result.Value.Rects[i]);
                 }
-                SetSize(result.Value.Obf_lbA, result.Value.Obf_LbA);
+                SetSize(result.Value.Width, result.Value.Height);
                 return true;
             }
 
@@ -87,37 +87,37 @@ namespace AtlasLayout
             {
                 // A reported rearrangement throws, because the indices callers already hold would
                 // no longer match.
-                if (result.Value.Obf_obA != null)
+                if (result.Value.Rects != null)
                 {
                     throw new NotImplementedException("添加时发生重排，暂不支持重映射");
                 }
-                if (result.Value.Obf_NbA.HasValue)
+                if (result.Value.Size.HasValue)
                 {
-                    SetSize(result.Value.Obf_NbA.Value.x, result.Value.Obf_NbA.Value.y);
+                    SetSize(result.Value.Size.Value.x, result.Value.Size.Value.y);
 
                     // A non-negative index inserts there and shifts every later index up by one. A
                     // negative index appends.
-                    if (result.Value.Obf_MbA >= 0)
+                    if (result.Value.Index >= 0)
                     {
-                        placedRects.Insert(result.Value.Obf_MbA, result.Value.Obf_nbA);
-                        return result.Value.Obf_MbA;
+                        placedRects.Insert(result.Value.Index, result.Value.Rect);
+                        return result.Value.Index;
                     }
                     else
                     {
-                        placedRects.Add(result.Value.Obf_nbA);
+                        placedRects.Add(result.Value.Rect);
                         return placedRects.Count - 1;
                     }
                 }
                 else
                 {
-                    if (result.Value.Obf_MbA >= 0)
+                    if (result.Value.Index >= 0)
                     {
-                        placedRects.Insert(result.Value.Obf_MbA, result.Value.Obf_nbA);
-                        return result.Value.Obf_MbA;
+                        placedRects.Insert(result.Value.Index, result.Value.Rect);
+                        return result.Value.Index;
                     }
                     else
                     {
-                        placedRects.Add(result.Value.Obf_nbA);
+                        placedRects.Add(result.Value.Rect);
                         return placedRects.Count - 1;
                     }
                 }
@@ -126,7 +126,8 @@ namespace AtlasLayout
         }
         /// <summary>
         /// The base LayoutRemove returns null, so Remove returns false and removes nothing unless a
-        /// subclass overrides it.
+        /// subclass overrides it. The slot keeps its index (callers hold indices) and its space goes
+        /// back to the layout.
         /// </summary>
         public bool Remove(int index)
         {
@@ -135,22 +136,20 @@ namespace AtlasLayout
                 var result = LayoutRemove(index);
                 if (result.HasValue)
                 {
-                    if (result.Value.Obf_pbA != null)
+                    if (result.Value.Rects != null)
                     {
                         throw new NotImplementedException("删除时发生重排，暂不支持重映射");
                     }
-                    placedRects.RemoveAt(index);
-
-                    if (result.Value.Obf_ObA.HasValue)
+                    if (result.Value.Size.HasValue)
                     {
-                        SetSize(result.Value.Obf_ObA.Value.x, result.Value.Obf_ObA.Value.y);
+                        SetSize(result.Value.Size.Value.x, result.Value.Size.Value.y);
                     }
                     return true;
                 }
             }
             return false;
         }
-        protected virtual Obf_sC? LayoutRemove(int index)
+        protected virtual RepackResult? LayoutRemove(int index)
         {
             return null;
         }
@@ -179,7 +178,7 @@ namespace AtlasLayout
         public ShelfAtlasLayout()
         {
         }
-        protected override Obf_rC? LayoutAll(IReadOnlyList<Vector2Int> sizes)
+        protected override PackResult? LayoutAll(IReadOnlyList<Vector2Int> sizes)
         {
             int count = sizes.Count;
             int width = (int)InitialSize;
@@ -195,7 +194,7 @@ namespace AtlasLayout
                     // order rather than packing order.
                     rects[index] = Obf_YAA.ToRectInt();
                 }
-                return new Obf_rC(width, height, rects);
+                return new PackResult(width, height, rects);
             }
             return null;
         }
@@ -208,32 +207,35 @@ namespace AtlasLayout
     public class NodeAtlasLayout : AtlasLayoutBase
     {
         bool columnMode;
-        Obf_nC root;
+        MaxRectsBinPack root;
+        // The node that holds each placed rect, by index; null once removed.
+        List<MaxRectsBinPack> nodes = new List<MaxRectsBinPack>();
         public NodeAtlasLayout(bool colOrRow)
         {
             columnMode = colOrRow;
         }
-        protected override Obf_rC? LayoutAll(IReadOnlyList<Vector2Int> sizes)
+        protected override PackResult? LayoutAll(IReadOnlyList<Vector2Int> sizes)
         {
             var rects = LayoutRecursive((int)InitialSize, (int)InitialSize, sizes);
             if (rects != null)
             {
-                return new Obf_rC(root.Obf_a.width, root.Obf_a.height, rects);
+                return new PackResult(root.Rect.width, root.Rect.height, rects);
             }
             return null;
         }
         RectInt[] LayoutRecursive(int width, int height, IReadOnlyList<Vector2Int> sizes)
         {
-            if (root != null) root.Obf_CCD(true);
+            if (root != null) root.Release(true);
             int count = sizes.Count;
-            if (columnMode) root = Obf_NC.Obf_LGA(0, 0, width, height);
-            else root = Obf_oC.Obf_oGA(0, 0, width, height);
+            nodes.Clear();
+            if (columnMode) root = MaxRectsFreeBinPack2.Create(0, 0, width, height);
+            else root = MaxRectsFreeBinPack.Create(0, 0, width, height);
             var rects = new RectInt[count];
             for (int i = 0; i < count; i++)
             {
                 // The node is requested with padding added, but the stored rect keeps the bare
                 // size, leaving a gap after each rect.
-                var packerRect = root.Obf_BCD(sizes[i].x + Padding, sizes[i].y + Padding);
+                var packerRect = root.CheckPack(sizes[i].x + Padding, sizes[i].y + Padding);
 
                 if (packerRect == null)
                 {
@@ -264,29 +266,30 @@ namespace AtlasLayout
                 }
                 else
                 {
+                    nodes.Add(packerRect);
                     rects[i] = new RectInt(
-                        packerRect.Obf_a.x,
-                        packerRect.Obf_a.y,
+                        packerRect.Rect.x,
+                        packerRect.Rect.y,
                         sizes[i].x,
                         sizes[i].y);
                 }
             }
             return rects;
         }
-        protected override Obf_RC? LayoutAdd(Vector2Int size)
+        protected override InsertResult? LayoutAdd(Vector2Int size)
         {
             // The root is created lazily at InitialSize on the first Add.
             if (root == null)
             {
-                if (columnMode) root = Obf_NC.Obf_LGA(0, 0, (int)InitialSize, (int)InitialSize);
-                else root = Obf_oC.Obf_oGA(0, 0, (int)InitialSize, (int)InitialSize);
+                if (columnMode) root = MaxRectsFreeBinPack2.Create(0, 0, (int)InitialSize, (int)InitialSize);
+                else root = MaxRectsFreeBinPack.Create(0, 0, (int)InitialSize, (int)InitialSize);
             }
             bool expanded = false;
             return TryAdd(Width, Height, size, ref expanded);
         }
-        Obf_RC? TryAdd(int width, int height, Vector2Int size, ref bool expanded)
+        InsertResult? TryAdd(int width, int height, Vector2Int size, ref bool expanded)
         {
-            var packerRect = root.Obf_BCD(size.x + Padding, size.y + Padding);
+            var packerRect = root.CheckPack(size.x + Padding, size.y + Padding);
 
             if (packerRect == null)
             {
@@ -306,9 +309,9 @@ namespace AtlasLayout
                 {
                     // The root's bounds are enlarged in place and the add is retried. Rects placed
                     // earlier are not recomputed here.
-                    root.Obf_JGA(new RectInt(0, 0, width, height));
+                    root.SetRect(new RectInt(0, 0, width, height));
 
-                    root.Obf_ACD();
+                    root.ResizeChildren();
 
                     return TryAdd(width, height, size, ref expanded);
                 }
@@ -318,20 +321,30 @@ namespace AtlasLayout
                 }
             }
 
+            nodes.Add(packerRect);
             var newRect = new RectInt(
-                packerRect.Obf_a.x,
-                packerRect.Obf_a.y,
+                packerRect.Rect.x,
+                packerRect.Rect.y,
                 size.x,
                 size.y);
 
-            Obf_RC result = new Obf_RC(-1, newRect, null, null);
+            InsertResult result = new InsertResult(-1, newRect, null, null);
             // The new size is reported only when the atlas grew, so Add calls SetSize only in that
             // case.
             if (expanded)
             {
-                result.Obf_NbA = new Vector2Int(root.Obf_a.width, root.Obf_a.height);
+                result.Size = new Vector2Int(root.Rect.width, root.Rect.height);
             }
             return result;
+        }
+        protected override RepackResult? LayoutRemove(int index)
+        {
+            if (index < nodes.Count && nodes[index] != null && root.Free(nodes[index]))
+            {
+                nodes[index] = null;
+                return new RepackResult();
+            }
+            return null;
         }
         public override void Release()
         {

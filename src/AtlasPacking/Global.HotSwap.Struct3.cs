@@ -1,5 +1,4 @@
 using DynamicAtlas;
-using UnityEngine.U2D;
 using UnityEngine;
 
 namespace AtlasPacking

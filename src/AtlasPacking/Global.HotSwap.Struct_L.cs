@@ -2,7 +2,6 @@ using CSCommon.map.Temp;
 using DynamicAtlas;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.U2D;
 
 
 namespace AtlasPacking

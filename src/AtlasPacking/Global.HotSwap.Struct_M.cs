@@ -9,13 +9,13 @@ namespace AtlasPacking
     /// </summary>
     public interface IAtlasRegionQueue : IDisposable
     {
-        void Enqueue(Obf_vC atlasRegion, int queueNumber);
+        void Enqueue(Obf_H.BatchMergeItem atlasRegion, int queueNumber);
 
-        void Remove(Obf_vC atlasRegion);
+        void Remove(Obf_H.BatchMergeItem atlasRegion);
         IDynamicAtlas Atlas { get; }
 
         bool Flush();
 
-        IReadOnlyList<Obf_vC> Regions { get; }
+        IReadOnlyList<Obf_H.BatchMergeItem> Regions { get; }
     }
 } // namespace AtlasPacking

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace DynamicAtlas
 {
-    public sealed class CompressedTextureAtlas<T> : DefaultTextureAtlas<T>
+    public sealed class CompressedTextureAtlas<T> : Obf_H.KeyedDynamicAtlas<T>
     {
         public CompressedTextureAtlas(string name, DynamicAtlas.BOX_PACKER_TYPE boxPackerType = DynamicAtlas.BOX_PACKER_TYPE.GreedyCol) : base(new RUN_TIME_ABLE.Atlas.CompressedRuntimeAtlas(name, boxPackerType), true)
         {
@@ -16,7 +16,7 @@ namespace DynamicAtlas
                 Debug.LogError("[CompressedTextureAtlas] ClearWithTexture: Input Texture Is Null");
                 return;
             }
-            var output = this.TextureAtlas.Atlas;
+            var output = this.Atlas.Texture;
             if (input.graphicsFormat != output.graphicsFormat)
             {
                 Debug.LogError($"[CompressedTextureAtlas] ClearWithTexture: Incorrect Format Src: {input.graphicsFormat}  Target: {output.graphicsFormat}");

@@ -80,7 +80,7 @@ namespace DynamicAtlas {
       }
 
       // 取得资源对象，尝试取得Texture2D类型
-      UnityEngine.Object resObj = UT_ResourceUtils.Obf_IZ(resHandle);
+      UnityEngine.Object resObj = UT_ResourceUtils.GetObject(resHandle);
       if (resObj == null) {
         GS_Debug.LogError($"LoadSpriteToDynamicAtlas: resHandle {resHandle} 资源无效或已卸载");
         return null;

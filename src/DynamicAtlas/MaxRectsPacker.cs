@@ -3,17 +3,17 @@ using UnityEngine;
 
 namespace DynamicAtlas
 {
-    public class MaxRectsPacker : AtlasPacker
+    public class MaxRectsPacker : AtlasLayout.AtlasLayoutBase
     {
         MaxRectsPackerPack maxRectPacker;
 
         // Packs all rectangles, growing width and height in turn until everything fits
-        protected override PackResult? Greedy(IReadOnlyList<Vector2Int> sizes) 
+        protected override PackResult? LayoutAll(IReadOnlyList<Vector2Int> sizes) 
         {
-            // Width and height both start at DefaultSize; despite its name, mayResizeIterations is
+            // Width and height both start at InitialSize; despite its name, mayResizeIterations is
             // the height limit, not a loop count.
-            int size = (int)this.DefaultSize;
-            int mayResizeIterations = (int)this.DefaultSize;
+            int size = (int)this.InitialSize;
+            int mayResizeIterations = (int)this.InitialSize;
             bool allPacked = false;
             int resize_max = (int)this.MaxSize;
             do
@@ -36,23 +36,25 @@ namespace DynamicAtlas
             } while (size <= resize_max && mayResizeIterations <= resize_max);
             if (allPacked)
             {
-                // Rects come back in input order because PackRects scores sizes in list order.
+                // Rects come back in input order because PackRects scores sizes in list order. The
+                // scored slots include Padding; the rects keep the bare sizes, as TryInsert's do.
                 RectInt[] rectArray = new RectInt[maxRectPacker.Rects.Count];
                 for (int i = 0; i < maxRectPacker.Rects.Count; i++)
                 {
-                    rectArray[i] = RectUtils.ToRectInt(maxRectPacker.Rects[i]);
+                    RectInt slot = Obf_H.DynamicAtlasExtensions.ToRectInt(maxRectPacker.Rects[i]);
+                    rectArray[i] = new RectInt(slot.x, slot.y, sizes[i].x, sizes[i].y);
                 }
                 return new PackResult(maxRectPacker.Width, maxRectPacker.Height, rectArray);
             }
             return null;
         }
 
-        protected override InsertResult? TryInsert(Vector2Int size)
+        protected override InsertResult? LayoutAdd(Vector2Int size)
         {
             int x_bl, y_bl;
             if (maxRectPacker == null)
             {
-                int defaultSize = (int)this.DefaultSize;
+                int defaultSize = (int)this.InitialSize;
                 maxRectPacker = new MaxRectsPackerPack(defaultSize, defaultSize, false);
             }
             // Padding is added to the scored slot but not to the returned rect, leaving a gap

@@ -3,11 +3,11 @@ using UnityEngine;
 
 namespace DynamicAtlas
 {
-    public class UnityPacker : AtlasPacker
+    public class UnityPacker : AtlasLayout.AtlasLayoutBase
     {
-        protected override PackResult? Greedy(IReadOnlyList<Vector2Int> sizes)
+        protected override PackResult? LayoutAll(IReadOnlyList<Vector2Int> sizes)
         {
-            int size = (int)DefaultSize;
+            int size = (int)InitialSize;
             RectInt[] rects = GenerateAtlas(ref size, sizes);
             if (rects != null)
             {
@@ -28,7 +28,7 @@ namespace DynamicAtlas
             List<Rect> rectList;
             for (int i = 0; i < count; ++i)
             {
-                sizes[i] = RectUtils.ToVector2(pack[i]);
+                sizes[i] = Obf_H.DynamicAtlasExtensions.ToVector2(pack[i]);
             }
             rectList = new List<Rect>();
             // Padding is handed to Unity, which leaves it between the rects it places.
@@ -42,7 +42,7 @@ namespace DynamicAtlas
                     RectInt[] rects = new RectInt[count];
                     for (int i = 0; i < count; ++i)
                     {
-                        rects[i] = RectUtils.ToRectInt(rectList[i]);
+                        rects[i] = Obf_H.DynamicAtlasExtensions.ToRectInt(rectList[i]);
                     }
                     return rects;
                 }
@@ -58,7 +58,7 @@ namespace DynamicAtlas
             return null;
         }
 
-        protected override InsertResult? TryInsert(Vector2Int size)
+        protected override InsertResult? LayoutAdd(Vector2Int size)
         {
             Debug.LogError("DynamicAtlas > Unity.GenerateAtlas 目前不支持增量装箱");
             return null;

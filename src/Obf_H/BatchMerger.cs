@@ -8,7 +8,7 @@ namespace Obf_H {
   /// <remarks>
   /// <para>本质上就是对动态图集的一层封装而已。</para>
   /// </remarks>
-  public class BatchMerger<T> : Obf_TC, IDisposable where T : class, Obf_xC {
+  public class BatchMerger<T> : Obf_TC, IDisposable where T : class, DynamicAtlas.IRuntimeAtlas {
     /// <summary>
     /// 动态图集的实现类型
     /// </summary>
@@ -20,7 +20,7 @@ namespace Obf_H {
     /// <remarks>
     /// <para>协变设计，实际类型依赖具体实例化图集类型。</para>
     /// </remarks>
-    public Obf_xC Atlas => _Atlas;
+    public DynamicAtlas.IRuntimeAtlas Atlas => _Atlas;
 
     /// <summary>
     /// 动态图集实例
@@ -40,7 +40,7 @@ namespace Obf_H {
       _MergedList = new List<BatchMergeItem>();
       // The merger subscribes to the atlas change event here, so Dispose must unsubscribe or the
       // atlas keeps this merger alive.
-      atlas.Obf_E += Refresh;
+      atlas.RefreshAction += Refresh;
     }
 
     /// <summary>
@@ -140,10 +140,10 @@ namespace Obf_H {
     /// 碎纹理合批器释放
     /// </summary>
     public void Dispose() {
-      Obf_xC atlas = Atlas;
+      DynamicAtlas.IRuntimeAtlas atlas = Atlas;
       // The unsubscribe comes first; clearing the maps while the atlas can still raise Refresh
       // would fail.
-      atlas.Obf_E -= Refresh;
+      atlas.RefreshAction -= Refresh;
       _MergedMaps.Clear();
       _MergedMaps = null;
       _MergedList.Clear();

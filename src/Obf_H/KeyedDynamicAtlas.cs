@@ -21,7 +21,7 @@ namespace Obf_H {
     /// <remarks>
     /// <para>仅允许显式使用构造函数、Release来改变本引用的值，类型自动推断。</para>
     /// </remarks>
-    private Obf_xC _DynAtlas;
+    private DynamicAtlas.IRuntimeAtlas _DynAtlas;
 
     /// <summary>
     /// 释放时是否同时销毁图集
@@ -34,7 +34,7 @@ namespace Obf_H {
     /// <summary>
     /// 图集引用
     /// </summary>
-    public Obf_xC Atlas => _DynAtlas;
+    public DynamicAtlas.IRuntimeAtlas Atlas => _DynAtlas;
 
     /// <summary>
     /// 纹理数据列表
@@ -45,9 +45,9 @@ namespace Obf_H {
     /// 动态纹理图集构造函数。
     /// </summary>
     /// <param name="dynamicAtlas">动态图集的底层
-    /// 一般指<see cref="Obf_pC"/>或<see cref="Obf_yC"/></param>
+    /// 一般指<see cref="DynamicAtlas.RUN_TIME_ABLE.Atlas.CompressedRuntimeAtlas"/>或<see cref="RenderTextureAtlas"/></param>
     /// <param name="autoDisposeAtlas">释放时是否同时销毁图集。</param>
-    public KeyedDynamicAtlas(Obf_xC dynamicAtlas, bool autoDisposeAtlas = true) {
+    public KeyedDynamicAtlas(DynamicAtlas.IRuntimeAtlas dynamicAtlas, bool autoDisposeAtlas = true) {
       _AutoDisposeAtlas = autoDisposeAtlas;
       _DynAtlas = dynamicAtlas;
       _Map = new Dictionary<T, int>();
@@ -80,26 +80,24 @@ namespace Obf_H {
     /// <param name="datas">批量数据，不需要排序。</param>
     /// <returns>成功则代表添加成功，索引即为<paramref name="datas"/>的下标</returns>
     /// <remarks>重复的键值会被跳过，并输出错误日志。</remarks>
-    public bool SetTextures(Obf_qC<T>[] datas) {
+    public bool SetTextures(AtlasPacking.AtlasTextureItem<T>[] datas) {
       var count = datas.Length;
 
-      // Each SetTextures call replaces the whole contents. A duplicate key is skipped, but the
-      // index stays as the array position i.
+      // Each SetTextures call replaces the whole contents. A duplicate key is skipped, so each key
+      // indexes its texture's position in the list handed to the atlas.
       _Map.Clear();
       _TextureList.Clear();
       for (int i = 0; i < count; i++) {
-        var key = datas[i].Obf_jbA;
+        var key = datas[i].Key;
         if (_Map.TryGetValue(key, out var existing)) {
           Debug.LogError($"DynamicAtlas key hit:{key} , {existing} > {i}");
         } else {
-          // After a skipped duplicate, _Map indexes count array positions while _TextureList is
-          // shorter, so later keys can point past the list.
-          _Map[key] = i;
-          _TextureList.Add(datas[i].Obf_JbA);
+          _Map[key] = _TextureList.Count;
+          _TextureList.Add(datas[i].Texture);
         }
       }
 
-      return _DynAtlas.Obf_GCD(_TextureList);
+      return _DynAtlas.Add(_TextureList);
     }
 
     /// <summary>
@@ -119,7 +117,7 @@ namespace Obf_H {
         index++;
       }
 
-      return _DynAtlas.Obf_GCD(_TextureList);
+      return _DynAtlas.Add(_TextureList);
     }
 
     /// <summary>
@@ -131,7 +129,7 @@ namespace Obf_H {
       _Map.Clear();
       // Only the map is cleared here; keys registered earlier no longer resolve, though the
       // textures are passed by array position.
-      return _DynAtlas.Obf_GCD(textures);
+      return _DynAtlas.Add(textures);
     }
 
     /// <summary>
@@ -140,23 +138,23 @@ namespace Obf_H {
     /// <param name="datas">批量数据，不需要排序。</param>
     /// <returns>成功则代表添加成功，索引即为<paramref name="datas"/>的下标</returns>
     /// <remarks>重复的键值会被跳过，并输出错误日志。</remarks>
-    public bool SetTextureSizes(Obf_QC<T>[] datas) {
+    public bool SetTextureSizes(AtlasPacking.AtlasSizeItem<T>[] datas) {
       var count = datas.Length;
 
       _Map.Clear();
       var sizes = new Vector2Int[count];
       for (int i = 0; i < count; i++) {
-        var key = datas[i].Obf_kbA;
+        var key = datas[i].Key;
         if (_Map.TryGetValue(key, out var existing)) {
           Debug.LogError($"DynamicAtlas key hit:{key} , {existing} > {i}");
         } else {
           _Map[key] = i;
           // A skipped duplicate leaves a zero-size entry at that position in sizes.
-          sizes[i] = datas[i].Obf_KbA;
+          sizes[i] = datas[i].Size;
         }
       }
 
-      return _DynAtlas.Obf_GCD(sizes);
+      return _DynAtlas.Add(sizes);
     }
 
     /// <summary>
@@ -176,7 +174,7 @@ namespace Obf_H {
         index++;
       }
 
-      return _DynAtlas.Obf_GCD(sizes);
+      return _DynAtlas.Add(sizes);
     }
 
     /// <summary>
@@ -186,7 +184,7 @@ namespace Obf_H {
     /// <returns>成功则代表添加成功，索引即为<paramref name="sizes"/>的下标</returns>
     public bool SetTextureSizes(Vector2Int[] sizes) {
       _Map.Clear();
-      return _DynAtlas.Obf_GCD(sizes);
+      return _DynAtlas.Add(sizes);
     }
 
     /// <summary>
@@ -197,7 +195,7 @@ namespace Obf_H {
     public int AddTextureSize(Vector2Int size) {
       // The region added here is not recorded in _Map, so it can only be reached by the returned
       // index.
-      return _DynAtlas.Obf_hCD(size);
+      return _DynAtlas.Add(size);
     }
 
     /// <summary>
@@ -214,11 +212,9 @@ namespace Obf_H {
     /// </remarks>
     public int AddTexture(T key, Texture2D tex) {
       if (!_Map.ContainsKey(key)) {
-        var index = _DynAtlas.Obf_HCD(tex);
+        var index = _DynAtlas.Add(tex);
         if (index >= 0) {
-          // The key stores the atlas count minus one, not the returned index; the two only match
-          // when the new slot is the last one.
-          _Map.Add(key, _DynAtlas.Obf_a - 1);
+          _Map.Add(key, index);
           return index;
         }
       } else {
@@ -237,7 +233,7 @@ namespace Obf_H {
     /// <c>-1</c>表示失败。
     /// </returns>
     public int AddUnnamedTexture(Texture2D texture) {
-      return _DynAtlas.Obf_HCD(texture);
+      return _DynAtlas.Add(texture);
     }
 
     /// <summary>
@@ -250,7 +246,7 @@ namespace Obf_H {
     /// </returns>
     public bool Remove(T key) {
       // A missing key passes -1 to the atlas removal call.
-      return _DynAtlas.Obf_ICD(IndexOf(key));
+      return _DynAtlas.Remove(IndexOf(key));
     }
 
     /// <summary>
@@ -262,14 +258,14 @@ namespace Obf_H {
     /// 失败原因包括：纹理在本图集中不存在、已经被标记删除
     /// </returns>
     public bool RemoveAt(int index) {
-      return _DynAtlas.Obf_ICD(index);
+      return _DynAtlas.Remove(index);
     }
 
     /// <summary>
     /// 清除图集纹理数据操作
     /// </summary>
     public void Clear() {
-      _DynAtlas.Obf_jCD();
+      _DynAtlas.Reset();
     }
 
     /// <summary>
@@ -290,7 +286,7 @@ namespace Obf_H {
     /// <param name="tex">数据源贴图，需要与数据格式兼容</param>
     /// <returns>更新图集是否成功，即索引是否有效</returns>
     public bool UpdateTextureAt(int index, Texture tex) {
-      return _DynAtlas.Obf_iCD(index, tex);
+      return _DynAtlas.Set(index, tex);
     }
 
     /// <summary>
@@ -315,10 +311,10 @@ namespace Obf_H {
     /// </summary>
     public Rect? GetTextureRect(int index) {
       // Only the two known atlas types can return a rect; any other type gives null.
-      if (_DynAtlas is Obf_yC rectAtlas) {
-        return rectAtlas.Obf_EHA(index);
-      } else if (_DynAtlas is Obf_pC packAtlas) {
-        return packAtlas.Obf_rGA(index);
+      if (_DynAtlas is RenderTextureAtlas rectAtlas) {
+        return rectAtlas.UTGetUV(index);
+      } else if (_DynAtlas is DynamicAtlas.RUN_TIME_ABLE.Atlas.CompressedRuntimeAtlas packAtlas) {
+        return packAtlas.GetUV(index);
       }
 
       return null;

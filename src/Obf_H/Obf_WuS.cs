@@ -18,7 +18,7 @@ namespace Obf_H {
     /// <summary>
     /// 将图集中索引处的纹理应用到引用对象上
     /// </summary>
-    public abstract void Apply(Obf_xC atlas, int index);
+    public abstract void Apply(DynamicAtlas.IRuntimeAtlas atlas, int index);
 
     /// <summary>
     ///  获取调试字符串
@@ -91,7 +91,7 @@ namespace Obf_H {
       _Image = image;
     }
 
-    public override void Apply(Obf_xC atlas, int index) {
+    public override void Apply(DynamicAtlas.IRuntimeAtlas atlas, int index) {
       // Equals(null) catches Unity objects that have been destroyed but whose C# reference is not
       // null yet.
       if (_Image == null || _Image.Equals(null)) {
@@ -102,8 +102,8 @@ namespace Obf_H {
       }
 
       // 动态图集必须被创建了
-      if (atlas is Obf_ZC sprAtlas) {
-        _Image.sprite = sprAtlas.Obf_iHA(index);
+      if (atlas is Texture2DAtlasBase sprAtlas) {
+        _Image.sprite = sprAtlas.UTSprites_Get(index);
       } else {
         // When the atlas is not a sprite atlas the sprite is cleared instead of being left
         // pointing at old data.
@@ -160,14 +160,14 @@ namespace Obf_H {
       _RawImage = rawImage;
     }
 
-    public override void Apply(Obf_xC atlas, int index) {
+    public override void Apply(DynamicAtlas.IRuntimeAtlas atlas, int index) {
       // 动态图集必须被创建了
-      if (atlas is Obf_yC rectAtlas) {
-        var uv = rectAtlas.Obf_EHA(index);
+      if (atlas is RenderTextureAtlas rectAtlas) {
+        var uv = rectAtlas.UTGetUV(index);
         // An invalid index leaves the texture and uvRect unchanged, so the RawImage keeps its
         // previous image.
         if (uv != null) {
-          _RawImage.texture = atlas.Obf_b;
+          _RawImage.texture = atlas.Texture;
           _RawImage.uvRect = uv.Value;
         }
       } else {
@@ -209,12 +209,12 @@ namespace Obf_H {
       _Sprite = sprite;
     }
 
-    public override void Apply(Obf_xC atlas, int index) {
+    public override void Apply(DynamicAtlas.IRuntimeAtlas atlas, int index) {
       // 动态图集必须被创建了
-      if (atlas is Obf_ZC sprAtlas) {
+      if (atlas is Texture2DAtlasBase sprAtlas) {
         // This uses no destroyed check, unlike the Image item, so a destroyed renderer is never
         // removed by Refresh.
-        _Sprite.sprite = sprAtlas.Obf_iHA(index);
+        _Sprite.sprite = sprAtlas.UTSprites_Get(index);
       } else {
         _Sprite.sprite = null;
       }
@@ -247,10 +247,10 @@ namespace Obf_H {
     /// <param name="name">要使用的图集名称</param>
     /// <param name="boxPackerType">图集使用的打包器</param>
     /// <remarks>
-    /// <para>使用<see cref="Obf_yC"/>作为底层图集，自定义图集可以使用其它构造函数</para>
+    /// <para>使用<see cref="RenderTextureAtlas"/>作为底层图集，自定义图集可以使用其它构造函数</para>
     /// </remarks>
     public SimpleKeyedDynamicAtlas(string name, DynamicAtlas.BOX_PACKER_TYPE boxPackerType = DynamicAtlas.BOX_PACKER_TYPE.GreedyCol)
-        : base(new Obf_yC(name, boxPackerType)) {
+        : base(new RenderTextureAtlas(name, boxPackerType)) {
     }
   }
 }

@@ -1,59 +1,59 @@
 namespace Obf_H
 {
-    public class RenderTextureAtlas : Obf_PC<UnityEngine.RenderTexture>, Obf_xC, System.IDisposable
+    public class RenderTextureAtlas : DynamicAtlas.RuntimeAtlasBase<UnityEngine.RenderTexture>, DynamicAtlas.IRuntimeAtlas, System.IDisposable
     {
         private static int PropID_ImageMVP = UnityEngine.Shader.PropertyToID("_ImageMVP");
         private System.Collections.Generic.Dictionary<int, UnityEngine.Rect> rects;
-        private Obf_MC boxPacker;
+        private AtlasLayout.AtlasLayoutBase boxPacker;
         private System.Diagnostics.Stopwatch sw;
         public string UTPackInfo;
         public string UTDrawInfo;
         private static UnityEngine.Material TextureBlit;
-        public Obf_MC Obf_a
+        public AtlasLayout.AtlasLayoutBase Obf_a
         {
             get
             {
                 return boxPacker;
             }
         }
-        public override int Obf_C
+        public override int Count
         {
             get
             {
-                return boxPacker.Obf_a;
+                return boxPacker.Count;
             }
         }
-        public override int Obf_d
+        public override int Padding
         {
             get
             {
-                return boxPacker.Obf_C;
+                return boxPacker.Padding;
             }
             set
             {
-                boxPacker.Obf_C = value;
+                boxPacker.Padding = value;
             }
         }
-        public override DynamicAtlas.ATLAS_SIZE Obf_D
+        public override DynamicAtlas.ATLAS_SIZE DefaultSize
         {
             get
             {
-                return boxPacker.Obf_B;
+                return boxPacker.InitialSize;
             }
             set
             {
-                boxPacker.Obf_B = value;
+                boxPacker.InitialSize = value;
             }
         }
-        public override DynamicAtlas.ATLAS_SIZE Obf_e
+        public override DynamicAtlas.ATLAS_SIZE MaxSize
         {
             get
             {
-                return boxPacker.Obf_c;
+                return boxPacker.MaxSize;
             }
             set
             {
-                boxPacker.Obf_c = value;
+                boxPacker.MaxSize = value;
             }
         }
         public DynamicAtlas.GpuDrawType GpuDrawType_ = DynamicAtlas.GpuDrawType.Blit;
@@ -65,27 +65,27 @@ namespace Obf_H
             switch (boxPackerType)
             {
                 case DynamicAtlas.BOX_PACKER_TYPE.DaViking:
-                    boxPacker = new Obf_KC();
+                    boxPacker = new AtlasLayout.ShelfAtlasLayout();
                     break;
                 case DynamicAtlas.BOX_PACKER_TYPE.MAX_RECT:
-                    boxPacker = new Obf_LC();
+                    boxPacker = new DynamicAtlas.MaxRectsPacker();
                     break;
                 case DynamicAtlas.BOX_PACKER_TYPE.GreedyCol:
-                    boxPacker = new Obf_lC(true);
+                    boxPacker = new AtlasLayout.NodeAtlasLayout(true);
                     break;
                 case DynamicAtlas.BOX_PACKER_TYPE.GreedyRow:
-                    boxPacker = new Obf_lC(false);
+                    boxPacker = new AtlasLayout.NodeAtlasLayout(false);
                     break;
                 case DynamicAtlas.BOX_PACKER_TYPE.Unity:
-                    boxPacker = new Obf_mC();
+                    boxPacker = new DynamicAtlas.UnityPacker();
                     break;
             }
         }
-        public override bool Obf_GCD(System.Collections.Generic.IReadOnlyList<UnityEngine.Vector2Int> a)
+        public override bool Add(System.Collections.Generic.IReadOnlyList<UnityEngine.Vector2Int> a)
         {
-            return boxPacker.Obf_WcD(a);
+            return boxPacker.Build(a);
         }
-        public override bool Obf_GCD(System.Collections.Generic.IReadOnlyList<UnityEngine.Texture> a)
+        public override bool Add(System.Collections.Generic.IReadOnlyList<UnityEngine.Texture> a)
         {
             int num = a.Count;
             UnityEngine.Vector2Int[] array = new UnityEngine.Vector2Int[num];
@@ -95,29 +95,27 @@ namespace Obf_H
                 array[i] = new UnityEngine.Vector2Int(texture.width, texture.height);
             }
             sw.Restart();
-            // Cached UVs belong to the previous packing and are dropped before repacking; on
-            // failure the dictionary is set to null, so UTGetUV and RefreshRects then throw until
-            // a later pack succeeds.
+            // Cached UVs belong to the previous packing and are dropped before repacking.
             rects.Clear();
-            if (boxPacker.Obf_WcD(array))
+            if (boxPacker.Build(array))
             {
                 sw.Stop();
                 UTPackInfo = string.Format("pack success, cost:{0}ms", sw.ElapsedMilliseconds);
                 // The render texture is sized to the packer's result before drawing; isCopy is
                 // false because every image is redrawn from the list below.
-                bool isUpdateSize = RefreshRenderTexture(boxPacker.Obf_A, boxPacker.Obf_b, false);
+                bool isUpdateSize = RefreshRenderTexture(boxPacker.Width, boxPacker.Height, false);
                 sw.Restart();
                 for (int j = 0; j < num; j++)
                 {
                     // Packed rects are looked up by the same index as the input list, so entry j
                     // of the input must stay at position j.
-                    this.UTDrawTex(a[j], boxPacker.Obf_wcD(j).Value);
+                    this.UTDrawTex(a[j], boxPacker.GetRect(j).Value);
                 }
                 // Cached UVs and the base class are refreshed only when the texture size changed,
                 // since UVs are fractions of the atlas size.
                 if (isUpdateSize)
                 {
-                    Obf_JCD();
+                    RefreshUVDic();
                 }
                 sw.Stop();
                 UTDrawInfo = string.Format("draw success, cost:{0}ms", sw.ElapsedMilliseconds);
@@ -125,7 +123,6 @@ namespace Obf_H
             }
             sw.Stop();
             UTPackInfo = "pack fail";
-            rects = null;
             return false;
         }
         private bool RefreshRenderTexture(int newWidth, int newHeight, bool isCopy)
@@ -133,16 +130,16 @@ namespace Obf_H
             // Because && binds tighter than ||, the height comparison is evaluated on its own;
             // this is reached only when the first check is false, so the texture is never null
             // there.
-            if (Obf_hbA == null || (Obf_hbA != null && Obf_hbA.width != newWidth || Obf_hbA.height != newHeight))
+            if (_atlas == null || (_atlas != null && _atlas.width != newWidth || _atlas.height != newHeight))
             {
-                UnityEngine.RenderTexture renderTexture = Obf_hbA;
+                UnityEngine.RenderTexture renderTexture = _atlas;
                 // A temporary render texture comes from Unity's pool and must be handed back with
                 // ReleaseTemporary, which Dispose and the resize path do; destroying it directly
                 // would bypass the pool.
-                Obf_hbA = UnityEngine.RenderTexture.GetTemporary(newWidth, newHeight, 0);
+                _atlas = UnityEngine.RenderTexture.GetTemporary(newWidth, newHeight, 0);
                 // A pooled render texture can hold leftover content, so it is cleared to black
                 // before anything is drawn onto it.
-                UnityEngine.Graphics.Blit(UnityEngine.Texture2D.blackTexture, Obf_hbA);
+                UnityEngine.Graphics.Blit(UnityEngine.Texture2D.blackTexture, _atlas);
                 if (renderTexture != null)
                 {
                     if (isCopy)
@@ -160,46 +157,46 @@ namespace Obf_H
             }
             return false;
         }
-        public override int Obf_hCD(UnityEngine.Vector2Int novaTextureSize)
+        public override int Add(UnityEngine.Vector2Int novaTextureSize)
         {
-            int num = boxPacker.Obf_xcD(novaTextureSize);
+            int num = boxPacker.Add(novaTextureSize);
             if (num >= 0)
             {
-                bool isUpdateSize = RefreshRenderTexture(boxPacker.Obf_A, boxPacker.Obf_b, true);
+                bool isUpdateSize = RefreshRenderTexture(boxPacker.Width, boxPacker.Height, true);
                 // The message reports the rect at index count - 1, which assumes the packer
                 // appends the new rect as its last entry.
-                UTPackInfo = "add success at:" + boxPacker.Obf_a + boxPacker.Obf_wcD(boxPacker.Obf_a - 1);
+                UTPackInfo = "add success at:" + boxPacker.Count + boxPacker.GetRect(boxPacker.Count - 1);
                 UTDrawInfo = "";
                 if (isUpdateSize)
                 {
-                    Obf_JCD();
+                    RefreshUVDic();
                 }
                 return num;
             }
             return -1;
         }
-        public override int Obf_HCD(UnityEngine.Texture a)
+        public override int Add(UnityEngine.Texture a)
         {
             // The first add creates a square atlas at the minimum size so there is a texture to
             // draw into.
-            if (Obf_hbA == null)
+            if (_atlas == null)
             {
-                int num = (int)boxPacker.Obf_B;
+                int num = (int)boxPacker.InitialSize;
                 RefreshRenderTexture(num, num, false);
             }
             UnityEngine.Vector2Int novaTextureSize = new UnityEngine.Vector2Int(a.width, a.height);
-            int num2 = boxPacker.Obf_xcD(novaTextureSize);
+            int num2 = boxPacker.Add(novaTextureSize);
             if (num2 >= 0)
             {
-                bool isUpdateSize = RefreshRenderTexture(boxPacker.Obf_A, boxPacker.Obf_b, true);
-                UTPackInfo = "add success at:" + boxPacker.Obf_a + boxPacker.Obf_wcD(boxPacker.Obf_a - 1);
+                bool isUpdateSize = RefreshRenderTexture(boxPacker.Width, boxPacker.Height, true);
+                UTPackInfo = "add success at:" + boxPacker.Count + boxPacker.GetRect(boxPacker.Count - 1);
                 UTDrawInfo = "";
                 // The new image is drawn after the resize; drawing first would be lost when the
                 // texture is replaced.
-                this.UTDrawTex(a, boxPacker.Obf_wcD(boxPacker.Obf_a - 1).Value);
+                this.UTDrawTex(a, boxPacker.GetRect(num2).Value);
                 if (isUpdateSize)
                 {
-                    Obf_JCD();
+                    RefreshUVDic();
                 }
                 return num2;
             }
@@ -207,11 +204,11 @@ namespace Obf_H
             UTDrawInfo = "";
             return -1;
         }
-        public override bool Obf_iCD(int a, UnityEngine.Texture b)
+        public override bool Set(int a, UnityEngine.Texture b)
         {
             if (b != null)
             {
-                UnityEngine.RectInt? rectInt = boxPacker.Obf_wcD(a);
+                UnityEngine.RectInt? rectInt = boxPacker.GetRect(a);
                 if (rectInt != null)
                 {
                     // A size mismatch is only logged; drawing continues into the packed rect, so a
@@ -231,13 +228,13 @@ namespace Obf_H
             }
             return false;
         }
-        public override bool Obf_ICD(int a)
+        public override bool Remove(int a)
         {
-            return boxPacker.Obf_XcD(a);
+            return boxPacker.Remove(a);
         }
-        public override void Obf_jCD()
+        public override void Reset()
         {
-            boxPacker.Obf_ZcD();
+            boxPacker.Clear();
         }
         /// <summary>
         /// Must be called before any Blit-mode drawing, otherwise UTDrawTex throws.
@@ -248,27 +245,27 @@ namespace Obf_H
         }
         public UnityEngine.Rect? UTGetUV(int instanceID)
         {
-            UnityEngine.RectInt? rectInt = boxPacker.Obf_wcD(instanceID);
+            UnityEngine.RectInt? rectInt = boxPacker.GetRect(instanceID);
             if (rectInt != null)
             {
                 UnityEngine.Rect value;
                 // UVs are computed lazily and cached per id; a later resize must go through
-                // Obf_JCD so these cached fractions are recomputed.
+                // RefreshUVDic so these cached fractions are recomputed.
                 if (!rects.TryGetValue(instanceID, out value))
                 {
                     UnityEngine.RectInt value2 = rectInt.Value;
                     // UVs are pixel positions divided by atlas size; e.g. a rect at x=512 with
                     // width 256 on a 1024 atlas gives u=0.5, width 0.25.
-                    rects[instanceID] = (value = new UnityEngine.Rect((float)value2.x / (float)Obf_hbA.width, (float)value2.y / (float)Obf_hbA.height, (float)value2.width / (float)Obf_hbA.width, (float)value2.height / (float)Obf_hbA.height));
+                    rects[instanceID] = (value = new UnityEngine.Rect((float)value2.x / (float)_atlas.width, (float)value2.y / (float)_atlas.height, (float)value2.width / (float)_atlas.width, (float)value2.height / (float)_atlas.height));
                 }
                 return new UnityEngine.Rect?(value);
             }
             return null;
         }
-        protected override void Obf_JCD()
+        protected override void RefreshUVDic()
         {
             this.RefreshRects();
-            base.Obf_JCD();
+            base.RefreshUVDic();
         }
         protected void RefreshRects()
         {
@@ -283,8 +280,8 @@ namespace Obf_H
             {
                 // Value is read without a null check, so every cached id must still exist in the
                 // packer; removing an id does not clear its cached UV here.
-                UnityEngine.RectInt value = boxPacker.Obf_wcD(num).Value;
-                rects[num] = new UnityEngine.Rect((float)value.x / (float)Obf_hbA.width, (float)value.y / (float)Obf_hbA.height, (float)value.width / (float)Obf_hbA.width, (float)value.height / (float)Obf_hbA.height);
+                UnityEngine.RectInt value = boxPacker.GetRect(num).Value;
+                rects[num] = new UnityEngine.Rect((float)value.x / (float)_atlas.width, (float)value.y / (float)_atlas.height, (float)value.width / (float)_atlas.width, (float)value.height / (float)_atlas.height);
             }
         }
         private bool UTDrawTex(UnityEngine.Texture unityTexture, UnityEngine.RectInt rectInt)
@@ -293,10 +290,10 @@ namespace Obf_H
             {
                 // Maps the target pixel rect into clip space (-1..1); e.g. x=256, width=128 on a
                 // 1024-wide atlas gives left -0.5 and right -0.25.
-                float num = (float)rectInt.x * 2f / (float)Obf_hbA.width - 1f;
-                float num2 = (float)(rectInt.x + rectInt.width) * 2f / (float)Obf_hbA.width - 1f;
-                float num3 = (float)rectInt.y * 2f / (float)Obf_hbA.height - 1f;
-                float num4 = (float)(rectInt.y + rectInt.height) * 2f / (float)Obf_hbA.height - 1f;
+                float num = (float)rectInt.x * 2f / (float)_atlas.width - 1f;
+                float num2 = (float)(rectInt.x + rectInt.width) * 2f / (float)_atlas.width - 1f;
+                float num3 = (float)rectInt.y * 2f / (float)_atlas.height - 1f;
+                float num4 = (float)(rectInt.y + rectInt.height) * 2f / (float)_atlas.height - 1f;
                 // The matrix scales the unit quad to the target span and offsets it to the rect's
                 // corner; m23 = -1 puts depth on the near plane and m33 = 1 keeps w at one.
                 UnityEngine.Matrix4x4 value = default(UnityEngine.Matrix4x4);
@@ -316,15 +313,15 @@ namespace Obf_H
                 TextureBlit.SetMatrix(PropID_ImageMVP, UnityEngine.GL.GetGPUProjectionMatrix(value, true));
                 // Blit with a material renders the shader over the whole destination with the
                 // current matrix, so only the pixels inside the mapped quad are written.
-                UnityEngine.Graphics.Blit(unityTexture, Obf_hbA, TextureBlit);
+                UnityEngine.Graphics.Blit(unityTexture, _atlas, TextureBlit);
                 return true;
             }
-            if (GpuDrawType_ == DynamicAtlas.GpuDrawType.CopyTexture)
+            if (GpuDrawType_ == DynamicAtlas.GpuDrawType.CopyTextures)
             {
                 // CopyTexture copies raw texels; the source and the atlas must have compatible
                 // formats and the rect must fit inside the atlas, or Unity reports an error
                 // instead of converting.
-                UnityEngine.Graphics.CopyTexture(unityTexture, 0, 0, 0, 0, rectInt.width, rectInt.height, Obf_hbA, 0, 0, rectInt.x, rectInt.y);
+                UnityEngine.Graphics.CopyTexture(unityTexture, 0, 0, 0, 0, rectInt.width, rectInt.height, _atlas, 0, 0, rectInt.x, rectInt.y);
                 return true;
             }
             return false;
@@ -334,10 +331,10 @@ namespace Obf_H
             // Temporary render textures are returned to the pool; fields are nulled so later use
             // fails instead of reading released state.
             base.Dispose();
-            if (Obf_hbA != null)
+            if (_atlas != null)
             {
-                UnityEngine.RenderTexture.ReleaseTemporary(Obf_hbA);
-                Obf_hbA = null;
+                UnityEngine.RenderTexture.ReleaseTemporary(_atlas);
+                _atlas = null;
             }
             rects = null;
             sw = null;
@@ -345,63 +342,63 @@ namespace Obf_H
             UTDrawInfo = null;
         }
     }
-    public sealed class Texture2DDynamicAtlas<T> : Obf_UC<T>
+    public sealed class Texture2DDynamicAtlas<T> : KeyedDynamicAtlas<T>
     {
         public Texture2DDynamicAtlas(string name, DynamicAtlas.BOX_PACKER_TYPE boxPackerType = DynamicAtlas.BOX_PACKER_TYPE.GreedyCol, UnityEngine.TextureFormat format = UnityEngine.TextureFormat.RGBA32, int pixelsPerUnit = 100) : base(new Texture2DAtlas(name, boxPackerType, format, pixelsPerUnit), true)
         {
         }
     }
-    public class Texture2DAtlas : Texture2DAtlasBase, Obf_xC, System.IDisposable
+    public class Texture2DAtlas : Texture2DAtlasBase, DynamicAtlas.IRuntimeAtlas, System.IDisposable
     {
-        private Obf_MC boxPacker;
+        private AtlasLayout.AtlasLayoutBase boxPacker;
         private System.Diagnostics.Stopwatch sw;
         public string UTPackInfo;
         public string UTDrawInfo;
-        public Obf_MC Obf_a
+        public AtlasLayout.AtlasLayoutBase Obf_a
         {
             get
             {
                 return boxPacker;
             }
         }
-        public override int Obf_C
+        public override int Count
         {
             get
             {
-                return boxPacker.Obf_a;
+                return boxPacker.Count;
             }
         }
-        public override int Obf_d
+        public override int Padding
         {
             get
             {
-                return boxPacker.Obf_C;
+                return boxPacker.Padding;
             }
             set
             {
-                boxPacker.Obf_C = value;
+                boxPacker.Padding = value;
             }
         }
-        public override DynamicAtlas.ATLAS_SIZE Obf_D
+        public override DynamicAtlas.ATLAS_SIZE DefaultSize
         {
             get
             {
-                return boxPacker.Obf_B;
+                return boxPacker.InitialSize;
             }
             set
             {
-                boxPacker.Obf_B = value;
+                boxPacker.InitialSize = value;
             }
         }
-        public override DynamicAtlas.ATLAS_SIZE Obf_e
+        public override DynamicAtlas.ATLAS_SIZE MaxSize
         {
             get
             {
-                return boxPacker.Obf_c;
+                return boxPacker.MaxSize;
             }
             set
             {
-                boxPacker.Obf_c = value;
+                boxPacker.MaxSize = value;
             }
         }
         public Texture2DAtlas(string name, DynamicAtlas.BOX_PACKER_TYPE boxPackerType = DynamicAtlas.BOX_PACKER_TYPE.GreedyCol, UnityEngine.TextureFormat format = UnityEngine.TextureFormat.RGBA32, int pixelsPerUnit = 100) : base(name, format, pixelsPerUnit)
@@ -410,25 +407,25 @@ namespace Obf_H
             switch (boxPackerType)
             {
                 case DynamicAtlas.BOX_PACKER_TYPE.DaViking:
-                    boxPacker = new Obf_KC();
+                    boxPacker = new AtlasLayout.ShelfAtlasLayout();
                     break;
                 case DynamicAtlas.BOX_PACKER_TYPE.MAX_RECT:
-                    boxPacker = new Obf_LC();
+                    boxPacker = new DynamicAtlas.MaxRectsPacker();
                     break;
                 case DynamicAtlas.BOX_PACKER_TYPE.GreedyCol:
-                    boxPacker = new Obf_lC(true);
+                    boxPacker = new AtlasLayout.NodeAtlasLayout(true);
                     break;
                 case DynamicAtlas.BOX_PACKER_TYPE.GreedyRow:
-                    boxPacker = new Obf_lC(false);
+                    boxPacker = new AtlasLayout.NodeAtlasLayout(false);
                     break;
                 case DynamicAtlas.BOX_PACKER_TYPE.Unity:
-                    boxPacker = new Obf_mC();
+                    boxPacker = new DynamicAtlas.UnityPacker();
                     break;
             }
         }
-        public override bool Obf_GCD(System.Collections.Generic.IReadOnlyList<UnityEngine.Vector2Int> a)
+        public override bool Add(System.Collections.Generic.IReadOnlyList<UnityEngine.Vector2Int> a)
         {
-            return boxPacker.Obf_WcD(a);
+            return boxPacker.Build(a);
         }
         protected override bool Obf_RCD(System.Collections.Generic.IReadOnlyList<UnityEngine.Texture> a)
         {
@@ -440,29 +437,29 @@ namespace Obf_H
                 array[i] = new UnityEngine.Vector2Int(texture.width, texture.height);
             }
             sw.Restart();
-            if (boxPacker.Obf_WcD(array))
+            if (boxPacker.Build(array))
             {
                 sw.Stop();
                 UTPackInfo = string.Format("pack success, cost:{0}ms", sw.ElapsedMilliseconds);
-                bool result = this.RefreshAtlasSize(boxPacker.Obf_A, boxPacker.Obf_b, false);
+                bool result = this.RefreshAtlasSize(boxPacker.Width, boxPacker.Height, false);
                 sw.Restart();
                 // When the platform supports GPU copies, images go straight to GPU memory and no
                 // CPU upload is needed.
-                bool isSupportGraphicsBlitBackToTexture2D = Obf_SC.Obf_a;
+                bool isSupportGraphicsBlitBackToTexture2D = DynamicAtlasExtensions.IsCopyTextureSupported;
                 for (int j = 0; j < num; j++)
                 {
-                    UnityEngine.RectInt value = boxPacker.Obf_wcD(j).Value;
+                    UnityEngine.RectInt value = boxPacker.GetRect(j).Value;
                     this.UTDrawTex(a[j], value, false);
                 }
                 // On the CPU path each draw only writes pixels, so one Apply uploads them all
                 // instead of one upload per image.
                 if (!isSupportGraphicsBlitBackToTexture2D)
                 {
-                    Obf_hbA.Apply();
+                    _atlas.Apply();
                 }
                 if (result)
                 {
-                    Obf_JCD();
+                    RefreshUVDic();
                 }
                 sw.Stop();
                 UTDrawInfo = string.Format("draw success, cost:{0}ms, gpu:{1}", sw.ElapsedMilliseconds, isSupportGraphicsBlitBackToTexture2D);
@@ -472,24 +469,24 @@ namespace Obf_H
             UTPackInfo = "pack fail";
             return false;
         }
-        public override int Obf_hCD(UnityEngine.Vector2Int novaTextureSize)
+        public override int Add(UnityEngine.Vector2Int novaTextureSize)
         {
             // This add reserves space only; no image is drawn, and the rect keeps whatever pixels
             // the atlas already holds.
-            if (Obf_hbA == null)
+            if (_atlas == null)
             {
-                int num = (int)boxPacker.Obf_B;
+                int num = (int)boxPacker.InitialSize;
                 this.RefreshAtlasSize(num, num, false);
             }
-            int num2 = boxPacker.Obf_xcD(novaTextureSize);
+            int num2 = boxPacker.Add(novaTextureSize);
             if (num2 >= 0)
             {
-                bool flag = this.RefreshAtlasSize(boxPacker.Obf_A, boxPacker.Obf_b, true);
-                UTPackInfo = "add success at:" + boxPacker.Obf_a + boxPacker.Obf_wcD(boxPacker.Obf_a - 1);
+                bool flag = this.RefreshAtlasSize(boxPacker.Width, boxPacker.Height, true);
+                UTPackInfo = "add success at:" + boxPacker.Count + boxPacker.GetRect(boxPacker.Count - 1);
                 UTDrawInfo = "";
                 if (flag)
                 {
-                    Obf_JCD();
+                    RefreshUVDic();
                 }
                 return num2;
             }
@@ -497,24 +494,24 @@ namespace Obf_H
             UTDrawInfo = "";
             return -1;
         }
-        public override int Obf_HCD(UnityEngine.Texture a)
+        public override int Add(UnityEngine.Texture a)
         {
-            if (Obf_hbA == null)
+            if (_atlas == null)
             {
-                int num = (int)boxPacker.Obf_B;
+                int num = (int)boxPacker.InitialSize;
                 this.RefreshAtlasSize(num, num, false);
             }
             UnityEngine.Vector2Int novaTextureSize = new UnityEngine.Vector2Int(a.width, a.height);
-            int num2 = boxPacker.Obf_xcD(novaTextureSize);
+            int num2 = boxPacker.Add(novaTextureSize);
             if (num2 >= 0)
             {
-                bool flag = this.RefreshAtlasSize(boxPacker.Obf_A, boxPacker.Obf_b, true);
-                UTPackInfo = "add success at:" + boxPacker.Obf_a + boxPacker.Obf_wcD(boxPacker.Obf_a - 1);
+                bool flag = this.RefreshAtlasSize(boxPacker.Width, boxPacker.Height, true);
+                UTPackInfo = "add success at:" + boxPacker.Count + boxPacker.GetRect(boxPacker.Count - 1);
                 UTDrawInfo = "";
-                this.UTDrawTex(a, boxPacker.Obf_wcD(boxPacker.Obf_a - 1).Value, true);
+                this.UTDrawTex(a, boxPacker.GetRect(num2).Value, true);
                 if (flag)
                 {
-                    Obf_JCD();
+                    RefreshUVDic();
                 }
                 return num2;
             }
@@ -522,9 +519,9 @@ namespace Obf_H
             UTDrawInfo = "";
             return -1;
         }
-        public override bool Obf_ICD(int a)
+        public override bool Remove(int a)
         {
-            if (boxPacker.Obf_XcD(a))
+            if (boxPacker.Remove(a))
             {
                 // The sprite for a removed index is destroyed so it no longer points into space
                 // that may be reused.
@@ -535,21 +532,21 @@ namespace Obf_H
         }
         protected override int Obf_sCD()
         {
-            return boxPacker.Obf_a;
+            return boxPacker.Count;
         }
-        public override void Obf_jCD()
+        public override void Reset()
         {
             // Sprites are destroyed before the packer is cleared, since they reference rects that
             // stop existing.
             UTSprites_ClearCache();
-            boxPacker.Obf_ZcD();
+            boxPacker.Clear();
         }
         protected override UnityEngine.Rect? Obf_SCD(int a)
         {
-            UnityEngine.RectInt? rectInt = boxPacker.Obf_wcD(a);
+            UnityEngine.RectInt? rectInt = boxPacker.GetRect(a);
             if (rectInt != null)
             {
-                return new UnityEngine.Rect?(Obf_SC.Obf_vGA(rectInt.Value));
+                return new UnityEngine.Rect?(DynamicAtlasExtensions.ToRect(rectInt.Value));
             }
             return null;
         }
@@ -558,14 +555,14 @@ namespace Obf_H
             base.Dispose();
             // The packer is released after base disposal, which destroys the texture and the
             // sprites built on it.
-            boxPacker?.Obf_aCD();
+            boxPacker?.Release();
             boxPacker = null;
             sw = null;
             UTPackInfo = null;
             UTDrawInfo = null;
         }
     }
-    public abstract class Texture2DAtlasBase : Obf_PC<UnityEngine.Texture2D>
+    public abstract class Texture2DAtlasBase : DynamicAtlas.RuntimeAtlasBase<UnityEngine.Texture2D>
     {
         protected System.Collections.Generic.Dictionary<int, UnityEngine.Sprite> UTSprites;
         public readonly UnityEngine.TextureFormat Format;
@@ -576,7 +573,7 @@ namespace Obf_H
             PixelsPerUnit = pixelsPerUnit;
             UTSprites = new System.Collections.Generic.Dictionary<int, UnityEngine.Sprite>();
         }
-        public override bool Obf_GCD(System.Collections.Generic.IReadOnlyList<UnityEngine.Texture> a)
+        public override bool Add(System.Collections.Generic.IReadOnlyList<UnityEngine.Texture> a)
         {
             // Sprites from the previous packing would point at stale rects, so they are destroyed
             // before repacking.
@@ -591,14 +588,14 @@ namespace Obf_H
             }
             UTSprites.Clear();
         }
-        public override bool Obf_iCD(int a, UnityEngine.Texture b)
+        public override bool Set(int a, UnityEngine.Texture b)
         {
             if (b != null)
             {
                 UnityEngine.Rect? rect = Obf_SCD(a);
                 if (rect != null)
                 {
-                    return this.UTDrawTex(b, Obf_SC.Obf_UGA(rect.Value), true);
+                    return this.UTDrawTex(b, DynamicAtlasExtensions.ToRectInt(rect.Value), true);
                 }
             }
             return false;
@@ -607,9 +604,9 @@ namespace Obf_H
         {
             // With GPU copy support, CopyTexture writes on the GPU only; CPU-side pixel data of
             // the atlas is then not updated by it.
-            if (Obf_SC.Obf_a)
+            if (DynamicAtlasExtensions.IsCopyTextureSupported)
             {
-                UnityEngine.Graphics.CopyTexture(unityTexture, 0, 0, 0, 0, rectInt.width, rectInt.height, Obf_hbA, 0, 0, rectInt.x, rectInt.y);
+                UnityEngine.Graphics.CopyTexture(unityTexture, 0, 0, 0, 0, rectInt.width, rectInt.height, _atlas, 0, 0, rectInt.x, rectInt.y);
                 return true;
             }
             UnityEngine.Texture2D texture2D = unityTexture as UnityEngine.Texture2D;
@@ -617,12 +614,12 @@ namespace Obf_H
             {
                 // GetPixels32 needs a readable Texture2D, and its pixel count must equal width
                 // times height of the rect, so the image must match the rect size exactly.
-                this.Obf_hbA.SetPixels32(rectInt.x, rectInt.y, rectInt.width, rectInt.height, texture2D.GetPixels32());
+                this._atlas.SetPixels32(rectInt.x, rectInt.y, rectInt.width, rectInt.height, texture2D.GetPixels32());
                 // Single draws upload at once; batched draws pass false and upload once at the
                 // end.
                 if (isNeedGraphicsBlitAPI)
                 {
-                    Obf_hbA.Apply();
+                    _atlas.Apply();
                 }
                 return true;
             }
@@ -631,41 +628,41 @@ namespace Obf_H
         }
         protected bool RefreshAtlasSize(int newWidth, int newHeight, bool isCopy)
         {
-            if (Obf_hbA == null)
+            if (_atlas == null)
             {
                 // Mip maps are off so atlas sizes do not need power-of-two handling and the copies
                 // only touch level 0.
-                Obf_hbA = new UnityEngine.Texture2D(newWidth, newHeight, Format, false);
-                Obf_hbA.filterMode = this.Obf_c;
-                Obf_hbA.Apply();
+                _atlas = new UnityEngine.Texture2D(newWidth, newHeight, Format, false);
+                _atlas.filterMode = this.FilterMode;
+                _atlas.Apply();
                 return true;
             }
-            if (Obf_hbA.width != newWidth || Obf_hbA.height != newHeight)
+            if (_atlas.width != newWidth || _atlas.height != newHeight)
             {
                 UnityEngine.Texture2D texture2D = new UnityEngine.Texture2D(newWidth, newHeight, Format, false);
-                texture2D.filterMode = this.Obf_c;
+                texture2D.filterMode = this.FilterMode;
                 texture2D.Apply();
                 if (isCopy)
                 {
                     // Only the overlap of old and new size is copied, so shrinking drops anything
                     // outside the new bounds.
-                    int val = UnityEngine.Mathf.Min(Obf_hbA.width, newWidth);
-                    int val2 = UnityEngine.Mathf.Min(Obf_hbA.height, newHeight);
-                    if (Obf_SC.Obf_a)
+                    int val = UnityEngine.Mathf.Min(_atlas.width, newWidth);
+                    int val2 = UnityEngine.Mathf.Min(_atlas.height, newHeight);
+                    if (DynamicAtlasExtensions.IsCopyTextureSupported)
                     {
-                        UnityEngine.Graphics.CopyTexture(Obf_hbA, 0, 0, 0, 0, val, val2, texture2D, 0, 0, 0, 0);
+                        UnityEngine.Graphics.CopyTexture(_atlas, 0, 0, 0, 0, val, val2, texture2D, 0, 0, 0, 0);
                     }
                     else
                     {
                         // The CPU path reads the old texture, which requires it to be readable.
-                        texture2D.SetPixels(0, 0, val, val2, Obf_hbA.GetPixels(0, 0, val, val2));
+                        texture2D.SetPixels(0, 0, val, val2, _atlas.GetPixels(0, 0, val, val2));
                         texture2D.Apply();
                     }
                 }
                 // Cached sprites reference the destroyed texture, so they are all discarded and
                 // rebuilt on demand.
-                UnityEngine.Object.Destroy(Obf_hbA);
-                Obf_hbA = texture2D;
+                UnityEngine.Object.Destroy(_atlas);
+                _atlas = texture2D;
                 UTSprites_ClearCache();
                 return true;
             }
@@ -684,21 +681,22 @@ namespace Obf_H
                     {
                         // Sprites are pivoted at the bottom-left corner and use the atlas's
                         // pixels-per-unit.
-                        sprite = (UTSprites[index] = UnityEngine.Sprite.Create(Obf_hbA, rect.Value, UnityEngine.Vector2.zero, (float)PixelsPerUnit, 0u, UnityEngine.SpriteMeshType.Tight));
+                        sprite = (UTSprites[index] = UnityEngine.Sprite.Create(_atlas, rect.Value, UnityEngine.Vector2.zero, (float)PixelsPerUnit, 0u, UnityEngine.SpriteMeshType.Tight));
                     }
                 }
                 return sprite;
             }
             return null;
         }
-        protected override void Obf_JCD()
+        protected override void RefreshUVDic()
         {
             this.UTSprites_UpdateRect();
-            base.Obf_JCD();
+            base.RefreshUVDic();
         }
         protected void UTSprites_UpdateRect()
         {
-            foreach (System.Collections.Generic.KeyValuePair<int, UnityEngine.Sprite> keyValuePair in UTSprites)
+            // The pairs are copied out first, since the dictionary is written in the loop.
+            foreach (System.Collections.Generic.KeyValuePair<int, UnityEngine.Sprite> keyValuePair in new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<int, UnityEngine.Sprite>>(UTSprites))
             {
                 UnityEngine.Rect? rect = Obf_SCD(keyValuePair.Key);
                 if (rect != null)
@@ -706,10 +704,8 @@ namespace Obf_H
                     // A sprite is rebuilt only when its rect moved or changed size.
                     if (!rect.Value.Equals(keyValuePair.Value.rect))
                     {
-                        // Replacing a value for an existing key during enumeration changes the
-                        // dictionary version on older runtimes; the old sprite is not destroyed
-                        // here.
-                        UTSprites[keyValuePair.Key] = UnityEngine.Sprite.Create(Obf_hbA, rect.Value, UnityEngine.Vector2.zero, (float)PixelsPerUnit, 0u, UnityEngine.SpriteMeshType.Tight);
+                        UnityEngine.Object.Destroy(keyValuePair.Value);
+                        UTSprites[keyValuePair.Key] = UnityEngine.Sprite.Create(_atlas, rect.Value, UnityEngine.Vector2.zero, (float)PixelsPerUnit, 0u, UnityEngine.SpriteMeshType.Tight);
                     }
                 }
             }
@@ -728,10 +724,10 @@ namespace Obf_H
             base.Dispose();
             this.UTSprites_ClearCache();
             UTSprites = null;
-            if (Obf_hbA != null)
+            if (_atlas != null)
             {
-                UnityEngine.Object.Destroy(Obf_hbA);
-                Obf_hbA = null;
+                UnityEngine.Object.Destroy(_atlas);
+                _atlas = null;
             }
         }
         protected abstract bool Obf_RCD(System.Collections.Generic.IReadOnlyList<UnityEngine.Texture> textures);
@@ -749,19 +745,19 @@ namespace Obf_H
         public Texture2DAtlas_Native(string name, UnityEngine.TextureFormat format = UnityEngine.TextureFormat.RGBA32, int pixelsPerUnit = 100) : base(name, format, pixelsPerUnit)
         {
             // Defaults: padding of one pixel, growth from 256 up to 4096.
-            this.Obf_d = 1;
-            this.Obf_D = DynamicAtlas.ATLAS_SIZE.SIZE_256;
-            this.Obf_e = DynamicAtlas.ATLAS_SIZE.SIZE_4096;
+            this.Padding = 1;
+            this.DefaultSize = DynamicAtlas.ATLAS_SIZE.SIZE_256;
+            this.MaxSize = DynamicAtlas.ATLAS_SIZE.SIZE_4096;
             packUTSW = new System.Diagnostics.Stopwatch();
         }
-        public override int Obf_C
+        public override int Count
         {
             get
             {
                 return uvRects != null ? uvRects.Length : 0;
             }
         }
-        public override int Obf_d
+        public override int Padding
         {
             get
             {
@@ -772,7 +768,7 @@ namespace Obf_H
                 atlasSize = value;
             }
         }
-        public override DynamicAtlas.ATLAS_SIZE Obf_D
+        public override DynamicAtlas.ATLAS_SIZE DefaultSize
         {
             get
             {
@@ -783,7 +779,7 @@ namespace Obf_H
                 atlasMinSize = value;
             }
         }
-        public override DynamicAtlas.ATLAS_SIZE Obf_e
+        public override DynamicAtlas.ATLAS_SIZE MaxSize
         {
             get
             {
@@ -794,32 +790,32 @@ namespace Obf_H
                 atlasMaxSize = value;
             }
         }
-        public override bool Obf_GCD(System.Collections.Generic.IReadOnlyList<UnityEngine.Vector2Int> a)
+        public override bool Add(System.Collections.Generic.IReadOnlyList<UnityEngine.Vector2Int> a)
         {
             UnityEngine.Debug.LogError("DynamicAtlas > Texture2D.PackTextures 不支持装空箱");
             return false;
         }
         protected override bool Obf_RCD(System.Collections.Generic.IReadOnlyList<UnityEngine.Texture> a)
         {
-            // PackTextures only takes an array of Texture2D; a list or other collection falls
-            // through to the warning even if it holds Texture2D.
-            UnityEngine.Texture2D[] array = a as UnityEngine.Texture2D[];
-            if (array != null)
+            // PackTextures only takes an array of Texture2D, so the list is copied into one; any
+            // other texture type falls through to the warning.
+            UnityEngine.Texture2D[] array = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<UnityEngine.Texture2D>(a));
+            if (array.Length == a.Count)
             {
-                int num = (int)this.Obf_D;
+                int num = (int)this.DefaultSize;
                 // The atlas is reset to the minimum square size; PackTextures then grows it up to
                 // the maximum size.
                 this.RefreshAtlasSize(num, num, false);
                 packUTSW.Restart();
-                // Obf_d is passed as padding between packed images; PackTextures returns UVs as
+                // Padding is passed as padding between packed images; PackTextures returns UVs as
                 // fractions of the final size.
-                this.uvRects = Obf_hbA.PackTextures(array, this.Obf_d, (int)this.Obf_e);
+                this.uvRects = _atlas.PackTextures(array, this.Padding, (int)this.MaxSize);
                 packUTSW.Stop();
                 UTPackInfo = string.Format("pack & draw success, cost:{0}ms", packUTSW.ElapsedMilliseconds);
                 if (this.uvRects != null)
                 {
-                    int width = Obf_hbA.width;
-                    int height = Obf_hbA.height;
+                    int width = _atlas.width;
+                    int height = _atlas.height;
                     for (int i = 0; i < this.uvRects.Length; i++)
                     {
                         UnityEngine.Rect rect = this.uvRects[i];
@@ -829,9 +825,9 @@ namespace Obf_H
                     }
                     // Listeners are notified only when packing changed the atlas size away from
                     // the minimum.
-                    if (Obf_hbA.width != num || Obf_hbA.height != num)
+                    if (_atlas.width != num || _atlas.height != num)
                     {
-                        Obf_JCD();
+                        RefreshUVDic();
                     }
                     return true;
                 }
@@ -842,29 +838,29 @@ namespace Obf_H
             }
             return false;
         }
-        public override int Obf_hCD(UnityEngine.Vector2Int novaTextureSize)
+        public override int Add(UnityEngine.Vector2Int novaTextureSize)
         {
             UnityEngine.Debug.LogError("not support");
             return -1;
         }
-        public override int Obf_HCD(UnityEngine.Texture a)
+        public override int Add(UnityEngine.Texture a)
         {
             UnityEngine.Debug.LogError("not support");
             return -1;
         }
-        public override bool Obf_ICD(int a)
+        public override bool Remove(int a)
         {
             UnityEngine.Debug.LogError("not support");
             return false;
         }
-        public override void Obf_jCD()
+        public override void Reset()
         {
             UTSprites_ClearCache();
             uvRects = null;
         }
         protected override int Obf_sCD()
         {
-            return this.Obf_C;
+            return this.Count;
         }
         protected override UnityEngine.Rect? Obf_SCD(int a)
         {

@@ -4,5 +4,6 @@ namespace UnityEngine.UI
     public class RawImage : MonoBehaviour
     {
         public Texture texture { get; set; }
+        public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
     }
 }

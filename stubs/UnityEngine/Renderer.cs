@@ -16,8 +16,12 @@ namespace UnityEngine
     {
         readonly Dictionary<int, object> m_Values = new Dictionary<int, object>();
 
+        public Material() { }
+        public Material(Shader shader) { }
+
         public void SetTexture(int nameID, Texture value) => m_Values[nameID] = value;
         public Texture GetTexture(int nameID) => m_Values.TryGetValue(nameID, out object v) ? v as Texture : null;
+        public void SetMatrix(int nameID, Matrix4x4 value) => m_Values[nameID] = value;
         public void SetColorArray(int nameID, Color[] values) => m_Values[nameID] = (Color[])values.Clone();
         public Color[] GetColorArray(int nameID) => m_Values.TryGetValue(nameID, out object v) ? v as Color[] : null;
         public void SetFloatArray(int nameID, float[] values) => m_Values[nameID] = (float[])values.Clone();

@@ -7,6 +7,9 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
 
+        // Every shader the game names is taken to be in the build.
+        public static Shader Find(string name) => new Shader { name = name };
+
         public static int PropertyToID(string name)
         {
             lock (s_Ids)

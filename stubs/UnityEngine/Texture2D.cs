@@ -1,26 +1,126 @@
-// Stand-in for UnityEngine.Texture and Texture2D: a texture stores its size and pixels; nothing is uploaded.
+// Stand-in for UnityEngine.Texture and Texture2D: a texture stores its size, format and pixels; nothing is uploaded.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class Texture : Object
     {
+        // Row by row from the bottom-left corner; null for a texture kind that keeps no pixels.
+        internal Color[] pixels;
+
         public virtual int width { get; set; }
         public virtual int height { get; set; }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public virtual Experimental.Rendering.GraphicsFormat graphicsFormat => Experimental.Rendering.GraphicsFormat.None;
+
+        internal void Allocate(int w, int h)
+        {
+            width = w;
+            height = h;
+            pixels = new Color[w * h];
+        }
+
+        internal Color[] Read(int x, int y, int w, int h)
+        {
+            var result = new Color[w * h];
+            for (int j = 0; j < h; j++)
+                System.Array.Copy(pixels, (y + j) * width + x, result, j * w, w);
+            return result;
+        }
+
+        internal void Write(int x, int y, int w, int h, IList<Color> colors)
+        {
+            for (int j = 0; j < h; j++)
+                for (int i = 0; i < w; i++)
+                    pixels[(y + j) * width + x + i] = colors[j * w + i];
+        }
     }
 
     public sealed class Texture2D : Texture
     {
-        Color[] m_Pixels;
+        static Texture2D s_Black;
 
-        public Texture2D(int width, int height)
+        public TextureFormat format { get; }
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            this.width = width;
-            this.height = height;
-            m_Pixels = new Color[width * height];
+            format = textureFormat;
+            Allocate(width, height);
         }
 
-        public Color GetPixel(int x, int y) => m_Pixels[y * width + x];
-        public void SetPixel(int x, int y, Color color) => m_Pixels[y * width + x] = color;
-        public Color[] GetPixels() => (Color[])m_Pixels.Clone();
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
+
+        // A 4x4 black texture with zero alpha, as Unity's.
+        public static Texture2D blackTexture => s_Black ??= new Texture2D(4, 4);
+
+        public override Experimental.Rendering.GraphicsFormat graphicsFormat => format switch
+        {
+            TextureFormat.RGBA32 => Experimental.Rendering.GraphicsFormat.R8G8B8A8_SRGB,
+            TextureFormat.ARGB32 => Experimental.Rendering.GraphicsFormat.B8G8R8A8_SRGB,
+            TextureFormat.RGB24 => Experimental.Rendering.GraphicsFormat.R8G8B8_SRGB,
+            TextureFormat.DXT1 => Experimental.Rendering.GraphicsFormat.RGBA_DXT1_SRGB,
+            TextureFormat.DXT5 => Experimental.Rendering.GraphicsFormat.RGBA_DXT5_SRGB,
+            _ => Experimental.Rendering.GraphicsFormat.None,
+        };
+
+        public Color GetPixel(int x, int y) => pixels[y * width + x];
+        public void SetPixel(int x, int y, Color color) => pixels[y * width + x] = color;
+        public Color[] GetPixels() => (Color[])pixels.Clone();
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight) => Read(x, y, blockWidth, blockHeight);
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors) => Write(x, y, blockWidth, blockHeight, colors);
+        public Color32[] GetPixels32() => System.Array.ConvertAll(pixels, c => (Color32)c);
+        public void SetPixels32(int x, int y, int blockWidth, int blockHeight, Color32[] colors) =>
+            Write(x, y, blockWidth, blockHeight, System.Array.ConvertAll(colors, c => (Color)c));
         public void Apply() { }
+
+        // Places the rects in rows, in the given order, inside an atlasSize square; false when they
+        // do not all fit.
+        public static bool GenerateAtlas(Vector2[] sizes, int padding, int atlasSize, List<Rect> results)
+        {
+            results.Clear();
+            int x = 0, y = 0, rowHeight = 0;
+            foreach (Vector2 size in sizes)
+            {
+                int w = (int)size.x, h = (int)size.y;
+                if (x > 0 && x + w > atlasSize)
+                {
+                    x = 0;
+                    y += rowHeight + padding;
+                    rowHeight = 0;
+                }
+                if (x + w > atlasSize || y + h > atlasSize)
+                    return false;
+                results.Add(new Rect(x, y, w, h));
+                x += w + padding;
+                rowHeight = Mathf.Max(rowHeight, h);
+            }
+            return true;
+        }
+
+        // Resizes this texture to the smallest power-of-two square that holds the textures (up to
+        // maximumAtlasSize), copies them in and returns their rects as fractions of the size;
+        // null when they do not fit.
+        public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize)
+        {
+            var sizes = System.Array.ConvertAll(textures, t => new Vector2(t.width, t.height));
+            var rects = new List<Rect>();
+            for (int size = 1; size <= maximumAtlasSize; size *= 2)
+            {
+                if (!GenerateAtlas(sizes, padding, size, rects))
+                    continue;
+                Allocate(size, size);
+                var uvs = new Rect[textures.Length];
+                for (int i = 0; i < textures.Length; i++)
+                {
+                    Rect r = rects[i];
+                    Write((int)r.x, (int)r.y, textures[i].width, textures[i].height, textures[i].pixels);
+                    uvs[i] = new Rect(r.x / size, r.y / size, r.width / size, r.height / size);
+                }
+                return uvs;
+            }
+            return null;
+        }
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering;
 
 namespace DynamicAtlas.RUN_TIME_ABLE.Atlas
 {
@@ -10,13 +9,13 @@ namespace DynamicAtlas.RUN_TIME_ABLE.Atlas
     public class CompressedRuntimeAtlas : RuntimeAtlasBase<Texture2D>, IRuntimeAtlas, System.IDisposable
     {
         TextureFormat _format;
-        BoxPacker _packer;
+        AtlasLayout.AtlasLayoutBase _packer;
         /// <summary>
         /// Cache of UVs, filled lazily by GetUV and rescaled when the atlas size changes.
         /// </summary>
         Dictionary<int, Rect> _uvDic = new Dictionary<int, Rect>();
 
-        public BoxPacker Packer => _packer;
+        public AtlasLayout.AtlasLayoutBase Packer => _packer;
 
         public override int Count => _packer.Count;
 
@@ -28,8 +27,8 @@ namespace DynamicAtlas.RUN_TIME_ABLE.Atlas
 
         public override DynamicAtlas.ATLAS_SIZE DefaultSize
         {
-            get => _packer.DefaultSize;
-            set => _packer.DefaultSize = value;
+            get => _packer.InitialSize;
+            set => _packer.InitialSize = value;
         }
 
         public override DynamicAtlas.ATLAS_SIZE MaxSize
@@ -47,20 +46,20 @@ namespace DynamicAtlas.RUN_TIME_ABLE.Atlas
         {
             // Every source texture has to use this format; CopyTextureToAtlas rejects any
             // Texture2D that does not.
-            _format = DynamicAtlas.FormatUtils.GetTextureFormat();
+            _format = Obf_H.DynamicAtlasUtility.GetAtlasTextureFormat();
             switch (boxPackerType)
             {
                 case DynamicAtlas.BOX_PACKER_TYPE.DaViking:
-                    _packer = new DaVikingPacker();
+                    _packer = new AtlasLayout.ShelfAtlasLayout();
                     break;
                 case DynamicAtlas.BOX_PACKER_TYPE.MAX_RECT:
                     _packer = new MaxRectsPacker();
                     break;
                 case DynamicAtlas.BOX_PACKER_TYPE.GreedyCol:
-                    _packer = new GreedySpiralPacker(true);
+                    _packer = new AtlasLayout.NodeAtlasLayout(true);
                     break;
                 case DynamicAtlas.BOX_PACKER_TYPE.GreedyRow:
-                    _packer = new GreedySpiralPacker(false);
+                    _packer = new AtlasLayout.NodeAtlasLayout(false);
                     break;
                 case DynamicAtlas.BOX_PACKER_TYPE.Unity:
                     _packer = new UnityPacker();
@@ -72,7 +71,17 @@ namespace DynamicAtlas.RUN_TIME_ABLE.Atlas
 
         public override bool Add(IReadOnlyList<Vector2Int> list)
         {
-            return Packer.Pack(list);
+            // A full pack moves every rect, and the atlas takes the packed size, as Add(textures) does.
+            _uvDic.Clear();
+            if (Packer.Build(list))
+            {
+                if (RefreshAtlas(Packer.Width, Packer.Height))
+                {
+                    RefreshUVDic();
+                }
+                return true;
+            }
+            return false;
         }
 
         /// <summary>
@@ -88,14 +97,14 @@ namespace DynamicAtlas.RUN_TIME_ABLE.Atlas
             }
             // A full pack moves every rect, so all cached UVs are out of date.
             _uvDic.Clear();
-            if (Packer.Pack(sizes))
+            if (Packer.Build(sizes))
             {
                 // 强制将图集更新为打包后的大小
                 bool isChange = RefreshAtlas(Packer.Width, Packer.Height);
                 for (int i = 0; i < count; ++i)
                 {
                     // Indices follow the input order of the list of textures.
-                    var rect = Packer.Get(i).Value;
+                    var rect = Packer.GetRect(i).Value;
                     // 实际图集应都与贴图大小匹配
                     CopyTextureToAtlas(textures[i], rect, textures[i].width, textures[i].height);
                 }
@@ -131,7 +140,7 @@ namespace DynamicAtlas.RUN_TIME_ABLE.Atlas
 
         public override int Add(Vector2Int size)
         {
-            int index = Packer.Insert(size);
+            int index = Packer.Add(size);
             if (index >= 0)
             {
                 // Size-only inserts still grow the atlas so later copies into the new rect land
@@ -153,19 +162,19 @@ namespace DynamicAtlas.RUN_TIME_ABLE.Atlas
             // Before the first insert the atlas starts as a DefaultSize square.
             if (_atlas == null)
             {
-                int size = (int)Packer.DefaultSize;
+                int size = (int)Packer.InitialSize;
                 RefreshAtlas(size, size);
             }
 
             // 尝试找到能容纳该贴图的空间
             Vector2Int size2 = new Vector2Int(texture.width, texture.height);
-            int index = Packer.Insert(size2);
+            int index = Packer.Add(size2);
             if (index >= 0)
             {
                 bool isChange = RefreshAtlas(Packer.Width, Packer.Height);
                 // 拷贝贴图到图集
-                var lastPack = Packer.Get(Packer.Count - 1).Value;
-                if (!CopyTextureToAtlas(texture, lastPack, size2.x, size2.y))
+                var rect = Packer.GetRect(index).Value;
+                if (!CopyTextureToAtlas(texture, rect, size2.x, size2.y))
                 {
                     // 拷贝失败时回滚分配
                     Debug.LogError($"[CompressedTextureAtlas] CopyTexture failed for texture: {texture.name}");
@@ -189,7 +198,7 @@ namespace DynamicAtlas.RUN_TIME_ABLE.Atlas
         {
             if (texture != null)
             {
-                var rect = Packer.Get(index);
+                var rect = Packer.GetRect(index);
                 if (rect.HasValue)
                 {
                     // Copies at the texture's own size with no resize; a larger texture would go
@@ -221,7 +230,7 @@ namespace DynamicAtlas.RUN_TIME_ABLE.Atlas
         public Rect? GetUV(int index)
         {
             Rect? rtRet = null;
-            var tmpRect = Packer.Get(index);
+            var tmpRect = Packer.GetRect(index);
             if (tmpRect.HasValue)
             {
                 Rect frameValue;
@@ -265,7 +274,7 @@ namespace DynamicAtlas.RUN_TIME_ABLE.Atlas
             {
                 // Assumes every cached index is still in the packer; Remove drops the cache entry
                 // to keep that true.
-                var rect = Packer.Get(delay).Value;
+                var rect = Packer.GetRect(delay).Value;
                 _uvDic[delay] = new Rect(
                     (float)rect.x / (float)_atlas.width,
                     (float)rect.y / (float)_atlas.height,
