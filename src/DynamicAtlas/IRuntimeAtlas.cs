@@ -10,8 +10,6 @@ namespace DynamicAtlas
     /// </summary>
     public interface IRuntimeAtlas : IDisposable
     {
-        int Count { get; }
-
         string Name { get; }
 
         UnityEngine.Texture Texture { get; }

@@ -7,8 +7,6 @@ namespace Obf_H {
   public interface Obf_TC : IDisposable {
     DynamicAtlas.IRuntimeAtlas Atlas { get; }
 
-    void Merge(BatchMergeItem item, int index);
-
     void Unmerge(BatchMergeItem item);
   }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine.Rendering
     {
         None = 0,
         Basic = 1,
-        Copy3D = 2,
         DifferentTypes = 4,
         TextureToRT = 8,
         RTToTexture = 16,

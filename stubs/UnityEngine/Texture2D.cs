@@ -50,8 +50,6 @@ namespace UnityEngine
             Allocate(width, height);
         }
 
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
-
         // A 4x4 black texture with zero alpha, as Unity's.
         public static Texture2D blackTexture => s_Black ??= new Texture2D(4, 4);
 
@@ -60,7 +58,6 @@ namespace UnityEngine
             TextureFormat.RGBA32 => Experimental.Rendering.GraphicsFormat.R8G8B8A8_SRGB,
             TextureFormat.ARGB32 => Experimental.Rendering.GraphicsFormat.B8G8R8A8_SRGB,
             TextureFormat.RGB24 => Experimental.Rendering.GraphicsFormat.R8G8B8_SRGB,
-            TextureFormat.DXT1 => Experimental.Rendering.GraphicsFormat.RGBA_DXT1_SRGB,
             TextureFormat.DXT5 => Experimental.Rendering.GraphicsFormat.RGBA_DXT5_SRGB,
             _ => Experimental.Rendering.GraphicsFormat.None,
         };

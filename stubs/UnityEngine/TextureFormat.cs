@@ -3,11 +3,9 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        Alpha8 = 1,
         RGB24 = 3,
         RGBA32 = 4,
         ARGB32 = 5,
-        DXT1 = 10,
         DXT5 = 12,
     }
 
@@ -15,7 +13,6 @@ namespace UnityEngine
     {
         Point = 0,
         Bilinear = 1,
-        Trilinear = 2,
     }
 }
 
@@ -27,7 +24,6 @@ namespace UnityEngine.Experimental.Rendering
         R8G8B8_SRGB = 29,
         R8G8B8A8_SRGB = 8,
         B8G8R8A8_SRGB = 88,
-        RGBA_DXT1_SRGB = 96,
         RGBA_DXT5_SRGB = 100,
     }
 }
