@@ -1,19 +1,14 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using AOT;
-using Common;
-using Cysharp.Threading.Tasks;
 using HappyEngine;
 using HappyEngine.Base;
-using HappyEngine.Editor.HLAsset;
 using HappyEngine.HLAsset;
 using HappyEngine.Runtime.NewRuntimeSystem;
 using Script.CSharp.SDK;
 using UnityEngine.SceneManagement;
 using UnityEngine;
 using Exception = System.Exception;
-using Logger = Script.CSharp.SDK.Logger;
 using Object = UnityEngine.Object;
 
 [LuaWhiteList]
@@ -356,7 +351,7 @@ public class UT_ResourceLoadManager: IResourceLoad
     /// <param name="groupName"></param>
     private void Instance_onCompleteCallback(string groupName)
     {
-        MetaSDKUtil.MetaReport(1, "client_down_zip", 100206, "zipname", groupName);
+        MetaSDKUtil.ReportKVEvent(1, "client_down_zip", 100206, "zipname", groupName);
     }
 
 
@@ -626,7 +621,7 @@ public class UT_ResourceLoadManager: IResourceLoad
     }
 
     [LuaExportWhiteList]
-    public bool ConvertDDSWithCallback(byte[] buffer, out Texture2D texture) => UT_ResourceUtils.LoadFromBytes(buffer, out texture);
+    public bool ConvertDDSWithCallback(byte[] buffer, out Texture2D texture) => UT_ResourceUtils.TryLoadTexture(buffer, out texture);
     [LuaExportWhiteList]
-    public bool ConvertPNGWithCallback(byte[] buffer, out Sprite sprite) => UT_ResourceUtils.LoadSpriteFromBytes(buffer, out sprite);
+    public bool ConvertPNGWithCallback(byte[] buffer, out Sprite sprite) => UT_ResourceUtils.TryLoadSprite(buffer, out sprite);
 }

@@ -8,7 +8,7 @@ public class UT_ResourceUtils
 {
     public static void SetActive(long id, bool active)
     {
-        UnityEngine.Object obj = UT_ResourceLoadManager.Obf_a.GetIDObject(id);
+        UnityEngine.Object obj = UT_ResourceLoadManager.Instance.GetIDObject(id);
         if (obj == null)
         {
             return;
@@ -197,7 +197,7 @@ public class UT_ResourceUtils
 
     private static T GetComponentById<T>(long id) where T : UnityEngine.Component
     {
-        UnityEngine.Object iDObject = UT_ResourceLoadManager.Obf_a.GetIDObject(id);
+        UnityEngine.Object iDObject = UT_ResourceLoadManager.Instance.GetIDObject(id);
         if (iDObject == null)
         {
             return null;
@@ -212,7 +212,7 @@ public class UT_ResourceUtils
 
     private static T GetObjectByType<T>(long id) where T : UnityEngine.Component
     {
-        T iDObjectByType = UT_ResourceLoadManager.Obf_a.GetIDObjectByType<T>(id);
+        T iDObjectByType = UT_ResourceLoadManager.Instance.GetIDObjectByType<T>(id);
         if ((UnityEngine.Object)iDObjectByType == null)
         {
             return null;
@@ -222,59 +222,59 @@ public class UT_ResourceUtils
 
     public static byte[] LoadUserData(string path)
     {
-        return UT_ResourceLoadManager.Obf_a.LoadUserData(path);
+        return UT_ResourceLoadManager.Instance.LoadUserData(path);
     }
 
     public static long LoadObjectToId(string path, Action<long> callback)
     {
-        return UT_ResourceLoadManager.Obf_a.LoadUObjectToID(path, callback);
+        return UT_ResourceLoadManager.Instance.LoadUObjectToID(path, callback);
     }
 
     public static long LoadAsset(string path, Action<long> callback, LoadGroupTag groupTag = LoadGroupTag.NormalLoad)
     {
-        return UT_ResourceLoadManager.Obf_a.Obf_Dz(path, callback, groupTag);
+        return UT_ResourceLoadManager.Instance.LoadUObjectToID(path, callback, groupTag);
     }
 
     public static long LoadHudSprite(int index, Action<long> callback)
     {
         string spriteName = RD_Utils.m_kHudSpriteIndexMappingName[index];
-        return UT_ResourceLoadManager.Obf_a.Obf_Dz(spriteName, callback, s_hudSpriteLoadGroup);
+        return UT_ResourceLoadManager.Instance.LoadUObjectToID(spriteName, callback, s_hudSpriteLoadGroup);
     }
 
     public static long LoadObject(string path, LoadType loadType, Action<UnityEngine.Object> callback, LoadGroupTag groupTag)
     {
-        return UT_ResourceLoadManager.Obf_a.Obf_ez(path, loadType, callback, groupTag);
+        return UT_ResourceLoadManager.Instance.BaseLoadUObjectToID(path, loadType, callback, groupTag);
     }
 
     public static long LoadObjectToId(string path, int option, Action<long> callback)
     {
-        return UT_ResourceLoadManager.Obf_a.LoadUObjectToID(path, option, callback);
+        return UT_ResourceLoadManager.Instance.LoadUObjectToID(path, option, callback);
     }
 
     public static void UnloadObject(long id)
     {
-        UT_ResourceLoadManager.Obf_a.UnLoadUObjectByID(id);
+        UT_ResourceLoadManager.Instance.UnLoadUObjectByID(id);
     }
 
     public static UnityEngine.Object GetObject(long id)
     {
-        return UT_ResourceLoadManager.Obf_a.GetIDObject(id);
+        return UT_ResourceLoadManager.Instance.GetIDObject(id);
     }
 
     public static object GetDataObject(long id)
     {
-        return UT_ResourceLoadManager.Obf_a.GetDataObjById(id);
+        return UT_ResourceLoadManager.Instance.GetDataObjById(id);
     }
 
     public static void BeginResourceLoading()
     {
-        UT_ResourceLoadManager.Obf_a.Obf_Oz(true);
+        UT_ResourceLoadManager.Instance.SetDelayUnloadEnabled(true);
         UnityEngine.Application.backgroundLoadingPriority = UnityEngine.ThreadPriority.High;
     }
 
     public static void EndResourceLoading()
     {
-        UT_ResourceLoadManager.Obf_a.Obf_Oz(false);
+        UT_ResourceLoadManager.Instance.SetDelayUnloadEnabled(false);
         UnityEngine.Application.backgroundLoadingPriority = UnityEngine.ThreadPriority.Normal;
     }
 

@@ -18,6 +18,14 @@ namespace UnityEngine
         LinuxEditor = 16
     }
 
+    public enum ThreadPriority
+    {
+        Low = 0,
+        BelowNormal = 1,
+        Normal = 2,
+        High = 4
+    }
+
     public static class Application
     {
         public delegate void LowMemoryCallback();
@@ -39,6 +47,9 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
         public static bool isEditor => false;
+
+        // How much of each frame background loads may take; nothing loads in the background here.
+        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 
         // The loop quits after the current frame unless a wantsToQuit handler says no.
         public static void Quit() => EngineLoop.s_QuitRequested = true;

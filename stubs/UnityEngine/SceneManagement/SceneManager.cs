@@ -19,10 +19,30 @@ namespace UnityEngine.SceneManagement
         }
     }
 
+    public enum LoadSceneMode
+    {
+        Single = 0,
+        Additive = 1
+    }
+
     public static class SceneManager
     {
         internal static string s_ActiveScene = "Launcher";
 
         public static Scene GetActiveScene() => new Scene { m_Name = s_ActiveScene };
+
+        // The scene's own objects are not in any file here, so a loaded scene starts empty. Single
+        // unloads the other scenes (their objects, less those kept by DontDestroyOnLoad) and makes
+        // it the active one; Additive adds it beside them.
+        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (GameObject go in EngineLoop.Objects.ToArray())
+                    if (go.transform.parent == null && !go.m_DontDestroyOnLoad)
+                        go.DestroyNow();
+                s_ActiveScene = sceneName;
+            }
+        }
     }
 }

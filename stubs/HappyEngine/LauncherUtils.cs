@@ -1,0 +1,25 @@
+// Stand-in for the in-house launcher's helpers and constants (HappyEngine.Runtime.NewRuntimeSystem):
+// an asset is local and valid when the resource folder has a file of that name.
+namespace HappyEngine.Runtime.NewRuntimeSystem
+{
+    public static class LauncherUtils
+    {
+        public static bool IsAssetExistInLocal(string fileName) => NewResourceManager.Find(fileName, null) != null;
+        public static bool IsAssetValid(string fileName) => NewResourceManager.Find(fileName, null) != null;
+    }
+
+    public static class AppConst
+    {
+        public const string EmptySceneName = "Empty";
+    }
+
+    // Which variant of an asset is read: the PC one, and the quality level from a resolver.
+    public class AssetMetaMapper : Base.Singleton<AssetMetaMapper>
+    {
+        public static System.Func<int> CustomQualityResolver;
+
+        public bool PCLoadMode { get; private set; }
+
+        public void SetPCLoadMode() => PCLoadMode = true;
+    }
+}

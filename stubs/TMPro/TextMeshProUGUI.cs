@@ -1,0 +1,9 @@
+// Stand-in for TextMesh Pro's UI text component (nothing is drawn).
+using UnityEngine;
+
+namespace TMPro
+{
+    public class TextMeshProUGUI : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.Animator (a component that plays animation; nothing is animated).
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+    }
+}
