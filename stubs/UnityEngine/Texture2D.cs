@@ -119,5 +119,32 @@ namespace UnityEngine
             }
             return null;
         }
+
+        // PNG or JPG bytes (decoded by StbImageSharp) become the texture's size and pixels, rows
+        // bottom-up as the engine keeps them; other bytes leave the texture as it was and give false.
+        public bool LoadImage(byte[] data)
+        {
+            if (data == null || data.Length == 0)
+                return false;
+            StbImageSharp.ImageResult image;
+            try
+            {
+                image = StbImageSharp.ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+            }
+            catch (System.Exception)
+            {
+                return false;
+            }
+            if (image == null)
+                return false;
+            Allocate(image.Width, image.Height);
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                {
+                    int i = ((height - 1 - y) * width + x) * 4;
+                    pixels[y * width + x] = new Color32(image.Data[i], image.Data[i + 1], image.Data[i + 2], image.Data[i + 3]);
+                }
+            return true;
+        }
     }
 }
