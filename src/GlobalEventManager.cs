@@ -2,11 +2,18 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The argument a global event hands to its handlers.
+/// The argument a global event hands to its handlers; each kind names the event it belongs to.
 /// </summary>
-public class GlobalEventArgBase
+public abstract class GlobalEventArgBase
 {
-    public int EventId;
+    public abstract int Obf_a { get; }
+
+    /// <summary>
+    /// Fills the argument before it is dispatched; kinds without values take nothing.
+    /// </summary>
+    public virtual void Init<T, T2>(T arg1, T2 arg2)
+    {
+    }
 }
 
 /// <summary>
@@ -18,7 +25,8 @@ public interface IEventHandler
 
 /// <summary>
 /// Global events by number: handlers register for an event, and dispatching it calls them in the
-/// order they registered.
+/// order they registered. Each event has one argument object of the kind SetTypeMapping names,
+/// reused for every dispatch.
 /// </summary>
 public static class GlobalEventManager
 {
@@ -27,7 +35,35 @@ public static class GlobalEventManager
         public Action<GlobalEventArgBase> Callback;
     }
 
-    private static readonly Dictionary<int, List<Handler>> s_handlers = new Dictionary<int, List<Handler>>();
+    private static Dictionary<int, List<Handler>> s_handlers = new Dictionary<int, List<Handler>>();
+    private static Dictionary<int, Type> s_argTypes = new Dictionary<int, Type>();
+    private static readonly Dictionary<int, GlobalEventArgBase> s_reuseArgs = new Dictionary<int, GlobalEventArgBase>();
+
+    public static void Init(int capacity)
+    {
+        s_handlers = new Dictionary<int, List<Handler>>(capacity);
+        s_argTypes = new Dictionary<int, Type>(capacity);
+        s_reuseArgs.Clear();
+    }
+
+    public static void SetTypeMapping(Dictionary<int, Type> mapping)
+    {
+        foreach (var pair in mapping)
+            s_argTypes[pair.Key] = pair.Value;
+    }
+
+    /// <summary>
+    /// The event's argument object, made on first use; null for an event with no argument kind.
+    /// </summary>
+    public static GlobalEventArgBase GetReuseArg(int eventId)
+    {
+        if (!s_reuseArgs.TryGetValue(eventId, out GlobalEventArgBase arg) && s_argTypes.TryGetValue(eventId, out Type type))
+        {
+            arg = (GlobalEventArgBase)Activator.CreateInstance(type);
+            s_reuseArgs[eventId] = arg;
+        }
+        return arg;
+    }
 
     public static IEventHandler RegisterEvent(int eventId, Action<GlobalEventArgBase> callback)
     {
@@ -53,9 +89,18 @@ public static class GlobalEventManager
 
     public static void DispatchEvent(int eventId)
     {
+        Dispatch(eventId, GetReuseArg(eventId));
+    }
+
+    public static void DispatchEvent(GlobalEventArgBase arg)
+    {
+        Dispatch(arg.Obf_a, arg);
+    }
+
+    private static void Dispatch(int eventId, GlobalEventArgBase arg)
+    {
         if (!s_handlers.TryGetValue(eventId, out List<Handler> list))
             return;
-        var arg = new GlobalEventArgBase { EventId = eventId };
         // A handler that registers or unregisters while the event runs changes the next dispatch.
         foreach (Handler h in list.ToArray())
             h.Callback?.Invoke(arg);

@@ -59,6 +59,21 @@ public class UM_SceneStreamManager : MonoBehaviour {
         LoadChunk(index, x, y);
     }
 
+    // Unloads every loaded chunk but the one under the target at once; the meshes and materials
+    // stay loaded for chunks that come back, until ReleaseAll.
+    public void ForceUnLoad(Transform target) {
+        var t = target.position;
+        var keep = (int)(t.z / streamData.MISplitCount) * streamData.MIRow + (int)(t.x / streamData.MISplitCount);
+        for (var index = 0; index < chunks.Length; index++) {
+            if (index == keep || chunks[index] == null) {
+                continue;
+            }
+
+            Destroy(chunks[index].Root);
+            chunks[index] = null;
+        }
+    }
+
     public void LoadChunk(int index, int x, int y) {
         var i = streamData.MKMapElements[index];
 
