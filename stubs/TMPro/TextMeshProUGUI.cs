@@ -5,5 +5,6 @@ namespace TMPro
 {
     public class TextMeshProUGUI : MonoBehaviour
     {
+        public string text { get; set; } = "";
     }
 }

@@ -13,6 +13,15 @@ namespace UnityEngine
         Points = 5
     }
 
+    // One mesh placed into a combined mesh: its transform and lightmap placement.
+    public struct CombineInstance
+    {
+        public Mesh mesh;
+        public Matrix4x4 transform;
+        public Vector4 lightmapScaleOffset;
+        public Vector4 realtimeLightmapScaleOffset;
+    }
+
     public sealed class Mesh : Object
     {
         Vector3[] m_Vertices = new Vector3[0];
@@ -69,6 +78,35 @@ namespace UnityEngine
             for (int i = 0; i < m_Indices.Length; i++)
                 m_Indices[i] += baseVertex;
             this.topology = topology;
+        }
+
+        // One index list for all instances (submeshes are not kept apart). Appends the meshes' vertices (moved by their transforms), indices and colours; their
+        // second uv set, with lightmap data, is placed by each instance's lightmap scale and offset.
+        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices, bool hasLightmapData)
+        {
+            var vertices = new List<Vector3>();
+            var indices = new List<int>();
+            var lightmapUVs = new List<Vector4>();
+            foreach (CombineInstance c in combine)
+            {
+                Matrix4x4 m = c.transform;
+                foreach (int index in c.mesh.m_Indices)
+                    indices.Add(vertices.Count + index);
+                foreach (Vector3 v in c.mesh.m_Vertices)
+                    vertices.Add(useMatrices ? new Vector3(m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03,
+                        m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13, m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23) : v);
+                c.mesh.m_UVs.TryGetValue(1, out Vector4[] uv);
+                for (int i = 0; i < c.mesh.m_Vertices.Length; i++)
+                {
+                    Vector4 p = uv != null && i < uv.Length ? uv[i] : default;
+                    Vector4 so = c.lightmapScaleOffset;
+                    lightmapUVs.Add(hasLightmapData ? new Vector4(p.x * so.x + so.z, p.y * so.y + so.w, 0, 0) : p);
+                }
+            }
+            Clear();
+            m_Vertices = vertices.ToArray();
+            m_Indices = indices.ToArray();
+            m_UVs[1] = lightmapUVs.ToArray();
         }
 
         public void MarkDynamic() => isDynamic = true;

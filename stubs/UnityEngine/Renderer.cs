@@ -8,7 +8,13 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public int sortingLayerID { get; set; }
         public int sortingOrder { get; set; }
-        public Material sharedMaterial { get; set; }
+        // The renderer keeps the array it is given, so slots filled in later show up.
+        public Material[] sharedMaterials { get; set; } = new Material[0];
+        public Material sharedMaterial
+        {
+            get => sharedMaterials.Length > 0 ? sharedMaterials[0] : null;
+            set => sharedMaterials = new[] { value };
+        }
         public Bounds bounds { get; set; }
     }
 
