@@ -97,7 +97,7 @@ public class Launcher : MonoBehaviour
         pipeline.CoroutineProxy = this;
         LauncherConfig.UpdateBuildConfig("use_gm", "true");
         
-        CdnUrlManager.Instance.SetUserId(MetaSDKUtil.Instance.GetUserId());
+        CdnUrlManager.Instance.SetUserId(MetaSDKUtil.Instance.GetUserID());
         CdnUrlManager.Instance.SetDeviceId(MetaSDKUtil.Instance.GetDeviceId());
 
         pipeline.Start(OnInitRetFunc);

@@ -15,7 +15,7 @@ namespace GameUtils
 	/// 域名服务工具
 	/// 基于dns分析得到ip，用于提交跟用户有关的信息到服务器，不用于查询规则等信息
 	/// </summary>
-	public static class HttpDnsUtil
+	public static partial class HttpDnsUtil
 	{
 		/// <summary>
 		/// 是否忽略所有的域名解析日志
@@ -33,7 +33,7 @@ namespace GameUtils
 			{
 				return;
 			}
-			GS_Debug.LogFormat(logType, blockLog, format, args);
+			HappyEngine.GS_Debug.LogFormat(logType, blockLog, format, args);
 		}
 		
 		/// <summary>
@@ -70,7 +70,7 @@ namespace GameUtils
 				return;
 			}
 			
-			GS_Debug.LogError(msg);
+			HappyEngine.GS_Debug.LogError(msg);
 		}
 		
 		

@@ -5,5 +5,11 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
     public static class LauncherConfig
     {
         public static T GetBuildConfig<T>(string key, T defaultValue) => defaultValue;
+
+        // HttpDNS settings of the build: none, so no region key and every option off.
+        public static string HttpDnsRegionKey => string.Empty;
+        public static bool HttpDnsEnableCacheIp => false;
+        public static bool HttpDnsEnableExpiredIp => false;
+        public static bool HttpDnsPreResolve => false;
     }
 }

@@ -48,6 +48,13 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static bool isEditor => false;
 
+        // The player's version; there are no player settings here, so it is the settings' default.
+        public static string version => "1.0";
+
+        // A machine with a working network interface counts as on a local network.
+        public static NetworkReachability internetReachability => System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable()
+            ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+
         // How much of each frame background loads may take; nothing loads in the background here.
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 

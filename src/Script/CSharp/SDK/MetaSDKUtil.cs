@@ -433,7 +433,7 @@ namespace Script.CSharp.SDK
         void ReportDownSize()
         {
             // 上报下载大小
-            var downSize = UT_ResourceLoadManager.instance.GetDownSize();
+            var downSize = UT_ResourceLoadManager.Instance.GetDownSize();
             // Only a positive size that differs from the last one sent is reported, so an idle
             // download produces no repeat events.
             if (downSize > 0 && downSize != _downSize)
@@ -521,7 +521,7 @@ namespace Script.CSharp.SDK
             // null or empty strings here.
             sdkInfo.OpenId = string.IsNullOrEmpty(sdkInfo.OpenId) ? "0" : sdkInfo.OpenId;
             sdkInfo.Token = string.IsNullOrEmpty(sdkInfo.Token) ? "0" : sdkInfo.Token;
-            SingletonMonoBehaviour<LA_LuaManager>.Instance.CallGloBalFuncEasy(ScriptsHotfix(), "LoginCallBack", sdkInfo
+            SingletonMonoBehaviour<LA_LuaManager>.Instance.CallLuaFunction(ScriptsHotfix(), "LoginCallBack", sdkInfo
                  );
             // The user id is stored after the Lua callback, so during LoginCallBack
             // GetAllActiveOpenIDCpp still returns the previous id.
@@ -530,12 +530,12 @@ namespace Script.CSharp.SDK
 
         void OnShowActiveCode(Dependency.SDK.ISDKInterface.ActiveCodeCallbackInfo info)
         {
-            SingletonMonoBehaviour<LA_LuaManager>.Instance.CallGloBalFuncEasy(ScriptsHotfix(), "ShowActiveCodeCallBack", info);
+            SingletonMonoBehaviour<LA_LuaManager>.Instance.CallLuaFunction(ScriptsHotfix(), "ShowActiveCodeCallBack", info);
         }
 
         void OnCheckActiveCode(Dependency.SDK.ISDKInterface.ActiveCodeCallbackInfo info)
         {
-            SingletonMonoBehaviour<LA_LuaManager>.Instance.CallGloBalFuncEasy(ScriptsHotfix(), "CheckActiveCodeCallBack", info);
+            SingletonMonoBehaviour<LA_LuaManager>.Instance.CallLuaFunction(ScriptsHotfix(), "CheckActiveCodeCallBack", info);
         }
 
         /// <summary>
@@ -548,7 +548,7 @@ namespace Script.CSharp.SDK
             info.OpenId = "0";
             info.Token = "0";
             info.ErrorCode = 0;
-            SingletonMonoBehaviour<LA_LuaManager>.Instance.CallGloBalFuncEasy(ScriptsHotfix(), "BindAccountCallback", info);
+            SingletonMonoBehaviour<LA_LuaManager>.Instance.CallLuaFunction(ScriptsHotfix(), "BindAccountCallback", info);
             OnLogin(info.OpenId);
         }
 
@@ -558,7 +558,7 @@ namespace Script.CSharp.SDK
         void OnSDKLoginOutCallBack(bool success)
         {
             var iSuccess = success ? 1 : 0;
-            SingletonMonoBehaviour<LA_LuaManager>.Instance.CallGloBalFuncEasy(ScriptsHotfix(), "LogoutCallBack", iSuccess
+            SingletonMonoBehaviour<LA_LuaManager>.Instance.CallLuaFunction(ScriptsHotfix(), "LogoutCallBack", iSuccess
                  );
         }
 
@@ -1207,12 +1207,12 @@ namespace Script.CSharp.SDK
 
         private void OnQueryStoreProductCallback(bool arg1, string arg2)
         {
-            SingletonMonoBehaviour<LA_LuaManager>.Instance.CallGloBalFuncEasy(ScriptsHotfix(), "OnSkuInfoResult", arg1, arg2);
+            SingletonMonoBehaviour<LA_LuaManager>.Instance.CallLuaFunction(ScriptsHotfix(), "OnSkuInfoResult", arg1, arg2);
 
         }
         private void OnPurchaseCallback(bool arg1, string arg2)
         {
-            SingletonMonoBehaviour<LA_LuaManager>.Instance.CallGloBalFuncEasy(ScriptsHotfix(), "OnPurchaseResult", arg1, arg2);
+            SingletonMonoBehaviour<LA_LuaManager>.Instance.CallLuaFunction(ScriptsHotfix(), "OnPurchaseResult", arg1, arg2);
         }
 
         static string GetPlayerRegionNew(string userId)
