@@ -600,6 +600,14 @@ public class UT_ResourceLoadManager: IResourceLoad
     }
 
     /// <summary>
+    /// Bytes downloaded so far.
+    /// </summary>
+    public long GetDownSize()
+    {
+        return DownloadManager.Instance.DownloadedSize;
+    }
+
+    /// <summary>
     /// 端内置包总Size
     /// </summary>
     /// <returns></returns>

@@ -43,6 +43,9 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
         public void StartBackgroundDownload() { }
         public void StopBackgroundDownload() { }
 
+        // Bytes the downloads have brought in; nothing is downloaded here.
+        public long DownloadedSize => 0;
+
         public void ReqDownCdnFiles(string fileName, Action<int> onProgress, Action<string> callback)
         {
             Debug.LogWarning($"DownloadManager: no CDN to download '{fileName}' from");
