@@ -172,7 +172,7 @@ public class CP_SceneProfilerTools : MonoBehaviour
 
         SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_Gq();
 
-        SingletonMonoBehaviour<InputSystemManager>.Instance.Obf_An();
+        SingletonMonoBehaviour<InputSystemManager>.Instance.Initialize();
 
         SingletonMonoBehaviour<UT_PrefabPoolManager>.Instance.Init();
     }

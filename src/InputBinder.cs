@@ -50,7 +50,7 @@ public class InputBinder : InputBinderBase, IPointerEnterHandler, IEventSystemHa
 	private void OnKeyDown(bool value)
 	{
 		// With no filter set every event passes; otherwise the filter decides per key.
-		if (!(InputSystemManager.Obf_XI != null) || InputSystemManager.Obf_XI(m_inputKey))
+		if (!(InputSystemManager.KeyPressedChecker != null) || InputSystemManager.KeyPressedChecker(m_inputKey))
 		{
 			OnInputKeyDown(value);
 		}
@@ -58,7 +58,7 @@ public class InputBinder : InputBinderBase, IPointerEnterHandler, IEventSystemHa
 
 	private void OnKeyUp(bool value)
 	{
-		if (!(InputSystemManager.Obf_XI != null) || InputSystemManager.Obf_XI(m_inputKey))
+		if (!(InputSystemManager.KeyPressedChecker != null) || InputSystemManager.KeyPressedChecker(m_inputKey))
 		{
 			OnInputKeyUp(value);
 		}
@@ -66,7 +66,7 @@ public class InputBinder : InputBinderBase, IPointerEnterHandler, IEventSystemHa
 
 	private void OnKeyClick(bool value)
 	{
-		if (!(InputSystemManager.Obf_XI != null) || InputSystemManager.Obf_XI(m_inputKey))
+		if (!(InputSystemManager.KeyPressedChecker != null) || InputSystemManager.KeyPressedChecker(m_inputKey))
 		{
 			OnInputKeyClick(value);
 		}
@@ -81,19 +81,19 @@ public class InputBinder : InputBinderBase, IPointerEnterHandler, IEventSystemHa
 		InputSystemManager instance = HappyEngine.Base.SingletonMonoBehaviour<InputSystemManager>.Instance;
 		if (m_bAutoBindInput)
 		{
-			instance.Obf_Nn(m_inputKey, InputEventType.Start, OnKeyDown);
-			instance.Obf_Nn(m_inputKey, InputEventType.Canceled, OnKeyUp);
+			instance.AddInputListener(m_inputKey, InputEventType.Start, OnKeyDown);
+			instance.AddInputListener(m_inputKey, InputEventType.Canceled, OnKeyUp);
 			if (m_bBindClick)
 			{
 				// Click rides on the same Canceled event as key-up, so one release fires both
 				// handlers, up first.
-				instance.Obf_Nn(m_inputKey, InputEventType.Canceled, OnKeyClick);
+				instance.AddInputListener(m_inputKey, InputEventType.Canceled, OnKeyClick);
 			}
 		}
-		instance.Obf_mn(m_inputKey, OnKeyCodeChange);
+		instance.AddDisplayListener(m_inputKey, OnKeyCodeChange);
 		// Pushes the current key code at once rather than waiting for the next change, or null
 		// when the manager is not ready.
-		OnKeyCodeChange(HappyEngine.Base.SingletonMonoBehaviour<InputSystemManager>.Instance.Obf_A ? instance.Obf_ln(m_inputKey) : null);
+		OnKeyCodeChange(HappyEngine.Base.SingletonMonoBehaviour<InputSystemManager>.Instance.ShortcutEnabled ? instance.GetDisplayText(m_inputKey) : null);
 	}
 
 	protected void UnbindInput()
@@ -107,14 +107,14 @@ public class InputBinder : InputBinderBase, IPointerEnterHandler, IEventSystemHa
 		if (!string.IsNullOrEmpty(m_inputKey))
 		{
 			InputSystemManager instance = HappyEngine.Base.SingletonMonoBehaviour<InputSystemManager>.Instance;
-			instance.Obf_Mn(m_inputKey, OnKeyCodeChange);
+			instance.RemoveDisplayListener(m_inputKey, OnKeyCodeChange);
 			if (m_bAutoBindInput)
 			{
-				instance.Obf_on(m_inputKey, InputEventType.Start, OnKeyDown);
-				instance.Obf_on(m_inputKey, InputEventType.Canceled, OnKeyUp);
+				instance.RemoveInputListener(m_inputKey, InputEventType.Start, OnKeyDown);
+				instance.RemoveInputListener(m_inputKey, InputEventType.Canceled, OnKeyUp);
 				if (m_bBindClick)
 				{
-					instance.Obf_on(m_inputKey, InputEventType.Canceled, OnKeyClick);
+					instance.RemoveInputListener(m_inputKey, InputEventType.Canceled, OnKeyClick);
 				}
 			}
 		}

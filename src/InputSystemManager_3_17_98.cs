@@ -63,11 +63,11 @@ public partial class InputSystemManager : HappyEngine.Base.SingletonMonoBehaviou
                 isDisplayMappingLoaded = keyDisplayMappingAsset != null;
                 if (defaultSetting == null)
                 {
-                    UT_ResourceLoadManager.Obf_a.Obf_dz(actionAssetName, 7, OnActionAssetLoaded);
+                    UT_ResourceLoadManager.Instance.BaseLoadUObject(actionAssetName, 7, OnActionAssetLoaded);
                 }
                 if (keyDisplayMappingAsset == null)
                 {
-                    UT_ResourceLoadManager.Obf_a.Obf_dz(displayMappingAssetName, 7, OnDisplayMappingLoaded);
+                    UT_ResourceLoadManager.Instance.BaseLoadUObject(displayMappingAssetName, 7, OnDisplayMappingLoaded);
                 }
             }
         }
@@ -222,9 +222,10 @@ public partial class InputSystemManager : HappyEngine.Base.SingletonMonoBehaviou
         // 通知按键显示文本更新
         foreach (var pair in displayChangedCallbacks)
         {
-            // With shortcuts disabled, listeners receive null, which hides the labels.
+            // With shortcuts disabled, or for an action the new scheme lacks, listeners receive
+            // null, which hides the labels.
             var displayText =
-                isShortcutEnabled ? bindingDisplayTexts[pair.Key] : null;
+                isShortcutEnabled ? GetDisplayText(pair.Key) : null;
             foreach (var callback in pair.Value)
             {
                 callback(displayText);

@@ -217,10 +217,10 @@ public class MyJoyStick : ETCJoystick, IScrollHandler
         }
 
         var inputSystemManager = InputSystemManager.Instance;
-        var forward_key = inputSystemManager.GetKeyValue(FORWARD_INPUT_KEY);
-        var backward_key = inputSystemManager.GetKeyValue(BACKWARD_INPUT_KEY);
-        var left_key = inputSystemManager.GetKeyValue(LEFT_INPUT_KEY);
-        var right_key = inputSystemManager.GetKeyValue(RIGHT_INPUT_KEY);
+        var forward_key = inputSystemManager.IsActionPressed(FORWARD_INPUT_KEY);
+        var backward_key = inputSystemManager.IsActionPressed(BACKWARD_INPUT_KEY);
+        var left_key = inputSystemManager.IsActionPressed(LEFT_INPUT_KEY);
+        var right_key = inputSystemManager.IsActionPressed(RIGHT_INPUT_KEY);
         // Bit mask of held direction keys: forward 1, backward 2, left 4, right 8. Forward+left
         // gives 5. The diagnostic log below fires only when this mask changes, or when the world
         // block flips while a key is held.
@@ -246,9 +246,9 @@ public class MyJoyStick : ETCJoystick, IScrollHandler
                 $" right={right_key}" +
                 $" blocked={moveBlockedByWorld}" +
                 $" rawWorldBlock={worldManager.driverConflictBlocked}" +
-                $" canHandle={inputSystemManager.canHandleInput}" +
-                $" inputFieldFocus={inputSystemManager.isInputFieldFocus}" +
-                $" capturingKey={inputSystemManager.isCapturingKey}" +
+                $" canHandle={inputSystemManager.CanHandleShortcut}" +
+                $" inputFieldFocus={inputSystemManager.IsInputFieldFocused}" +
+                $" capturingKey={inputSystemManager.IsCapturingKey}" +
                 $" selectedInputType={m_SelectedInputType}" +
                 $" active={gameObject.activeInHierarchy}" +
                 $" enabled={enabled}");

@@ -440,7 +440,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         SingletonMonoBehaviour<RD_ShaderManager>.Instance.Init();
 
         LC_WorldManager.Instance.Obf_Gq();
-        InputSystemManager.Instance.Obf_An();
+        InputSystemManager.Instance.Initialize();
         UT_PrefabPoolManager.Instance.Init();
 
         // 资源分析器

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.EventSystems.BaseEventData: the data sent with a UI event.
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData
+    {
+    }
+}
