@@ -33,7 +33,7 @@ namespace UnityEngine.InputSystem
             this.name = name;
             this.type = type;
             if (binding != null)
-                m_Bindings.Add(new InputBinding { path = binding });
+                m_Bindings.Add(new InputBinding { id = Guid.NewGuid(), path = binding });
         }
 
         public string name { get; }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.InputSystem.InputActionSetupExtensions: adding maps, actions and bindings,
 // and erasing a binding (a composite with its parts); bindings change only while the action is disabled.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.InputSystem
@@ -26,6 +27,8 @@ namespace UnityEngine.InputSystem
         public static BindingSyntax AddBinding(this InputAction action, InputBinding binding)
         {
             action.CheckCanModify();
+            if (binding.id == Guid.Empty)
+                binding.id = Guid.NewGuid();
             action.m_Bindings.Add(binding);
             return new BindingSyntax(action, action.m_Bindings.Count - 1);
         }
