@@ -35,14 +35,14 @@ namespace DynamicAtlas {
     /// 启动时初始化：RenderTextureAtlas 以 Blit 绘制时使用的材质。
     /// </summary>
     public void Obf_bhA() {
-      RenderTextureAtlas.Init(Shader.Find("UI/VTDrawTexture"));
+      RenderTextureAtlas.Init(Shader.Find(DrawTextureShaderName));
     }
 
     /// <summary>
     /// 创建默认的动态图集
     /// </summary>
     private void Obf_mhA() {
-      Obf_wbA = new SimpleKeyedDynamicAtlas<string>("MeshUITextureAtlas");
+      Obf_wbA = new SimpleKeyedDynamicAtlas<string>(AtlasTextureName);
     }
 
     public void RegisterAtlas(IRuntimeAtlas atlas) {

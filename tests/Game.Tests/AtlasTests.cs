@@ -129,6 +129,22 @@ namespace Game.Tests
             atlas.Release();
         }
 
+        // ATL-4, as Lua calls the manager
+        [Fact]
+        public void ManagerAddsTexturesForLua()
+        {
+            DynamicAtlasManager.Instance.Obf_bhA();
+            using var env = new XLua.LuaEnv();
+            object[] result = env.DoString(@"
+                local manager = CS.DynamicAtlas.DynamicAtlasManager.Instance
+                local tex = CS.UnityEngine.Texture2D(32, 16)
+                local index = manager:Obf_NhA(tex, 'icon')
+                return index, manager:Obf_NhA(CS.UnityEngine.Texture2D(8, 8), 'icon'), manager:GetAtlasTextureRect(index).width");
+            Assert.True((int)result[0] >= 0);
+            Assert.Equal(result[0], result[1]);
+            Assert.True((double)result[2] > 0);
+        }
+
         [Fact]
         public void KeyedAtlasKeysFollowTheTexturesAfterASkippedDuplicate()
         {
