@@ -8,7 +8,7 @@ using Obf_T;
 using UnityEngine;
 
 [XLua.LuaCallCSharp(XLua.GenFlag.No)]
-public class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
+public partial class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
 {
     protected XLua.LuaEnv m_luaEnv;
     protected Obf_YB m_luaBehaviour;

@@ -7,7 +7,7 @@ using HappyEngine.Runtime.NewRuntimeSystem;
 using UnityEngine;
 
 [XLua.LuaCallCSharp(XLua.GenFlag.No)]
-public class LA_Utils
+public partial class LA_Utils
 {
     // SDK类型
     public static bool Flag01 => false;

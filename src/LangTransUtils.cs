@@ -217,7 +217,7 @@ public sealed class LangTransUtils_TMP : MonoBehaviour
 
                 if (LA_Utils.GM_KeyDisplayEnable && Application.isPlaying)
                 {
-                    var curRuntimeLuaEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetRoRuntimeLuaEnv();
+                    var curRuntimeLuaEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv();
                     if (curRuntimeLuaEnv != null)
                     {
                         // When the GM flag is on, the raw key replaces the translated text.

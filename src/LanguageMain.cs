@@ -33,7 +33,7 @@ public class LanguageMain
         "en", "et", "fo", "fi", "fr", "de", "el", "iw", "hu", "is",
         "id", "it", "ja", "ko", "lv", "lt", "no", "pl", "pt", "ro",
         "ru", "sr", "sk", "sl", "es", "sv", "th", "tr", "uk", "vi",
-        "zh_CN", "zh_TW", "auto"
+        "zh_CN", "zh_TW", "auto", "hi"
     };
 
     [LuaExportWhiteList]
@@ -69,7 +69,7 @@ public class LanguageMain
 
     public static void LoadFont(Action<TMP_FontAsset> callback, string fontAssetName)
     {
-        UT_ResourceLoadManager.Instance.LoadObjectAsync(fontAssetName, ResourceBundleLoadPriority.Font, (obj) =>
+        UT_ResourceLoadManager.Instance.BaseLoadUObject(fontAssetName, (int)HappyEngine.HLAsset.LoadType.Font, (obj) =>
         {
             var fontAsse = obj as TMP_FontAsset;
             callback?.Invoke(fontAsse);
@@ -141,7 +141,7 @@ public class LanguageMain
     {
         m_Sid2TextCache.Clear();
         // Must run before GetText, which calls curLanguageStaticEnv without a null check.
-        curLanguageStaticEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetRoRuntimeLuaEnv().Global.Get<LuaTable>("Language").Get<LuaFunction>("CSharpTrans");
+        curLanguageStaticEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv().Global.Get<LuaTable>("Language").Get<LuaFunction>("CSharpTrans");
         curLanguageStaticEnv.Action<Action>(SingletonMonoBehaviour<LA_LuaManager>.Instance.LanguageFunCacheClear);
     }
     static LuaFunction curLanguageStaticEnv;

@@ -17,7 +17,7 @@ public class Launcher : MonoBehaviour
         // Version manager and language must be ready before resource loading starts in Start,
         // which runs after every Awake.
         LC_VersionManager.Instance.Init();
-        LanguageMain.Init(AppConst.DefaultLanguage);
+        LanguageMain.SetLanguage(AppConst.DefaultLanguage);
         
         // 在启动阶段禁用 Rendering Debug UI
         UnityEngine.Rendering.DebugManager.instance.enableRuntimeUI = false;

@@ -58,7 +58,7 @@ public class UIWidget
 		{
 			return;
 		}
-		UT_ResourceLoadManager.Obf_a.LoadUObjectAsync(m_sAssetPath, delegate(UnityEngine.Object assetObject)
+		UT_ResourceLoadManager.Instance.LoadUObjectAsync(m_sAssetPath, delegate(UnityEngine.Object assetObject)
 		{
 			// A loaded asset that is not a GameObject leaves the source null while still marking
 			// the widget initialized; CreateInstance then returns null.
@@ -157,9 +157,12 @@ public class UIWidget
 			// gets its own component map filled below.
 			string key = item.Key;
 			string value = item.Value;
-			// Every path key must have a component here, or the indexer throws; a key whose
-			// component failed to resolve on the source stops the whole copy.
-			Component component = m_kChildComponentMap[key];
+			// A key whose component failed to resolve on the source is skipped; the copy binds the
+			// rest.
+			if (!m_kChildComponentMap.TryGetValue(key, out Component component))
+			{
+				continue;
+			}
 			widget.AddChild(key, value, component.GetType());
 		}
 		// Copies start hidden unless bActive is set; the untyped overload always gives a hidden
@@ -282,7 +285,7 @@ public partial class HotSwapImageCtrl : MonoBehaviour
 		// Only when loading outside Resources, with an image present and not yet bound.
 		if (!AppConst.UseResources && HasImage() && !m_bBound)
 		{
-			_ = UI_HotSwapAtlasAgent.Obf_aI;
+			Bind(UI_HotSwapAtlasAgent.Obf_aI, GetResName(), m_kImageEnum);
 		}
 	}
 

@@ -4,8 +4,20 @@ using UnityEngine;
 
 namespace HappyEngine
 {
+    // What a log line records: its text alone.
+    public enum Get
+    {
+        InnerText
+    }
+
     public static class GS_Debug
     {
+        // Messages already go to the console; no log file is kept here, so this only says so.
+        public static void InitLogging(bool enableLog, bool saveLog, Get content)
+        {
+            Debug.Log($"GS_Debug: logging on (save {saveLog}, {content})");
+        }
+
         // Where messages from outside C# (the Lua side) go; the program may point it elsewhere.
         public static Action<LogType, string> LogExternal = (type, message) => LogFormat(type, false, message);
 

@@ -1,10 +1,22 @@
 // Stand-in for the in-house launcher's configuration (HappyEngine.Runtime.NewRuntimeSystem): this
-// program is built without a build configuration, so every key reads as its default.
+// program is built without a build configuration, so every key reads as its default until the game
+// sets it (UpdateBuildConfig).
+using System;
+using System.Collections.Generic;
+
 namespace HappyEngine.Runtime.NewRuntimeSystem
 {
     public static class LauncherConfig
     {
-        public static T GetBuildConfig<T>(string key, T defaultValue) => defaultValue;
+        static readonly Dictionary<string, string> s_Set = new Dictionary<string, string>();
+
+        // Whether the launcher skips checking for updates before the local resources start.
+        public static bool SkipUpdate { get; set; }
+
+        public static T GetBuildConfig<T>(string key, T defaultValue)
+            => s_Set.TryGetValue(key, out string value) ? (T)Convert.ChangeType(value, typeof(T)) : defaultValue;
+
+        public static void UpdateBuildConfig(string key, string value) => s_Set[key] = value;
 
         // HttpDNS settings of the build: none, so no region key and every option off.
         public static string HttpDnsRegionKey => string.Empty;

@@ -2,8 +2,8 @@
 // are read by name from one resource folder, Application.streamingAssetsPath (under GAME_DATA_ROOT).
 // An asset load completes in the manager's first Update of a later frame (the game calls Update
 // each frame): text and binary files as TextAssets of their bytes, a scene by loading it, other art
-// as a blank placeholder of its kind (a prefab as a new object in the scene); a name that is not
-// there completes with no asset and a log line.
+// as a blank placeholder of its kind (a prefab as a new object in the scene, a Unity asset file as a
+// blank asset of the class it names); a name that is not there completes with no asset and a log line.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -116,10 +116,15 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
 
         public bool IsInited { get; private set; }
 
+        // Told the result of Init.
+        public Action<bool> OnInitRetCallback { get; set; }
+
         // Nothing to patch or mount here: the folder is read as it is.
         public override bool Init()
         {
             IsInited = true;
+            Debug.Log($"NewResourceManager: up, resources from {Root}");
+            OnInitRetCallback?.Invoke(true);
             return true;
         }
 
@@ -131,6 +136,7 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
 
         ResHandle Enqueue(string assetName, LoadType? type, Action<ResHandle> callback)
         {
+            Debug.Log($"NewResourceManager: load of '{assetName}' asked");
             var handle = new ResHandle(++m_LastHandleId, assetName);
             m_Handles[handle.HandleId] = handle;
             m_Pending.Add(new PendingLoad { Handle = handle, Type = type, Callback = callback, Frame = Time.frameCount });
@@ -238,11 +244,32 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
                     handle.Asset = new TextAsset(File.ReadAllBytes(path)) { name = name };
                     break;
                 default:
-                    ScriptableObject data = ScriptableObject.CreateInstance<ScriptableObject>();
+                    ScriptableObject data = ScriptableObject.CreateInstance(AssetClass(path));
                     data.name = name;
                     handle.Asset = data;
                     break;
             }
+        }
+
+        // A Unity asset file names its class ("m_EditorClassIdentifier: Assembly::Namespace.Class"):
+        // a blank asset of that class when this program has it, else a plain ScriptableObject.
+        static Type AssetClass(string path)
+        {
+            int lineCount = 0;
+            foreach (string line in File.ReadLines(path))
+            {
+                if (++lineCount > 50)
+                    break;
+                int at = line.IndexOf("m_EditorClassIdentifier:", StringComparison.Ordinal);
+                int sep = at < 0 ? -1 : line.IndexOf("::", at, StringComparison.Ordinal);
+                if (sep < 0)
+                    continue;
+                string className = line.Substring(sep + 2).Trim();
+                foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+                    if (assembly.GetType(className) is Type type && typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
+                        return type;
+            }
+            return typeof(ScriptableObject);
         }
 
         public ResHandle GetHandle(long handleId) => m_Handles.TryGetValue(handleId, out ResHandle handle) ? handle : null;

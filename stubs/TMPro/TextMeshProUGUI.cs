@@ -6,5 +6,6 @@ namespace TMPro
     public class TextMeshProUGUI : MonoBehaviour
     {
         public string text { get; set; } = "";
+        public TMP_FontAsset font { get; set; }
     }
 }

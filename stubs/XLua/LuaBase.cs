@@ -159,6 +159,8 @@ namespace XLua
             return luaEnv.Call(oldTop, n);
         }
 
+        public void Action<T>(T a) => Call(a);
+
         public T Cast<T>()
         {
             IntPtr L = luaEnv.L;

@@ -1,0 +1,33 @@
+public partial class LA_LuaManager
+{
+    // The text that Lua's Language.CSharpTrans left for the key C# asked it about last.
+    private string m_languageFunctionRes;
+
+    /// <summary>
+    /// Called by Language.CSharpTrans with the text of the asked key (nil when it has none).
+    /// </summary>
+    public void SetLanguageFunctionRes(string text)
+    {
+        m_languageFunctionRes = text;
+    }
+
+    /// <summary>
+    /// The text left by the last Language.CSharpTrans call, taken once: a call that leaves nothing
+    /// reads null, not the text of an earlier key.
+    /// </summary>
+    public string LanguageFunctionRes()
+    {
+        string text = m_languageFunctionRes;
+        m_languageFunctionRes = null;
+        return text;
+    }
+
+    /// <summary>
+    /// Handed to Language.CSharpTrans; Lua calls it when its texts change, and the texts that
+    /// LanguageMain cached are dropped.
+    /// </summary>
+    public void LanguageFunCacheClear()
+    {
+        LanguageMain.CleraLanguagrSidCache();
+    }
+}
