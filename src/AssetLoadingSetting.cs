@@ -37,12 +37,12 @@ public class AssetLoadingSetting : ScriptableObject
     }
 
     /// <summary>
-    /// Returns null on platforms with no entry; for example the editor reports names such as
-    /// WindowsEditor, not "Editor".
+    /// The editor reads the "Editor" entry (it reports names such as WindowsEditor); a player reads
+    /// its platform's entry, or null on platforms with no entry.
     /// </summary>
     public AssetSettingItem GetCurrentSetting()
     {
-        return GetSetting(Application.platform.ToString());
+        return GetSetting(Application.isEditor ? "Editor" : Application.platform.ToString());
     }
 
     /// <summary>

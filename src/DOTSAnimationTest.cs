@@ -15,7 +15,7 @@ public class DOTSAnimationTest : MonoBehaviour
         this.gameObject.AddComponent<CoroutineManager>();
         NewResourceManager.Instance.Init();
         MemoryBufferFactory.Instance.Init();
-        DOTS_DotsAnimationProxy.Init();
+        DOTS_DotsAnimationProxy.OnLuaInit();
         DOTSAnimationManagerSettings.Instance.BindPointJobScheduleMode = BindPointJobScheduleMode.MergeBlend;
 
         // 初始化资源管理器
@@ -31,7 +31,7 @@ public class DOTSAnimationTest : MonoBehaviour
     {
         // Tears down what Awake set up. This component's Update is what advances the resource
         // manager while it lives.
-        DOTS_DotsAnimationProxy.UnInit();
+        DOTS_DotsAnimationProxy.OnLuaRelease();
         NewResourceManager.Instance.Uninit();
         MemoryBufferFactory.Instance.Uninit();
     }

@@ -90,7 +90,7 @@ public class GameMain : MonoBehaviour
         Application.runInBackground = true;
         Application.lowMemory += OnLowMemory;
         
-        AssetLoadingSetting.AssetSettingItem item = m_AssetSetting.Obf_QO();
+        AssetLoadingSetting.AssetSettingItem item = m_AssetSetting.GetCurrentSetting();
         HappyEngine.AppConst.Init(item.UseLocalCode, item.UseResources);
         HappyEngine.AppConst.LogResEnable = m_bLogResEnable;
 

@@ -776,7 +776,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // 基础组件
         Singleton<MetaSDKUtil>.Instance.Uninit();
         WS_WorldStreamProxy.Obf_gbA();
-        DOTS_DotsAnimationProxy.Obf_zJ();
+        DOTS_DotsAnimationProxy.OnLuaRelease();
         _clearRawImageDelegates();
         SingletonMonoBehaviour<RD_ShaderManager>.Instance.Uninit();
         Script.CSharp.Utility.HotFixManager.Obf_ZeA();

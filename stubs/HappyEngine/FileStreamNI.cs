@@ -1,10 +1,11 @@
-// Stand-in for the in-house engine's native file stream (HappyEngine.Runtime.NewRuntimeSystem): a
+// Stand-in for the in-house engine's native file stream (HappyEngine.FileStreamNI, and the resource
+// manager's FilePtrInfo in HappyEngine.Runtime.NewRuntimeSystem): a
 // handle is an IntPtr onto an open read-only file; reads copy into native memory.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
 
-namespace HappyEngine.Runtime.NewRuntimeSystem
+namespace HappyEngine
 {
     public static class FileStreamNI
     {
@@ -20,7 +21,7 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
         static FileStream Stream(IntPtr file) => file == IntPtr.Zero ? null : GCHandle.FromIntPtr(file).Target as FileStream;
 
         // origin: 0 from the start, 1 from the current place, 2 from the end.
-        public static void SeekTo(IntPtr file, long offset, int origin) => Stream(file)?.Seek(offset, (SeekOrigin)origin);
+        public static void SeekTo(IntPtr file, long offset, int origin = 0) => Stream(file)?.Seek(offset, (SeekOrigin)origin);
 
         // The number of bytes read: fewer than size at the end of the file.
         public static unsafe int ReadFile(IntPtr file, IntPtr buffer, int size)
@@ -50,6 +51,10 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
         }
     }
 
+}
+
+namespace HappyEngine.Runtime.NewRuntimeSystem
+{
     // An open file of the resource folder: its handle, where its data starts and how long it is.
     public class FilePtrInfo
     {

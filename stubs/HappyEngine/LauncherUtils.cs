@@ -11,6 +11,9 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
     public static class AppConst
     {
         public const string EmptySceneName = "Empty";
+
+        // The language of the game's texts, lower-case; a first start reads English here.
+        public static string DefaultLanguage = "english";
     }
 
     // Which variant of an asset is read: the PC one, and the quality level from a resolver.

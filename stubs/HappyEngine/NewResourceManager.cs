@@ -9,21 +9,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
+using HappyEngine.Base;
 using HappyEngine.HLAsset;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 namespace HappyEngine.Runtime.NewRuntimeSystem
 {
-    [StructLayout(LayoutKind.Sequential)]
-    public struct UnmanagedDataView
-    {
-        public IntPtr pointer;
-        public int length;
-
-        public bool IsNull() => pointer == IntPtr.Zero;
-    }
-
     public class NewResourceManager : Base.Singleton<NewResourceManager>
     {
         static string Root => Application.streamingAssetsPath;
@@ -157,7 +149,7 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
             }
         }
 
-        enum Kind { Scene, Prefab, Texture, Material, Font, Text, Data }
+        enum Kind { Scene, Prefab, Texture, Material, Font, Text, Atlas, Data }
 
         static readonly Dictionary<string, Kind> s_KindByExtension = new Dictionary<string, Kind>(StringComparer.OrdinalIgnoreCase)
         {
@@ -171,6 +163,7 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
             [".txt"] = Kind.Text, [".bytes"] = Kind.Text, [".json"] = Kind.Text, [".xml"] = Kind.Text,
             [".csv"] = Kind.Text, [".lua"] = Kind.Text, [".yaml"] = Kind.Text, [".html"] = Kind.Text,
             [".htm"] = Kind.Text,
+            [".spriteatlas"] = Kind.Atlas, [".spriteatlasv2"] = Kind.Atlas,
         };
 
         // The file's extension says what it holds; a name without a known extension goes by the
@@ -205,7 +198,7 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
             }
         }
 
-        void Complete(ResHandle handle, LoadType? type)
+        internal void Complete(ResHandle handle, LoadType? type)
         {
             handle.IsDone = true;
             string path = FindOrLog(handle.AssetPath);
@@ -237,6 +230,9 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
                 case Kind.Text:
                     handle.Asset = new TextAsset(File.ReadAllBytes(path)) { name = name };
                     break;
+                case Kind.Atlas:
+                    handle.Asset = new UnityEngine.U2D.SpriteAtlas { name = name };
+                    break;
                 default:
                     ScriptableObject data = ScriptableObject.CreateInstance<ScriptableObject>();
                     data.name = name;
@@ -253,6 +249,7 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
             if (!m_Handles.Remove(handleId, out ResHandle handle))
                 return;
             m_Pending.RemoveAll(r => r.Handle == handle);
+            handle.CloseFile();
             if (handle.Asset is UnityEngine.Object asset)
                 UnityEngine.Object.Destroy(asset);
             handle.Asset = null;

@@ -1,6 +1,10 @@
 // Stand-in for the in-house resource manager's load handle (HappyEngine.Runtime.NewRuntimeSystem):
 // one per load request, with its id, the asked name, and the asset once the load has completed.
+using System;
+using System.IO;
+using HappyEngine.CustomAssetFormat;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace HappyEngine.Runtime.NewRuntimeSystem
 {
@@ -22,6 +26,31 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
 
         // Whether an object made from a prefab starts active.
         public bool DefaultActiveValue { get; set; } = true;
+
+        IntPtr m_File;
+        int m_Size;
+
+        // The loaded file as the engine hands out a mapped asset. Nothing is mapped here: the file
+        // is opened (until the handle is disposed), so the mapped pointer is zero and the file
+        // handle is set; invalid before the load completes or when nothing had the name.
+        public MMapPtr GetMMapPtr()
+        {
+            if (!IsDone || IsError)
+                return default;
+            string path = m_File == IntPtr.Zero ? NewResourceManager.Find(AssetPath, null) : null;
+            if (path != null)
+            {
+                m_File = FileStreamNI.OpenFile(path, 0);
+                m_Size = (int)new FileInfo(path).Length;
+            }
+            return new MMapPtr { fileHandlePtr = m_File, size = m_Size };
+        }
+
+        internal void CloseFile()
+        {
+            FileStreamNI.CloseFile(m_File);
+            m_File = IntPtr.Zero;
+        }
 
         public float GetProgress() => IsDone ? 1f : 0f;
 

@@ -4,5 +4,14 @@ namespace UnityEngine.UI
     public class Image : MonoBehaviour
     {
         public Sprite sprite { get; set; }
+
+        // The game's build of UI adds a hook told which atlas an Image draws from; no sprite here
+        // comes from an atlas, so it is kept and never called.
+        static event System.Action<U2D.SpriteAtlas, Image> s_AtlasRegistered;
+
+        public static void OnRegisterAtlasLoD(System.Action<U2D.SpriteAtlas, Image> callback) => s_AtlasRegistered += callback;
+
+        // Marks the Image for a rebuild; nothing is drawn.
+        public void SetAllDirty() { }
     }
 }

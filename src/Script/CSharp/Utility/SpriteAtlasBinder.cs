@@ -63,7 +63,7 @@ namespace Script.CSharp.Utility
             };
           
             // 监听资源回调
-            Singleton<NewResourceManager>.Instance.AsyncLoadAsset($"{context.AtlasName}.spriteatlasv2", HLAsset.LoadType.UI, OnAtlasLoaded);
+            Singleton<NewResourceManager>.Instance.AsyncLoadAsset($"{context.AtlasName}.spriteatlasv2", HappyEngine.HLAsset.LoadType.UI, OnAtlasLoaded);
 
             void OnAtlasLoaded(
                 HappyEngine.Runtime.NewRuntimeSystem.ResHandle handle)
@@ -135,7 +135,7 @@ namespace Script.CSharp.Utility
                 };
 
                 // Each name is captured separately so every callback resolves its own atlas entry.
-                Singleton<NewResourceManager>.Instance.AsyncLoadAsset($"{context.AtlasName}.spriteatlasv2", HLAsset.LoadType.UI, OnAtlasReloaded);
+                Singleton<NewResourceManager>.Instance.AsyncLoadAsset($"{context.AtlasName}.spriteatlasv2", HappyEngine.HLAsset.LoadType.UI, OnAtlasReloaded);
 
                 void OnAtlasReloaded(HappyEngine.Runtime.NewRuntimeSystem.ResHandle handle)
                 {
