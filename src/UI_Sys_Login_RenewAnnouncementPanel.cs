@@ -80,11 +80,13 @@ public class UI_Sys_Login_RenewAnnouncementPanel : MonoBehaviour
     private StringBuilder m_StringBuilder = new StringBuilder(16);
     private void Awake()
     {
-        // The confirm button is wired only when a cancel button exists, so panels without one have
-        // no active confirm handler.
+        // A panel may have no cancel button; its confirm button is wired all the same.
         if (cancleBtn != null)
         {
             cancleBtn.onClick.AddListener(_OnClickCancelBtn);
+        }
+        if (sureBtn != null)
+        {
             sureBtn.onClick.AddListener(_OnClickSureBtn);
         }
         layout.enabled = false;
@@ -110,7 +112,8 @@ public class UI_Sys_Login_RenewAnnouncementPanel : MonoBehaviour
 
     private void _DestroyVersionText()
     {
-        versionText.gameObject.SetActive(false);
+        if (versionText != null)
+            versionText.gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -189,7 +192,8 @@ public class UI_Sys_Login_RenewAnnouncementPanel : MonoBehaviour
         bool result = false;
         this.cb = cb;
         this.cancelCb = cancelCb;
-        cancleBtn.gameObject.SetActive(cancelBtnActive);
+        if (cancleBtn != null)
+            cancleBtn.gameObject.SetActive(cancelBtnActive);
         if (dic != null && dic.ContainsKey(key))
         {
             var val = dic[key];

@@ -187,6 +187,36 @@ namespace Game.Tests
         static T Part<T>(MonoBehaviour target, string field) where T : Component
             => Set(target, field, new GameObject(field).AddComponent<T>());
 
+        // A panel without a cancel button or a version label (Awake allows for both) still shows a
+        // prompt, confirms it and releases.
+        [Fact]
+        public void AnnouncementPanelWithoutCancelButtonConfirmsAndReleases()
+        {
+            WriteAsset("GameUpdateContent_en.json", System.Text.Encoding.UTF8.GetBytes("{\"stageinfo\":[{\"key\":\"Full\",\"title\":\"Disk\",\"error\":\"Disk full\"}]}"));
+            var go = new GameObject("panel");
+            go.SetActive(false);
+            var panel = go.AddComponent<UI_Sys_Login_RenewAnnouncementPanel>();
+            Set(panel, "loadingRoot", new GameObject("loading"));
+            GameObject tipRoot = Set(panel, "tipRoot", new GameObject("tip"));
+            foreach (string text in new[] { "tipsText", "processText", "downloadingSpeedText", "sliderText", "title", "tipsContent" })
+                Part<TextMeshProUGUI>(panel, text);
+            Part<Slider>(panel, "downloadingSlider");
+            Part<HorizontalLayoutGroup>(panel, "layout");
+            var sure = Part<Button>(panel, "sureBtn");
+            go.SetActive(true);
+
+            string language = AppConst.DefaultLanguage;
+            AppConst.DefaultLanguage = "english";
+            panel.ShowContent();
+            AppConst.DefaultLanguage = language;
+            int confirmed = 0;
+            Assert.True(panel.ShowContent("Full", false, () => confirmed++));
+            sure.onClick.Invoke();
+            Assert.Equal(1, confirmed);
+            Assert.False(tipRoot.activeSelf);
+            panel.Release();
+        }
+
         // SDK-9
         [Fact]
         public void AnnouncementPanelShowsTextsByLanguageAndEasesTheProgressBar()
