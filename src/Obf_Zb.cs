@@ -452,7 +452,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
 
         HttpNetworkManager.Instance.Obf_ccd(HappyEngine.Runtime.NewRuntimeSystem.LauncherConfig.UseHttpDns, HttpDnsUtil.Obf_bBA, HttpDnsUtil.Obf_BBA);
 
-        DORBENO.VersionNoticeUtil.Obf_vdA(Singleton<DORBENO.DORBENOManager>.Instance.Obf_TCA, Singleton<DORBENO.DORBENOManager>.Instance.Obf_VCA);
+        DORBENO.VersionNoticeUtil.InitNoticeUtilFromCsharp(Singleton<DORBENO.DORBENOManager>.Instance.Obf_TCA, Singleton<DORBENO.DORBENOManager>.Instance.Obf_VCA);
 
         NW_CBBNetworkManager.Instance.Obf_Qbd(GS_Debug.ShowLog, GS_Debug.ShowKcpConnect, GS_Debug.OnRedundancy, Singleton<MetaSDKUtil>.Instance.Obf_cfA());
         Singleton<Obf_Ib>.Instance.Init();
@@ -515,7 +515,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         LA_LuaManager.Instance.Obf_jD().Global.Set<string, string>("ResVersion", Singleton<VersionManager>.Instance.GetResVersion());
 
         // 设置热更dll版本号
-        HotFixManager.Obf_zeA();
+        HotFixManager.Init();
 
         // 获取公告版本并轮询最新公告
         Singleton<DORBENO.DORBENOManager>.Instance.Obf_QCA();
@@ -627,7 +627,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         AudioManager.Update();  // 声音系统多线程改造
         Obf_pB.Obf_ay();
         PF_AStar.Obf_EQ(Time.deltaTime);
-        DORBENO.VersionNoticeUtil.Obf_aDA();
+        DORBENO.VersionNoticeUtil.Update();
 
         Singleton<ResolutionManager>.Instance.Obf_iW();
         Singleton<NetworkLib.VoiceCallAdapter>.Instance.Obf_ZyC();
@@ -779,7 +779,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         DOTS_DotsAnimationProxy.Obf_zJ();
         _clearRawImageDelegates();
         SingletonMonoBehaviour<RD_ShaderManager>.Instance.Uninit();
-        Script.CSharp.Utility.HotFixManager.Obf_ZeA();
+        Script.CSharp.Utility.HotFixManager.Release();
         RD_Utils.UnInit();
         Singleton<AudioManager>.Instance.Uninit();
         LC_WorldManager.Instance.Obf_mq();

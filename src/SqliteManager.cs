@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
-using IxdeVio;
-using IxdeVio.Base;
-using XLua;
+using HappyEngine.Base;
 
 //自定义的管理类
 [LuaWhiteList]

@@ -15,7 +15,8 @@ public class UT_ConnectGm : SingletonMonoBehaviour<UT_ConnectGm>
 {
     TcpClient tcpClient;
     NetworkStream stream;
-    const string ServerIp = "10.0.132.102";
+    // The GM server's address is a setting: GAME_SERVER_HOST, 127.0.0.1 when unset.
+    static string ServerIp => Environment.GetEnvironmentVariable("GAME_SERVER_HOST") is string host && host.Length > 0 ? host : "127.0.0.1";
     const int ServerPort = 8848;
     bool isConnected = false;
     private enum ClientType
@@ -46,6 +47,7 @@ public class UT_ConnectGm : SingletonMonoBehaviour<UT_ConnectGm>
     int sendLength;
     public void Initialize()
     {
+        Connect();
     }
     public void Start()
     {
@@ -76,11 +78,11 @@ public class UT_ConnectGm : SingletonMonoBehaviour<UT_ConnectGm>
     }
     private void SetSocketKeepAliveValues(Socket instance, bool KeepAliveEnable, int KeepAliveTime, int KeepAliveInterval)
   {
-      byte[] array = new byte[12];
-      BitConverter.GetBytes(KeepAliveEnable ? 1u : 0u).CopyTo(array, 0);
-      BitConverter.GetBytes(KeepAliveTime).CopyTo(array, 4);
-      BitConverter.GetBytes(KeepAliveInterval).CopyTo(array, 8);
-      tcpClient.Client.IOControl(IOControlCode.KeepAliveValues, array, null);
+      // The same keep-alive through the portable socket options (IOControlCode.KeepAliveValues is
+      // Windows only); these take whole seconds where the arguments are in ms.
+      instance.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.KeepAlive, KeepAliveEnable);
+      instance.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.TcpKeepAliveTime, KeepAliveTime / 1000);
+      instance.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.TcpKeepAliveInterval, KeepAliveInterval / 1000);
   }
     int ConvertBytesToInt(byte[] bytes)
     {
@@ -128,6 +130,12 @@ public class UT_ConnectGm : SingletonMonoBehaviour<UT_ConnectGm>
             try{
                 int numOfBytesRead = 0;
                 numOfBytesRead = await stream.ReadAsync(receiveBuffer, 0, 4);
+                if (numOfBytesRead <= 0)
+                {
+                    Debug.LogError("Connection lost");
+                    isConnected = false;
+                    return;
+                }
                 if (numOfBytesRead != 4)
                 {
                     continue;
@@ -135,6 +143,12 @@ public class UT_ConnectGm : SingletonMonoBehaviour<UT_ConnectGm>
                 Debug.Log("receiving"+numOfBytesRead);
                 var MSGLeigh = ConvertBytesToInt(receiveBuffer);
                 numOfBytesRead = await stream.ReadAsync(receiveBuffer, 0, 4);
+                if (numOfBytesRead <= 0)
+                {
+                    Debug.LogError("Connection lost");
+                    isConnected = false;
+                    return;
+                }
                 if (numOfBytesRead != 4)
                 {
                     continue;

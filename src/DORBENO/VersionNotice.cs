@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using HappyEngine;
-using HappyNetCommunity;
-using Network.Proto.Proto;
 using Newtonsoft.Json;
-using Network.Proto;
-using Render;
 using ResourceString = Google.Protobuf.WellKnownTypes.BytesValue;
 
 namespace DORBENO

@@ -97,22 +97,21 @@ namespace DORBENO
         [LuaExportWhiteList]
         public static void Reset()
         {
-            // After Reset the load table, info list, cache and request table are null rather than
-            // empty, and only the handle-related tables are cleared.
-            _qResLoad = null;
-            _resInfoList = null;
-            _resCache = null;
+            // After Reset every table is empty, so the next Update and AddNotice work on them again.
+            _qResLoad.Clear();
+            _resInfoList.Clear();
+            _resCache.Clear();
             _sHandleDic?.Clear();
             _sAllDoneCallbackDic?.Clear();
             _sReuseList.Clear();
             _sCounter = 1;
-            // Requests still in flight are disposed before the table is dropped.
+            // Requests still in flight are disposed before the table is cleared.
             foreach (var request in _sResLoads.Values)
             {
                 request?.Dispose();
             }
 
-            _sResLoads = null;
+            _sResLoads.Clear();
         }
 
         /// <summary>
@@ -433,7 +432,7 @@ namespace DORBENO
                     foreach (var content in baseContentList)
                     {
                         VersionNotice versionNotice = new VersionNotice();
-                        versionNotice.SetBaseContent(content);
+                        versionNotice.SetBaseInfo(content);
                         versionNotices.Add(versionNotice);
                     }
 
@@ -559,7 +558,7 @@ namespace DORBENO
 
         private static void AddResInfo(int handleId, VersionNotice content, Action<VersionNotice, int> callback)
         {
-            var resList = content.GetResList();
+            var resList = content.GetAllResData();
 
             // An empty set is registered first so that a notice with no resources still counts as
             // complete. ResCallbackChecker then fires allDone on the next Update.
@@ -589,7 +588,7 @@ namespace DORBENO
         public static void BuildResInfo(
             VersionNotice content, int proc, Action<VersionNotice, int> callback)
         {
-            if (content.TryGetResData(proc, out var resData))
+            if (content.GetRes(proc, out var resData))
             {
                 // A fresh handle is taken here but never entered in the all-done table.
                 // ResCallbackChecker only ever recycles it through the _sHandleDic pass, after its
@@ -860,7 +859,7 @@ namespace DORBENO
         {
             // The notice is built from the detail before the caller's callback runs. A throwing
             // callback is logged and does not stop the resource step.
-            baseContent.BuildContent(noticeData);
+            baseContent.SetOtherInfo(noticeData);
 
             try
             {
@@ -869,7 +868,7 @@ namespace DORBENO
             catch (Exception e)
             {
                 GS_Debug.LogError(
-                    $"DataCallbackWrap, Failed to invoke callback, noticeId:{baseContent.GetNoticeId()}, error:{e.Message}\n{e.StackTrace}");
+                    $"DataCallbackWrap, Failed to invoke callback, noticeId:{baseContent.GetId()}, error:{e.Message}\n{e.StackTrace}");
             }
         }
 
@@ -879,7 +878,7 @@ namespace DORBENO
         {
             // The data is stored on the notice before the callback runs. A null here records a
             // failed resource.
-            baseContent.SetResData(usage, data);
+            baseContent.SetResCallback(usage, data);
             try
             {
                 callback?.Invoke(baseContent, usage);
@@ -887,7 +886,7 @@ namespace DORBENO
             catch (Exception e)
             {
                 GS_Debug.LogError(
-                    $"ResCallbackWrap, Failed to invoke callback, noticeId:{baseContent.GetNoticeId()}, usage:{usage}, error:{e.Message}\n{e.StackTrace}");
+                    $"ResCallbackWrap, Failed to invoke callback, noticeId:{baseContent.GetId()}, usage:{usage}, error:{e.Message}\n{e.StackTrace}");
             }
         }
 
@@ -897,7 +896,7 @@ namespace DORBENO
             Action<VersionNotice> allDone)
         {
             var handleId = _GetHandleId();
-            var noticeId = notice.GetNoticeId();
+            var noticeId = notice.GetId();
             _sAllDoneCallbackDic[handleId] = new AllDoneCallbackInfo()
             {
                 handleId = handleId,
@@ -934,7 +933,7 @@ namespace DORBENO
                     if (noticeData.code == 200)
                     {
                         // The notice is filled from the detail before its resources are queued, so
-                        // content.GetResList reflects the detail response.
+                        // content.GetAllResData reflects the detail response.
                         DataCallbackWrap(content, noticeData.data, callback);
                         // The all-done callback is not fired here. It fires from Update once every
                         // queued resource key has been removed from this handle's set.

@@ -2,11 +2,11 @@ namespace GameClient {
     public class ClientApiConfig {
         public static string GetPlatformName() {
             string platform="pc";
-            // Obf_A is checked before Obf_b, so if both are true the result is "android"; if
+            // Flag02 is checked before Flag03, so if both are true the result is "android"; if
             // neither is, "pc" is returned.
-            if(LA_Utils.Obf_A) {
+            if(LA_Utils.Flag02) {
                 platform="android";
-            }else if(LA_Utils.Obf_b) {
+            }else if(LA_Utils.Flag03) {
                 platform="ios";
             }else {
                 platform="pc";

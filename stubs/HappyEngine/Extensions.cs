@@ -1,10 +1,16 @@
 // Stand-in for the in-house engine's collection helpers (HappyEngine).
 using System;
+using System.Collections.Generic;
 
 namespace HappyEngine
 {
     public static class Extensions
     {
         public static bool IsNullOrEmpty<T>(this T[] array) => array == null || array.Length == 0;
+        public static bool IsNullOrEmpty<T>(this ICollection<T> collection) => collection == null || collection.Count == 0;
+        public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);
+
+        // The number the text holds, or 0 when it holds none.
+        public static int ToInt(this string text) => int.TryParse(text, out int value) ? value : 0;
     }
 }

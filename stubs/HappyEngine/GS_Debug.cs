@@ -11,6 +11,10 @@ namespace HappyEngine
 
         public static void LogError(string message) => Debug.LogError(message);
 
+        public static void LogException(Exception exception) => Debug.LogException(exception);
+
+        public static void LogFormat(string format, params object[] args) => LogFormat(LogType.Log, false, format, args);
+
         public static void LogFormat(LogType type, bool force, string format, params object[] args)
         {
             string message = args == null || args.Length == 0 ? format : string.Format(format, args);

@@ -6,6 +6,9 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
     {
         public static T GetBuildConfig<T>(string key, T defaultValue) => defaultValue;
 
+        // The zone (channel) the build serves: none.
+        public static string ZoneName => string.Empty;
+
         // HttpDNS settings of the build: none, so no region key and every option off.
         public static string HttpDnsRegionKey => string.Empty;
         public static bool HttpDnsEnableCacheIp => false;

@@ -1,4 +1,4 @@
-// Stand-in for the in-house launcher's helpers and constants (HappyEngine.Runtime.NewRuntimeSystem):
+// Stand-in for the in-house launcher's helpers (HappyEngine.Runtime.NewRuntimeSystem):
 // an asset is local and valid when the resource folder has a file of that name.
 namespace HappyEngine.Runtime.NewRuntimeSystem
 {
@@ -6,11 +6,6 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
     {
         public static bool IsAssetExistInLocal(string fileName) => NewResourceManager.Find(fileName, null) != null;
         public static bool IsAssetValid(string fileName) => NewResourceManager.Find(fileName, null) != null;
-    }
-
-    public static class AppConst
-    {
-        public const string EmptySceneName = "Empty";
     }
 
     // Which variant of an asset is read: the PC one, and the quality level from a resolver.

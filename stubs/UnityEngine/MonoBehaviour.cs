@@ -102,7 +102,7 @@ namespace UnityEngine
         Action<AsyncOperation> m_Completed;
         internal bool m_IsDone;
 
-        public bool isDone => m_IsDone;
+        public virtual bool isDone => m_IsDone;
         public float progress => m_IsDone ? 1f : 0f;
         public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;

@@ -32,5 +32,7 @@ namespace UnityEngine
         public Color[] GetColorArray(int nameID) => m_Values.TryGetValue(nameID, out object v) ? v as Color[] : null;
         public void SetFloatArray(int nameID, float[] values) => m_Values[nameID] = (float[])values.Clone();
         public float[] GetFloatArray(int nameID) => m_Values.TryGetValue(nameID, out object v) ? v as float[] : null;
+        public void SetVector(string name, Vector4 value) => m_Values[Shader.PropertyToID(name)] = value;
+        public Vector4 GetVector(string name) => m_Values.TryGetValue(Shader.PropertyToID(name), out object v) && v is Vector4 x ? x : default;
     }
 }

@@ -16,6 +16,7 @@ namespace UnityEngine
 {
     public static class SystemInfo
     {
+        public static string deviceName => System.Environment.MachineName;
         public static Rendering.CopyTextureSupport copyTextureSupport =>
             Rendering.CopyTextureSupport.Basic | Rendering.CopyTextureSupport.DifferentTypes
             | Rendering.CopyTextureSupport.TextureToRT | Rendering.CopyTextureSupport.RTToTexture;

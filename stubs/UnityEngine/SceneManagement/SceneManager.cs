@@ -9,6 +9,7 @@ namespace UnityEngine.SceneManagement
         internal string m_Name;
 
         public string name => m_Name;
+        public bool isLoaded => SceneManager.s_Loaded.Contains(m_Name);
 
         public void GetRootGameObjects(List<GameObject> rootGameObjects)
         {
@@ -28,6 +29,11 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal static string s_ActiveScene = "Launcher";
+        internal static readonly List<string> s_Loaded = new List<string> { "Launcher" };
+
+        public static int sceneCount => s_Loaded.Count;
+
+        public static Scene GetSceneAt(int index) => new Scene { m_Name = s_Loaded[index] };
 
         public static Scene GetActiveScene() => new Scene { m_Name = s_ActiveScene };
 
@@ -42,7 +48,10 @@ namespace UnityEngine.SceneManagement
                     if (go.transform.parent == null && !go.m_DontDestroyOnLoad)
                         go.DestroyNow();
                 s_ActiveScene = sceneName;
+                s_Loaded.Clear();
             }
+            if (!s_Loaded.Contains(sceneName))
+                s_Loaded.Add(sceneName);
         }
     }
 }

@@ -154,7 +154,7 @@ namespace Script.CSharp.Utility
             
             // Tested against the limit read before any raise, so a high RTT overrides the increase
             // in the same tick.
-            if(SingletonMonoBehaviour<NW_CBBNetworkManager>.Instance.Obf_RBd()>RttThreshold)
+            if(SingletonMonoBehaviour<NW_CBBNetworkManager>.Instance.GetServerRttValue()>RttThreshold)
             {
                 ulong newValue = (ulong)(curMaxBpsBytes * RttDecreaseRatio);
                 newValue = (ulong)Mathf.Clamp(newValue, m_adjustmentBytes, m_maxWithoutAdjustmentBytes);

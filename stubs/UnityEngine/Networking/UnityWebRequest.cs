@@ -1,0 +1,104 @@
+// Stand-in for UnityEngine.Networking.UnityWebRequest: a real HTTP GET (HttpClient, no proxy); the request is done once the answer or its failure is in, and its operation completes on the first frame that looks at it after that.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequest : IDisposable
+    {
+        public enum Result
+        {
+            InProgress,
+            Success,
+            ConnectionError,
+            ProtocolError,
+            DataProcessingError,
+        }
+
+        static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, UseProxy = false });
+
+        readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
+        readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
+        Task m_Task;
+
+        public string url { get; set; }
+        // Seconds; 0 waits as long as the answer takes.
+        public int timeout { get; set; }
+        // Redirects are answered as they come: a redirect status is not followed.
+        public int redirectLimit { get; set; } = 32;
+        public Result result { get; private set; } = Result.InProgress;
+        public string error { get; private set; }
+        public long responseCode { get; private set; }
+        public DownloadHandler downloadHandler { get; } = new DownloadHandler();
+        public bool isDone => m_Task != null && m_Task.IsCompleted;
+
+        public static UnityWebRequest Get(string uri) => new UnityWebRequest { url = uri };
+
+        public void SetRequestHeader(string name, string value) => m_Headers[name] = value;
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            m_Task ??= Send();
+            return new UnityWebRequestAsyncOperation(this);
+        }
+
+        async Task Send()
+        {
+            try
+            {
+                if (timeout > 0)
+                    m_Cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
+                using var message = new HttpRequestMessage(HttpMethod.Get, url);
+                foreach (var header in m_Headers)
+                    message.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                using HttpResponseMessage response = await s_Client.SendAsync(message, m_Cancel.Token).ConfigureAwait(false);
+                responseCode = (long)response.StatusCode;
+                downloadHandler.data = await response.Content.ReadAsByteArrayAsync(m_Cancel.Token).ConfigureAwait(false);
+                if (response.IsSuccessStatusCode)
+                    result = Result.Success;
+                else
+                {
+                    error = $"HTTP/1.1 {responseCode} {response.ReasonPhrase}";
+                    result = Result.ProtocolError;
+                }
+            }
+            catch (Exception e) when (e is HttpRequestException || e is OperationCanceledException || e is InvalidOperationException)
+            {
+                error = m_Cancel.IsCancellationRequested ? "Request timeout" : e.Message;
+                result = Result.ConnectionError;
+            }
+        }
+
+        // Unity's escaping: RFC 3986 percent-encoding with a space as '+'.
+        public static string EscapeURL(string s) => s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+");
+
+        public void Dispose() => m_Cancel.Cancel();
+    }
+
+    public class DownloadHandler
+    {
+        public byte[] data { get; internal set; }
+        public string text => data == null ? null : Encoding.UTF8.GetString(data);
+    }
+
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        public UnityWebRequest webRequest { get; }
+
+        internal UnityWebRequestAsyncOperation(UnityWebRequest request) { webRequest = request; }
+
+        public override bool isDone
+        {
+            get
+            {
+                if (!base.isDone && webRequest.isDone)
+                    Complete();
+                return base.isDone;
+            }
+        }
+    }
+}
