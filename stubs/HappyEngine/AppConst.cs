@@ -1,5 +1,6 @@
-// Stand-in for the in-house engine's application constants (HappyEngine.AppConst): the empty scene's name, the languages the game ships, the language in use (the one last saved, else English) and whether assets come from Resources.
+// Stand-in for the in-house engine's application constants (HappyEngine.AppConst): the empty scene's name, the languages the game ships, the language in use (the one last saved, else English), whether assets come from Resources, and the notice folder under the stand-in's data root.
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace HappyEngine
@@ -25,5 +26,8 @@ namespace HappyEngine
 
         // Assets are read through the resource manager's folder, not Unity's Resources.
         public static bool UseResources { get; private set; }
+
+        // Where downloaded notice files are kept.
+        public static string NoticeDataDir => Path.Combine(Application.persistentDataPath, "Notice");
     }
 }

@@ -18,6 +18,9 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
 
         public static void UpdateBuildConfig(string key, string value) => s_Set[key] = value;
 
+        // The zone (channel) the build serves: none.
+        public static string ZoneName => string.Empty;
+
         // HttpDNS settings of the build: none, so no region key and every option off.
         public static string HttpDnsRegionKey => string.Empty;
         public static bool HttpDnsEnableCacheIp => false;

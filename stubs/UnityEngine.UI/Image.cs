@@ -13,5 +13,10 @@ namespace UnityEngine.UI
 
         // Marks the Image for a rebuild; nothing is drawn.
         public void SetAllDirty() { }
+        // The material is the one set on the image, else the shared default UI material.
+        static Material s_DefaultMaterial;
+        Material m_Material;
+        public Material defaultMaterial => s_DefaultMaterial ??= new Material();
+        public Material material { get => m_Material ?? defaultMaterial; set => m_Material = value; }
     }
 }
