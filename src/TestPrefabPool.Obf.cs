@@ -34,7 +34,7 @@ public class TestPrefabPool : MonoBehaviour
         // The pool root and the resource loader are set in CoreSetting before the graphics and
         // pool managers are initialised.
         CoreSetting.m_kPoolNode = new GameObject { name = "Pool" }.transform;
-        CoreSetting.m_kResourceLoader = UT_ResourceLoadManager.Obf_a;
+        CoreSetting.m_kResourceLoader = UT_ResourceLoadManager.Instance;
         Singleton<RD_GfxManager>.Instance.Init();
 
         SingletonMonoBehaviour<UT_PrefabPoolManager>.Instance.Init();
@@ -42,7 +42,7 @@ public class TestPrefabPool : MonoBehaviour
         // message.
         GS_Debug.LogExternal = (type, log) =>
         {
-            var traceb = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_PD();
+            var traceb = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetEnvInfo();
             GS_Debug.LogFormatLua(type, false, "Lua:{0}\n{1}", log, traceb);
         };
         // Worker count is the processor count and the second argument is twice that, so both scale
@@ -138,7 +138,7 @@ public class TestPrefabPool : MonoBehaviour
         var id = SingletonMonoBehaviour<UT_PrefabPoolManager>.Instance.AllocAsyncToID((int)PrefabPoolType.UI, "ui_sys_deathpaneln.prefab".ToLower(), e =>
         {
             Debug.Log("end loaded prefab pool " + Time.frameCount.ToString());
-            var obj = UT_ResourceLoadManager.Obf_a.GetIDObject(e) as GameObject;
+            var obj = UT_ResourceLoadManager.Instance.GetIDObject(e) as GameObject;
             if (obj != null) { obj.transform.SetParent(null); }
         });
         // The returned id is stored at once, before the callback runs, so UnloadLoaded can release
@@ -148,7 +148,7 @@ public class TestPrefabPool : MonoBehaviour
 
     public void LoadIcon()
     {
-        var ress = UT_ResourceLoadManager.Obf_a.LoadUObjectToID("head_job_icon_novice_01.png".ToLower(), e =>
+        var ress = UT_ResourceLoadManager.Instance.LoadUObjectToID("head_job_icon_novice_01.png".ToLower(), e =>
         {
             Debug.Log("end loaded success" + e.ToString());
         });
@@ -174,7 +174,7 @@ public class TestPrefabPool : MonoBehaviour
             if (count-- < 1)
                 break;
             var id = loadedIds[i];
-            UT_ResourceLoadManager.Obf_a.UnLoadUObjectByID(id);
+            UT_ResourceLoadManager.Instance.UnLoadUObjectByID(id);
             Debug.Log("unload asset " + id);
             loadedIds.RemoveAt(i);
         }
@@ -290,7 +290,7 @@ public class TestPrefabPool : MonoBehaviour
             foreach (var id in list)
             {
                 Debug.Log(id.ToString() + " Load Finish");
-                var obj = UT_ResourceLoadManager.Obf_a.GetIDObject(id) as GameObject;
+                var obj = UT_ResourceLoadManager.Instance.GetIDObject(id) as GameObject;
                 if (obj != null)
                 {
                     obj.transform.SetParent(null);

@@ -1,4 +1,4 @@
-// Stand-in for the in-house engine's core settings (HappyEngine.Base): the resource loader that engine-side code loads through, and its interface.
+// Stand-in for the in-house engine's core settings (HappyEngine.Base): the resource loader that engine-side code loads through, and its interface; the pool's root.
 using System;
 
 namespace HappyEngine.Base
@@ -15,5 +15,8 @@ namespace HappyEngine.Base
     {
         // Set by the game at start-up (GameMain puts its UT_ResourceLoadManager here).
         public static IResourceLoad m_kResourceLoader;
+
+        // The parent of the pooled objects that wait to be used again.
+        public static UnityEngine.Transform m_kPoolNode;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the in-house engine's collection helpers (HappyEngine).
+// Stand-in for the in-house engine's collection and object helpers (HappyEngine).
 using System;
 using System.Collections.Generic;
 
@@ -12,5 +12,8 @@ namespace HappyEngine
 
         // The number the text holds, or 0 when it holds none.
         public static int ToInt(this string text) => int.TryParse(text, out int value) ? value : 0;
+
+        // Puts the object under the parent (the top level for null), as Transform.SetParent does.
+        public static void SetParent(this UnityEngine.GameObject go, UnityEngine.GameObject parent) => go.transform.SetParent(parent == null ? null : parent.transform);
     }
 }

@@ -27,6 +27,9 @@ namespace HappyEngine
 
         public static void LogFormat(string format, params object[] args) => LogFormat(LogType.Log, false, format, args);
 
+        // A line from the Lua side, logged as any other.
+        public static void LogFormatLua(LogType type, bool force, string format, params object[] args) => LogFormat(type, force, format, args);
+
         public static void LogFormat(LogType type, bool force, string format, params object[] args)
         {
             string message = args == null || args.Length == 0 ? format : string.Format(format, args);

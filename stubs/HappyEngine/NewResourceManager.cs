@@ -132,6 +132,7 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
             var handle = new ResHandle(++m_LastHandleId, assetName);
             m_Handles[handle.HandleId] = handle;
             m_Pending.Add(new PendingLoad { Handle = handle, Type = type, Callback = callback, Frame = Time.frameCount });
+            Loader.s_Recording?.Record(handle.HandleId);
             return handle;
         }
 
@@ -154,6 +155,9 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
                 }
             }
         }
+
+        // The end of the frame's resource work: nothing is deferred to it here.
+        public void UpdateEnd() { }
 
         enum Kind { Scene, Prefab, Texture, Material, Font, Text, Atlas, Data }
 

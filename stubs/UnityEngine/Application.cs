@@ -58,6 +58,9 @@ namespace UnityEngine
         // How much of each frame background loads may take; nothing loads in the background here.
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 
+        // The frame rate asked for; the loop's frames take a fixed time whatever it is.
+        public static int targetFrameRate { get; set; } = -1;
+
         // The loop quits after the current frame unless a wantsToQuit handler says no.
         public static void Quit() => EngineLoop.s_QuitRequested = true;
 

@@ -13,6 +13,18 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
 
+        // The first enabled camera tagged "MainCamera", or null when there is none.
+        public static Camera main
+        {
+            get
+            {
+                foreach (Camera camera in FindObjectsOfType<Camera>())
+                    if (camera.isActiveAndEnabled && camera.CompareTag("MainCamera"))
+                        return camera;
+                return null;
+            }
+        }
+
         // World to camera space, which looks down -z as in OpenGL (Unity's convention).
         public Matrix4x4 worldToCameraMatrix
         {
