@@ -3,7 +3,6 @@ using System.Security;
 using UnityEngine;
 using System.Runtime.ExceptionServices;
 using Obf_P;
-using Obf_Y;
 using Obf_U;
 
 namespace Obf_P

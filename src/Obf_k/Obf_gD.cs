@@ -182,13 +182,29 @@ namespace Obf_k {
             }
 
             var tcpListener  = (TcpListener)ar.AsyncState;
-            var tcpClient  = tcpListener.EndAcceptTcpClient(ar);
+            TcpClient tcpClient;
+            try
+            {
+                tcpClient  = tcpListener.EndAcceptTcpClient(ar);
+            }
+            catch(Exception exception) when (exception is ObjectDisposedException || exception is SocketException)
+            {
+                // Stop closes the listener under a pending accept; while running, a failed accept
+                // is logged and the next one is awaited.
+                if (this.IsRunning)
+                {
+                    UnityEngine.Debug.LogException(exception);
+                    this.ContinueAcceptTcpClient(tcpListener);
+                }
+                return;
+            }
 
 
             // The TcpClient may not be actually connected 
             // because the EndAcceptTcpClient() method blocks until a TcpClient is ready to use.
             if (tcpClient.Connected != true)
             {
+                this.ContinueAcceptTcpClient(tcpListener);
                 return;
             }
 
@@ -513,7 +529,7 @@ namespace Obf_k {
                 var stream = tcpClient.GetStream();
                 if (stream.CanWrite)
                 {
-                    Task.Factory.StartNew(() => { this.WriteInChunks(stream, datagram, 0, length); });
+                    Task.Factory.StartNew(() => { this.WriteInChunks(stream, datagram, 0, length, true); });
                 }
             }
             catch(ObjectDisposedException objectDisposedException)
@@ -545,7 +561,7 @@ namespace Obf_k {
                 var stream = tcpClient.GetStream();
                 if (stream.CanWrite)
                 {
-                    Task.Factory.StartNew(() => { this.WriteInChunks(stream, datagram, 0, datagram.Length); });
+                    Task.Factory.StartNew(() => { this.WriteInChunks(stream, datagram, 0, datagram.Length, false); });
                 }
             }
             catch(ObjectDisposedException objectDisposedException)
@@ -560,7 +576,7 @@ namespace Obf_k {
 
         #region WriteInChunks
         private void
-        WriteInChunks(NetworkStream stream, Byte[] datagram, Int32 offset, Int32 count)
+        WriteInChunks(NetworkStream stream, Byte[] datagram, Int32 offset, Int32 count, Boolean pooled)
         {
             var written = 0;
             var chunkIndex = 0;
@@ -580,7 +596,12 @@ namespace Obf_k {
             
             stream.Write(datagram, MaxChunkSize * chunkIndex, count - written);
             
-            Obf_y.Obf_jd.Obf_Qf(datagram);
+            // Only an array packed into the pool (sent with its length) goes back to it; a
+            // caller's own array, or one array sent to every client, is not the pool's.
+            if (pooled)
+            {
+                Obf_y.Obf_jd.Obf_Qf(datagram);
+            }
         }
         #endregion
 

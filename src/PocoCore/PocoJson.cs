@@ -9,7 +9,7 @@ namespace PocoCore
     /// Node attribute names, grouped by the kind of value each one carries: vector, list, string or
     /// bool.
     /// </summary>
-    public class PocoJson
+    public partial class PocoJson
     {
         public PocoJson() { }
 

@@ -148,8 +148,8 @@ namespace PocoRpc
         }
 
         /// <summary>
-        /// The dictionary comes from TinyDictionaryPool and is not returned here. It stays in use
-        /// until the pool's ReleaseAll.
+        /// The dictionary comes from TinyDictionaryPool and goes back to it, cleared, once the text
+        /// is written.
         /// </summary>
         public string FormatResult(object id, object result)
         {
@@ -159,6 +159,8 @@ namespace PocoRpc
             dictionary["result"] = result;
 
             string retStr = PocoJson.Serialize(dictionary);
+            dictionary.Clear();
+            TinyDictionaryPool.Instance.Return(dictionary);
             return retStr;
         }
 
@@ -202,7 +204,12 @@ namespace PocoRpc
 
             dictionary["error"] = dictionary2;
 
-            return PocoJson.Serialize(dictionary);
+            string retStr = PocoJson.Serialize(dictionary);
+            dictionary2.Clear();
+            TinyDictionaryPool.Instance.Return(dictionary2);
+            dictionary.Clear();
+            TinyDictionaryPool.Instance.Return(dictionary);
+            return retStr;
         }
 
         /// <summary>

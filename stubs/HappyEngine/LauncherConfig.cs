@@ -23,5 +23,9 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
         public static bool HttpDnsEnableCacheIp => false;
         public static bool HttpDnsEnableExpiredIp => false;
         public static bool HttpDnsPreResolve => false;
+
+        // The source branch and CI job the build came from: none.
+        public static string P4Branch => string.Empty;
+        public static string CiUrl => string.Empty;
     }
 }

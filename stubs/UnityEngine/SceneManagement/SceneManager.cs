@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement: scenes by name; an object belongs to the scene that was
 // active when it was made, and DontDestroyOnLoad takes its root out of that scene.
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
@@ -29,6 +30,9 @@ namespace UnityEngine.SceneManagement
     {
         internal static string s_ActiveScene = "Launcher";
 
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene> sceneUnloaded;
+
         public static Scene GetActiveScene() => new Scene { m_Name = s_ActiveScene };
 
         // The scene's own objects are not in any file here, so a loaded scene starts empty. Single
@@ -41,8 +45,10 @@ namespace UnityEngine.SceneManagement
                 foreach (GameObject go in EngineLoop.Objects.ToArray())
                     if (go.transform.parent == null && !go.m_DontDestroyOnLoad)
                         go.DestroyNow();
+                sceneUnloaded?.Invoke(GetActiveScene());
                 s_ActiveScene = sceneName;
             }
+            sceneLoaded?.Invoke(new Scene { m_Name = sceneName }, mode);
         }
     }
 }

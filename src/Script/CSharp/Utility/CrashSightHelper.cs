@@ -14,7 +14,7 @@ namespace Script.CSharp.Utility
     /// 简化调用方（如Lua/C#）的使用成本，统一管理插件资源（防重复释放）
     /// </summary>
     [LuaWhiteList] // Lua白名单，支持被Lua脚本调用
-    public static class CrashSightHelper
+    public static partial class CrashSightHelper
     {
         /// <summary>
         /// CrashSight App ID
@@ -232,12 +232,12 @@ namespace Script.CSharp.Utility
         /// Keyed by scene name, so two loaded scenes with the same name count once and one unload
         /// removes both.
         /// </summary>
-        private static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+        private static void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode)
         {
             s_loadedScenes[scene.name] = true;
         }
 
-        private static void OnSceneUnloaded(Scene scene)
+        private static void OnSceneUnloaded(UnityEngine.SceneManagement.Scene scene)
         {
             s_loadedScenes.Remove(scene.name);
         }
