@@ -182,13 +182,29 @@ namespace Obf_k {
             }
 
             var tcpListener  = (TcpListener)ar.AsyncState;
-            var tcpClient  = tcpListener.EndAcceptTcpClient(ar);
+            TcpClient tcpClient;
+            try
+            {
+                tcpClient  = tcpListener.EndAcceptTcpClient(ar);
+            }
+            catch(Exception exception) when (exception is ObjectDisposedException || exception is SocketException)
+            {
+                // Stop closes the listener under a pending accept; while running, a failed accept
+                // is logged and the next one is awaited.
+                if (this.IsRunning)
+                {
+                    UnityEngine.Debug.LogException(exception);
+                    this.ContinueAcceptTcpClient(tcpListener);
+                }
+                return;
+            }
 
 
             // The TcpClient may not be actually connected 
             // because the EndAcceptTcpClient() method blocks until a TcpClient is ready to use.
             if (tcpClient.Connected != true)
             {
+                this.ContinueAcceptTcpClient(tcpListener);
                 return;
             }
 
@@ -257,9 +273,11 @@ namespace Obf_k {
                 this.RaiseDatagramReceived(internalClient, receivedBytes);
                 this.ContinueReadBuffer(internalClient, networkStream);
             }
-            catch(InvalidOperationException invalidOperationException)
+            // A client closed while its read completes has no remote end point any more; that is
+            // logged like the other failures rather than escaping the I/O callback.
+            catch(Exception exception) when (exception is InvalidOperationException || exception is ObjectDisposedException || exception is SocketException)
             {
-                UnityEngine.Debug.LogException(invalidOperationException);
+                UnityEngine.Debug.LogException(exception);
             }
         }
         #endregion
@@ -513,7 +531,7 @@ namespace Obf_k {
                 var stream = tcpClient.GetStream();
                 if (stream.CanWrite)
                 {
-                    Task.Factory.StartNew(() => { this.WriteInChunks(stream, datagram, 0, length); });
+                    Task.Factory.StartNew(() => { this.WriteInChunks(stream, datagram, 0, length, true); });
                 }
             }
             catch(ObjectDisposedException objectDisposedException)
@@ -545,7 +563,7 @@ namespace Obf_k {
                 var stream = tcpClient.GetStream();
                 if (stream.CanWrite)
                 {
-                    Task.Factory.StartNew(() => { this.WriteInChunks(stream, datagram, 0, datagram.Length); });
+                    Task.Factory.StartNew(() => { this.WriteInChunks(stream, datagram, 0, datagram.Length, false); });
                 }
             }
             catch(ObjectDisposedException objectDisposedException)
@@ -560,7 +578,7 @@ namespace Obf_k {
 
         #region WriteInChunks
         private void
-        WriteInChunks(NetworkStream stream, Byte[] datagram, Int32 offset, Int32 count)
+        WriteInChunks(NetworkStream stream, Byte[] datagram, Int32 offset, Int32 count, Boolean pooled)
         {
             var written = 0;
             var chunkIndex = 0;
@@ -580,7 +598,12 @@ namespace Obf_k {
             
             stream.Write(datagram, MaxChunkSize * chunkIndex, count - written);
             
-            Obf_y.Obf_jd.Obf_Qf(datagram);
+            // Only an array packed into the pool (sent with its length) goes back to it; a
+            // caller's own array, or one array sent to every client, is not the pool's.
+            if (pooled)
+            {
+                Obf_y.Obf_jd.Obf_Qf(datagram);
+            }
         }
         #endregion
 

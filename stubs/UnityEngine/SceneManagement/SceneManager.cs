@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement: scenes by name; an object belongs to the scene that was
 // active when it was made, and DontDestroyOnLoad takes its root out of that scene.
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
@@ -35,6 +36,9 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneAt(int index) => new Scene { m_Name = s_Loaded[index] };
 
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene> sceneUnloaded;
+
         public static Scene GetActiveScene() => new Scene { m_Name = s_ActiveScene };
 
         // The scene's own objects are not in any file here, so a loaded scene starts empty. Single
@@ -47,11 +51,13 @@ namespace UnityEngine.SceneManagement
                 foreach (GameObject go in EngineLoop.Objects.ToArray())
                     if (go.transform.parent == null && !go.m_DontDestroyOnLoad)
                         go.DestroyNow();
+                sceneUnloaded?.Invoke(GetActiveScene());
                 s_ActiveScene = sceneName;
                 s_Loaded.Clear();
             }
             if (!s_Loaded.Contains(sceneName))
                 s_Loaded.Add(sceneName);
+            sceneLoaded?.Invoke(new Scene { m_Name = sceneName }, mode);
         }
     }
 }
