@@ -1,3 +1,4 @@
+using VoiceChat;
 using System;
 
 namespace Obf_l
@@ -13,33 +14,33 @@ namespace Obf_l
 		/// chain drops the event quietly if the context, its object or the handler is gone.
 		/// </summary>
 		[AOT.MonoPInvokeCallback(typeof(Obf_jD.Obf_JD))]
-		public static void Obf_hMA(IntPtr context, ref Obf_xD eventData)
+		public static void Obf_hMA(IntPtr context, ref AudioFrame eventData)
 		{
-			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.Obf_jfD(eventData);
+			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.OnStart(eventData);
 		}
 
 		[AOT.MonoPInvokeCallback(typeof(Obf_jD.Obf_kD))]
-		public static void Obf_HMA(IntPtr context, ref Obf_xD eventData)
+		public static void Obf_HMA(IntPtr context, ref AudioFrame eventData)
 		{
-			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.Obf_JfD(eventData);
+			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.OnResume(eventData);
 		}
 
 		[AOT.MonoPInvokeCallback(typeof(Obf_jD.Obf_KD))]
-		public static void Obf_iMA(IntPtr context, ref Obf_xD eventData, string message)
+		public static void Obf_iMA(IntPtr context, ref AudioFrame eventData, string message)
 		{
-			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.Obf_kfD(eventData, message);
+			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.OnError(eventData, message);
 		}
 
 		[AOT.MonoPInvokeCallback(typeof(Obf_jD.Obf_lD))]
-		public static void Obf_IMA(IntPtr context, ref Obf_xD eventData)
+		public static void Obf_IMA(IntPtr context, ref AudioFrame eventData)
 		{
-			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.Obf_KfD(eventData);
+			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.OnStop(eventData);
 		}
 
 		[AOT.MonoPInvokeCallback(typeof(Obf_jD.Obf_LD))]
-		public static void Obf_jMA(IntPtr context, ref Obf_xD eventData)
+		public static void Obf_jMA(IntPtr context, ref AudioFrame eventData)
 		{
-			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.Obf_lfD(eventData);
+			Obf_RD.Obf_BnA(context)?.Obf_CnA()?.Obf_eFA?.OnPause(eventData);
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using VoiceChat;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using GME;
@@ -19,12 +20,12 @@ namespace Obf_l
         /// Each music and recording event is raised with the ?. form, so a callback that arrives
         /// with no subscriber is dropped without error.
         /// </summary>
-        public override event Obf_ce Obf_a;
-        public override event Obf_Ce Obf_A;
-        public override event Obf_de Obf_b;
-        public override event Obf_De Obf_B;
-        public override event Obf_ee Obf_c;
-        public override event Obf_Ee Obf_C;
+        public override event SoundStartedCallback Obf_a;
+        public override event SoundProgressCallback Obf_A;
+        public override event SoundFinishedCallback Obf_b;
+        public override event SoundStoppedCallback Obf_B;
+        public override event RecordFinishedCallback Obf_c;
+        public override event RecordEventCallback Obf_C;
         /// <summary>
         /// The On* methods are public so the event dispatcher can forward parsed SDK payloads here;
         /// they only unpack fields and raise events.
@@ -38,7 +39,7 @@ namespace Obf_l
         {
             // Progress and duration are both in milliseconds and arrive as long values, so a track
             // longer than int range still reports correctly.
-            Obf_A?.Invoke(info.sound_id, info.process_ms, info.duration_ms);
+            Obf_A?.Invoke(info.sound_id, info.duration_ms, info.process_ms);
         }
 
         public void OnMusicPlayPause(PlayMusicCallbackInfo info)

@@ -1,3 +1,4 @@
+using VoiceChat;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -7,21 +8,21 @@ namespace Obf_l
 {
 	public class Obf_RD : Obf_VD
 	{
-		private Obf_YD firstResultHandler;
+		private RoomExitCallback firstResultHandler;
 
-		private Obf_ae noArgumentHandler;
+		private RoomDisconnectedCallback noArgumentHandler;
 
-		private Obf_Ae secondResultHandler;
+		private RoomResultCallback secondResultHandler;
 
-		private Obf_be userInfoUpdateHandler;
+		private MemberEventCallback userInfoUpdateHandler;
 
-		private Obf_Be extraEventHandler;
+		private RoomTypeChangedCallback extraEventHandler;
 
-		private Obf_zD auxiliaryHandler;
+		private QualityReportCallback auxiliaryHandler;
 
-		private Obf_ZD networkQualityHandler;
+		private NetworkQualityCallback networkQualityHandler;
 
-		private Obf_fe codeMessageHandler;
+		private EventNotifyCallback codeMessageHandler;
 
 		private Obf_SD roomApi;
 
@@ -249,7 +250,7 @@ namespace Obf_l
 			return Obf_nD.Obf_mmA(nativeHandle);
 		}
 
-		public override Obf_WD Obf_SeD()
+		public override RoomBase Obf_SeD()
 		{
 			return Obf_cnA();
 		}
@@ -296,7 +297,7 @@ namespace Obf_l
 			return effectApi ?? (effectApi = new Obf_PD(this));
 		}
 
-		public override Obf_wD Obf_VeD()
+		public override VoiceMessageBase Obf_VeD()
 		{
 			return Obf_sD.Obf_GnA();
 		}
@@ -316,224 +317,224 @@ namespace Obf_l
 		/// handler list between the read and the swap, the loop reads again and retries, so no
 		/// subscription is lost.
 		/// </summary>
-		public override event Obf_YD Obf_a
+		public override event RoomExitCallback Obf_a
 		{
 			add
 			{
-				Obf_YD current = firstResultHandler;
-				Obf_YD expected;
+				RoomExitCallback current = firstResultHandler;
+				RoomExitCallback expected;
 				do
 				{
 					expected = current;
-					Obf_YD updated = (Obf_YD)Delegate.Combine(expected, value);
+					RoomExitCallback updated = (RoomExitCallback)Delegate.Combine(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref firstResultHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 			remove
 			{
-				Obf_YD current = firstResultHandler;
-				Obf_YD expected;
+				RoomExitCallback current = firstResultHandler;
+				RoomExitCallback expected;
 				do
 				{
 					expected = current;
-					Obf_YD updated = (Obf_YD)Delegate.Remove(expected, value);
+					RoomExitCallback updated = (RoomExitCallback)Delegate.Remove(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref firstResultHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 		}
 
-		public override event Obf_ae Obf_A
+		public override event RoomDisconnectedCallback Obf_A
 		{
 			add
 			{
-				Obf_ae current = noArgumentHandler;
-				Obf_ae expected;
+				RoomDisconnectedCallback current = noArgumentHandler;
+				RoomDisconnectedCallback expected;
 				do
 				{
 					expected = current;
-					Obf_ae updated = (Obf_ae)Delegate.Combine(expected, value);
+					RoomDisconnectedCallback updated = (RoomDisconnectedCallback)Delegate.Combine(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref noArgumentHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 			remove
 			{
-				Obf_ae current = noArgumentHandler;
-				Obf_ae expected;
+				RoomDisconnectedCallback current = noArgumentHandler;
+				RoomDisconnectedCallback expected;
 				do
 				{
 					expected = current;
-					Obf_ae updated = (Obf_ae)Delegate.Remove(expected, value);
+					RoomDisconnectedCallback updated = (RoomDisconnectedCallback)Delegate.Remove(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref noArgumentHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 		}
 
-		public override event Obf_Ae Obf_b
+		public override event RoomResultCallback Obf_b
 		{
 			add
 			{
-				Obf_Ae current = secondResultHandler;
-				Obf_Ae expected;
+				RoomResultCallback current = secondResultHandler;
+				RoomResultCallback expected;
 				do
 				{
 					expected = current;
-					Obf_Ae updated = (Obf_Ae)Delegate.Combine(expected, value);
+					RoomResultCallback updated = (RoomResultCallback)Delegate.Combine(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref secondResultHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 			remove
 			{
-				Obf_Ae current = secondResultHandler;
-				Obf_Ae expected;
+				RoomResultCallback current = secondResultHandler;
+				RoomResultCallback expected;
 				do
 				{
 					expected = current;
-					Obf_Ae updated = (Obf_Ae)Delegate.Remove(expected, value);
+					RoomResultCallback updated = (RoomResultCallback)Delegate.Remove(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref secondResultHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 		}
 
-		public override event Obf_be Obf_B
+		public override event MemberEventCallback Obf_B
 		{
 			add
 			{
-				Obf_be current = userInfoUpdateHandler;
-				Obf_be expected;
+				MemberEventCallback current = userInfoUpdateHandler;
+				MemberEventCallback expected;
 				do
 				{
 					expected = current;
-					Obf_be updated = (Obf_be)Delegate.Combine(expected, value);
+					MemberEventCallback updated = (MemberEventCallback)Delegate.Combine(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref userInfoUpdateHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 			remove
 			{
-				Obf_be current = userInfoUpdateHandler;
-				Obf_be expected;
+				MemberEventCallback current = userInfoUpdateHandler;
+				MemberEventCallback expected;
 				do
 				{
 					expected = current;
-					Obf_be updated = (Obf_be)Delegate.Remove(expected, value);
+					MemberEventCallback updated = (MemberEventCallback)Delegate.Remove(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref userInfoUpdateHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 		}
 
-		public override event Obf_Be Obf_c
+		public override event RoomTypeChangedCallback Obf_c
 		{
 			add
 			{
-				Obf_Be current = extraEventHandler;
-				Obf_Be expected;
+				RoomTypeChangedCallback current = extraEventHandler;
+				RoomTypeChangedCallback expected;
 				do
 				{
 					expected = current;
-					Obf_Be updated = (Obf_Be)Delegate.Combine(expected, value);
+					RoomTypeChangedCallback updated = (RoomTypeChangedCallback)Delegate.Combine(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref extraEventHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 			remove
 			{
-				Obf_Be current = extraEventHandler;
-				Obf_Be expected;
+				RoomTypeChangedCallback current = extraEventHandler;
+				RoomTypeChangedCallback expected;
 				do
 				{
 					expected = current;
-					Obf_Be updated = (Obf_Be)Delegate.Remove(expected, value);
+					RoomTypeChangedCallback updated = (RoomTypeChangedCallback)Delegate.Remove(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref extraEventHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 		}
 
-		public override event Obf_zD Obf_C
+		public override event QualityReportCallback Obf_C
 		{
 			add
 			{
-				Obf_zD current = auxiliaryHandler;
-				Obf_zD expected;
+				QualityReportCallback current = auxiliaryHandler;
+				QualityReportCallback expected;
 				do
 				{
 					expected = current;
-					Obf_zD updated = (Obf_zD)Delegate.Combine(expected, value);
+					QualityReportCallback updated = (QualityReportCallback)Delegate.Combine(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref auxiliaryHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 			remove
 			{
-				Obf_zD current = auxiliaryHandler;
-				Obf_zD expected;
+				QualityReportCallback current = auxiliaryHandler;
+				QualityReportCallback expected;
 				do
 				{
 					expected = current;
-					Obf_zD updated = (Obf_zD)Delegate.Remove(expected, value);
+					QualityReportCallback updated = (QualityReportCallback)Delegate.Remove(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref auxiliaryHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 		}
 
-		public override event Obf_ZD Obf_d
+		public override event NetworkQualityCallback Obf_d
 		{
 			add
 			{
-				Obf_ZD current = networkQualityHandler;
-				Obf_ZD expected;
+				NetworkQualityCallback current = networkQualityHandler;
+				NetworkQualityCallback expected;
 				do
 				{
 					expected = current;
-					Obf_ZD updated = (Obf_ZD)Delegate.Combine(expected, value);
+					NetworkQualityCallback updated = (NetworkQualityCallback)Delegate.Combine(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref networkQualityHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 			remove
 			{
-				Obf_ZD current = networkQualityHandler;
-				Obf_ZD expected;
+				NetworkQualityCallback current = networkQualityHandler;
+				NetworkQualityCallback expected;
 				do
 				{
 					expected = current;
-					Obf_ZD updated = (Obf_ZD)Delegate.Remove(expected, value);
+					NetworkQualityCallback updated = (NetworkQualityCallback)Delegate.Remove(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref networkQualityHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 		}
 
-		public override event Obf_fe Obf_D
+		public override event EventNotifyCallback Obf_D
 		{
 			add
 			{
-				Obf_fe current = codeMessageHandler;
-				Obf_fe expected;
+				EventNotifyCallback current = codeMessageHandler;
+				EventNotifyCallback expected;
 				do
 				{
 					expected = current;
-					Obf_fe updated = (Obf_fe)Delegate.Combine(expected, value);
+					EventNotifyCallback updated = (EventNotifyCallback)Delegate.Combine(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref codeMessageHandler, updated, expected);
 				}
 				while (current != expected);
 			}
 			remove
 			{
-				Obf_fe current = codeMessageHandler;
-				Obf_fe expected;
+				EventNotifyCallback current = codeMessageHandler;
+				EventNotifyCallback expected;
 				do
 				{
 					expected = current;
-					Obf_fe updated = (Obf_fe)Delegate.Remove(expected, value);
+					EventNotifyCallback updated = (EventNotifyCallback)Delegate.Remove(expected, value);
 					current = System.Threading.Interlocked.CompareExchange(ref codeMessageHandler, updated, expected);
 				}
 				while (current != expected);
@@ -571,24 +572,24 @@ namespace Obf_l
 		/// </summary>
 		public void Obf_FnA(NetworkQualityCallbackInfo info)
 		{
-			Obf_yD local = new Obf_yD
+			JitterBufferParam local = new JitterBufferParam
 			{
-				Obf_mGA = (ITMG_NETWORK_QUALITY)info.local.quality,
-				Obf_MGA = info.local.rtt,
-				Obf_nGA = info.local.up_loss,
-				Obf_NGA = info.local.down_loss
+				NetworkQuality = (ITMG_NETWORK_QUALITY)info.local.quality,
+				MaxDelay = info.local.rtt,
+				JitterPeak = info.local.up_loss,
+				Option = info.local.down_loss
 			};
-			List<Obf_yD> remotes = new List<Obf_yD>();
+			List<JitterBufferParam> remotes = new List<JitterBufferParam>();
 			// An empty remote array produces an empty list, never null.
 			for (int i = 0; i < info.remote.Length; i++)
 			{
-				Obf_yD item = new Obf_yD
+				JitterBufferParam item = new JitterBufferParam
 				{
-					Obf_LGA = info.remote[i].user_id,
-					Obf_mGA = (ITMG_NETWORK_QUALITY)info.remote[i].quality,
-					Obf_MGA = info.remote[i].rtt,
-					Obf_nGA = info.remote[i].up_loss,
-					Obf_NGA = info.remote[i].down_loss
+					DeviceName = info.remote[i].user_id,
+					NetworkQuality = (ITMG_NETWORK_QUALITY)info.remote[i].quality,
+					MaxDelay = info.remote[i].rtt,
+					JitterPeak = info.remote[i].up_loss,
+					Option = info.remote[i].down_loss
 				};
 				remotes.Add(item);
 			}

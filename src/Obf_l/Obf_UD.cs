@@ -1,3 +1,4 @@
+using VoiceChat;
 using GME;
 using System.Collections.Generic;
 
@@ -69,19 +70,19 @@ namespace Obf_l
 		/// Fills a list of at most count items, and returns a result code rather than the number of
 		/// items filled.
 		/// </summary>
-		public abstract int Obf_eDD(out List<Obf_XD> items, int count);
+		public abstract int Obf_eDD(out List<Device> items, int count);
 
 		public abstract int Obf_EDD(string text);
 
-		public abstract int Obf_fDD(out Obf_XD item);
+		public abstract int Obf_fDD(out Device item);
 
 		public abstract int Obf_FDD();
 
-		public abstract int Obf_gDD(out List<Obf_XD> items, int count);
+		public abstract int Obf_gDD(out List<Device> items, int count);
 
 		public abstract int Obf_GDD(string text);
 
-		public abstract int Obf_hDD(out Obf_XD item);
+		public abstract int Obf_hDD(out Device item);
 
 		public abstract int Obf_oDD(bool enabled);
 
@@ -90,11 +91,11 @@ namespace Obf_l
 		/// <summary>
 		/// Filled through ref, so the caller allocates info and reads the result back from it.
 		/// </summary>
-		public abstract int Obf_pDD(ref Obf_xD info);
+		public abstract int Obf_pDD(ref AudioFrame info);
 
 		public abstract int Obf_PDD(bool enabled);
 
-		public abstract int Obf_qDD(ref Obf_xD info);
+		public abstract int Obf_qDD(ref AudioFrame info);
 
 		public abstract int Obf_HDD(float value);
 
@@ -119,6 +120,6 @@ namespace Obf_l
 		/// <summary>
 		/// Only the void member here; it takes the target object rather than returning a code.
 		/// </summary>
-		public abstract void Obf_QDD(Obf_uD target);
+		public abstract void Obf_QDD(IAudioFrameListener target);
 	}
 }

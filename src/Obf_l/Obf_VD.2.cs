@@ -1,3 +1,4 @@
+using VoiceChat;
 using GME;
 
 namespace Obf_l
@@ -8,21 +9,21 @@ namespace Obf_l
 	/// </summary>
 	public abstract class Obf_VD
 	{
-		public abstract event Obf_YD Obf_a;
+		public abstract event RoomExitCallback Obf_a;
 
-		public abstract event Obf_ae Obf_A;
+		public abstract event RoomDisconnectedCallback Obf_A;
 
-		public abstract event Obf_Ae Obf_b;
+		public abstract event RoomResultCallback Obf_b;
 
-		public abstract event Obf_be Obf_B;
+		public abstract event MemberEventCallback Obf_B;
 
-		public abstract event Obf_Be Obf_c;
+		public abstract event RoomTypeChangedCallback Obf_c;
 
-		public abstract event Obf_zD Obf_C;
+		public abstract event QualityReportCallback Obf_C;
 
-		public abstract event Obf_ZD Obf_d;
+		public abstract event NetworkQualityCallback Obf_d;
 
-		public abstract event Obf_fe Obf_D;
+		public abstract event EventNotifyCallback Obf_D;
 
 		/// <summary>
 		/// Returns Obf_RD's context, the same one Obf_sD reads its handle from.
@@ -60,9 +61,9 @@ namespace Obf_l
 		/// <summary>
 		/// Accessors for the room, message, audio and effect interfaces built on this context.
 		/// </summary>
-		public abstract Obf_WD Obf_SeD();
+		public abstract RoomBase Obf_SeD();
 
-		public abstract Obf_wD Obf_VeD();
+		public abstract VoiceMessageBase Obf_VeD();
 
 		public abstract Obf_UD Obf_UeD();
 

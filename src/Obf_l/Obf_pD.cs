@@ -1,3 +1,4 @@
+using VoiceChat;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -14,7 +15,7 @@ namespace Obf_l
 	{
 		private IntPtr contextPtr = IntPtr.Zero;
 
-		public Obf_uD Obf_eFA;
+		public IAudioFrameListener Obf_eFA;
 
 		private const uint MaxEntryLength = 512u;
 
@@ -182,9 +183,9 @@ namespace Obf_l
 		/// The native side fills a buffer of count entries at 512 chars each. Entries are split by
 		/// '~' and fields by '$'. Example: count 2 gives a 1024-char buffer "a$A~b$B".
 		/// </summary>
-		public override int Obf_eDD(out List<Obf_XD> devices, int count)
+		public override int Obf_eDD(out List<Device> devices, int count)
 		{
-			devices = new List<Obf_XD>();
+			devices = new List<Device>();
 			// A zero or negative count returns -1 with an empty list before any native call is
 			// made.
 			if (count <= 0)
@@ -211,7 +212,7 @@ namespace Obf_l
 				{
 					return -1;
 				}
-				devices.Add(new Obf_XD(parts[0], parts[1]));
+				devices.Add(new Device(parts[0], parts[1]));
 			}
 			return result;
 		}
@@ -225,22 +226,22 @@ namespace Obf_l
 		/// A single device is read into a 512-char buffer as "id$name"; on any failure device is
 		/// set to two empty strings.
 		/// </summary>
-		public override int Obf_fDD(out Obf_XD device)
+		public override int Obf_fDD(out Device device)
 		{
 			StringBuilder stringBuilder = new StringBuilder(512);
 			int result = Obf_ID.Obf_iLA(contextPtr, stringBuilder, MaxEntryLength);
 			if (result != 0 || stringBuilder == null)
 			{
-				device = new Obf_XD("", "");
+				device = new Device("", "");
 				return -1;
 			}
 			string[] parts = stringBuilder.ToString().Split('$');
 			if (parts == null || parts.Length != 2)
 			{
-				device = new Obf_XD("", "");
+				device = new Device("", "");
 				return -1;
 			}
-			device = new Obf_XD(parts[0], parts[1]);
+			device = new Device(parts[0], parts[1]);
 			return result;
 		}
 
@@ -249,9 +250,9 @@ namespace Obf_l
 			return Obf_ID.Obf_ILA(contextPtr);
 		}
 
-		public override int Obf_gDD(out List<Obf_XD> devices, int count)
+		public override int Obf_gDD(out List<Device> devices, int count)
 		{
-			devices = new List<Obf_XD>();
+			devices = new List<Device>();
 			if (count <= 0)
 			{
 				return -1;
@@ -274,7 +275,7 @@ namespace Obf_l
 				{
 					return -1;
 				}
-				devices.Add(new Obf_XD(parts[0], parts[1]));
+				devices.Add(new Device(parts[0], parts[1]));
 			}
 			return result;
 		}
@@ -284,22 +285,22 @@ namespace Obf_l
 			return Obf_ID.Obf_JLA(contextPtr, deviceId);
 		}
 
-		public override int Obf_hDD(out Obf_XD device)
+		public override int Obf_hDD(out Device device)
 		{
 			StringBuilder stringBuilder = new StringBuilder(512);
 			int result = Obf_ID.Obf_kLA(contextPtr, stringBuilder, MaxEntryLength);
 			if (result != 0 || stringBuilder == null)
 			{
-				device = new Obf_XD("", "");
+				device = new Device("", "");
 				return -1;
 			}
 			string[] parts = stringBuilder.ToString().Split('$');
 			if (parts == null || parts.Length != 2)
 			{
-				device = new Obf_XD("", "");
+				device = new Device("", "");
 				return -1;
 			}
-			device = new Obf_XD(parts[0], parts[1]);
+			device = new Device(parts[0], parts[1]);
 			return result;
 		}
 
@@ -385,7 +386,7 @@ namespace Obf_l
 			return Obf_ID.Obf_qLA(contextPtr, (int)route);
 		}
 
-		public override int Obf_pDD(ref Obf_xD config)
+		public override int Obf_pDD(ref AudioFrame config)
 		{
 			return Obf_ID.Obf_QLA(contextPtr, ref config);
 		}
@@ -395,7 +396,7 @@ namespace Obf_l
 			return Obf_ID.Obf_rLA(contextPtr, enable);
 		}
 
-		public override int Obf_qDD(ref Obf_xD config)
+		public override int Obf_qDD(ref AudioFrame config)
 		{
 			return Obf_ID.Obf_RLA(contextPtr, ref config);
 		}
@@ -404,7 +405,7 @@ namespace Obf_l
 		/// The handler is stored before the native callbacks are registered, so events that arrive
 		/// at once already find it. Passing null clears all five callbacks on the native side.
 		/// </summary>
-		public override void Obf_QDD(Obf_uD handler)
+		public override void Obf_QDD(IAudioFrameListener handler)
 		{
 			Obf_eFA = handler;
 			if (handler == null)

@@ -1,3 +1,4 @@
+using VoiceChat;
 using System;
 using AOT;
 using GME;
@@ -9,7 +10,7 @@ namespace Obf_l
         /// Marked MonoPInvokeCallback so that under AOT (IL2CPP) the native SDK can call this
         /// static method directly; it must stay static for that reason.
         /// </summary>
-        [MonoPInvokeCallback(typeof(Obf_qD))]
+        [MonoPInvokeCallback(typeof(NativeEventCallback))]
         public static void Obf_nMA(IntPtr handle, int eventType, string data) {
             // The raw int is kept next to the cast enum because several handlers pass the original
             // number on unchanged.

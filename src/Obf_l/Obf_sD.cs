@@ -1,3 +1,4 @@
+using VoiceChat;
 using GME;
 using Obf_l;
 using System;
@@ -12,33 +13,33 @@ namespace Obf_l
 	/// Voice-message front end over one native context; each call passes the handle captured at
 	/// construction and returns the native result code unchanged.
 	/// </summary>
-	public class Obf_sD : Obf_wD
+	public class Obf_sD : VoiceMessageBase
 	{
-		private Obf_Fe signalHandler;
+		private NotifyCallback signalHandler;
 
-		private Obf_ge recordCompleteHandler;
+		private RecordCompleteCallback recordCompleteHandler;
 
-		private Obf_Ge uploadCompleteHandler;
+		private StreamUploadCallback uploadCompleteHandler;
 
-		private Obf_he downloadCompleteHandler;
+		private UploadFileCallback downloadCompleteHandler;
 
-		private Obf_ie playCompleteHandler;
+		private PlayFileCallback playCompleteHandler;
 
-		private Obf_Ie speechToTextHandler;
+		private SpeechToTextCallback speechToTextHandler;
 
-		private Obf_ke streamingRecognitionHandler;
+		private StreamingRecognitionCallback streamingRecognitionHandler;
 
-		private Obf_ke secondaryStreamingRecognitionHandler;
+		private StreamingRecognitionCallback secondaryStreamingRecognitionHandler;
 
-		private Obf_He downloadCompleteExHandler;
+		private UploadFileAuditCallback downloadCompleteExHandler;
 
-		private Obf_je speechToTextAuditHandler;
+		private SpeechToTextAuditCallback speechToTextAuditHandler;
 
-		private Obf_Je speechToTextTranslateHandler;
+		private SpeechTranslateCallback speechToTextTranslateHandler;
 
-		private Obf_Ke resultMessageHandler;
+		private TextTranslateCallback resultMessageHandler;
 
-		private Obf_le resultCodeMessageHandler;
+		private DownloadFileCallback resultCodeMessageHandler;
 
 		/// <summary>
 		/// Shared instance created lazily by Obf_GnA; a second Obf_sD built through the public
@@ -75,191 +76,191 @@ namespace Obf_l
 			this.contextHandle = Obf_RD.Obf_AnA().Obf_bnA();
 		}
 
-		public override event Obf_Fe Obf_a
+		public override event NotifyCallback RecordFileCompleted
 		{
 			add { lock (syncLock) { this.signalHandler += value; } }
 			remove { lock (syncLock) { this.signalHandler -= value; } }
 		}
 
-		public override event Obf_ge Obf_A
+		public override event RecordCompleteCallback UploadFileCompleted
 		{
 			add { lock (syncLock) { this.recordCompleteHandler += value; } }
 			remove { lock (syncLock) { this.recordCompleteHandler -= value; } }
 		}
 
-		public override event Obf_Ge Obf_b
+		public override event StreamUploadCallback DownloadFileCompleted
 		{
 			add { lock (syncLock) { this.uploadCompleteHandler += value; } }
 			remove { lock (syncLock) { this.uploadCompleteHandler -= value; } }
 		}
 
-		public override event Obf_he Obf_B
+		public override event UploadFileCallback PlayFileCompleted
 		{
 			add { lock (syncLock) { this.downloadCompleteHandler += value; } }
 			remove { lock (syncLock) { this.downloadCompleteHandler -= value; } }
 		}
 
-		public override event Obf_ie Obf_c
+		public override event PlayFileCallback SpeechToTextCompleted
 		{
 			add { lock (syncLock) { this.playCompleteHandler += value; } }
 			remove { lock (syncLock) { this.playCompleteHandler -= value; } }
 		}
 
-		public override event Obf_Ie Obf_C
+		public override event SpeechToTextCallback StreamingSpeechCompleted
 		{
 			add { lock (syncLock) { this.speechToTextHandler += value; } }
 			remove { lock (syncLock) { this.speechToTextHandler -= value; } }
 		}
 
-		public override event Obf_ke Obf_d
+		public override event StreamingRecognitionCallback StreamingSpeechRunning
 		{
 			add { lock (syncLock) { this.streamingRecognitionHandler += value; } }
 			remove { lock (syncLock) { this.streamingRecognitionHandler -= value; } }
 		}
 
-		public override event Obf_ke Obf_D
+		public override event StreamingRecognitionCallback StreamingSpeechTranslateRunning
 		{
 			add { lock (syncLock) { this.secondaryStreamingRecognitionHandler += value; } }
 			remove { lock (syncLock) { this.secondaryStreamingRecognitionHandler -= value; } }
 		}
 
-		public override event Obf_He Obf_e
+		public override event UploadFileAuditCallback SpeechToTextTranslated
 		{
 			add { lock (syncLock) { this.downloadCompleteExHandler += value; } }
 			remove { lock (syncLock) { this.downloadCompleteExHandler -= value; } }
 		}
 
-		public override event Obf_je Obf_E
+		public override event SpeechToTextAuditCallback StreamingSpeechTranslated
 		{
 			add { lock (syncLock) { this.speechToTextAuditHandler += value; } }
 			remove { lock (syncLock) { this.speechToTextAuditHandler -= value; } }
 		}
 
-		public override event Obf_Je Obf_f
+		public override event SpeechTranslateCallback TextToSpeechCompleted
 		{
 			add { lock (syncLock) { this.speechToTextTranslateHandler += value; } }
 			remove { lock (syncLock) { this.speechToTextTranslateHandler -= value; } }
 		}
 
-		public override event Obf_Ke Obf_F
+		public override event TextTranslateCallback RecordingStateChanged
 		{
 			add { lock (syncLock) { this.resultMessageHandler += value; } }
 			remove { lock (syncLock) { this.resultMessageHandler -= value; } }
 		}
 
-		public override event Obf_le Obf_g
+		public override event DownloadFileCallback ErrorOccurred
 		{
 			add { lock (syncLock) { this.resultCodeMessageHandler += value; } }
 			remove { lock (syncLock) { this.resultCodeMessageHandler -= value; } }
 		}
 
-		public override int Obf_sED(string text)
+		public override int ApplyAuthBuffer(string text)
 		{
 			return Obf_ND.Obf_SmA(this.contextHandle, text);
 		}
 
-		public override int Obf_SED(int value)
+		public override int SetMaxMessageLength(int value)
 		{
 			return Obf_ND.Obf_tmA(this.contextHandle, value);
 		}
 
-		public override int Obf_tED(string text)
+		public override int DeleteRecordedFile(string text)
 		{
 			return Obf_ND.Obf_YmA(this.contextHandle, text);
 		}
 
-		public override int Obf_TED(string text)
+		public override int StartRecording(string text)
 		{
 			return Obf_ND.Obf_TmA(this.contextHandle, text);
 		}
 
-		public override int Obf_uED()
+		public override int StopRecording()
 		{
 			return Obf_ND.Obf_umA(this.contextHandle);
 		}
 
-		public override int Obf_UED()
+		public override int CancelRecording()
 		{
 			return Obf_ND.Obf_UmA(this.contextHandle);
 		}
 
-		public override int Obf_vED(string text)
+		public override int UploadRecordedFile(string text)
 		{
 			return Obf_ND.Obf_vmA(this.contextHandle, text);
 		}
 
-		public override int Obf_VED(string first, string second)
+		public override int DownloadRecordedFile(string first, string second)
 		{
 			return Obf_ND.Obf_VmA(this.contextHandle, first, second);
 		}
 
-		public override int Obf_wED(string text)
+		public override int PlayRecordedFile(string text)
 		{
-			// Same native call as Obf_WED with the original-sound voice type, so the recording is
-			// played back unchanged.
+			// Same native call as the two-argument PlayRecordedFile with the original-sound voice
+			// type, so the recording is played back unchanged.
 			return Obf_ND.Obf_wmA(this.contextHandle, text, ITMG_VOICE_TYPE.ITMG_VOICE_TYPE_ORIGINAL_SOUND);
 		}
 
-		public override int Obf_WED(string text, ITMG_VOICE_TYPE voiceType)
+		public override int PlayRecordedFile(string text, ITMG_VOICE_TYPE voiceType)
 		{
 			return Obf_ND.Obf_wmA(this.contextHandle, text, voiceType);
 		}
 
-		public override int Obf_xED()
+		public override int StopPlayFile()
 		{
 			return Obf_ND.Obf_WmA(this.contextHandle);
 		}
 
-		public override int Obf_XED(string text)
+		public override int GetFileSize(string text)
 		{
 			return Obf_ND.Obf_XmA(this.contextHandle, text);
 		}
 
-		public override int Obf_yED(string text)
+		public override int GetVoiceFileDuration(string text)
 		{
 			return Obf_ND.Obf_ymA(this.contextHandle, text);
 		}
 
-		public override int Obf_YED(string source)
+		public override int StartStreamingRecognition(string source)
 		{
 			// With only the source given, both language arguments default to "cmn-Hans-CN".
 			return Obf_ND.Obf_xmA(this.contextHandle, source, "cmn-Hans-CN", "cmn-Hans-CN");
 		}
 
-		public override int Obf_zED(string source, string speechLanguage)
+		public override int SpeechToText(string source, string speechLanguage)
 		{
 			// Only the speech language is supplied; the translation target stays at "cmn-Hans-CN".
 			return Obf_ND.Obf_xmA(this.contextHandle, source, speechLanguage, "cmn-Hans-CN");
 		}
 
-		public override int Obf_ZED(string source, string speechLanguage, string translateLanguage)
+		public override int SpeechToText(string source, string speechLanguage, string translateLanguage)
 		{
 			return Obf_ND.Obf_xmA(this.contextHandle, source, speechLanguage, translateLanguage);
 		}
 
-		public override int Obf_afD(string source)
+		public override int StartRecordingWithStreamingRecognition(string source)
 		{
 			return Obf_ND.Obf_zmA(this.contextHandle, source, "cmn-Hans-CN", "cmn-Hans-CN");
 		}
 
-		public override int Obf_AfD(string source, string speechLanguage)
+		public override int StartStreamingRecognitionWithLanguage(string source, string speechLanguage)
 		{
-			// Unlike Obf_zED, the speech language is passed twice, so the target language matches
-			// the spoken one instead of falling back to "cmn-Hans-CN".
+			// Unlike SpeechToText(source, speechLanguage), the speech language is passed twice, so
+			// the target language matches the spoken one instead of falling back to "cmn-Hans-CN".
 			return Obf_ND.Obf_zmA(this.contextHandle, source, speechLanguage, speechLanguage);
 		}
 
-		public override int Obf_bfD(string source, string speechLanguage, string translateLanguage)
+		public override int StartStreamingRecognitionWithTranslation(string source, string speechLanguage, string translateLanguage)
 		{
 			return Obf_ND.Obf_zmA(this.contextHandle, source, speechLanguage, translateLanguage);
 		}
 
-		public override int Obf_BfD(string first, string second, string third)
+		public override int TranslateSpeech(string first, string second, string third)
 		{
 			return Obf_ND.Obf_ZmA(this.contextHandle, first, second, third);
 		}
 
-		public override int Obf_cfD(int value, string first, string second, string third, float amount)
+		public override int TextToSpeech(int value, string first, string second, string third, float amount)
 		{
 			return Obf_ND.Obf_aMA(this.contextHandle, value, first, second, third, amount);
 		}
@@ -270,7 +271,7 @@ namespace Obf_l
 		/// </summary>
 		public void Obf_hnA()
 		{
-			Obf_Fe obj = this.signalHandler;
+			NotifyCallback obj = this.signalHandler;
 			if (obj != null)
 			{
 				obj.Invoke();
@@ -279,7 +280,7 @@ namespace Obf_l
 
 		public void Obf_HnA(PTTRecordCompleteCallbackInfo info)
 		{
-			Obf_ge obj = this.recordCompleteHandler;
+			RecordCompleteCallback obj = this.recordCompleteHandler;
 			if (obj != null)
 			{
 				obj.Invoke(info.result, info.file_path);
@@ -288,7 +289,7 @@ namespace Obf_l
 
 		public void Obf_inA(PTTUploadCompleteCallbackInfo info)
 		{
-			Obf_Ge obj = this.uploadCompleteHandler;
+			StreamUploadCallback obj = this.uploadCompleteHandler;
 			if (obj != null)
 			{
 				obj.Invoke(info.result, info.file_path, info.file_id);
@@ -303,7 +304,7 @@ namespace Obf_l
 		{
 			if (this.downloadCompleteHandler != null)
 			{
-				Obf_he heObj = this.downloadCompleteHandler;
+				UploadFileCallback heObj = this.downloadCompleteHandler;
 				if (heObj != null)
 				{
 					heObj.Invoke(info.result, info.file_path, info.file_id);
@@ -311,7 +312,7 @@ namespace Obf_l
 			}
 			else
 			{
-				Obf_He obj = this.downloadCompleteExHandler;
+				UploadFileAuditCallback obj = this.downloadCompleteExHandler;
 				if (obj != null)
 				{
 					obj.Invoke(info.result, info.file_path, info.file_id, "");
@@ -321,7 +322,7 @@ namespace Obf_l
 
 		public void Obf_jnA(PTTPlayCompleteCallbackInfo info)
 		{
-			Obf_ie obj = this.playCompleteHandler;
+			PlayFileCallback obj = this.playCompleteHandler;
 			if (obj != null)
 			{
 				obj.Invoke(info.result, info.file_path);
@@ -336,7 +337,7 @@ namespace Obf_l
 		{
 			if (this.speechToTextAuditHandler != null)
 			{
-				Obf_je obj = this.speechToTextAuditHandler;
+				SpeechToTextAuditCallback obj = this.speechToTextAuditHandler;
 				if (obj != null)
 				{
 					obj.Invoke(info.result, info.file_id, info.text, info.audit_result);
@@ -344,7 +345,7 @@ namespace Obf_l
 			}
 			else if (this.speechToTextHandler != null)
 			{
-				Obf_Ie obj2 = this.speechToTextHandler;
+				SpeechToTextCallback obj2 = this.speechToTextHandler;
 				if (obj2 != null)
 				{
 					obj2.Invoke(info.result, info.file_id, info.text);
@@ -352,7 +353,7 @@ namespace Obf_l
 			}
 			else
 			{
-				Obf_Je obj3 = this.speechToTextTranslateHandler;
+				SpeechTranslateCallback obj3 = this.speechToTextTranslateHandler;
 				if (obj3 != null)
 				{
 					obj3.Invoke(info.result, info.file_id, info.text, info.audit_result, info.target_text);
@@ -366,7 +367,7 @@ namespace Obf_l
 		/// </summary>
 		public void Obf_knA(PTTStreamingRecognitionCallbackInfo info)
 		{
-			Obf_ke obj = this.secondaryStreamingRecognitionHandler;
+			StreamingRecognitionCallback obj = this.secondaryStreamingRecognitionHandler;
 			if (obj != null)
 			{
 				obj.Invoke(info.result, info.file_id, info.file_path, info.text, info.slice_type, info.index);
@@ -375,7 +376,7 @@ namespace Obf_l
 
 		public void Obf_KnA(PTTStreamingRecognitionCallbackInfo info)
 		{
-			Obf_ke obj = this.streamingRecognitionHandler;
+			StreamingRecognitionCallback obj = this.streamingRecognitionHandler;
 			if (obj != null)
 			{
 				obj.Invoke(info.result, info.file_id, info.file_path, info.text, info.slice_type, info.index);
@@ -384,7 +385,7 @@ namespace Obf_l
 
 		public void Obf_lnA(int code, string message)
 		{
-			Obf_Ke obj = this.resultMessageHandler;
+			TextTranslateCallback obj = this.resultMessageHandler;
 			if (obj != null)
 			{
 				obj.Invoke(code, message);
@@ -393,7 +394,7 @@ namespace Obf_l
 
 		public void Obf_LnA(int code, int subCode, string message)
 		{
-			Obf_le obj = this.resultCodeMessageHandler;
+			DownloadFileCallback obj = this.resultCodeMessageHandler;
 			if (obj != null)
 			{
 				obj.Invoke(code, subCode, message);
@@ -403,7 +404,7 @@ namespace Obf_l
 	/// <summary>
 	/// Room and spatial-audio calls over the context handle taken from the Obf_RD passed in.
 	/// </summary>
-	public class Obf_SD : Obf_WD
+	public class Obf_SD : RoomBase
 	{
 		private IntPtr contextHandle = IntPtr.Zero;
 
@@ -412,70 +413,70 @@ namespace Obf_l
 			this.contextHandle = tmgContext.Obf_bnA();
 		}
 
-		public override int Obf_CfD(ITMGRoomType roomType)
+		public override int ChangeRoomType(ITMGRoomType roomType)
 		{
 			return Obf_oD.Obf_bMA(this.contextHandle, (int)roomType);
 		}
 
-		public override int Obf_dfD()
+		public override int GetRoomType()
 		{
 			return Obf_oD.Obf_BMA(this.contextHandle);
 		}
 
-		public override int Obf_efD(string first, string second)
+		public override int StartRoomSharing(string first, string second)
 		{
 			return Obf_oD.Obf_cMA(this.contextHandle, first, second);
 		}
 
-		public override int Obf_EfD()
+		public override int StopRoomSharing()
 		{
 			return Obf_oD.Obf_CMA(this.contextHandle);
 		}
 
-		public override int Obf_ffD(string first, string second)
+		public override int SwitchRoom(string first, string second)
 		{
 			return Obf_oD.Obf_dMA(this.contextHandle, first, second);
 		}
 
-		public override int Obf_FfD(byte[] data, int first, int second)
+		public override int SendCustomData(byte[] data, int first, int second)
 		{
 			return Obf_oD.Obf_DMA(this.contextHandle, data, first, second);
 		}
 
-		public override int Obf_gfD()
+		public override int StopSendCustomData()
 		{
 			return Obf_oD.Obf_eMA(this.contextHandle);
 		}
 
-		public override int Obf_GfD(float[] first, float[] second, float[] third, float[] fourth)
+		public override int UpdateSelfPosition(float[] first, float[] second, float[] third, float[] fourth)
 		{
 			// The trailing 3 is passed alongside the four arrays, so each array is expected to
 			// hold at least three floats.
 			return Obf_oD.Obf_FMA(this.contextHandle, first, second, third, fourth, 3);
 		}
 
-		public override int Obf_hfD(float value)
+		public override int UpdateAudioReceiveRange(float value)
 		{
 			return Obf_oD.Obf_EMA(this.contextHandle, value);
 		}
 
-		public override int Obf_HfD(float value)
+		public override int UpdateAudioSendRange(float value)
 		{
 			return Obf_oD.Obf_fMA(this.contextHandle, value);
 		}
 
-		public override int Obf_ifD(string text, float[] values)
+		public override int UpdateOtherPosition(string text, float[] values)
 		{
-			// As in Obf_GfD, the 3 gives the element count of values to the native side.
+			// As in UpdateSelfPosition, the 3 gives the element count of values to the native side.
 			return Obf_oD.Obf_gMA(this.contextHandle, text, values, 3);
 		}
 
-		public override int Obf_IfD(string text, int value)
+		public override int SetUserAudioMode(string text, int value)
 		{
 			return Obf_oD.Obf_GMA(this.contextHandle, text, value);
 		}
 
-		public override string Obf_DfD()
+		public override string GetQualityTips()
 		{
 			// The native string pointer is read as ANSI; a zero pointer yields null.
 			return Marshal.PtrToStringAnsi(Obf_oD.Obf_AMA(this.contextHandle));

@@ -1,3 +1,4 @@
+using VoiceChat;
 using GME;
 
 namespace Obf_l
@@ -8,12 +9,12 @@ namespace Obf_l
 	/// </summary>
 	public abstract class Obf_vD
 	{
-		public abstract event Obf_ce Obf_a;
-		public abstract event Obf_Ce Obf_A;
-		public abstract event Obf_de Obf_b;
-		public abstract event Obf_De Obf_B;
-		public abstract event Obf_ee Obf_c;
-		public abstract event Obf_Ee Obf_C;
+		public abstract event SoundStartedCallback Obf_a;
+		public abstract event SoundProgressCallback Obf_A;
+		public abstract event SoundFinishedCallback Obf_b;
+		public abstract event SoundStoppedCallback Obf_B;
+		public abstract event RecordFinishedCallback Obf_c;
+		public abstract event RecordEventCallback Obf_C;
 
 		protected Obf_vD()
 		{

@@ -1,3 +1,4 @@
+using VoiceChat;
 namespace Obf_l
 {
 	/// <summary>
@@ -6,35 +7,35 @@ namespace Obf_l
 	/// </summary>
 	public abstract class VoiceMessageBase
 	{
-		public abstract event Obf_Fe RecordFileCompleted;
+		public abstract event NotifyCallback RecordFileCompleted;
 
-		public abstract event Obf_ge UploadFileCompleted;
+		public abstract event RecordCompleteCallback UploadFileCompleted;
 
-		public abstract event Obf_Ge DownloadFileCompleted;
+		public abstract event StreamUploadCallback DownloadFileCompleted;
 
-		public abstract event Obf_he PlayFileCompleted;
+		public abstract event UploadFileCallback PlayFileCompleted;
 
-		public abstract event Obf_ie SpeechToTextCompleted;
+		public abstract event PlayFileCallback SpeechToTextCompleted;
 
-		public abstract event Obf_Ie StreamingSpeechCompleted;
+		public abstract event SpeechToTextCallback StreamingSpeechCompleted;
 
-		public abstract event Obf_ke StreamingSpeechRunning;
+		public abstract event StreamingRecognitionCallback StreamingSpeechRunning;
 
 		/// <summary>
-		/// Shares delegate type Obf_ke with StreamingSpeechRunning, so one handler method can
-		/// subscribe to both events.
+		/// Shares delegate type StreamingRecognitionCallback with StreamingSpeechRunning, so one
+		/// handler method can subscribe to both events.
 		/// </summary>
-		public abstract event Obf_ke StreamingSpeechTranslateRunning;
+		public abstract event StreamingRecognitionCallback StreamingSpeechTranslateRunning;
 
-		public abstract event Obf_He SpeechToTextTranslated;
+		public abstract event UploadFileAuditCallback SpeechToTextTranslated;
 
-		public abstract event Obf_je StreamingSpeechTranslated;
+		public abstract event SpeechToTextAuditCallback StreamingSpeechTranslated;
 
-		public abstract event Obf_Je TextToSpeechCompleted;
+		public abstract event SpeechTranslateCallback TextToSpeechCompleted;
 
-		public abstract event Obf_Ke RecordingStateChanged;
+		public abstract event TextTranslateCallback RecordingStateChanged;
 
-		public abstract event Obf_le ErrorOccurred;
+		public abstract event DownloadFileCallback ErrorOccurred;
 
 		/// <summary>
 		/// Makes the same call as GetInstance once, before the type is first used; the returned

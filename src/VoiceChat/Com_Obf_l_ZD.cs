@@ -1,3 +1,4 @@
+using Obf_l;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,5 +7,5 @@ namespace VoiceChat
     /// <summary>
     /// Local quality is passed separately from the remote list.
     /// </summary>
-    public delegate void NetworkQualityCallback(Obf_yD localQuality, List<Obf_yD> remoteQuality);
+    public delegate void NetworkQualityCallback(JitterBufferParam localQuality, List<JitterBufferParam> remoteQuality);
 }
