@@ -169,6 +169,12 @@ namespace Obf_k {
             {
                 UnityEngine.Debug.LogException(socketException);
             }
+            // A listener that Stop has just closed is no longer listening; there is nothing more
+            // to accept.
+            catch(InvalidOperationException invalidOperationException)
+            {
+                UnityEngine.Debug.LogException(invalidOperationException);
+            }
         }
         #endregion
 
