@@ -30,4 +30,13 @@ public partial class LA_LuaManager
     {
         LanguageMain.CleraLanguagrSidCache();
     }
+
+    /// <summary>
+    /// Runs Lua's global Update now rather than waiting for the next frame (a word-show cue wants
+    /// Lua to act at once); nothing happens before the Lua environment exists.
+    /// </summary>
+    public void UpdateForce()
+    {
+        GetXLuaUpdate()?.Update();
+    }
 }

@@ -8,6 +8,16 @@ public class RD_Gfx : MonoBehaviour
 {
     private Transform m_kCachedTransform;
 
+    /// <summary>
+    /// Handle given by RD_GfxManager.RegisterGfx; 0 while unregistered.
+    /// </summary>
+    public long gfxHandleId;
+
+    public void Active(bool active)
+    {
+        gameObject.SetActive(active);
+    }
+
     public Transform GetCachedTransform()
     {
         if (m_kCachedTransform == null)

@@ -27,7 +27,7 @@ public class TL_BehaviourPlayAudio : PlayableBehaviour
             if (Application.isPlaying)
             {
                 // 发送音效播放结束消息
-                LA_LuaBridge.SendLuaMsg("LC_ModuleId.CScriptToLua", "LC_NotifyId.CScriptToLua.PlayAudioEnd");
+                LA_LuaBridge.DoLuaLCEvent("LC_ModuleId.CScriptToLua", "LC_NotifyId.CScriptToLua.PlayAudioEnd");
             }
         }
     }
@@ -38,10 +38,8 @@ public class TL_BehaviourPlayAudio : PlayableBehaviour
 
         if (m_fTimer >= m_fPlayAudioIntervalTime)
         {
-            // The index is advanced before it is read. After the last path, each interval sends
+            // The index is advanced after it is read. After the last path, each interval sends
             // PlayAudioEnd.
-            m_iCurrentIndex += 1;
-
             m_fTimer = 0.0f;
 
             if (Application.isPlaying)
@@ -51,12 +49,13 @@ public class TL_BehaviourPlayAudio : PlayableBehaviour
                 {
                     string audioPath = m_kAudioPathList[m_iCurrentIndex];
                     // 发送消息
-                    LA_LuaBridge.SendLuaMsg("LC_ModuleId.CScriptToLua", "LC_NotifyId.CScriptToLua.PlayAudio", audioPath);
+                    LA_LuaBridge.DoLuaLCEvent("LC_ModuleId.CScriptToLua", "LC_NotifyId.CScriptToLua.PlayAudio", audioPath);
+                    m_iCurrentIndex += 1;
                 }
                 else
                 {
                     // 播放完毕
-                    LA_LuaBridge.SendLuaMsg("LC_ModuleId.CScriptToLua", "LC_NotifyId.CScriptToLua.PlayAudioEnd");
+                    LA_LuaBridge.DoLuaLCEvent("LC_ModuleId.CScriptToLua", "LC_NotifyId.CScriptToLua.PlayAudioEnd");
                 }
             }
         }

@@ -29,7 +29,7 @@ public class TL_BehaviourWordShow : PlayableBehaviour
             if (Application.isPlaying)
             {
                 // 发送文字显示结束消息
-                LA_LuaBridge.SendLuaMsg("LC_ModuleId.CScriptToLua", "LC_NotifyId.CScriptToLua.ShowWordEnd");
+                LA_LuaBridge.DoLuaLCEvent("LC_ModuleId.CScriptToLua", "LC_NotifyId.CScriptToLua.ShowWordEnd");
             }
         }
     }
@@ -41,11 +41,9 @@ public class TL_BehaviourWordShow : PlayableBehaviour
 
         if (m_fTimer >= m_fWordShowIntervalTime)
         {
-            m_iCurrentIndex += 1;
-
             m_fTimer = 0.0f;
 
-            // Editor previews advance the index and timer but send no messages.
+            // Editor previews advance the timer but send no messages.
             if (Application.isPlaying)
             {
                 // 强制下次更新调用Update
@@ -57,12 +55,14 @@ public class TL_BehaviourWordShow : PlayableBehaviour
                 {
                     int stAtlastItemIndex = m_kNodeList[m_iCurrentIndex];
                     // 发送消息
-                    LA_LuaBridge.SendLuaMsg("LC_ModuleId.CScriptToLua", "LC_NotifyId.CScriptToLua.ShowWord", stAtlastItemIndex);
+                    LA_LuaBridge.DoLuaLCEvent("LC_ModuleId.CScriptToLua", "LC_NotifyId.CScriptToLua.ShowWord", stAtlastItemIndex);
+                    // The index moves on after the read, so the first cue sends element 0.
+                    m_iCurrentIndex += 1;
                 }
                 else
                 {
                     // 全部显示完毕
-                    LA_LuaBridge.SendLuaMsg("LC_ModuleId.CScriptToLua", "LC_NotifyId.CScriptToLua.ShowWordEnd");
+                    LA_LuaBridge.DoLuaLCEvent("LC_ModuleId.CScriptToLua", "LC_NotifyId.CScriptToLua.ShowWordEnd");
                 }
             }
         }

@@ -1,5 +1,4 @@
 using Cinemachine;
-using HappyEngine.QualitySystem;
 using UnityEngine;
 using UnityEngine.Playables;
 /// <summary>
@@ -29,18 +28,18 @@ public class TL_MixerCameraEffect_Strength : PlayableBehaviour
             float inputWeight = playable.GetInputWeight(i);
             if (inputWeight <= 0f)
                 continue;
-            if (playable.GetInput(i).GetPlayableType() != typeof(Obf_iB))
+            if (playable.GetInput(i).GetPlayableType() != typeof(TL_BehaviourEffect))
                 continue;
-            ScriptPlayable<Obf_iB> inputPlayable = (ScriptPlayable
-                <Obf_iB>)playable.GetInput(i);
-            Obf_iB input = inputPlayable.GetBehaviour();
+            ScriptPlayable<TL_BehaviourEffect> inputPlayable = (ScriptPlayable
+                <TL_BehaviourEffect>)playable.GetInput(i);
+            TL_BehaviourEffect input = inputPlayable.GetBehaviour();
             if (input == null)
             {
                 continue;
             }
-            // Only clips whose Obf_et is 0 feed the alpha; if several qualify, the last input
+            // Only clips whose m_uEffectType is 0 feed the alpha; if several qualify, the last input
             // index wins rather than summing.
-            if (input.Obf_et != 0)
+            if (input.m_uEffectType != 0)
             {
                 continue;
             }

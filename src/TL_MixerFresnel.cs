@@ -42,10 +42,10 @@ public class TL_MixerFresnel : PlayableBehaviour
             float inputWeight = playable.GetInputWeight(i);
             if (inputWeight <= 0f) continue;
 
-            if (playable.GetInput(i).GetPlayableType() == typeof(Obf_IB))
+            if (playable.GetInput(i).GetPlayableType() == typeof(TL_BehaviourFresnel))
             {
                 Playable inputPlayable = playable.GetInput(i);
-                Obf_IB input = ((ScriptPlayable<Obf_IB>)inputPlayable).GetBehaviour();
+                TL_BehaviourFresnel input = ((ScriptPlayable<TL_BehaviourFresnel>)inputPlayable).GetBehaviour();
                 if (input != null)
                 {
                     double inputDuration = inputPlayable.GetDuration();
@@ -56,19 +56,19 @@ public class TL_MixerFresnel : PlayableBehaviour
                         : 0f;
 
                     // A missing curve falls back to linear progress.
-                    float colorProgress = input.Obf_Ht != null
-                        ? input.Obf_Ht.Evaluate(normalizedTime)
+                    float colorProgress = input.m_kColorCurve != null
+                        ? input.m_kColorCurve.Evaluate(normalizedTime)
                         : normalizedTime;
-                    float offsetProgress = input.Obf_it != null
-                        ? input.Obf_it.Evaluate(normalizedTime)
+                    float offsetProgress = input.m_kOffsetCurve != null
+                        ? input.m_kOffsetCurve.Evaluate(normalizedTime)
                         : normalizedTime;
-                    float scaleProgress = input.Obf_It != null
-                        ? input.Obf_It.Evaluate(normalizedTime)
+                    float scaleProgress = input.m_kScaleCurve != null
+                        ? input.m_kScaleCurve.Evaluate(normalizedTime)
                         : normalizedTime;
 
-                    Color currentColor = Color.Lerp(input.Obf_Et, input.Obf_ft, colorProgress);
-                    float currentOffset = Mathf.Lerp(input.Obf_Ft, input.Obf_gt, offsetProgress);
-                    float currentScale = Mathf.Lerp(input.Obf_Gt, input.Obf_ht, scaleProgress);
+                    Color currentColor = Color.Lerp(input.m_kStartColor, input.m_kEndColor, colorProgress);
+                    float currentOffset = Mathf.Lerp(input.m_fStartOffset, input.m_fEndOffset, offsetProgress);
+                    float currentScale = Mathf.Lerp(input.m_fStartScale, input.m_fEndScale, scaleProgress);
 
                     ApplyEffect(currentColor, currentOffset, currentScale);
                     appliedEffect = true;

@@ -29,9 +29,9 @@ public class TL_MixerVideo : PlayableBehaviour
         for (int i = 0; i < inputCount; i++)
         {
             Playable input = playable.GetInput(i);
-            if (input.GetPlayableType() != typeof(Obf_JB))
+            if (input.GetPlayableType() != typeof(TL_BehaviourVideoClip))
                 continue;
-            Obf_JB beh = ((ScriptPlayable<Obf_JB>)input).GetBehaviour();
+            TL_BehaviourVideoClip beh = ((ScriptPlayable<TL_BehaviourVideoClip>)input).GetBehaviour();
             if (beh == null)
                 continue;
 
@@ -58,7 +58,7 @@ public class TL_MixerVideo : PlayableBehaviour
             float w = playable.GetInputWeight(i);
             if (w <= 0f)
                 continue;
-            if (playable.GetInput(i).GetPlayableType() != typeof(Obf_JB))
+            if (playable.GetInput(i).GetPlayableType() != typeof(TL_BehaviourVideoClip))
                 continue;
             newIndex = i;
             break;
@@ -83,7 +83,7 @@ public class TL_MixerVideo : PlayableBehaviour
         }
     }
 
-    private void StartPlayback(Obf_JB beh)
+    private void StartPlayback(TL_BehaviourVideoClip beh)
     {
         m_behMixerFirst = beh;
         m_bStartCompleted = false;
@@ -92,9 +92,9 @@ public class TL_MixerVideo : PlayableBehaviour
         // Each start takes a new token, so callbacks from a start that has since been replaced or
         // stopped are ignored.
         int token = ++m_iMovePlaybackToken;
-        if (!TryGetVideoPath(beh.Obf_nt, out var fileName, out var videoPath))
+        if (!TryGetVideoPath(beh.m_iVideoId, out var fileName, out var videoPath))
         {
-            Debug.LogError($"[TL_MixerVideo] 视频 id {beh.Obf_nt} 解析失败");
+            Debug.LogError($"[TL_MixerVideo] 视频 id {beh.m_iVideoId} 解析失败");
             // A failed lookup takes the same path as the end of the movie, so a paused director is
             // not left paused.
             _onMovieStartEnded(token);
@@ -134,7 +134,7 @@ public class TL_MixerVideo : PlayableBehaviour
         {
             outFileName = null;
             outVideoPath = null;
-            var cfg = LA_LuaBridge.Obf_a.Obf_Uk?.Invoke("m_kCFG_VideoConfig", videoId);
+            var cfg = LA_LuaBridge.Instance.GetConfigEntry?.Invoke("m_kCFG_VideoConfig", videoId);
             if (cfg == null)
             {
                 return false;
@@ -143,7 +143,7 @@ public class TL_MixerVideo : PlayableBehaviour
             string resourceString;
             try
             {
-                var language = LanguageMain.Obf_EO();
+                var language = LanguageMain.GetCurLanguage();
                 // A per-language entry is preferred, with the generic _kVideo entry as the
                 // fallback; cfg is disposed even if reading throws.
                 resourceString = cfg.Get<string>("_kVideo" + language);
@@ -179,7 +179,7 @@ public class TL_MixerVideo : PlayableBehaviour
 
     private void BeginClip(Playable playable, GameObject ownerGo)
     {
-        Obf_JB beh = ((ScriptPlayable<Obf_JB>)playable).GetBehaviour();
+        TL_BehaviourVideoClip beh = ((ScriptPlayable<TL_BehaviourVideoClip>)playable).GetBehaviour();
         if (beh == null)
             return;
 
@@ -283,7 +283,7 @@ public class TL_MixerVideo : PlayableBehaviour
     // Timeline 正常播：从片段起点起一整块播放，结束时才恢复（不会把背景拨到下一片段）
     private int m_iLastClipIndex = -1;
     private int m_iMovePlaybackToken;
-    private Obf_JB m_behMixerFirst;
+    private TL_BehaviourVideoClip m_behMixerFirst;
     private bool m_bStartCompleted;
     private bool m_bPauseDirector;
     private bool m_bCinematicTerminal;

@@ -14,7 +14,7 @@ public class TL_Receiver : UnityEngine.MonoBehaviour, INotificationReceiver
         if (type_ == typeof(TL_SignalCommon))
         {
             var marker = notification as TL_SignalCommon;
-            TL_EventToLua.Obf_vx(marker.m_kSignalTag);
+            TL_EventToLua.CallLuaClientEvent(marker.m_kSignalTag);
         }
         else if (type_ == typeof(TL_SignalWwise))
         {

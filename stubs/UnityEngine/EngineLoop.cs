@@ -1,5 +1,5 @@
 // Stand-in for the engine's player loop: Awake, OnEnable, Start, FixedUpdate, Update, coroutines,
-// LateUpdate, end of frame, delayed Destroy, and the quit sequence, with a fixed frame time.
+// directors, LateUpdate, end of frame, delayed Destroy, and the quit sequence, with a fixed frame time.
 // EngineLoop.Run(frames) is the one entry that host/ and the tests use to run frames.
 using System;
 using System.Collections;
@@ -52,6 +52,7 @@ namespace UnityEngine
             Time.EndFixedSteps();
             SendAll("Update");
             ResumeRoutines(false);
+            Playables.PlayableDirector.UpdateAll();
             SendAll("LateUpdate");
             s_InEndOfFrame = true;
             ResumeRoutines(true);

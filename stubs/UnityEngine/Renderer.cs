@@ -32,5 +32,14 @@ namespace UnityEngine
         public Color[] GetColorArray(int nameID) => m_Values.TryGetValue(nameID, out object v) ? v as Color[] : null;
         public void SetFloatArray(int nameID, float[] values) => m_Values[nameID] = (float[])values.Clone();
         public float[] GetFloatArray(int nameID) => m_Values.TryGetValue(nameID, out object v) ? v as float[] : null;
+        // No shader source is read, so a material has the properties that were set on it.
+        public bool HasProperty(int nameID) => m_Values.ContainsKey(nameID);
+        public void SetFloat(int nameID, float value) => m_Values[nameID] = value;
+        public float GetFloat(int nameID) => m_Values.TryGetValue(nameID, out object v) && v is float f ? f : 0f;
+        // Integers are kept as floats, as the engine does.
+        public void SetInt(int nameID, int value) => SetFloat(nameID, value);
+        public int GetInt(int nameID) => (int)GetFloat(nameID);
+        public void SetColor(int nameID, Color value) => m_Values[nameID] = value;
+        public Color GetColor(int nameID) => m_Values.TryGetValue(nameID, out object v) && v is Color c ? c : default;
     }
 }

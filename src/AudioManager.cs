@@ -1,0 +1,17 @@
+using HappyEngine.Base;
+
+/// <summary>
+/// The game's sound front: posts Wwise events by name to the sound engine.
+/// </summary>
+public class AudioManager : Singleton<AudioManager>
+{
+    /// <summary>
+    /// Returns the playing id, 0 when the sound engine did not start the event.
+    /// </summary>
+    public uint PostEvent(string eventName)
+    {
+        if (string.IsNullOrEmpty(eventName))
+            return 0;
+        return AkSoundEngine.PostEvent(eventName, null);
+    }
+}

@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Keeps the effect instances by handle id; unregistering one destroys it.
+/// </summary>
+public class RD_GfxManager
+{
+    /// <summary>
+    /// Effect quality level handed to the loads (0 = the default level).
+    /// </summary>
+    public int m_eGfxLevel;
+
+    private readonly Dictionary<long, RD_Gfx> m_kGfxs = new Dictionary<long, RD_Gfx>();
+    private long m_lNextHandleId;
+
+    public long RegisterGfx(RD_Gfx gfx)
+    {
+        gfx.gfxHandleId = ++m_lNextHandleId;
+        m_kGfxs[gfx.gfxHandleId] = gfx;
+        return gfx.gfxHandleId;
+    }
+
+    public void UnRegisterGfx(long handleId)
+    {
+        if (!m_kGfxs.TryGetValue(handleId, out RD_Gfx gfx))
+            return;
+        m_kGfxs.Remove(handleId);
+        if (gfx != null)
+            Object.Destroy(gfx.gameObject);
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The game's renderer component beside an engine Renderer.
+/// </summary>
+public class RD_Renderer : MonoBehaviour
+{
+    /// <summary>
+    /// The materials of the Renderer on this object; null when the object has none.
+    /// </summary>
+    public List<Material> GetMaterials()
+    {
+        Renderer renderer = GetComponent<Renderer>();
+        return renderer != null ? new List<Material>(renderer.sharedMaterials) : null;
+    }
+}
