@@ -1,8 +1,34 @@
+using System.Collections.Generic;
 using HappyEngine.Base;
+using UnityEngine;
 
 /// <summary>
-/// The effects (RD_Gfx) of the scene; Init is called once the resource loader and the pool root are set.
+/// The effects (RD_Gfx) of the scene, kept by handle id; unregistering one destroys it. Init is
+/// called once the resource loader and the pool root are set.
 /// </summary>
 public class RD_GfxManager : Singleton<RD_GfxManager>
 {
+    /// <summary>
+    /// Effect quality level handed to the loads (0 = the default level).
+    /// </summary>
+    public int m_eGfxLevel;
+
+    private readonly Dictionary<long, RD_Gfx> m_kGfxs = new Dictionary<long, RD_Gfx>();
+    private long m_lNextHandleId;
+
+    public long RegisterGfx(RD_Gfx gfx)
+    {
+        gfx.gfxHandleId = ++m_lNextHandleId;
+        m_kGfxs[gfx.gfxHandleId] = gfx;
+        return gfx.gfxHandleId;
+    }
+
+    public void UnRegisterGfx(long handleId)
+    {
+        if (!m_kGfxs.TryGetValue(handleId, out RD_Gfx gfx))
+            return;
+        m_kGfxs.Remove(handleId);
+        if (gfx != null)
+            Object.Destroy(gfx.gameObject);
+    }
 }
