@@ -45,7 +45,7 @@ namespace BlockNav
             LoadBtn.onClick.AddListener(OnLoadClick);
             StartNavBtn.onClick.AddListener(OnStartNavClick);
             StopNavBtn.onClick.AddListener(OnStopNavClick);
-            Singleton<Obf_jd>.Instance.Obf_qjA(50000);
+            Singleton<GridAllocator>.Instance.Init(50000);
             
             //移动起点
             _mStart = StartTrans.position;
@@ -97,7 +97,7 @@ namespace BlockNav
 
         public void OnLoadClick()
         {
-            // Loads by the same names that CopyMapFiles copied into Obf_id.Obf_lDA.
+            // Loads by the same names that CopyMapFiles copied into DynamicMapConst.ResRootPath.
             SingletonMonoBehaviour<PF_AStar>.Instance.Obf_eR(DynamicMapDataFileName, isLoadAll);
             SingletonMonoBehaviour<PF_AStar>.Instance.Obf_ER(WayPointMapName);
             
@@ -126,7 +126,7 @@ namespace BlockNav
         #region 新测试代码
         Vector3 _mStart;
         private PF_AStar _aStar;
-        private Obf_Hd _indexPool;
+        private GridAllocator _indexPool;
         private int _counter;
         
         /// <summary>
@@ -136,7 +136,7 @@ namespace BlockNav
         public IEnumerator CopyMapFiles()
         {
             string path = Application.streamingAssetsPath;
-            string targetDir = Obf_id.Obf_lDA;
+            string targetDir = DynamicMapConst.ResRootPath;
 
             // 确保目标目录存在
             if (!System.IO.Directory.Exists(targetDir))

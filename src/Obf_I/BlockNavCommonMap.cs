@@ -13,27 +13,27 @@ namespace Obf_I
     /// </summary>
     public class BlockNavCommonMap : IPool, IDisposable
     {
-        public Obf_Hd IndexPool;
+        public GridAllocator IndexPool;
         public Obf_hd BlockHead;
 
         public unsafe BlockNavGridData* NormalGridDataPtr;
-        public unsafe Obf_Jd* OtherHeightDataPtr;
+        public unsafe DynamicHeightInfo* OtherHeightDataPtr;
 
         public unsafe uint* NormalGridIndexArrPtr;
         public unsafe uint* OtherHeightGridIndexArrPtr;
         
         /// <summary>
-        /// The raw layout is Obf_sdA cells followed by Obf_tdA Obf_Jd entries. On save the caller's
+        /// The raw layout is Obf_sdA cells followed by Obf_tdA DynamicHeightInfo entries. On save the caller's
         /// buffer must hold both. On load both are copied into new blocks. For example, 900 cells
         /// take 3600 bytes before the other-height entries begin.
         /// </summary>
         public unsafe void Serialize(byte* intPtr, ref int outOffsetIndex, bool isSave)
         {
             BlockNavGridData* normalGridDataPtr = (BlockNavGridData*)intPtr;
-            Obf_Jd* otherHeightDataPtr = (Obf_Jd*)(intPtr + (sizeof(BlockNavGridData) * BlockHead.Obf_sdA));
+            DynamicHeightInfo* otherHeightDataPtr = (DynamicHeightInfo*)(intPtr + (sizeof(BlockNavGridData) * BlockHead.Obf_sdA));
             
             int normalGridDataSize = sizeof(BlockNavGridData) * BlockHead.Obf_sdA;
-            int otherHeightDataSize = sizeof(Obf_Jd) * BlockHead.Obf_tdA;
+            int otherHeightDataSize = sizeof(DynamicHeightInfo) * BlockHead.Obf_tdA;
 
             if (isSave)
             {
@@ -53,7 +53,7 @@ namespace Obf_I
                 }
                 Buffer.MemoryCopy(intPtr, NormalGridDataPtr, normalGridDataSize, normalGridDataSize);
 
-                OtherHeightDataPtr = (Obf_Jd*)SingletonMonoBehaviour<MemoryBufferFactory>.Instance.AllocateBlock(otherHeightDataSize, MemoryTag.Common).ToPointer();
+                OtherHeightDataPtr = (DynamicHeightInfo*)SingletonMonoBehaviour<MemoryBufferFactory>.Instance.AllocateBlock(otherHeightDataSize, MemoryTag.Common).ToPointer();
                 if (OtherHeightDataPtr == null)
                 {
                     Debug.LogError($"AllocateBlock OtherHeightDataPtr Error! size:{otherHeightDataSize}");
@@ -105,11 +105,11 @@ namespace Obf_I
                 for (var index = 0; index < length; index++)
                 {
                     var offset = NormalGridIndexArrPtr[index];
-                    if(offset == Obf_id.Obf_fDA)
+                    if(offset == DynamicMapConst.InvalidAllocIndex)
                         continue;
 
-                    IndexPool.Obf_bjA(offset);
-                    NormalGridIndexArrPtr[index] = Obf_id.Obf_fDA;
+                    IndexPool.Free(offset);
+                    NormalGridIndexArrPtr[index] = DynamicMapConst.InvalidAllocIndex;
                 }
                 
                 var ptr = new IntPtr(NormalGridIndexArrPtr);
@@ -123,11 +123,11 @@ namespace Obf_I
                 for (var index = 0; index < length; index++)
                 {
                     var offset = OtherHeightGridIndexArrPtr[index];
-                    if(offset == Obf_id.Obf_fDA)
+                    if(offset == DynamicMapConst.InvalidAllocIndex)
                         continue;
                     
-                    IndexPool.Obf_bjA(offset);
-                    OtherHeightGridIndexArrPtr[index] = Obf_id.Obf_fDA;
+                    IndexPool.Free(offset);
+                    OtherHeightGridIndexArrPtr[index] = DynamicMapConst.InvalidAllocIndex;
                 }
                 
                 var ptr = new IntPtr(OtherHeightGridIndexArrPtr);
@@ -153,20 +153,20 @@ namespace Obf_I
         /// Orders entries by x, then z, then height layer. The binary search below is only correct
         /// if the other-height entries are sorted in this same order.
         /// </summary>
-        private int CompareGrid(ref Obf_Jd firstSourceValue, ushort x, ushort z, byte heightLayer)
+        private int CompareGrid(ref DynamicHeightInfo firstSourceValue, ushort x, ushort z, byte heightLayer)
         {
             // 先比较第一个字段 x
-            int xCompare = firstSourceValue.Obf_TDA.CompareTo(x);
+            int xCompare = firstSourceValue.X.CompareTo(x);
             if (xCompare != 0)
                 return xCompare;
 
             // 再比较第二个字段 z
-            int zCompare = firstSourceValue.Obf_uDA.CompareTo(z);
+            int zCompare = firstSourceValue.Z.CompareTo(z);
             if (zCompare != 0)
                 return zCompare;
 
             // 最后比较第三个字段 heightLayer
-            return firstSourceValue.Obf_tDA.HeightLayer.CompareTo(heightLayer);
+            return firstSourceValue.GridData.HeightLayer.CompareTo(heightLayer);
         }
         
         public unsafe BlockNavGridData* GetNormalGridData(int offsetIndex)
@@ -186,24 +186,24 @@ namespace Obf_I
             outMeshY = 0;
             // The search looks for layer 0, so a cell with no layer 0 entry is reported as not
             // found.
-            Obf_Jd* firstData = FindOtherHeightData(x, z, 0);
+            DynamicHeightInfo* firstData = FindOtherHeightData(x, z, 0);
             
             if (firstData == null)
                 return false;
 
-            // The scan is capped both by the entries left after the match and by Obf_id.Obf_FDA.
-            int availableCount = Math.Min(BlockHead.Obf_tdA - (int)(firstData - OtherHeightDataPtr), (int)Obf_id.Obf_FDA);
+            // The scan is capped both by the entries left after the match and by DynamicMapConst.MaxColorCount.
+            int availableCount = Math.Min(BlockHead.Obf_tdA - (int)(firstData - OtherHeightDataPtr), (int)DynamicMapConst.MaxColorCount);
             int nearestDataIndex = -1;
             int nearestDistanceMeshY = Int16.MaxValue;
             for (int i = 0; i < availableCount; i++)
             {
-                Obf_Jd stackData = firstData[i];
+                DynamicHeightInfo stackData = firstData[i];
                 // Sorting keeps all layers of one cell next to each other, so the first entry for
                 // a different cell ends the stack.
-                if (stackData.Obf_TDA != x || stackData.Obf_uDA != z)
+                if (stackData.X != x || stackData.Z != z)
                     break;
 
-                int distanceMeshY = Math.Abs(stackData.Obf_tDA.MeshY - meshY);
+                int distanceMeshY = Math.Abs(stackData.GridData.MeshY - meshY);
                 // The comparison is strict, so on equal distance the lower entry in the stack
                 // wins.
                 if (distanceMeshY < nearestDistanceMeshY)
@@ -215,9 +215,9 @@ namespace Obf_I
 
             if (nearestDataIndex == -1)
                 return false;
-            Obf_Jd returnData = firstData[nearestDataIndex];
-            outGridType = (ushort)returnData.Obf_tDA.HeightLayer;
-            outMeshY = returnData.Obf_tDA.MeshY;
+            DynamicHeightInfo returnData = firstData[nearestDataIndex];
+            outGridType = (ushort)returnData.GridData.HeightLayer;
+            outMeshY = returnData.GridData.MeshY;
             
             return true;
         }
@@ -227,7 +227,7 @@ namespace Obf_I
         /// entries or no match. x and z are cast to ushort and the layer to byte, so out-of-range
         /// values wrap.
         /// </summary>
-        public unsafe Obf_Jd* FindOtherHeightData(int x, int z, int heightLayer, bool isIgnoreHeight = false)
+        public unsafe DynamicHeightInfo* FindOtherHeightData(int x, int z, int heightLayer, bool isIgnoreHeight = false)
         {
             if (BlockHead.Obf_tdA <= 0)
                 return null;
@@ -241,13 +241,13 @@ namespace Obf_I
             while (left <= right)
             {
                 mid = (left + right) / 2; // 在 while 循环内部计算
-                Obf_Jd firstSourceValue = OtherHeightDataPtr[mid];
+                DynamicHeightInfo firstSourceValue = OtherHeightDataPtr[mid];
                 
                 // Comparing each entry's own layer makes the layer always equal. Any entry of the
                 // cell then matches, and it need not be the first one.
                 if (isIgnoreHeight)
                 {
-                    heightLayer = firstSourceValue.Obf_tDA.HeightLayer;
+                    heightLayer = firstSourceValue.GridData.HeightLayer;
                 }
 
                 int tempResult = CompareGrid(ref firstSourceValue, (ushort) x, (ushort) z, (byte) heightLayer);
@@ -299,7 +299,7 @@ namespace Obf_I
         
         public unsafe uint* FindOtherHeightGridIndexPtr(int x, int z, int heightLayer)
         {
-            Obf_Jd* findPtr = FindOtherHeightData(x, z, heightLayer);
+            DynamicHeightInfo* findPtr = FindOtherHeightData(x, z, heightLayer);
             if (findPtr == null)
                 return null;
 

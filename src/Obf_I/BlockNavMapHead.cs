@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using HappyEngine.Base;
-using HappyEngine.ShawnLib;
 using Unity.Collections.LowLevel.Unsafe;
 using UnityEngine;
 
@@ -98,8 +97,8 @@ namespace Obf_I
 
                 // The block counts per axis are not stored. They are rebuilt from width, height
                 // and block size on every load.
-                this.BlockCountX = Obf_Id.Obf_KjA(this.Width, this.BlockSize);
-                this.BlockCountZ = Obf_Id.Obf_KjA(this.Height, this.BlockSize);
+                this.BlockCountX = DynamicMapUtil.CeilDiv(this.Width, this.BlockSize);
+                this.BlockCountZ = DynamicMapUtil.CeilDiv(this.Height, this.BlockSize);
                 
                 // A count of zero or less leaves BlockHeads unchanged.
                 if (this.BlockCount > 0)

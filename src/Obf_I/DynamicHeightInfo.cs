@@ -9,7 +9,7 @@ namespace Obf_I
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct DynamicHeightInfo : IComparable<DynamicHeightInfo>
     {
-        public Obf_kd GridData;
+        public BlockNavGridData GridData;
         public ushort X;
         public ushort Z;
         /// <summary>
@@ -19,8 +19,8 @@ namespace Obf_I
         {
             var compareX = X.CompareTo(other.X);
             var compareZ = Z.CompareTo(other.Z);
-            var height = GridData.Obf_c;
-            var result = height.CompareTo(other.GridData.Obf_c);
+            var height = GridData.HeightLayer;
+            var result = height.CompareTo(other.GridData.HeightLayer);
             if (compareX == 0 && compareZ == 0 && result == 0) return 0;
             if (compareX != 0) return compareX;
             if (compareZ != 0) return compareZ;
@@ -29,7 +29,7 @@ namespace Obf_I
 
         public override string ToString()
         {
-            return string.Format("x:{0}, z:{1}, height:{2}, normalData:{3}", X, Z, GridData.Obf_c, GridData);
+            return string.Format("x:{0}, z:{1}, height:{2}, normalData:{3}", X, Z, GridData.HeightLayer, GridData);
         }
     }
 }

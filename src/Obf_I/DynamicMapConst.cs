@@ -83,7 +83,7 @@ namespace Obf_I {
             var gridCount = CalcGridCount(width, height, gridSideLen);
             var countX = CeilDiv(width, gridSideLen);
             var countZ = CeilDiv(height, gridSideLen);
-            return 0 + Obf_ld.Obf_fJA(gridCount) + countX * gridSideLen * (countZ * gridSideLen) * sizeof(Obf_kd) +
+            return 0 + BlockNavMapHead.GetHeadSize(gridCount) + countX * gridSideLen * (countZ * gridSideLen) * sizeof(BlockNavGridData) +
                    _HackRetValue * sizeof(DynamicHeightInfo);
         }
 

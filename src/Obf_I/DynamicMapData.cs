@@ -24,9 +24,9 @@ namespace Obf_I
         public IntPtr MapHeadPtr;
         public int MapHeadLen;
 
-        public Obf_ld MapHeadInfo = new Obf_ld();
+        public BlockNavMapHead MapHeadInfo = new BlockNavMapHead();
 
-        public Dictionary<int, Obf_Kd> MapBlockDict = new Dictionary<int, Obf_Kd>(256);
+        public Dictionary<int, BlockNavCommonMap> MapBlockDict = new Dictionary<int, BlockNavCommonMap>(256);
 
         private FilePtrInfo m_kFilePtrInfo;
         public bool EnableDynamicLoad = true;
@@ -94,23 +94,23 @@ namespace Obf_I
                     byte* ptr = (byte*)dynamicMapData.AllDataPtr.ToPointer();
 
                     var currentOffset = 0;
-                    dynamicMapData.MapHeadInfo.Obf_FJA(ptr, ref currentOffset, false);
+                    dynamicMapData.MapHeadInfo.Serialize(ptr, ref currentOffset, false);
                     var mapHeadInfo = dynamicMapData.MapHeadInfo;
 
                     var totalReadSizeBytes = 0;
 
-                    dynamicMapData.MapBlockDict = new Dictionary<int, Obf_Kd>(mapHeadInfo.Obf_EeA);
-                    for (var i = 0; i < mapHeadInfo.Obf_EeA; i++)
+                    dynamicMapData.MapBlockDict = new Dictionary<int, BlockNavCommonMap>(mapHeadInfo.BlockCount);
+                    for (var i = 0; i < mapHeadInfo.BlockCount; i++)
                     {
-                        var blockHeadInfo = dynamicMapData.MapHeadInfo.Obf_feA[i];
-                        var mapBlock = new Obf_Kd();
-                        mapBlock.Obf_WDA = blockHeadInfo;
-                        mapBlock.Obf_wDA = dynamicMapData;
+                        var blockHeadInfo = dynamicMapData.MapHeadInfo.BlockHeads[i];
+                        var mapBlock = new BlockNavCommonMap();
+                        mapBlock.BlockHead = blockHeadInfo;
+                        mapBlock.IndexPool = Singleton<GridAllocator>.Instance;
 
                         var readSizeBytes = 0;
-                        // Bytes a block needs: its grid record count times sizeof(Obf_kd) plus its
+                        // Bytes a block needs: its grid record count times sizeof(BlockNavGridData) plus its
                         // height record count times sizeof(DynamicHeightInfo).
-                        var needReadSize = blockHeadInfo.Obf_sdA * sizeof(Obf_kd) +
+                        var needReadSize = blockHeadInfo.Obf_sdA * sizeof(BlockNavGridData) +
                                            blockHeadInfo.Obf_tdA * sizeof(DynamicHeightInfo);
                         // Stops before reading past the buffer; blocks parsed so far stay usable.
                         if (fileSize - totalReadSizeBytes < needReadSize)
@@ -130,7 +130,7 @@ namespace Obf_I
 
                         // Each block is parsed at its own offset from the start of the buffer, not
                         // at the running total, which is used only for the size check.
-                        mapBlock.Obf_AJA(ptr + blockHeadInfo.Obf_RdA, ref readSizeBytes, false);
+                        mapBlock.Serialize(ptr + blockHeadInfo.Obf_RdA, ref readSizeBytes, false);
                         totalReadSizeBytes += readSizeBytes;
                         dynamicMapData.MapBlockDict.Add(i, mapBlock);
                     }
@@ -166,7 +166,7 @@ namespace Obf_I
 
                     var ptr = (byte*)dynamicMapData.MapHeadPtr.ToPointer();
                     var currentOffset = 0;
-                    dynamicMapData.MapHeadInfo.Obf_FJA(ptr, ref currentOffset, false);
+                    dynamicMapData.MapHeadInfo.Serialize(ptr, ref currentOffset, false);
                 }
             }
             catch (Exception e)
@@ -193,14 +193,14 @@ namespace Obf_I
         {
             if (m_kFilePtrInfo != null)
                 return;
-            m_kFilePtrInfo = UT_ResourceLoadManager.Obf_a.Obf_mz(m_kFileRelativePath);
+            m_kFilePtrInfo = UT_ResourceLoadManager.Instance.OpenFilePtr(m_kFileRelativePath);
         }
 
         private void ReleaseFilePtr()
         {
             if (m_kFilePtrInfo == null)
                 return;
-            UT_ResourceLoadManager.Obf_a.Obf_nz(m_kFileRelativePath);
+            UT_ResourceLoadManager.Instance.CloseFile(m_kFileRelativePath);
             m_kFilePtrInfo = null;
         }
 
@@ -237,8 +237,10 @@ namespace Obf_I
                     }
                 }
 
-                if (maxWeightBlockIndex != -1)
-                    DoLoadMapBlock(maxWeightBlockIndex);
+                // A block that fails to load leaves the queue, so it does not starve the others;
+                // a later request for it tries again.
+                if (maxWeightBlockIndex != -1 && DoLoadMapBlock(maxWeightBlockIndex) == null)
+                    m_kPendingLoadDict.Remove(maxWeightBlockIndex);
             }
         }
 
@@ -428,7 +430,7 @@ namespace Obf_I
 
         private bool IsInvalidBlockIndex(int blockIndex)
         {
-            return blockIndex < 0 || !(blockIndex < MapHeadInfo.Obf_feA.Count);
+            return blockIndex < 0 || !(blockIndex < MapHeadInfo.BlockHeads.Count);
         }
 
         /// <summary>
@@ -448,7 +450,7 @@ namespace Obf_I
                 m_kPendingLoadDict.Add(blockIndex, 1);
         }
 
-        public Obf_Kd LoadMapBlock(int blockIndex)
+        public BlockNavCommonMap LoadMapBlock(int blockIndex)
         {
             return DoLoadMapBlock(blockIndex);
         }
@@ -457,7 +459,7 @@ namespace Obf_I
         /// Already-loaded blocks are returned as they are; the temporary read buffer is freed right
         /// after parsing, so the block must hold its own data.
         /// </summary>
-        private unsafe Obf_Kd DoLoadMapBlock(int blockIndex)
+        private unsafe BlockNavCommonMap DoLoadMapBlock(int blockIndex)
         {
             if (MapBlockDict.ContainsKey(blockIndex)) return GetMapBlock(blockIndex);
 
@@ -478,6 +480,9 @@ namespace Obf_I
                 return null;
             }
 
+            // A handle dropped by an earlier short read is opened again by the relative path.
+            if (!m_bLoadAllBlocks) AcquireFilePtr();
+
             // Block offsets are relative to the file's start offset, which matters when the map
             // sits inside a larger file.
             FileStreamNI.SeekTo(m_kFilePtrInfo.FilePtr, m_kFilePtrInfo.StartOffset + blockHeadInfo.Obf_RdA, 0);
@@ -487,22 +492,22 @@ namespace Obf_I
             if (readSize != blockSize)
             {
                 GS_Debug.LogError(string.Format("DoLoadMapBlock read Error! readSize:{0}, blockSize:{1}", readSize, blockSize));
-                // A short read drops the file handle in streaming mode; m_kFilePtrInfo is then
-                // null, and any later load dereferences it.
+                // A short read drops the file handle in streaming mode; the next load opens it
+                // again.
                 if (!m_bLoadAllBlocks) ReleaseFilePtr();
                 return null;
             }
 
             var ptr = (byte*)blockPtr.ToPointer();
-            var mapBlock = HObjectPool<Obf_Kd>.Pop();
+            var mapBlock = HObjectPool<BlockNavCommonMap>.Pop();
 
             var currentOffset = 0;
 
-            mapBlock.Obf_WDA = blockHeadInfo;
-            mapBlock.Obf_AJA(ptr, ref currentOffset, false);
+            mapBlock.BlockHead = blockHeadInfo;
+            mapBlock.Serialize(ptr, ref currentOffset, false);
             SingletonMonoBehaviour<MemoryBufferFactory>.Instance.FreeBlock(blockPtr);
 
-            mapBlock.Obf_wDA = this;
+            mapBlock.IndexPool = Singleton<GridAllocator>.Instance;
             MapBlockDict.Add(blockIndex, mapBlock);
 
             // Removing the pending entry stops Update from picking the same block again.
@@ -516,11 +521,11 @@ namespace Obf_I
         /// </summary>
         private void DoUnloadMapBlock(int blockIndex)
         {
-            Obf_Kd mapBlock;
+            BlockNavCommonMap mapBlock;
             if (!MapBlockDict.TryGetValue(blockIndex, out mapBlock))
                 return;
             MapBlockDict.Remove(blockIndex);
-            HObjectPool<Obf_Kd>.Push(mapBlock);
+            HObjectPool<BlockNavCommonMap>.Push(mapBlock);
         }
 
         /// <summary>
@@ -554,21 +559,21 @@ namespace Obf_I
                 return false;
             }
 
-            if (MapHeadInfo.Obf_feA == null)
+            if (MapHeadInfo.BlockHeads == null)
             {
                 GS_Debug.LogError("MapHeadInfo.BlockHeadInfoList is null");
                 blockHeadInfo = default;
                 return false;
             }
 
-            if (blockIndex < 0 || blockIndex >= MapHeadInfo.Obf_feA.Count)
+            if (blockIndex < 0 || blockIndex >= MapHeadInfo.BlockHeads.Count)
             {
-                GS_Debug.LogError(string.Format("Invalid index:{0}, maxCount:{1}", blockIndex, MapHeadInfo.Obf_feA.Count));
+                GS_Debug.LogError(string.Format("Invalid index:{0}, maxCount:{1}", blockIndex, MapHeadInfo.BlockHeads.Count));
                 blockHeadInfo = default;
                 return false;
             }
 
-            blockHeadInfo = MapHeadInfo.Obf_feA[blockIndex];
+            blockHeadInfo = MapHeadInfo.BlockHeads[blockIndex];
             return true;
         }
 
@@ -591,7 +596,7 @@ namespace Obf_I
             foreach (var keyValuePair in MapBlockDict) keyValuePair.Value.Dispose();
             MapBlockDict.Clear();
 
-            UT_ResourceLoadManager.Obf_a.Obf_nz(m_kFileRelativePath);
+            UT_ResourceLoadManager.Instance.CloseFile(m_kFileRelativePath);
             m_kFilePtrInfo = null;
 
             if (MapHeadPtr != IntPtr.Zero)
@@ -607,9 +612,9 @@ namespace Obf_I
             return MapBlockDict.ContainsKey(blockIndex);
         }
 
-        public Obf_Kd GetMapBlock(int blockIndex)
+        public BlockNavCommonMap GetMapBlock(int blockIndex)
         {
-            Obf_Kd mapBlock;
+            BlockNavCommonMap mapBlock;
             if (!MapBlockDict.TryGetValue(blockIndex, out mapBlock))
             {
                 GS_Debug.LogError(string.Format("mapBlock is null! blockIndex:{0}, sceneName:{1}", blockIndex, SceneName));
@@ -636,10 +641,10 @@ namespace Obf_I
             if (mapBlock == null)
                 return null;
             uint* result;
-            if (layer == MapHeadInfo.Obf_beA)
-                result = mapBlock.Obf_dJA(innerGridIndex);
+            if (layer == MapHeadInfo.BaseHeight)
+                result = mapBlock.GetNormalGridIndexPtr(innerGridIndex);
             else
-                result = mapBlock.Obf_eJA(x, z, layer);
+                result = mapBlock.FindOtherHeightGridIndexPtr(x, z, layer);
             return result;
         }
 
@@ -670,8 +675,8 @@ namespace Obf_I
         public void GetMapBlockIndex(
             int _xIndex, int _zIndex, out int _mapBlockIndex, out int _innerGridIndex)
         {
-            int blockSizeX = MapHeadInfo.Obf_CeA;
-            _mapBlockIndex = _xIndex / blockSizeX + _zIndex / blockSizeX * MapHeadInfo.Obf_FeA;
+            int blockSizeX = MapHeadInfo.BlockSize;
+            _mapBlockIndex = _xIndex / blockSizeX + _zIndex / blockSizeX * MapHeadInfo.BlockCountX;
             _innerGridIndex = _xIndex % blockSizeX + _zIndex % blockSizeX * blockSizeX;
         }
 
@@ -684,10 +689,10 @@ namespace Obf_I
         {
             colIndex = 0;
             rowIndex = 0;
-            if (x >= MapHeadInfo.Obf_BeA || z >= MapHeadInfo.Obf_ceA)
+            if (x >= MapHeadInfo.Width || z >= MapHeadInfo.Height)
                 throw new Exception(string.Format("x or z is too big! x:{0}, z:{1}, width:{2}, height:{3}", x, z,
-                    MapHeadInfo.Obf_BeA, MapHeadInfo.Obf_ceA));
-            var gridNumPerRow = MapHeadInfo.Obf_CeA;
+                    MapHeadInfo.Width, MapHeadInfo.Height));
+            var gridNumPerRow = MapHeadInfo.BlockSize;
             colIndex = x / gridNumPerRow;
             rowIndex = z / gridNumPerRow;
             return true;
@@ -696,20 +701,20 @@ namespace Obf_I
         public void GetBlockColRow(
             int blockIndex, out int colIndex, out int rowIndex)
         {
-            colIndex = blockIndex % MapHeadInfo.Obf_FeA;
-            rowIndex = blockIndex / MapHeadInfo.Obf_FeA;
+            colIndex = blockIndex % MapHeadInfo.BlockCountX;
+            rowIndex = blockIndex / MapHeadInfo.BlockCountX;
         }
 
         public int GetBlockIndex(
             int colIndex, int rowIndex)
         {
-            return colIndex + rowIndex * MapHeadInfo.Obf_FeA;
+            return colIndex + rowIndex * MapHeadInfo.BlockCountX;
         }
 
         public bool IsBlockOutOfRange(int colIndex, int rowIndex)
         {
-            if (colIndex < 0 || colIndex >= MapHeadInfo.Obf_FeA) return true;
-            if (rowIndex < 0 || rowIndex >= MapHeadInfo.Obf_geA) return true;
+            if (colIndex < 0 || colIndex >= MapHeadInfo.BlockCountX) return true;
+            if (rowIndex < 0 || rowIndex >= MapHeadInfo.BlockCountZ) return true;
             return false;
         }
 
@@ -717,11 +722,11 @@ namespace Obf_I
         /// In streaming mode a missing block is loaded at once, bypassing the per-frame limit; in
         /// load-all mode a missing block yields null.
         /// </summary>
-        public unsafe Obf_kd* GetGridMapData(int x, int z)
+        public unsafe BlockNavGridData* GetGridMapData(int x, int z)
         {
             int mapBlockIndex, innerGridIndex;
             GetMapBlockIndex(x, z, out mapBlockIndex, out innerGridIndex);
-            Obf_Kd mapBlock;
+            BlockNavCommonMap mapBlock;
             if (!MapBlockDict.TryGetValue(mapBlockIndex, out mapBlock))
             {
                 if (m_bLoadAllBlocks)
@@ -731,7 +736,7 @@ namespace Obf_I
                     return null;
             }
 
-            return mapBlock.Obf_BJA(innerGridIndex);
+            return mapBlock.GetNormalGridData(innerGridIndex);
         }
 
         public bool IsInSameBlock(int x1, int z1, int x2, int z2)
@@ -770,7 +775,7 @@ namespace Obf_I
         {
             int mapBlockIndex, innerGridIndex;
             GetMapBlockIndex(x, z, out mapBlockIndex, out innerGridIndex);
-            Obf_Kd mapBlock;
+            BlockNavCommonMap mapBlock;
             if (!MapBlockDict.TryGetValue(mapBlockIndex, out mapBlock))
             {
                 if (m_bLoadAllBlocks)
@@ -780,7 +785,7 @@ namespace Obf_I
                     return null;
             }
 
-            return mapBlock.Obf_CJA(x, z, height, false);
+            return mapBlock.FindOtherHeightData(x, z, height, false);
         }
 
         /// <summary>
@@ -797,18 +802,18 @@ namespace Obf_I
             if (mapBlock == null)
                 return false;
 
-            var ptr = mapBlock.Obf_BJA(innerGridIndex);
+            var ptr = mapBlock.GetNormalGridData(innerGridIndex);
             if ((void*)ptr == null)
                 return false;
 
-            if ((*ptr).Obf_C == 1 || (*ptr).Obf_VDA == refHeight)
+            if ((*ptr).HeightCount == 1 || (*ptr).MeshY == refHeight)
             {
                 paletteIndex = 0; //paletteIndex
-                height = (*ptr).Obf_VDA; //height
+                height = (*ptr).MeshY; //height
                 return true;
             }
 
-            return mapBlock.Obf_cJA(x, z, refHeight, out paletteIndex, out height);
+            return mapBlock.TryGetNearestGrid(x, z, refHeight, out paletteIndex, out height);
         }
 
         /// <summary>
@@ -818,8 +823,8 @@ namespace Obf_I
         /// </summary>
         public unsafe void BuildEdgeInfo()
         {
-            var len = MapHeadInfo.Obf_ceA;
-            var width = MapHeadInfo.Obf_BeA;
+            var len = MapHeadInfo.Height;
+            var width = MapHeadInfo.Width;
             for (var i = 1; i < width - 1; i++)
             {
                 for (var j = 1; j < len - 1; j++)
@@ -827,7 +832,7 @@ namespace Obf_I
                     var info = GetGridMapData(i, j);
 
                     // 不是边缘点
-                    if (!(*info).Obf_a) continue;
+                    if (!(*info).Walkable) continue;
 
                     var up = GetGridMapData(i, j + 1);
                     if ((void*)up == null) continue;
@@ -844,18 +849,18 @@ namespace Obf_I
 
                     var outsideCount = 0;
 
-                    if (!(*up).Obf_a)
+                    if (!(*up).Walkable)
                         outsideCount++;
-                    if (!(*left).Obf_a)
+                    if (!(*left).Walkable)
                         outsideCount++;
-                    if (!(*right).Obf_a)
+                    if (!(*right).Walkable)
                         outsideCount++;
-                    if (!(*down).Obf_a)
+                    if (!(*down).Walkable)
                         outsideCount++;
 
                     if (outsideCount == 0)
                     {
-                        (*info).Obf_yjA(0);
+                        (*info).SetCornerType(0);
                     }
                     else
                     {
@@ -863,35 +868,35 @@ namespace Obf_I
 
                         if (outsideCount == 2)
                         {
-                            if (!(*up).Obf_a)
+                            if (!(*up).Walkable)
                             {
-                                if (!(*left).Obf_a)
+                                if (!(*left).Walkable)
                                 {
-                                    (*info).Obf_yjA(1);
+                                    (*info).SetCornerType(1);
                                     result = true;
                                 }
-                                else if (!(*right).Obf_a)
+                                else if (!(*right).Walkable)
                                 {
-                                    (*info).Obf_yjA(2);
+                                    (*info).SetCornerType(2);
                                     result = true;
                                 }
                             }
-                            else if (!(*down).Obf_a)
+                            else if (!(*down).Walkable)
                             {
-                                if (!(*left).Obf_a)
+                                if (!(*left).Walkable)
                                 {
-                                    (*info).Obf_yjA(4);
+                                    (*info).SetCornerType(4);
                                     result = true;
                                 }
-                                else if (!(*right).Obf_a)
+                                else if (!(*right).Walkable)
                                 {
-                                    (*info).Obf_yjA(3);
+                                    (*info).SetCornerType(3);
                                     result = true;
                                 }
                             }
                         }
 
-                        if (!result && outsideCount > 0) (*info).Obf_yjA(5);
+                        if (!result && outsideCount > 0) (*info).SetCornerType(5);
                     }
                 }
             }

@@ -40,6 +40,12 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
             return total;
         }
 
+        public static unsafe int ReadFile(IntPtr file, byte[] buffer, int size)
+        {
+            fixed (byte* ptr = buffer)
+                return ReadFile(file, (IntPtr)ptr, Math.Min(size, buffer?.Length ?? 0));
+        }
+
         public static void CloseFile(IntPtr file)
         {
             if (file == IntPtr.Zero)

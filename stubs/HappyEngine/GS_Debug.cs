@@ -23,6 +23,8 @@ namespace HappyEngine
 
         public static void LogError(string message) => Debug.LogError(message);
 
+        public static void LogError(Exception e) => Debug.LogError(e.ToString());
+
         public static void LogFormat(LogType type, bool force, string format, params object[] args)
         {
             string message = args == null || args.Length == 0 ? format : string.Format(format, args);

@@ -1,0 +1,37 @@
+// Stand-in for the in-house engine's native memory allocator (HappyEngine.Base.MemoryBufferFactory):
+// blocks are real zero-filled native memory, small byte buffers are plain arrays.
+using System;
+using System.Runtime.InteropServices;
+
+namespace HappyEngine.Base
+{
+    // What a block of memory is used for.
+    public enum MemoryTag
+    {
+        Unknown,
+        Common,
+        MapData,
+    }
+
+    public class MemoryBufferFactory : SingletonMonoBehaviour<MemoryBufferFactory>
+    {
+        // A byte buffer of at least size bytes.
+        public byte[] GetBufferSize(int size, MemoryTag tag) => new byte[size];
+
+        public void Recycle(byte[] buffer, MemoryTag tag) { }
+
+        // Zero-filled native memory of size bytes; IntPtr.Zero for a negative size.
+        public unsafe IntPtr AllocateBlock(int size, MemoryTag tag)
+        {
+            if (size < 0)
+                return IntPtr.Zero;
+            return (IntPtr)NativeMemory.AllocZeroed((nuint)Math.Max(size, 1));
+        }
+
+        public unsafe void FreeBlock(IntPtr block)
+        {
+            if (block != IntPtr.Zero)
+                NativeMemory.Free((void*)block);
+        }
+    }
+}
