@@ -124,5 +124,43 @@ namespace Game.Tests
             alloc.Reset();
             Assert.Equal(1u, alloc.Alloc());
         }
+            // NAV-4 from Lua: a 3x3 quad around (10, 10) fills a Lua array from key 1 (it used to
+        // start at key 0, which ipairs and # skip); direction picks follow the 2:1 rule.
+        [Fact]
+        public void SelectorCellsFillLuaArray()
+        {
+            using var env = new XLua.LuaEnv();
+            env.DoString(@"cells = {}
+                local S = CS.MiniSceneServer.Battle.SelectorHelper
+                S.CheckSelectorRange(cells, 10, 10, 1, 3, 3, 3, 5, false)
+                n = #cells
+                first = cells[1].mX * 100 + cells[1].mY
+                dir = S.GetTargetDirectionIndex(0, 0, 5, 2)");
+            Assert.Equal(9, env.Global.Get<int>("n"));
+            Assert.Equal(911, env.Global.Get<int>("first"));
+            Assert.Equal((int)MiniSceneServer.Battle.Direction.Right, env.Global.Get<int>("dir"));
+            Assert.Equal(MiniSceneServer.Battle.Direction.TopRight, MiniSceneServer.Battle.SelectorHelper.GetTargetDirection(0, 0, 4, 2));
+        }
+
+        // NAV-7: a pooled request reports progress, finishes once, and comes back cleared.
+        [Fact]
+        public void PathRequestFinishesOnceAndPools()
+        {
+            var calls = new List<(int, float, int)>();
+            var request = Game.PathFind.PathFindRequest.Create(Vector3.zero, Vector3.one, (id, p, path) => calls.Add((id, p, path.Count)));
+            var points = new List<Game.PathFind.PathPoint> { new Game.PathFind.PathPoint { m_vPos = Vector3.one } };
+            request.AppendPath(points);
+            request.m_fProgress = 0.5f;
+            request.NotifyProgress();
+            request.Finish();
+            request.Finish();
+            Assert.Equal(new[] { (request.m_iId, 0.5f, 1), (request.m_iId, 1f, 1) }, calls);
+            Assert.NotSame(points[0], request.m_kPath[0]);
+            Game.PathFind.PathFindRequest.Release(request);
+            Assert.Equal(0, request.m_iId);
+            var again = Game.PathFind.PathFindRequest.Create(Vector3.zero, Vector3.zero, null);
+            Assert.Same(request, again);
+            Assert.Empty(again.m_kPath);
+        }
     }
 }

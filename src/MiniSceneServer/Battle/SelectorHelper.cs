@@ -1,4 +1,3 @@
-using Phonest.Utility;
 using System;
 using System.Collections.Generic;
 using XLua;
@@ -74,9 +73,9 @@ namespace MiniSceneServer.Battle
                 (Direction)direction, supportCorner);
             for (int i = 0; i < result.Count; ++i)
             {
-                // Keys run from 0 to Count - 1; entries already in the table at higher keys are
-                // left as they were.
-                data.Set(i, result[i]);
+                // Keys run from 1 to Count, as Lua arrays do; entries already in the table at
+                // higher keys are left as they were.
+                data.Set(i + 1, result[i]);
             }
         }
 
