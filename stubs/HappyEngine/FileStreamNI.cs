@@ -41,6 +41,12 @@ namespace HappyEngine
             return total;
         }
 
+        public static unsafe int ReadFile(IntPtr file, byte[] buffer, int size)
+        {
+            fixed (byte* ptr = buffer)
+                return ReadFile(file, (IntPtr)ptr, Math.Min(size, buffer?.Length ?? 0));
+        }
+
         public static void CloseFile(IntPtr file)
         {
             if (file == IntPtr.Zero)

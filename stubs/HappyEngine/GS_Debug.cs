@@ -30,6 +30,8 @@ namespace HappyEngine
         // A line from the Lua side, logged as any other.
         public static void LogFormatLua(LogType type, bool force, string format, params object[] args) => LogFormat(type, force, format, args);
 
+        public static void LogError(Exception e) => Debug.LogError(e.ToString());
+
         public static void LogFormat(LogType type, bool force, string format, params object[] args)
         {
             string message = args == null || args.Length == 0 ? format : string.Format(format, args);
