@@ -47,15 +47,19 @@ public class CA_CameraAnim : MonoBehaviour
         if (m_kVirtualCameraNode != null && Camera.main != null)
         {
             int kPriority = m_kCamera.Priority;
-            CinemachineVirtualCamera kPreCamera = m_kVirtualCameraNode.Obf_a;
+            CinemachineVirtualCamera kPreCamera = m_kVirtualCameraNode.ActiveCamera;
 
             if (kPreCamera != null)
                 kPriority = kPriority > kPreCamera.Priority ? kPriority : (kPreCamera.Priority + 1);
 
-            m_kCameraBrain = Camera.main.GetComponent<CinemachineBrain>();
-            // Cached before being overwritten so Finish can restore them.
-            m_fCameraCacheBlendTime = m_kCameraBrain.m_DefaultBlend.m_Time;
-            m_kCameraCacheBlendStyle = m_kCameraBrain.m_DefaultBlend.m_Style;
+            // Cached before being overwritten so Finish can restore them; Awake and ActiveCamera
+            // both run this, so only the first run of an activation caches.
+            if (m_kCameraBrain == null)
+            {
+                m_kCameraBrain = Camera.main.GetComponent<CinemachineBrain>();
+                m_fCameraCacheBlendTime = m_kCameraBrain.m_DefaultBlend.m_Time;
+                m_kCameraCacheBlendStyle = m_kCameraBrain.m_DefaultBlend.m_Style;
+            }
 
             m_kCameraBrain.m_DefaultBlend.m_Time = m_fInBlendTime;
             m_kCameraBrain.m_DefaultBlend.m_Style = CinemachineBlendDefinition.Style.EaseInOut;
@@ -193,6 +197,7 @@ public class CA_CameraAnim : MonoBehaviour
         {
             m_kCameraBrain.m_DefaultBlend.m_Style = m_kCameraCacheBlendStyle;
             m_kCameraBrain.m_DefaultBlend.m_Time = m_fCameraCacheBlendTime;
+            m_kCameraBrain = null;
         }
 
         if (m_kCompleteCb != null)
@@ -207,6 +212,7 @@ public class CA_CameraAnim : MonoBehaviour
             SingletonMonoBehaviour<UT_PrefabPoolManager>.Instance.DeallocByID(SD_PoolObjectType.ANIM_VIRTUAL_CAMERA, m_iResID, true);
         }
         m_iResID = 0;
-        m_fTotalTime = 0;
+        // A negative total stops Update's clock, so Finish runs once per activation.
+        m_fTotalTime = -1;
     }
 }

@@ -96,7 +96,7 @@ public class CA_Debug : MonoBehaviour
         }
 
         // Recomputed every frame from HorizontalFov at a fixed 16:9, whatever the screen size.
-        this.VerticalFov = CA_MainCamera.Obf_jF(HorizontalFov, (16.0/9.0));
+        this.VerticalFov = CA_MainCamera.ConvertFOV_Horizon2Vertical(HorizontalFov, (16.0/9.0));
     }
 
     public void SetCameraCfgNames(List<string> cfgList)
@@ -120,9 +120,9 @@ public class CA_Debug : MonoBehaviour
             transform.rotation = luaCameraTrans.transform.rotation;
             var luaCamera = luaCameraTrans.GetComponent<CinemachineVirtualCamera>();
             float luaCameraFov = luaCamera.m_Lens.FieldOfView;
-            // The lens FieldOfView is passed through CA_MainCamera.Obf_JF at 16:9 before being
+            // The lens FieldOfView is passed through CA_MainCamera.ConvertFOV_Vertical2Horizon at 16:9 before being
             // stored.
-            HorizontalFov = CA_MainCamera.Obf_JF(luaCameraFov, 16d / 9d);
+            HorizontalFov = CA_MainCamera.ConvertFOV_Vertical2Horizon(luaCameraFov, 16d / 9d);
             Debug.Log("Pin to Lua Camera");
         }
     }

@@ -1,7 +1,6 @@
 using Cinemachine;
 using Game.Camera;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// The camera is fetched in Start, so every method that touches it checks for null and does nothing
@@ -190,9 +189,8 @@ public class CA_MainCamera : MonoBehaviour
     {
         int iRefMask = (1 << iLayer);
         // Returns false when there is no camera, so "not ignored" is reported before Start has
-        // run. Layer 31 sets the sign bit, which makes the masked value negative, and <= 0 also
-        // covers that case.
-        return (this.Camera_Main != null) && ((this.Camera_Main.cullingMask & iRefMask) <= 0);
+        // run. Layer 31 sets the sign bit, so the masked value is tested against zero, not <= 0.
+        return (this.Camera_Main != null) && ((this.Camera_Main.cullingMask & iRefMask) == 0);
     }
 
     /// <summary>
@@ -221,7 +219,7 @@ public class CA_MainCamera : MonoBehaviour
     {
         if (this.m_VirtualCameraNode != null)
         {
-            this.m_VirtualCameraNode.SetCommonCameraBlendStyle(eStyle);
+            this.m_VirtualCameraNode.SetCinemachineBlendStyle(eStyle);
         }
     }
     #endregion

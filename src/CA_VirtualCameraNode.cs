@@ -718,9 +718,9 @@ public class CA_VirtualCameraNode : MonoBehaviour
             return;
         }
 
-        m_kLuaCameraFollowLock.SetLockAxes(lockX, lockY, lockZ);
-        m_kLuaCameraFollowLock.SetFollowOffset(offsetX, offsetY, offsetZ);
-        m_kLuaCameraFollowLock.SetFollowTarget(followGobject, _activeCamera.transform);
+        m_kLuaCameraFollowLock.SetFollowAxis(lockX, lockY, lockZ);
+        m_kLuaCameraFollowLock.SetFollowDistance(offsetX, offsetY, offsetZ);
+        m_kLuaCameraFollowLock.SetTarget(followGobject, _activeCamera.transform);
     }
 
     public void ResetFollowLock()
@@ -731,9 +731,9 @@ public class CA_VirtualCameraNode : MonoBehaviour
         }
         // Clearing the target first means the lock has nothing to drive while its axes and offset
         // are reset.
-        m_kLuaCameraFollowLock.SetFollowTarget(null, null);
-        m_kLuaCameraFollowLock.SetLockAxes(false, false, false);
-        m_kLuaCameraFollowLock.SetFollowOffset(0.0f, 0.0f, 0.0f);
+        m_kLuaCameraFollowLock.SetTarget(null, null);
+        m_kLuaCameraFollowLock.SetFollowAxis(false, false, false);
+        m_kLuaCameraFollowLock.SetFollowDistance(0.0f, 0.0f, 0.0f);
     }
 
     public void SetCinemachineBlendStyle(CinemachineBlendDefinition.Style style) // 改变切换动画类型

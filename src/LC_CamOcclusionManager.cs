@@ -69,7 +69,7 @@ public class LC_CamOcclusionManager : Singleton<LC_CamOcclusionManager>
     public void InitGame()
     {
         rCameraIns = LC_WorldManager.Instance.m_kMainCamera;
-        rCameraTargetTransform = LC_WorldManager.Instance.GetRoleTransform();
+        rCameraTargetTransform = LC_WorldManager.Instance.GetPlayerInFocus();
         isWorking = true;
     }
 
@@ -134,7 +134,7 @@ public class LC_CamOcclusionManager : Singleton<LC_CamOcclusionManager>
 
         for (int i = 0; i < iBufferSize; i++)
         {
-            CP_ColliderBase collider = CP_ColliderBase.GetColliderEx(vBuffer[i]);
+            CP_ColliderBase collider = CP_ColliderBase.GetColliderScript(vBuffer[i]);
 
             if(collider == null)
                 continue;

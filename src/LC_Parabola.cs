@@ -171,7 +171,8 @@ public class LC_Parabola : MonoBehaviour
         float rayPrevDist = 0;
 
         int rayCountMax = sampleMaxCount;
-        var velocity = startDirection * startVelocity;
+        // Normalised as UpdateLine does, so the arc that is ray cast is the one that is drawn.
+        var velocity = startDirection.normalized * startVelocity;
 
         var horizontalVelocity = new Vector3(velocity.x, 0, velocity.z);
         float verticalVelocity = velocity.y;

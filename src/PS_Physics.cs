@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Profiling;
 using Game.Collider;
 
 
@@ -52,7 +51,7 @@ public class PS_Physics
         int tIndex = 0;
         while (tCount > 0)
         {
-            var tCollider = CP_ColliderBase.Obf_kHA(s_Hits[tIndex].collider);
+            var tCollider = CP_ColliderBase.GetColliderScript(s_Hits[tIndex].collider);
             // A hit with no game collider is accepted only when collidersOnly is false; its uuid
             // stays 0.
             if (!tCollider && !collidersOnly)

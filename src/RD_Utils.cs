@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// Render helpers shared by the visible entities.
@@ -14,4 +15,36 @@ public static class RD_Utils
     /// Whether the PC variants of the resources are read.
     /// </summary>
     public static bool UsePCResourceInEditor;
+
+    static readonly Dictionary<long, UnitInfo> s_kUnitInfos = new Dictionary<long, UnitInfo>();
+
+    /// <summary>
+    /// A unit's transform and touch settings by its id, kept while its collider root lives; an
+    /// unknown id gives an empty info (no transform).
+    /// </summary>
+    public static UnitInfo GetUnitInfo(long uuid)
+    {
+        s_kUnitInfos.TryGetValue(uuid, out UnitInfo kInfo);
+        return kInfo;
+    }
+
+    public static void UpdateUnitInfo(long uuid, Transform kTransform, bool bTouchEnable, bool bHitEffect)
+    {
+        s_kUnitInfos[uuid] = new UnitInfo { kTransform = kTransform, bTouchEnable = bTouchEnable, bHitEffect = bHitEffect };
+    }
+
+    public static void RemoveUnitInfo(long uuid)
+    {
+        s_kUnitInfos.Remove(uuid);
+    }
+}
+
+/// <summary>
+/// What RD_Utils keeps of a unit: its transform, and whether it can be touched and shows hit effects.
+/// </summary>
+public struct UnitInfo
+{
+    public Transform kTransform;
+    public bool bTouchEnable;
+    public bool bHitEffect;
 }

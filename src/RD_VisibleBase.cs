@@ -6,6 +6,12 @@ using UnityEngine;
 /// </summary>
 public class RD_VisibleBase : MonoBehaviour
 {
+    /// <summary>
+    /// Part of the name of a model's seat object; a collider under a seat belongs to the unit two
+    /// levels above the seat.
+    /// </summary>
+    public const string DSeat = "Seat";
+
     protected Color m_kSelfColor = Color.white;
 
     public Color GetSelfColor()

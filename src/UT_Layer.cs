@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public static class UT_Layer
 {
-    public static readonly int ID_GROUND = LayerMask.NameToLayer("Ground");
-    public static readonly int MASK_GROUND = LayerMask.GetMask("Ground");
+    public static int ID_GROUND => LayerMask.NameToLayer("Ground");
+    public static int MASK_GROUND => LayerMask.GetMask("Ground");
+    public static int MASK_SCENEOBJECT => LayerMask.GetMask("SceneObject");
+    public static int MASK_MONSTER => LayerMask.GetMask("Monster");
+    public static int MASK_NPC => LayerMask.GetMask("NPC");
 }

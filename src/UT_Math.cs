@@ -14,4 +14,13 @@ public static class UT_Math
             return (int)number;
         return 0;
     }
+
+    /// <summary>
+    /// Frame-rate independent damping: the part of value covered in deltaTime when only the share
+    /// remain of it is left after 1 / speed seconds; Damp(1, 2, 1 / 30, 0.001) is about 0.37.
+    /// </summary>
+    public static float Damp(float value, float speed, float deltaTime, float remain)
+    {
+        return value * (1f - (float)System.Math.Pow(remain, speed * deltaTime));
+    }
 }

@@ -3,5 +3,6 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
+        public float speed { get; set; } = 1f;
     }
 }

@@ -8,6 +8,14 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
+        internal override Vector3 NearestPoint(Vector3 p)
+        {
+            Vector3 l = transform.InverseTransformPoint(p), half = size * 0.5f;
+            for (int i = 0; i < 3; i++)
+                l[i] = Mathf.Clamp(l[i], center[i] - Math.Abs(half[i]), center[i] + Math.Abs(half[i]));
+            return transform.TransformPoint(l);
+        }
+
         internal override bool IntersectRay(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
         {
             // Slab test in the box's local space; the map is affine, so the local ray parameter is the world distance.

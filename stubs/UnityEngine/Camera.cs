@@ -12,6 +12,23 @@ namespace UnityEngine
         public float aspect => (float)pixelWidth / pixelHeight;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
+        public int cullingMask { get; set; } = -1;
+        public bool useOcclusionCulling { get; set; } = true;
+
+        // The first enabled camera tagged "MainCamera".
+        public static Camera main
+        {
+            get
+            {
+                foreach (Camera c in FindObjectsOfType<Camera>())
+                    if (c.isActiveAndEnabled && c.CompareTag("MainCamera"))
+                        return c;
+                return null;
+            }
+        }
+
+        public static float VerticalToHorizontalFieldOfView(float verticalFieldOfView, float aspectRatio) =>
+            2f * (float)System.Math.Atan(Mathf.Tan(verticalFieldOfView * 0.5f * Mathf.Deg2Rad) * aspectRatio) * Mathf.Rad2Deg;
 
         // World to camera space, which looks down -z as in OpenGL (Unity's convention).
         public Matrix4x4 worldToCameraMatrix
@@ -76,6 +93,16 @@ namespace UnityEngine
             var local = new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z);
             return transform.position + transform.rotation * local;
         }
+
+        // From the camera (or, orthographic, from the near plane) through the viewport point.
+        public Ray ViewportPointToRay(Vector3 position)
+        {
+            Vector3 far = ViewportToWorldPoint(new Vector3(position.x, position.y, 1f));
+            Vector3 origin = orthographic ? ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane)) : transform.position;
+            return new Ray(origin, orthographic ? transform.forward : far - origin);
+        }
+
+        public Ray ScreenPointToRay(Vector3 position) => ViewportPointToRay(new Vector3(position.x / pixelWidth, position.y / pixelHeight, 0f));
 
         public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
     }

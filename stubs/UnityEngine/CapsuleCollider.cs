@@ -11,16 +11,29 @@ namespace UnityEngine
         // The axis: 0 = X, 1 = Y, 2 = Z.
         public int direction { get; set; } = 1;
 
-        internal override bool IntersectRay(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        // The world segment between the end centres (from p0 along axis, 2 * half long) and the radius:
+        // the radius scales with the larger cross axis, the height with the capsule's own axis.
+        void Segment(out Vector3 p0, out Vector3 axis, out float half, out float r)
         {
-            // The radius scales with the larger cross axis, the height with the capsule's own axis.
             Vector3 s = transform.lossyScale;
-            float r = radius * Math.Max(Math.Abs(s[(direction + 1) % 3]), Math.Abs(s[(direction + 2) % 3]));
-            float half = Math.Max(0f, height * Math.Abs(s[direction]) * 0.5f - r);
-            Vector3 axis = Vector3.zero;
+            r = radius * Math.Max(Math.Abs(s[(direction + 1) % 3]), Math.Abs(s[(direction + 2) % 3]));
+            half = Math.Max(0f, height * Math.Abs(s[direction]) * 0.5f - r);
+            axis = Vector3.zero;
             axis[direction] = 1f;
             axis = transform.rotation * axis;
-            Vector3 c = transform.TransformPoint(center), p0 = c - axis * half;
+            p0 = transform.TransformPoint(center) - axis * half;
+        }
+
+        internal override Vector3 NearestPoint(Vector3 p)
+        {
+            Segment(out Vector3 p0, out Vector3 axis, out float half, out float r);
+            Vector3 q = p0 + axis * Math.Max(0f, Math.Min(2f * half, Vector3.Dot(p - p0, axis))), d = p - q;
+            return d.sqrMagnitude <= r * r ? p : q + d.normalized * r;
+        }
+
+        internal override bool IntersectRay(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        {
+            Segment(out Vector3 p0, out Vector3 axis, out float half, out float r);
             distance = float.PositiveInfinity;
             normal = Vector3.zero;
 

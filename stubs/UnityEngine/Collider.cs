@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Collider: the base of the shapes that Physics ray casts test (nothing is simulated).
+// Stand-in for UnityEngine.Collider: the base of the shapes that Physics ray casts and overlaps test (nothing is simulated).
 namespace UnityEngine
 {
     public abstract class Collider : Component
@@ -7,5 +7,24 @@ namespace UnityEngine
 
         // Distance along a unit-length ray to where it enters the shape; false on a miss or when the ray starts inside.
         internal abstract bool IntersectRay(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal);
+
+        // The point of the shape nearest to p (p itself when inside).
+        internal abstract Vector3 NearestPoint(Vector3 p);
+
+        // Whether the shape touches the box: projecting back and forth between two convex shapes
+        // closes in on a shared point when they meet.
+        internal bool OverlapsBox(Vector3 center, Vector3 halfExtents, Quaternion orientation)
+        {
+            Quaternion inverse = Quaternion.Inverse(orientation);
+            Vector3 x = center;
+            for (int i = 0; i < 64; i++)
+            {
+                Vector3 y = NearestPoint(x), l = inverse * (y - center);
+                x = center + orientation * new Vector3(Mathf.Clamp(l.x, -halfExtents.x, halfExtents.x), Mathf.Clamp(l.y, -halfExtents.y, halfExtents.y), Mathf.Clamp(l.z, -halfExtents.z, halfExtents.z));
+                if ((x - y).sqrMagnitude < 1e-8f)
+                    return true;
+            }
+            return false;
+        }
     }
 }

@@ -151,6 +151,10 @@ namespace UnityEngine
             return default;
         }
 
+        // The active objects with the tag, in creation order.
+        public static GameObject[] FindGameObjectsWithTag(string tag) =>
+            EngineLoop.Objects.FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
+
         // An active object by name, or by a path of names ("Root/Child") from a root object.
         public static GameObject Find(string name)
         {

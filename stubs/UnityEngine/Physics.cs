@@ -1,12 +1,20 @@
-// Stand-in for UnityEngine.Physics: ray casts against the box, sphere and capsule colliders of active objects (nothing is simulated).
+// Stand-in for UnityEngine.Physics: ray casts and box overlaps against the box, sphere and capsule
+// colliders of active objects (nothing is simulated; the simulation mode is only kept).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+
+    public enum SimulationMode { FixedUpdate, Update, Script }
+
     public static class Physics
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+
+        public static SimulationMode simulationMode { get; set; } = SimulationMode.FixedUpdate;
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
 
@@ -14,14 +22,53 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
-            foreach (Collider c in Object.FindObjectsOfType<Collider>())
-            {
-                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
-                    continue;
-                if (c.IntersectRay(ray.origin, ray.direction, out float t, out Vector3 n) && t <= maxDistance && (hitInfo.m_Collider == null || t < hitInfo.distance))
-                    hitInfo = new RaycastHit { m_Collider = c, point = ray.origin + ray.direction * t, normal = n, distance = t };
-            }
+            foreach (RaycastHit hit in Hits(ray, maxDistance, layerMask))
+                if (hitInfo.m_Collider == null || hit.distance < hitInfo.distance)
+                    hitInfo = hit;
             return hitInfo.m_Collider != null;
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) =>
+            Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
+
+        // The nearest hit on the segment from start to end.
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) =>
+            Raycast(new Ray(start, end - start), out hitInfo, (end - start).magnitude, layerMask);
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) =>
+            Hits(new Ray(origin, direction), maxDistance, DefaultRaycastLayers).ToArray();
+
+        // Hits in the order the colliders were made, as many as the buffer holds.
+        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance, int layerMask)
+        {
+            List<RaycastHit> hits = Hits(ray, maxDistance, layerMask);
+            int n = Math.Min(hits.Count, results.Length);
+            hits.CopyTo(0, results, 0, n);
+            return n;
+        }
+
+        public static int RaycastNonAlloc(Vector3 origin, Vector3 direction, RaycastHit[] results, float maxDistance, int layerMask) =>
+            RaycastNonAlloc(new Ray(origin, direction), results, maxDistance, layerMask);
+
+        // Colliders in layerMask that touch the box, as many as the buffer holds (no collider here is a trigger).
+        public static int OverlapBoxNonAlloc(Vector3 center, Vector3 halfExtents, Collider[] results, Quaternion orientation, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            int n = 0;
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+                if (n < results.Length && Accepts(c, layerMask) && c.OverlapsBox(center, halfExtents, orientation))
+                    results[n++] = c;
+            return n;
+        }
+
+        static bool Accepts(Collider c, int layerMask) => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0;
+
+        static List<RaycastHit> Hits(Ray ray, float maxDistance, int layerMask)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+                if (Accepts(c, layerMask) && c.IntersectRay(ray.origin, ray.direction, out float t, out Vector3 n) && t <= maxDistance)
+                    hits.Add(new RaycastHit { m_Collider = c, point = ray.origin + ray.direction * t, normal = n, distance = t });
+            return hits;
         }
 
         // A unit-length ray against a sphere; false on a miss or when the ray starts inside.

@@ -31,10 +31,14 @@ namespace Game.Camera
         public static readonly int CharatcerBind = 21;  // 绑定点专有层级
         public static readonly int FormationFollow = 22;  // 阵法pass特效跟随专有层级
         public static readonly int BossHeadIcon = 23;  // BOss头像
+        public static readonly int IgnoreAll = 31;      // 所有相机都不曝光的层
 
 
         // 渲染到RenderTex的层
         public static readonly LayerMask RenderTexLayerMask = -1;
+
+        // 什么都不曝光
+        public static readonly LayerMask HideAll = 0;
 
     }
 }

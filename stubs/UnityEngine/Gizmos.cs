@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.Gizmos: the editor's scene-view drawing (nothing is drawn).
+namespace UnityEngine
+{
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+    }
+}
