@@ -82,14 +82,19 @@ public class UT_PrefabPoolManager : SingletonMonoBehaviour<UT_PrefabPoolManager>
     }
 
     /// <summary>
-    /// Gives the object back to the pool. An id the pool does not hold, or one already given back, is ignored; a failed
-    /// load (no object) is unloaded rather than kept.
+    /// Gives the object back to the pool, or with bDestroy unloads it. An id the pool does not hold, or one already given
+    /// back, is ignored; a failed load (no object) is unloaded rather than kept.
     /// </summary>
-    public void DeallocByID(int poolType, long id)
+    public void DeallocByID(int poolType, long id, bool bDestroy = false)
     {
         if (!m_kAllGameObjects.TryGetValue(id, out var item))
             return;
         item.m_kCallback = null;
+        if (bDestroy && item.m_eState != PoolState.Loading)
+        {
+            Drop(id);
+            return;
+        }
         if (item.m_eState == PoolState.Loading)
             item.m_eState = PoolState.LoadingReleased;
         else if (item.m_eState == PoolState.Waiting || item.m_eState == PoolState.InUse)
@@ -146,4 +151,12 @@ public class UT_PrefabPoolManager : SingletonMonoBehaviour<UT_PrefabPoolManager>
             Call(id, item);
         }
     }
+}
+
+/// <summary>
+/// The prefab pools by type, as DeallocByID takes them.
+/// </summary>
+public static class SD_PoolObjectType
+{
+    public const int ANIM_VIRTUAL_CAMERA = 5;
 }
