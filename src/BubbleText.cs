@@ -7,9 +7,9 @@ using UnityEngine;
 /// </summary>
 public sealed class
     MapTextMesh
-    : Obf_JA
+    : MapHudMeshBase
 {
-    private Obf_iA m_textMesh; //字体类型
+    private MapTextFontCache m_textMesh; //字体类型
 
     private MDoublyList<MTextData> m_textList;
 
@@ -65,7 +65,7 @@ public sealed class
         return m_material;
     }
     
-    public void Init(Obf_iA textMesh, Material material, MTextConfigData config, int index)
+    public void Init(MapTextFontCache textMesh, Material material, MTextConfigData config, int index)
     {
         m_textMesh = textMesh;
         m_material = material;
@@ -74,7 +74,7 @@ public sealed class
         if (m_textConfig == null) 
             MSingleton<MDebug>.singleton.AddErrorLogF("miniMapTextMesh load failed");
 
-        textMesh.Obf_tG(material, config);
+        textMesh.Init(material, config);
 
         // Init subscribes to the global font event; Release must be called to unsubscribe, or the
         // static event keeps this instance alive.
@@ -92,7 +92,7 @@ public sealed class
 
         if (m_textMesh != null)
         {
-            m_textMesh.Obf_UG();
+            m_textMesh.Release();
             m_textMesh = null;
         }
 
@@ -151,7 +151,7 @@ public sealed class
                 // 先填充网格数据
                 if (m_textMesh != null)
                 {
-                    if (m_textMesh.Obf_nE != null) // 有SDF字体
+                    if (m_textMesh._kFonts != null) // 有SDF字体
                     {
                         //更新SDF字符网格坐标
                         FillSdfCharData(data, m_textMesh);
@@ -182,7 +182,7 @@ public sealed class
     /// Lays out one line of glyphs left to right, then shifts it so the line is centred on x = 0.
     /// Char data objects are reused and only appended when the text grows.
     /// </summary>
-    void FillSdfCharData(MTextData data, Obf_iA textMesh)
+    void FillSdfCharData(MTextData data, MapTextFontCache textMesh)
     {
         data.SetContextChangeFalse();
         data.ContextLen = 0;
@@ -197,9 +197,14 @@ public sealed class
         for (var j = 0; j < currentText.Length; j++)
         {
             var pc = j > 0 ? currentText[j-1] : '\0';
-            int fontIndex = textMesh.Obf_VG(currentText[j], out var ch, data.Size, data.Style, pc);
+            int fontIndex = textMesh.GetCharacterInfo(currentText[j], out var ch, data.Size, data.Style, pc);
             if (fontIndex < 0)
                 fontIndex = 0;
+
+            // Spacing goes before every glyph but the first, so an n-character label gets n-1 gaps,
+            // one between each pair of characters.
+            if (data.ContextLen > 0)
+                charAdvance += data.CharDistance;
 
             // ContextLen, not dataList.Count, is the number of valid glyphs; entries beyond it are
             // kept for reuse.
@@ -222,11 +227,6 @@ public sealed class
             else
                 charAdvance += (int)ch.advance;
             
-            // Spacing is added from the second glyph on, so an n-character label gets n-1 gaps
-            // after the first character.
-            if (data.ContextLen > 0)
-                charAdvance += data.CharDistance;
-            
             data.ContextLen++;
         }
         // Centres the line: with a total advance of 40, every glyph moves by -20, so the line
@@ -248,7 +248,7 @@ public sealed class
     {
         if (m_textMesh != null)
         {
-            foreach (var item in m_textMesh.Obf_nE)
+            foreach (var item in m_textMesh._kFonts)
             {
                 if (item.Equals(newFont))
                 {
@@ -406,7 +406,7 @@ public sealed class
         if (!data.ContextIsChange) return;
         if (m_textMesh != null)
         {
-            if (m_textMesh.Obf_nE != null)
+            if (m_textMesh._kFonts != null)
             {
                 FillSdfCharData(data, m_textMesh);
             }
@@ -439,7 +439,7 @@ public sealed class
         var outlineLevel = data.OutlineLevel;
         var textScale = data.Scale;
         // With a width of 200, labels are clamped to the range -100 to 100 around the map centre.
-        var realWidth = MapConfig.Obf_l / 2;
+        var realWidth = MapConfig.PathfindWidth / 2;
         var charfirstStart = charData[0];
         Vector4 offsetedVertex;
         float min_x = realWidth;
@@ -501,7 +501,7 @@ public sealed class
         var charCount = data.ContextLength;
         if (charCount < 1)
             return outValue;
-        var realHeight = MapConfig.Obf_L / 2;
+        var realHeight = MapConfig.PathfindHeight / 2;
         var charFirst = charData[0];
         if (position.y + charFirst.vertex.y < -realHeight)
             return (-realHeight - (position.y + charFirst.vertex.y)) + 0.001f;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 
 [LuaWhiteList]
@@ -95,7 +94,7 @@ public class CP_UIMiniMapRawMesh : MaskableGraphic
         // Cleared first, so any early return below leaves an empty mesh rather than stale
         // geometry.
         kVh.Clear();
-        MapView mapView = MSingleton<MapObjMgr>.singleton.GetMap(rMapId);
+        MapView mapView = MSingleton<MapObjMgr>.singleton.Obf_Ph(rMapId);
         if (m_kMiniMapMeshType == MiniMapMeshType.None || _mapTexView == null || mapView == null) return;
 
         MMeshVertexData meshVertexData = _mapTexView.GetMMeshVertices();
@@ -152,26 +151,26 @@ public class CP_UIMiniMapRawMesh : MaskableGraphic
                 break;
 
             case MiniMapMeshType.MiniMapPicture:
-                mapTexView = MSingleton<MapObjMgr>.singleton.GetMap(rMapId)?.mapTexes?.pictureTex;
+                mapTexView = MSingleton<MapObjMgr>.singleton.Obf_Ph(rMapId)?.mapTexes?.pictureTex;
                 break;
 
             case MiniMapMeshType.MiniMapSprite:
-                mapTexView = MSingleton<MapObjMgr>.singleton.GetMap(rMapId)?.mapTexes?.spriteTex;
+                mapTexView = MSingleton<MapObjMgr>.singleton.Obf_Ph(rMapId)?.mapTexes?.spriteTex;
                 break;
 
             case MiniMapMeshType.BigMapDecorate:
-                mapTexView = MSingleton<MapObjMgr>.singleton.GetMap(rMapId)?.mapTexes?.decorationTex;
+                mapTexView = MSingleton<MapObjMgr>.singleton.Obf_Ph(rMapId)?.mapTexes?.decorationTex;
                 break;
 
             case MiniMapMeshType.BigMapPicture:
-                mapTexView = MSingleton<MapObjMgr>.singleton.GetMap(rMapId)?.mapTexes?.pictureTex;
+                mapTexView = MSingleton<MapObjMgr>.singleton.Obf_Ph(rMapId)?.mapTexes?.pictureTex;
                 break;
 
             case MiniMapMeshType.BigMapSprite:
-                mapTexView = MSingleton<MapObjMgr>.singleton.GetMap(rMapId)?.mapTexes?.spriteTex;
+                mapTexView = MSingleton<MapObjMgr>.singleton.Obf_Ph(rMapId)?.mapTexes?.spriteTex;
                 break;
             case MiniMapMeshType.BigMapText:
-                mapTexView = MSingleton<MapObjMgr>.singleton.GetMap(rMapId)?.mapTexes?.textTex;
+                mapTexView = MSingleton<MapObjMgr>.singleton.Obf_Ph(rMapId)?.mapTexes?.textTex;
                 break;
             default:
                 mapTexView = null;

@@ -299,9 +299,9 @@ public class MM_MiniMapInfo : MonoBehaviour
     /// </summary>
     private float ParseFloat(string content, string key)
     {
-        // The class [\d.-]+ accepts strings like "1-2" that float.Parse rejects, which throws and
-        // drops the whole camera item.
-        string pattern = key + @"\s*=\s*([\d.-]+)";
+        // The class [\d.eE+-]+ takes exponents as Lua writes them (1e-05); it also accepts strings
+        // like "1-2" that float.Parse rejects, which throws and drops the whole camera item.
+        string pattern = key + @"\s*=\s*([\d.eE+-]+)";
         Match match = Regex.Match(content, pattern);
         return match.Success ? float.Parse(match.Groups[1].Value) : 0f;
     }
@@ -313,7 +313,7 @@ public class MM_MiniMapInfo : MonoBehaviour
     {
         // The components must appear in x, y, z order with commas directly after each value, or
         // the default is returned.
-        string pattern = key + @"\s*=\s*\{\s*x\s*=\s*([\d.-]+),\s*y\s*=\s*([\d.-]+),\s*z\s*=\s*([\d.-]+)\s*\}";
+        string pattern = key + @"\s*=\s*\{\s*x\s*=\s*([\d.eE+-]+),\s*y\s*=\s*([\d.eE+-]+),\s*z\s*=\s*([\d.eE+-]+)\s*\}";
         Match match = Regex.Match(content, pattern);
         if (match.Success)
         {
@@ -331,7 +331,7 @@ public class MM_MiniMapInfo : MonoBehaviour
     /// </summary>
     private Quaternion ParseQuaternion(string content, string key)
     {
-        string pattern = key + @"\s*=\s*\{\s*x\s*=\s*([\d.-]+),\s*y\s*=\s*([\d.-]+),\s*z\s*=\s*([\d.-]+),\s*w\s*=\s*([\d.-]+)\s*\}";
+        string pattern = key + @"\s*=\s*\{\s*x\s*=\s*([\d.eE+-]+),\s*y\s*=\s*([\d.eE+-]+),\s*z\s*=\s*([\d.eE+-]+),\s*w\s*=\s*([\d.eE+-]+)\s*\}";
         Match match = Regex.Match(content, pattern);
         if (match.Success)
         {
@@ -359,7 +359,7 @@ public class MM_MiniMapInfo : MonoBehaviour
             float[] values = new float[16];
             
             // 解析每个矩阵元素 [0] = 2.5, [1] = 0.0 等
-            MatchCollection elementMatches = Regex.Matches(matrixContent, @"\[\s*(\d+)\s*\]\s*=\s*(-?\d+\.?\d*)");
+            MatchCollection elementMatches = Regex.Matches(matrixContent, @"\[\s*(\d+)\s*\]\s*=\s*(-?\d+\.?\d*(?:[eE][-+]?\d+)?)");
             if (elementMatches.Count > 0)
             {
                 foreach (Match elementMatch in elementMatches)
@@ -465,7 +465,7 @@ public class MM_MiniMapInfo : MonoBehaviour
             // A fresh entry receives each source item's values, so this list never shares entries
             // with pkFrom.
             MiniMapCameraData newData = new MiniMapCameraData();
-            newData.CopyData(pkFrom.m_kCameraDataArray[i]);
+            newData.CopyFrom(pkFrom.m_kCameraDataArray[i]);
             m_kCameraDataArray.Add(newData);
         }
     }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine;
-using XLua;
 
 /// <summary>
 /// 地图对象管理器
@@ -80,7 +79,7 @@ public class MapObjMgr : MSingleton<MapObjMgr>
     /// <summary>
     /// 当指定迷你地图数据到当前，把相关的AOI页面INIT下
     /// </summary>
-    public bool XLua.Hotfix;
+    public bool IsMapEnabled;
 
     /// <summary>
     /// 保存地图添加对象角色的父类，主要是为了分层，玩家坐标，玩家移动时自己对应的父类
@@ -107,7 +106,7 @@ public class MapObjMgr : MSingleton<MapObjMgr>
         borderMaterial = initBorderMaterial;
         // Marks that map data exists, so a view created after this call is refreshed at once in
         // Obf_ph instead of waiting for the next Obf_Mh.
-        XLua.Hotfix = true;
+        IsMapEnabled = true;
         // Every view already open is refreshed with the new settings and materials; views made
         // afterwards rely on the flag above.
         foreach (KeyValuePair<ulong, MapView> pair in mapViews)
@@ -144,12 +143,12 @@ public class MapObjMgr : MSingleton<MapObjMgr>
     [LuaExportWhiteList]
     public MapObjectPool Obf_oh(ulong mapId)
     {
-        // Creates the pool lazily and calls Obf_WG once when it is created, so repeat calls for
+        // Creates the pool lazily and calls Init once when it is created, so repeat calls for
         // the same map id return the same pool.
         if (!objectPools.TryGetValue(mapId, out MapObjectPool value))
         {
             value = new MapObjectPool();
-            value.Obf_WG();
+            value.Init();
             objectPools.Add(mapId, value);
         }
 
@@ -161,9 +160,9 @@ public class MapObjMgr : MSingleton<MapObjMgr>
     {
         if (objectPools.TryGetValue(mapId, out MapObjectPool pool))
         {
-            // Obf_xG runs before the entry is removed, while the pool can still be reached by its
+            // Reset runs before the entry is removed, while the pool can still be reached by its
             // map id; an unknown id does nothing.
-            pool.Obf_xG();
+            pool.Reset();
             objectPools.Remove(mapId);
         }
     }
@@ -181,7 +180,7 @@ public class MapObjMgr : MSingleton<MapObjMgr>
             value = new MapView(mapId.ToString());
             // Views created before any map data is set skip this refresh; they get it later when
             // Obf_Mh loops over every stored view.
-            if (XLua.Hotfix)
+            if (IsMapEnabled)
             {
                 value.Obf_th();
             }
@@ -228,10 +227,10 @@ public class MapObjMgr : MSingleton<MapObjMgr>
     [LuaExportWhiteList]
     public void Obf_Qh()
     {
-        // Pools stay in the dictionary after Obf_Ah runs; only Obf_Oh removes them.
+        // Pools stay in the dictionary after Clear runs; only Obf_Oh removes them.
         foreach (KeyValuePair<ulong, MapObjectPool> pair in objectPools)
         {
-            pair.Value.Obf_Ah();
+            pair.Value.Clear();
         }
     }
 }

@@ -155,7 +155,7 @@ public class MapTextFontCache
 
         // The load finishes in a callback, so _kFonts stays null until it arrives, and
         // GetCharacterInfo returns -1 until then.
-        UT_ResourceLoadManager.singleton.LoadAsset("sdf font.asset", 7, CallBack);
+        UT_ResourceLoadManager.Instance.BaseLoadUObject("sdf font.asset", 7, CallBack);
 
         void CallBack(UnityEngine.Object asset)
         {
@@ -449,9 +449,9 @@ public class MapObjectPool
         kData.Reset();
         kData.type = type;
         kData.position.Set(fX, fZ);
-        // The default picture name is looked up by type, so every type that is added needs an
-        // entry in defaultPicNames.
-        kData.picName = sPrefabName ?? MapObjMgr.defaultPicNames[type];
+        // The default picture name is looked up by type; a type without one (the Siege types) gets
+        // no picture until SetPicName gives it one.
+        kData.picName = sPrefabName ?? (MapObjMgr.Obf_wE.TryGetValue(type, out string sDefaultPic) ? sDefaultPic : null);
         _idToType.Add(iId, type);
         // Stored in the dictionary for iType, which must match what GetData derives from
         // _idToType.
@@ -478,7 +478,7 @@ public class MapObjectPool
         kData.Reset();
         kData.type = type;
         kData.followTransform = pTransform;
-        kData.picName = sPrefabName ?? MapObjMgr.defaultPicNames[type];
+        kData.picName = sPrefabName ?? (MapObjMgr.Obf_wE.TryGetValue(type, out string sDefaultPic) ? sDefaultPic : null);
         _idToType.Add(iId, type);
         _typeDictionaries[iType].Add(iId, kData);
         return iId;

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Owns four layers (background, decoration area, sprite and text), each built by its own Init
 /// call. A layer that was never built stays null, and every draw or update call skips it.
 /// </summary>
-public class MapView
+public class Obf_jA
 {
     private Map_KHD_Mesh mBgMesh;
     private Map_KHD_Mesh mSpriteMesh;
@@ -33,7 +33,7 @@ public class MapView
     }
 
     private string mMeshName = "";
-    public MapView(string kName)
+    public Obf_jA(string kName)
     {
         mMeshName = kName;
     }
@@ -56,7 +56,7 @@ public class MapView
 
         // A fresh material per layer, so the texture and flip set on it do not leak into the
         // shared base material or into other layers.
-        Material mat = new Material(MSingleton<MapObjMgr>.singleton.BgMaterial);
+        Material mat = new Material(MSingleton<MapObjMgr>.singleton.Obf_A);
 
         mDecorateMesh = new Map_KHD_Mesh(mMeshName + "_DecorateMesh");
 
@@ -71,7 +71,7 @@ public class MapView
             return;
         }
 
-        Material mat = new Material(MSingleton<MapObjMgr>.singleton.BgMaterial);
+        Material mat = new Material(MSingleton<MapObjMgr>.singleton.Obf_A);
 
         mBgMesh = new Map_KHD_Mesh(mMeshName + "_BgMesh");
 
@@ -86,7 +86,7 @@ public class MapView
             return;
         }
 
-        Material mat = new Material(MSingleton<MapObjMgr>.singleton.SpriteMaterial);
+        Material mat = new Material(MSingleton<MapObjMgr>.singleton.Obf_a);
 
         mSpriteMesh = new Map_KHD_Mesh(mMeshName + "_SpriteMesh");
 
@@ -100,7 +100,7 @@ public class MapView
             return;
         }
 
-        MapConfigData configData = MSingleton<MapObjMgr>.singleton.ConfigData;
+        MapConfigData configData = MSingleton<MapObjMgr>.singleton.Obf_b;
 
         MNameToFontList nameToFontList = configData.GetConfigData("NameToFontList") as MNameToFontList;
 
@@ -110,7 +110,7 @@ public class MapView
         // null and are not checked.
         Material mat = new Material(nameToFontList.GetData(EFontName.MapName).font.FontMaterial);
 
-        Item2Test hUDMapMesh = new Item2Test();
+        MapTextFontCache hUDMapMesh = new MapTextFontCache();
 
         mTextMesh = new Map_KHD_Txt(mMeshName + "_TxtMesh");
         // The value 2 is passed to the text mesh unchanged; its meaning is defined inside

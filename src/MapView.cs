@@ -1,24 +1,14 @@
 using System;
 using System.Collections.Generic;
-using AK.Wwise;
 using HappyEngine.Base;
-using Phonest.Common.Lua;
-using Protocol;
-using Unity.Mathematics;
-using UnityEngine.Experimental.Rendering;
 
 using Vector3 = UnityEngine.Vector3;
 using Vector2 = UnityEngine.Vector2;
 using UnityEngine;
-using MEvent = HappyEvent.MEvent;
-using MEventListener = HappyEvent.MEventListener;
 using System.Text;
-using Happyengine.QualitySystem;
-using Fenlevo.PrefabPool;
-using UnityEngine.SceneManagement;
 
 [LuaWhiteListAttribute]
-public class MapView
+public partial class MapView
 {
     private Obf_jA m_Renderer;
     private MapObjectPool m_ObjPool;
@@ -58,11 +48,11 @@ public class MapView
     public void Obf_th()
     {
         m_Renderer = new Obf_jA(m_Name);
-        m_Renderer.Obf_yi(m_Config);
-        m_Renderer.Obf_Yi();
-        m_Renderer.Obf_zi();
-        m_Renderer.Obf_aI();
-        m_Renderer.Obf_Zi();
+        m_Renderer.SetConfig(m_Config);
+        m_Renderer.InitAreaMesh();
+        m_Renderer.InitBgMesh();
+        m_Renderer.InitTxtMesh();
+        m_Renderer.InitSpriteMesh();
 
         MTextConfigData t_TextCfg = MSingleton<MapObjMgr>.singleton.Obf_b.GetConfigData("MapTxt") as MTextConfigData;
         m_TextUIOffset = new Vector2(t_TextCfg.TextUIOffset.x, t_TextCfg.TextUIOffset.y);
@@ -109,10 +99,10 @@ public class MapView
     {
         // The half extents are view pixels divided by zoom, so the result is in map units. With a
         // width of 400 and zoom 2 the half width is 100.
-        float t_halfViewWidth = m_Config.Obf_b / 2f / m_Config.Obf_D;
-        float t_halfViewHeight = m_Config.Obf_B / 2f / m_Config.Obf_D;
-        float t_minX = m_Config.Obf_f;
-        float t_minY = m_Config.Obf_F;
+        float t_halfViewWidth = m_Config.MapWidth / 2f / m_Config.ZoomSpeed;
+        float t_halfViewHeight = m_Config.MapHeight / 2f / m_Config.ZoomSpeed;
+        float t_minX = m_Config.OffsetX;
+        float t_minY = m_Config.OffsetY;
         return (Mathf.Abs(kPos.x - t_minX) <= t_halfViewWidth) && (Mathf.Abs(kPos.y - t_minY) <= t_halfViewHeight);
     }
 
@@ -121,16 +111,16 @@ public class MapView
     /// </summary>
     public Vector2 Obf_wh(Vector2 kPos)
     {
-        Vector2 t_result = kPos - new Vector2(m_Config.Obf_f, m_Config.Obf_F);
-        t_result *= m_Config.Obf_D;
-        t_result.x += m_Config.Obf_b / 2f;
-        t_result.y += m_Config.Obf_B / 2f;
+        Vector2 t_result = kPos - new Vector2(m_Config.OffsetX, m_Config.OffsetY);
+        t_result *= m_Config.ZoomSpeed;
+        t_result.x += m_Config.MapWidth / 2f;
+        t_result.y += m_Config.MapHeight / 2f;
         return t_result;
     }
 
     private bool IsObjVisible(MapObjType kType, UInt64 kId)
     {
-        if (m_FilterMode == MapFilterMode.BlackList)
+        if (m_FilterMode == MapFilterMode.Blacklist)
         {
             // In blacklist mode a unit is hidden when either its type or its id is listed. In any
             // other mode it is shown when either is listed, so both sets empty means nothing is
@@ -148,7 +138,7 @@ public class MapView
     {
         // If the tracked transform is null the world manager's player is used instead; when both
         // are null the offset is left unchanged, but the axes are still recomputed.
-        Transform t_player = MSingleton<MapObjMgr>.singleton.Obf_B ?? SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_hq();
+        Transform t_player = MSingleton<MapObjMgr>.singleton.Obf_B ?? SingletonMonoBehaviour<LC_WorldManager>.Instance.GetPlayerInFocus();
         if (t_player != null)
         {
             Obf_Xh(t_player.position.x, t_player.position.y, t_player.position.z);
@@ -169,13 +159,13 @@ public class MapView
     // 更新小地图（持续）
     public void Obf_Xh(float kX, float kY, float kZ)
     {
-        Vector2 t_finalSize = new Vector2(m_Config.Obf_l, m_Config.Obf_L) * m_Config.Obf_D;
+        Vector2 t_finalSize = new Vector2(m_Config.PathfindWidth, m_Config.PathfindHeight) * m_Config.ZoomSpeed;
         Vector2 t_pos = Obf_yh(new Vector2(kX, kZ));
         Vector2 t_offset = Obf_Yh(t_pos, t_finalSize);
-        Vector2 t_visualOffset = new Vector2(m_Config.Obf_H, m_Config.Obf_i);
+        Vector2 t_visualOffset = new Vector2(m_Config.FollowOffsetX, m_Config.FollowOffsetY);
         // With follow-X only the X part of the player offset scrolls the map and Y stays fixed;
         // with follow-Z the reverse applies.
-        Vector2 t_relativeScreenOffset = m_Config.Obf_h switch
+        Vector2 t_relativeScreenOffset = m_Config.FollowType switch
         {
             MapFollowType.FollowPlayerX => new Vector2(t_offset.x, 0),
             MapFollowType.FollowPlayerZ => new Vector2(0, t_offset.y),
@@ -183,7 +173,7 @@ public class MapView
         };
         m_MapOffset = t_relativeScreenOffset + t_visualOffset;
 
-        if (m_Config.Obf_A == MapViewType.Default)
+        if (m_Config.ViewType == MapViewType.MiniMap)
         {
             // 1. RawImage贴图本体是整图贴图，地图相机是地图尺寸加视角镜头大小，后续通过Scale控制展示大小
             // 2. 玩家高亮点直接p.loacl放到地图中心，每个区域都在地图上标识出来了，就随着移动
@@ -195,17 +185,17 @@ public class MapView
             // 3.小地图摄像机朝向
             if (m_PlayerDir != null)
             {
-                Transform t_player = MSingleton<MapObjMgr>.singleton.Obf_B ?? SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_hq();
+                Transform t_player = MSingleton<MapObjMgr>.singleton.Obf_B ?? SingletonMonoBehaviour<LC_WorldManager>.Instance.GetPlayerInFocus();
                 // Here t_player is dereferenced without a null check, so this branch depends on a
                 // player existing whenever m_PlayerDir is set.
-                Vector3 t_forward = Quaternion.Inverse(m_Config.Obf_k) * t_player.rotation * Vector3.forward;
+                Vector3 t_forward = Quaternion.Inverse(m_Config.WorldRotation) * t_player.rotation * Vector3.forward;
                 // Atan2 is given (x, y) rather than (y, x), so the angle is measured from the
                 // map's up axis; it is negated because UI Z rotation runs counterclockwise.
                 float t_angle = Mathf.Atan2(t_forward.x, t_forward.y) * Mathf.Rad2Deg;
                 // The arrow takes the axis that does not scroll, so it moves along that axis and
                 // stays in view while the map scrolls along the other. The visual offset is
                 // subtracted so that it cancels the container shift.
-                m_PlayerDir.localPosition = m_Config.Obf_h switch
+                m_PlayerDir.localPosition = m_Config.FollowType switch
                 {
                     MapFollowType.FollowPlayerX => new Vector2(0, t_offset.y),
                     MapFollowType.FollowPlayerZ => new Vector2(t_offset.x, 0),
@@ -214,13 +204,13 @@ public class MapView
                 m_PlayerDir.localEulerAngles = new Vector3(0, 0, -t_angle);
             }
         }
-        else if (m_Config.Obf_A == MapViewType.BigMap)
+        else if (m_Config.ViewType == MapViewType.BigMap)
         {
             // 1. 全图是贴图和相机代销一致，并且玩家放全图中心，根据计算的比例，移动地图中心点显示
-            Vector2 t_bigMapSize = new Vector2(m_Config.Obf_e, m_Config.Obf_E);
+            Vector2 t_bigMapSize = new Vector2(m_Config.IconScale, m_Config.TextScale);
             Vector2 t_bigMapOffset = Obf_Yh(t_pos, t_bigMapSize);
-            float t_xFactor = m_Config.Obf_g * 1;
-            float t_yFactor = m_Config.Obf_G * 1;
+            float t_xFactor = m_Config.UvScaleX * 1;
+            float t_yFactor = m_Config.UvScaleY * 1;
 
             t_bigMapOffset *= new Vector2(t_xFactor, t_yFactor);
 
@@ -232,8 +222,8 @@ public class MapView
             // 3. 小地图摄像机朝向
             if (m_PlayerDir != null)
             {
-                Transform t_player = MSingleton<MapObjMgr>.singleton.Obf_B ?? SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_hq();
-                Vector3 t_forward = Quaternion.Inverse(m_Config.Obf_k) * t_player.rotation * Vector3.forward;
+                Transform t_player = MSingleton<MapObjMgr>.singleton.Obf_B ?? SingletonMonoBehaviour<LC_WorldManager>.Instance.GetPlayerInFocus();
+                Vector3 t_forward = Quaternion.Inverse(m_Config.WorldRotation) * t_player.rotation * Vector3.forward;
                 float t_angle = Mathf.Atan2(t_forward.x, t_forward.y) * Mathf.Rad2Deg;
                 m_PlayerDir.localEulerAngles = new Vector3(0, 0, -t_angle);
             }
@@ -243,18 +233,18 @@ public class MapView
     public Vector2 Obf_yh(Vector2 kPos)
     {
         // 世界坐标转换为地图上0-1的坐标点
-        float t_size = m_Config.Obf_m * 2;
-        float t_finalSize = t_size * m_Config.Obf_M;
+        float t_size = m_Config.PathfindScaleX * 2;
+        float t_finalSize = t_size * m_Config.PathfindScaleY;
 
         // 计算出非旋转地图的坐标
         Vector3 t_newPos = new Vector3();
-        t_newPos.x = kPos.x - m_Config.Obf_J.x;
-        t_newPos.z = kPos.y - m_Config.Obf_J.z;
+        t_newPos.x = kPos.x - m_Config.WorldOrigin.x;
+        t_newPos.z = kPos.y - m_Config.WorldOrigin.z;
         // The offset is rotated back by the inverse camera rotation, so the map axes follow the
         // camera and any flip rather than the world axes; the world Z offset comes out as the Y
         // component.
-        Vector3 t_boxPos = Quaternion.Inverse(m_Config.Obf_k) * t_newPos;
-        // X is divided by the width scaled by Obf_M and Y by the unscaled size, so the two axes of
+        Vector3 t_boxPos = Quaternion.Inverse(m_Config.WorldRotation) * t_newPos;
+        // X is divided by the width scaled by PathfindScaleY and Y by the unscaled size, so the two axes of
         // the 0-1 result can have different extents; adding 0.5 puts the camera position at the
         // center.
         float t_x = t_boxPos.x / t_finalSize + 0.5f;
@@ -276,7 +266,7 @@ public class MapView
     public Vector2 Obf_zh(float kX, float kZ)
     {
         Vector2 t_mapPos = Obf_yh(new Vector2(kX, kZ));
-        return Obf_Yh(t_mapPos, new Vector2(m_Config.Obf_l, m_Config.Obf_L));
+        return Obf_Yh(t_mapPos, new Vector2(m_Config.PathfindWidth, m_Config.PathfindHeight));
     }
 
     private Vector2 ProjectToMap(Vector2 kOrigin, Vector2 kBase, Vector2 kPos)
@@ -290,8 +280,8 @@ public class MapView
     private Vector4 GetMiniMapUVRect()
     {
         // 将像素值转换为归一化值[0, 1]
-        float t_xScale = 1f / (m_Config.Obf_l * m_Config.Obf_D);
-        float t_yScale = 1f / (m_Config.Obf_L * m_Config.Obf_D);
+        float t_xScale = 1f / (m_Config.PathfindWidth * m_Config.ZoomSpeed);
+        float t_yScale = 1f / (m_Config.PathfindHeight * m_Config.ZoomSpeed);
         // The offset is normalized by the zoomed texture size and then shifted so that 0.5 is the
         // center. For example, an offset of 128 on a 1024-wide texture at zoom 1 gives a center of
         // 0.625.
@@ -299,8 +289,8 @@ public class MapView
         float t_centerY = m_MapOffset.y * t_yScale + 0.5f;
 
         // 减去一个偏移值，确保最终的UV值是相对于窗口左下角
-        float t_offsetWidth = m_Config.Obf_b * t_xScale * 0.5f;
-        float t_offsetHeight = m_Config.Obf_B * t_yScale * 0.5f;
+        float t_offsetWidth = m_Config.MapWidth * t_xScale * 0.5f;
+        float t_offsetHeight = m_Config.MapHeight * t_yScale * 0.5f;
         return new Vector4(t_centerX - t_offsetWidth, t_centerY - t_offsetHeight, t_centerX + t_offsetWidth, t_centerY + t_offsetHeight);
     }
 
@@ -308,14 +298,14 @@ public class MapView
     private Vector4 GetBigMapUVRect()
     {
         // 计算全图校正时的 UV
-        var t_xScale = 1f / (m_Config.Obf_e * m_Config.Obf_g);
-        var t_yScale = 1f / (m_Config.Obf_E * m_Config.Obf_G);
+        var t_xScale = 1f / (m_Config.IconScale * m_Config.UvScaleX);
+        var t_yScale = 1f / (m_Config.TextScale * m_Config.UvScaleY);
         // The big map centers on the configured origin, scaled by the texture size times its
         // magnification, and does not follow the player.
-        float t_centerX = 0.5f - m_Config.Obf_f * t_xScale;
-        float t_centerY = 0.5f - m_Config.Obf_F * t_yScale;
-        float t_offsetWidth = m_Config.Obf_b * t_xScale * 0.5f;
-        float t_offsetHeight = m_Config.Obf_B * t_yScale * 0.5f;
+        float t_centerX = 0.5f - m_Config.OffsetX * t_xScale;
+        float t_centerY = 0.5f - m_Config.OffsetY * t_yScale;
+        float t_offsetWidth = m_Config.MapWidth * t_xScale * 0.5f;
+        float t_offsetHeight = m_Config.MapHeight * t_yScale * 0.5f;
         return new Vector4(t_centerX - t_offsetWidth, t_centerY - t_offsetHeight, t_centerX + t_offsetWidth, t_centerY + t_offsetHeight);
     }
 
@@ -332,13 +322,13 @@ public class MapView
         m_UpdatedTexts.Clear();
 
         // 清空绘制
-        m_Renderer.Obf_AI();
+        m_Renderer.InitMeshImpl();
 
         // 绘制地图写法
-        DrawTexture(m_Config.Obf_j, m_Renderer.Obf_cI);
+        DrawTexture(m_Config.BgImage, m_Renderer.DrawToArea);
 
         // 绘制点写法
-        DrawTexture(m_Config.Obf_I, m_Renderer.Obf_BI);
+        DrawTexture(m_Config.PathfindImage, m_Renderer.DrawToBG);
 
         // 绘制单位
         DrawObjects();
@@ -347,7 +337,7 @@ public class MapView
         ReleaseExpiredTexts();
 
         // 绘制结束
-        m_Renderer.Obf_dI();
+        m_Renderer.UpdateMeshImpl();
     }
 
     private void DrawTexture(string kPath, Action<String, Vector4> kDraw)
@@ -358,17 +348,17 @@ public class MapView
         }
 
         Vector4 t_rect = new Vector4(0, 0, 1, 1);
-        if (m_Config.Obf_A == MapViewType.Default)
+        if (m_Config.ViewType == MapViewType.MiniMap)
         {
             t_rect = GetMiniMapUVRect();
         }
-        else if (m_Config.Obf_A == MapViewType.BigMap)
+        else if (m_Config.ViewType == MapViewType.BigMap)
         {
             t_rect = GetBigMapUVRect();
         }
 
         // 设置地图翻转类型
-        m_Renderer.Obf_EI(m_Config.Obf_n);
+        m_Renderer.SetFlip(m_Config.FlipType);
 
         kDraw(kPath, t_rect);
     }
@@ -376,7 +366,7 @@ public class MapView
     private void DrawObjects()
     {
         BigMapFactors t_factors = default;
-        if (m_Config.Obf_A == MapViewType.BigMap)
+        if (m_Config.ViewType == MapViewType.BigMap)
         {
             t_factors = new BigMapFactors(m_Config);
         }
@@ -386,30 +376,30 @@ public class MapView
         for (int i = 0; i < 24; i++)
         {
             var t_objType = (MapObjType)i;
-            var t_infos = Obf_a.Obf_ZG(t_objType);
+            var t_infos = Obf_a.GetDataOfType(t_objType);
             if (t_infos == null)
             {
                 continue;
             }
 
-            foreach (KeyValuePair<UInt64, Obf_hA> t_pair in t_infos)
+            foreach (KeyValuePair<UInt64, MapObjectData> t_pair in t_infos)
             {
-                Obf_hA t_objInfo = t_pair.Value;
+                MapObjectData t_objInfo = t_pair.Value;
                 // A unit that is skipped here also skips ReleaseTextNode, so its label is cleaned
                 // up only by ReleaseExpiredTexts at the end of the frame.
-                if (!t_objInfo.Obf_DE || !IsObjVisible(t_objType, t_pair.Key) || !TryGetObjScreenRect(t_objInfo, in t_factors, out Vector2 t_sScreenPos, out Vector2 t_sSSize))
+                if (!t_objInfo.visible || !IsObjVisible(t_objType, t_pair.Key) || !TryGetObjScreenRect(t_objInfo, in t_factors, out Vector2 t_sScreenPos, out Vector2 t_sSSize))
                 {
                     continue;
                 }
 
                 // 绘制单位图标
-                if (!string.IsNullOrEmpty(t_objInfo.Obf_cE))
+                if (!string.IsNullOrEmpty(t_objInfo.picName))
                 {
-                    m_Renderer.Obf_bI(t_objInfo.Obf_cE, t_sScreenPos, t_sSSize, t_objInfo.Obf_bE, t_objInfo.Obf_EE, t_objInfo.Obf_fE);
+                    m_Renderer.DrawToSprite(t_objInfo.picName, t_sScreenPos, t_sSSize, t_objInfo.rotation, t_objInfo.uvRect, t_objInfo.color);
                 }
 
                 // 文本属性
-                if (m_Config.Obf_A == MapViewType.BigMap && m_Renderer.Obf_b != null && !string.IsNullOrEmpty(t_objInfo.Obf_BE))
+                if (m_Config.ViewType == MapViewType.BigMap && m_Renderer.TxtHudMesh != null && !string.IsNullOrEmpty(t_objInfo.prefabName))
                 {
                     UpdateObjText(t_pair.Key, t_objInfo, in t_factors);
                 }
@@ -421,14 +411,14 @@ public class MapView
         }
     }
 
-    private bool TryGetObjScreenRect(Obf_hA kInfo, in BigMapFactors kFactors, out Vector2 kScreenPos, out Vector2 kSize)
+    private bool TryGetObjScreenRect(MapObjectData kInfo, in BigMapFactors kFactors, out Vector2 kScreenPos, out Vector2 kSize)
     {
         kScreenPos = Vector2.zero;
-        kSize = kInfo.Obf_dE;
+        kSize = kInfo.uiScale;
 
-        if (m_Config.Obf_A == MapViewType.Default)
+        if (m_Config.ViewType == MapViewType.MiniMap)
         {
-            Transform t_player = MSingleton<MapObjMgr>.singleton.Obf_B ?? SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_hq();
+            Transform t_player = MSingleton<MapObjMgr>.singleton.Obf_B ?? SingletonMonoBehaviour<LC_WorldManager>.Instance.GetPlayerInFocus();
             if (t_player == null)
             {
                 return false;
@@ -437,10 +427,10 @@ public class MapView
             // Player and unit are both projected with the cached axes, so their difference is the
             // unit's position relative to the player on the map.
             Vector2 t_sPlayerPos = ProjectToMap(Vector2.zero, m_MapOrigin, new Vector2(t_player.position.x, t_player.position.z));
-            Vector2 t_sScreenPos = ProjectToMap(Vector2.zero, m_MapOrigin, kInfo.Obf_a);
+            Vector2 t_sScreenPos = ProjectToMap(Vector2.zero, m_MapOrigin, kInfo.worldPosition);
 
             // 减去对象和玩家的坐标差
-            switch (m_Config.Obf_h)
+            switch (m_Config.FollowType)
             {
                 // Zeroing one component of the player position keeps the fixed axis anchored to
                 // the map origin, matching the container scroll in Obf_Xh.
@@ -452,19 +442,19 @@ public class MapView
                     break;
             }
 
-            t_sPlayerPos += new Vector2(m_Config.Obf_H, m_Config.Obf_i);
-            t_sPlayerPos *= m_Config.Obf_D;
-            t_sScreenPos *= m_Config.Obf_D;
+            t_sPlayerPos += new Vector2(m_Config.FollowOffsetX, m_Config.FollowOffsetY);
+            t_sPlayerPos *= m_Config.ZoomSpeed;
+            t_sScreenPos *= m_Config.ZoomSpeed;
 
             // 越屏裁剪
 
-            if (kInfo.Obf_FE)
+            if (kInfo.extraFlag)
             {
                 // Clamped units are pinned to a circle of radius half the view width, not to the
                 // rectangle. When no size is given, 15 pixels is taken off so that the icon stays
                 // fully visible.
-                float t_max = m_Config.Obf_b / 2f;
-                t_max -= (kInfo.Obf_gE == Vector2.zero ? 15f : kInfo.Obf_gE.x); // 裁剪范围需要减半点大小，不然会显示不全
+                float t_max = m_Config.MapWidth / 2f;
+                t_max -= (kInfo.extraOffset == Vector2.zero ? 15f : kInfo.extraOffset.x); // 裁剪范围需要减半点大小，不然会显示不全
 
                 Vector2 t_dir = t_sScreenPos - t_sPlayerPos;
 
@@ -479,34 +469,34 @@ public class MapView
 
             // Positions are rescaled from view pixels to texture pixels; with a 1024 texture in a
             // 256 view the factor is 4.
-            float t_xFactor = 1f * m_Config.Obf_l / m_Config.Obf_b;
-            float t_yFactor = 1f * m_Config.Obf_L / m_Config.Obf_B;
-            kSize = kInfo.Obf_dE * new Vector2(t_xFactor, t_yFactor);
+            float t_xFactor = 1f * m_Config.PathfindWidth / m_Config.MapWidth;
+            float t_yFactor = 1f * m_Config.PathfindHeight / m_Config.MapHeight;
+            kSize = kInfo.uiScale * new Vector2(t_xFactor, t_yFactor);
             kScreenPos = kScreenPos * new Vector2(t_xFactor, t_yFactor);
         }
-        else if (m_Config.Obf_A == MapViewType.BigMap)
+        else if (m_Config.ViewType == MapViewType.BigMap)
         {
             // Big-map placement multiplies by the magnification, adds the origin shifted into
             // texture scale, and then maps texture pixels to RawImage pixels; UpdateObjText
             // repeats this same sequence.
-            kSize = kInfo.Obf_dE * new Vector2(kFactors.ViewScaleX, kFactors.ViewScaleY) * kFactors.InitScale;
-            kScreenPos = ProjectToMap(Vector2.zero, m_MapOrigin, kInfo.Obf_a) * kFactors.InitScale;
-            kScreenPos = kScreenPos + new Vector2(m_Config.Obf_f, m_Config.Obf_F) * new Vector2(kFactors.MapPosScaleX, kFactors.MapPosScaleY);
+            kSize = kInfo.uiScale * new Vector2(kFactors.ViewScaleX, kFactors.ViewScaleY) * kFactors.InitScale;
+            kScreenPos = ProjectToMap(Vector2.zero, m_MapOrigin, kInfo.worldPosition) * kFactors.InitScale;
+            kScreenPos = kScreenPos + new Vector2(m_Config.OffsetX, m_Config.OffsetY) * new Vector2(kFactors.MapPosScaleX, kFactors.MapPosScaleY);
             kScreenPos = kScreenPos * new Vector2(kFactors.ImageScaleX, kFactors.ImageScaleY);
         }
 
         return true;
     }
 
-    private void UpdateObjText(UInt64 kId, Obf_hA kInfo, in BigMapFactors kFactors)
+    private void UpdateObjText(UInt64 kId, MapObjectData kInfo, in BigMapFactors kFactors)
     {
-        Vector2 t_pitchScreenPos = ProjectToMap(Vector2.zero, m_MapOrigin, kInfo.Obf_a);
+        Vector2 t_pitchScreenPos = ProjectToMap(Vector2.zero, m_MapOrigin, kInfo.worldPosition);
         Vector2 t_textUIOffset = m_TextUIOffset;
         // Only the magnitude of the configured offset is used, so the label always sits below the
         // anchor, or above it when there is a description.
         t_textUIOffset.Set(Mathf.Abs(t_textUIOffset.x), Mathf.Abs(t_textUIOffset.y));
         Vector2 t_finalPos = t_pitchScreenPos - (new Vector2(0, m_TextSize) + t_textUIOffset);
-        Vector2 t_iSize = kInfo.Obf_dE * new Vector2(kFactors.ViewScaleX, kFactors.ViewScaleY) * kFactors.InitScale;
+        Vector2 t_iSize = kInfo.uiScale * new Vector2(kFactors.ViewScaleX, kFactors.ViewScaleY) * kFactors.InitScale;
         var t_node = GetOrCreateTextNode(kId);
         if (t_node == null)
         {
@@ -514,13 +504,13 @@ public class MapView
         }
 
         t_node.data.Scale = 1f;
-        t_node.data.Context = kInfo.Obf_BE;
+        t_node.data.Context = kInfo.prefabName;
         // The mesh is updated with the new text before the width and height offsets are measured,
         // so the measurements apply to the current content.
-        m_Renderer.Obf_b.Obf_WI(t_node.data);
-        float t_offsetWidth = m_Renderer.Obf_b.Obf_xI(t_node.data, t_finalPos);
+        m_Renderer.TxtHudMesh.RefreshTextData(t_node.data);
+        float t_offsetWidth = m_Renderer.TxtHudMesh.GetHorizontalClampOffset(t_node.data, t_finalPos);
 
-        float t_yOffset = m_Renderer.Obf_b.Obf_XI(t_node.data, t_finalPos);
+        float t_yOffset = m_Renderer.TxtHudMesh.GetVerticalClampOffset(t_node.data, t_finalPos);
         if (t_yOffset > 0)
         {
             // 有描述则根据描述的高度调整，因为pos是左下角为原点
@@ -533,9 +523,9 @@ public class MapView
 
         t_finalPos += new Vector2(t_offsetWidth / kFactors.ImageScaleX, 0);
         t_finalPos *= kFactors.InitScale;
-        t_finalPos += new Vector2(m_Config.Obf_f, m_Config.Obf_F) * new Vector2(kFactors.MapPosScaleX, kFactors.MapPosScaleY);
+        t_finalPos += new Vector2(m_Config.OffsetX, m_Config.OffsetY) * new Vector2(kFactors.MapPosScaleX, kFactors.MapPosScaleY);
         t_finalPos *= new Vector2(kFactors.ImageScaleX, kFactors.ImageScaleY);
-        t_node.data.Visible = kInfo.Obf_DE;
+        t_node.data.Visible = kInfo.visible;
         t_node.data.Position = t_finalPos;
 
         // Marking the id keeps ReleaseExpiredTexts from freeing this label at the end of the
@@ -566,7 +556,7 @@ public class MapView
 
     private MDoublyList<MTextData>.ListNode GetOrCreateTextNode(UInt64 kId)
     {
-        if (m_Renderer == null || m_Renderer.Obf_b == null)
+        if (m_Renderer == null || m_Renderer.TxtHudMesh == null)
         {
             return null;
         }
@@ -578,7 +568,7 @@ public class MapView
 
         // A new node is taken from the text mesh; the view owns it until ReleaseTextNode hands it
         // back.
-        t_node = m_Renderer.Obf_b.Obf_tI();
+        t_node = m_Renderer.TxtHudMesh.AllocText();
         m_TextNodes.Add(kId, t_node);
         return t_node;
     }
@@ -590,11 +580,11 @@ public class MapView
             return;
         }
 
-        if (m_Renderer != null && m_Renderer.Obf_b != null)
+        if (m_Renderer != null && m_Renderer.TxtHudMesh != null)
         {
             // With the mesh present, the mesh returns the node to the pool. Without it, the data
             // and the node are released straight to their pools, so neither is lost.
-            m_Renderer.Obf_b.Obf_TI(ref t_node);
+            m_Renderer.TxtHudMesh.ReleaseText(ref t_node);
         }
         else
         {
@@ -631,7 +621,7 @@ public class MapView
 
         m_TempKeys.Clear();
         m_UpdatedTexts.Clear();
-        m_Renderer?.Obf_DI();
+        m_Renderer?.UninitImpl();
         // After this, m_Config is null, so any further setter or draw call dereferences null; the
         // view cannot be used again.
         m_Config = null;
@@ -683,8 +673,8 @@ public class MapView
     [LuaExportWhiteListAttribute]
     public void Obf_HH(string kPath, string mPath = "")
     {
-        m_Config.Obf_I = kPath;
-        m_Config.Obf_j = mPath;
+        m_Config.PathfindImage = kPath;
+        m_Config.BgImage = mPath;
     }
 
     // 设置小地图镜头大小(一次)，限制在最小和最大倍数之间
@@ -693,7 +683,7 @@ public class MapView
     {
         // The zoom is clamped between the configured minimum and maximum, so Lua cannot request a
         // zoom outside that range.
-        m_Config.Obf_D = Mathf.Clamp(kSize, m_Config.Obf_C, m_Config.Obf_d);
+        m_Config.ZoomSpeed = Mathf.Clamp(kSize, m_Config.MinScale, m_Config.MaxScale);
     }
 
     // 设置显示单位的过滤模式(一次)
@@ -746,41 +736,41 @@ public class MapView
     [LuaExportWhiteListAttribute]
     public void Obf_LH(float kWidth, float kHeight)
     {
-        m_Config.Obf_b = kWidth;
-        m_Config.Obf_B = kHeight;
+        m_Config.MapWidth = kWidth;
+        m_Config.MapHeight = kHeight;
     }
 
     // 全图地图贴图大小
     [LuaExportWhiteListAttribute]
     public void Obf_mH(float kWidth, float kHeight)
     {
-        m_Config.Obf_e = kWidth;
-        m_Config.Obf_E = kHeight;
+        m_Config.IconScale = kWidth;
+        m_Config.TextScale = kHeight;
     }
 
     // 地图原点坐标(基于地图贴图的屏幕坐标)
     [LuaExportWhiteListAttribute]
     public void Obf_MH(float kX, float kY)
     {
-        m_Config.Obf_f = kX;
-        m_Config.Obf_F = kY;
+        m_Config.OffsetX = kX;
+        m_Config.OffsetY = kY;
     }
 
     // 全图地图rawimage贴图倍率
     [LuaExportWhiteListAttribute]
     public void Obf_nH(float kX, float kY)
     {
-        m_Config.Obf_g = kX;
-        m_Config.Obf_G = kY;
+        m_Config.UvScaleX = kX;
+        m_Config.UvScaleY = kY;
     }
 
     // 地图跟随模式
     [LuaExportWhiteListAttribute]
     public void Obf_NH(int kType, float kX, float kY)
     {
-        m_Config.Obf_h = (MapFollowType)kType;
-        m_Config.Obf_H = kX;
-        m_Config.Obf_i = kY;
+        m_Config.FollowType = (MapFollowType)kType;
+        m_Config.FollowOffsetX = kX;
+        m_Config.FollowOffsetY = kY;
     }
 
     // 设置小地图相机参数(一次)
@@ -825,17 +815,17 @@ public class MapView
                 break;
         }
 
-        m_Config.Obf_J = kPos;
-        m_Config.Obf_k = kRotation;
-        m_Config.Obf_m = kSceneMinX;
-        m_Config.Obf_M = kSceneMinZ;
-        m_Config.Obf_l = kSceneWidth;
-        m_Config.Obf_L = kSceneHeight;
-        m_Config.Obf_K = kProjTM;
+        m_Config.WorldOrigin = kPos;
+        m_Config.WorldRotation = kRotation;
+        m_Config.PathfindScaleX = kSceneMinX;
+        m_Config.PathfindScaleY = kSceneMinZ;
+        m_Config.PathfindWidth = kSceneWidth;
+        m_Config.PathfindHeight = kSceneHeight;
+        m_Config.WorldToMapMatrix = kProjTM;
         // The texture center is taken after the sizes above are replaced, so it is always
         // (512,256), (256,512) or (512,512).
-        m_Config.Obf_c = new Vector2Int(kSceneWidth / 2, kSceneHeight / 2);
-        m_Config.Obf_n = t_flipType;
+        m_Config.TextureSize = new Vector2Int(kSceneWidth / 2, kSceneHeight / 2);
+        m_Config.FlipType = t_flipType;
     }
 
     // 是否显示某种类型单位
@@ -843,7 +833,7 @@ public class MapView
     public void Obf_OH(int kType, bool kState)
     {
         var t_objType = (MapObjType)kType;
-        if (m_FilterMode == MapFilterMode.BlackList)
+        if (m_FilterMode == MapFilterMode.Blacklist)
         {
             if (kState == false)
             {
@@ -912,7 +902,7 @@ public class MapView
         // 小地图模式与全图模式
         string x = kX.ToString();
         string z = kZ.ToString();
-        if (m_Config.Obf_A == MapViewType.Default)
+        if (m_Config.ViewType == MapViewType.MiniMap)
         {
             if (m_TxtX != null)
             {
@@ -952,7 +942,7 @@ public class MapView
     public void Obf_rH(int kType)
     {
         var t_mapType = (MapViewType)kType;
-        m_Config.Obf_A = t_mapType;
+        m_Config.ViewType = t_mapType;
     }
 
     // 对小地图位置点进行透视投影
@@ -963,10 +953,10 @@ public class MapView
         float t_z = (kW - 0.3f) / (1000f - 0.3f) * 1000.3f - 0.3f;
         // Pixel coordinates are turned into clip space in the range -1 to 1 and multiplied by
         // depth, undoing the perspective divide before the inverse projection is applied.
-        float t_x = (kX / m_Config.Obf_l * 2 - 1) * kDepth;
-        float t_y = (kY / m_Config.Obf_L * 2 - 1) * kDepth;
+        float t_x = (kX / m_Config.PathfindWidth * 2 - 1) * kDepth;
+        float t_y = (kY / m_Config.PathfindHeight * 2 - 1) * kDepth;
         Vector4 t_point = new Vector4(t_x, t_y, t_z, kDepth);
-        Matrix4x4 t_view = Matrix4x4.TRS(m_Config.Obf_J, m_Config.Obf_k, Vector3.one).inverse;
+        Matrix4x4 t_view = Matrix4x4.TRS(m_Config.WorldOrigin, m_Config.WorldRotation, Vector3.one).inverse;
 
         // Without a reversed depth buffer the Z row of the view matrix is negated, so the sign of
         // the depth axis agrees with the projection matrix that is passed in.
@@ -980,7 +970,7 @@ public class MapView
 
         // The result is returned without dividing by w; the caller receives the raw product of the
         // inverse view and the inverse projection.
-        Vector4 t_result = t_view.inverse * m_Config.Obf_K.inverse * t_point;
+        Vector4 t_result = t_view.inverse * m_Config.WorldToMapMatrix.inverse * t_point;
         return t_result;
     }
 
@@ -988,7 +978,7 @@ public class MapView
     [LuaExportWhiteListAttribute]
     public Vector2Int Obf_sH()
     {
-        return m_Config.Obf_c;
+        return m_Config.TextureSize;
     }
 
     //将坐标转成小地图renderTexture   SS屏幕坐标,SW世界坐标
@@ -1037,13 +1027,13 @@ public class MapView
 
         public BigMapFactors(MapViewConfig kCfg)
         {
-            ViewScaleX = kCfg.Obf_l / kCfg.Obf_b;
-            ViewScaleY = kCfg.Obf_L / kCfg.Obf_B;
-            MapPosScaleX = kCfg.Obf_l / kCfg.Obf_e;
-            MapPosScaleY = kCfg.Obf_L / kCfg.Obf_E;
-            ImageScaleX = kCfg.Obf_e / kCfg.Obf_b;
-            ImageScaleY = kCfg.Obf_E / kCfg.Obf_B;
-            InitScale = new Vector2(kCfg.Obf_g, kCfg.Obf_G);
+            ViewScaleX = kCfg.PathfindWidth / kCfg.MapWidth;
+            ViewScaleY = kCfg.PathfindHeight / kCfg.MapHeight;
+            MapPosScaleX = kCfg.PathfindWidth / kCfg.IconScale;
+            MapPosScaleY = kCfg.PathfindHeight / kCfg.TextScale;
+            ImageScaleX = kCfg.IconScale / kCfg.MapWidth;
+            ImageScaleY = kCfg.TextScale / kCfg.MapHeight;
+            InitScale = new Vector2(kCfg.UvScaleX, kCfg.UvScaleY);
         }
     }
 }

@@ -294,10 +294,12 @@ public sealed class Map_KHD_Mesh : MapHudMeshBase
         float num6 = a.m_UVScratch[0].y + num4 * e[1];
         float num7 = a.m_UVScratch[3].x - num3 * (1f - e[2]);
         float num8 = a.m_UVScratch[3].y - num4 * (1f - e[3]);
-        vector.x += (vector2.x - vector.x) * e[0];
-        vector.y += (vector2.y - vector.y) * e[1];
-        vector2.x -= (vector2.x - vector.x) * (1f - e[2]);
-        vector2.y -= (vector2.y - vector.y) * (1f - e[3]);
+        float width = vector2.x - vector.x;
+        float height = vector2.y - vector.y;
+        vector.x += width * e[0];
+        vector.y += height * e[1];
+        vector2.x -= width * (1f - e[2]);
+        vector2.y -= height * (1f - e[3]);
         Vector2 b2 = new Vector2(vector.x, vector2.y);
         Vector2 b3 = new Vector2(vector2.x, vector.y);
         this.AddQuad(ref vector, ref b2, ref vector2, ref b3, ref num5, ref num6, ref num7, ref num8, ref g);

@@ -24,7 +24,7 @@ namespace HUD.Font
         public Vector2 uvBottomLeft, uvTopLeft, uvTopRight, uvBottomRight;
     }
 
-    public class SdfFont : ScriptableObject
+    public class SdfFont : BaseFont
     {
         // Glyphs at size 0, the font's own size; a request at another size is scaled from it.
         public readonly Dictionary<char, CharacterInfo> characters = new Dictionary<char, CharacterInfo>();

@@ -53,6 +53,7 @@ namespace UnityEngine
             SendAll("Update");
             ResumeRoutines(false);
             SendAll("LateUpdate");
+            Canvas.ForceUpdateCanvases();
             s_InEndOfFrame = true;
             ResumeRoutines(true);
             s_InEndOfFrame = false;

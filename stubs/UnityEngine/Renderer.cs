@@ -24,6 +24,20 @@ namespace UnityEngine
 
         public Material() { }
         public Material(Shader shader) { }
+        public Material(Material source)
+        {
+            foreach (var pair in source.m_Values)
+                m_Values[pair.Key] = pair.Value;
+            mainTexture = source.mainTexture;
+            mainTextureScale = source.mainTextureScale;
+            mainTextureOffset = source.mainTextureOffset;
+        }
+
+        public Texture mainTexture { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+        public Vector2 mainTextureOffset { get; set; }
+        public void SetColor(string name, Color value) => m_Values[Shader.PropertyToID(name)] = value;
+        public Color GetColor(string name) => m_Values.TryGetValue(Shader.PropertyToID(name), out object v) && v is Color c ? c : default;
 
         public void SetTexture(int nameID, Texture value) => m_Values[nameID] = value;
         public Texture GetTexture(int nameID) => m_Values.TryGetValue(nameID, out object v) ? v as Texture : null;

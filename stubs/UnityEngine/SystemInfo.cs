@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.SystemInfo and Rendering.CopyTextureSupport: the stand-in's Graphics.CopyTexture copies between any textures.
+// Stand-in for UnityEngine.SystemInfo and Rendering.CopyTextureSupport: the stand-in's Graphics.CopyTexture copies between any textures; depth runs the OpenGL way (not reversed).
 namespace UnityEngine.Rendering
 {
     [System.Flags]
@@ -19,5 +19,7 @@ namespace UnityEngine
         public static Rendering.CopyTextureSupport copyTextureSupport =>
             Rendering.CopyTextureSupport.Basic | Rendering.CopyTextureSupport.DifferentTypes
             | Rendering.CopyTextureSupport.TextureToRT | Rendering.CopyTextureSupport.RTToTexture;
+
+        public static bool usesReversedZBuffer => false;
     }
 }
