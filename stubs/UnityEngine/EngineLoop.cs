@@ -54,6 +54,7 @@ namespace UnityEngine
             ResumeRoutines(false);
             Playables.PlayableDirector.UpdateAll();
             SendAll("LateUpdate");
+            Canvas.ForceUpdateCanvases();
             s_InEndOfFrame = true;
             ResumeRoutines(true);
             s_InEndOfFrame = false;
