@@ -728,7 +728,7 @@ namespace Obf_CA {
             bool isOk = a == 0;
             Obf_VH innerProto = new Obf_VH
             {
-                Obf_B = isOk
+                IsSync = isOk
             };
             Obf_Ei val = new Obf_Ei();
             val.Obf_keb = 8u;
@@ -911,13 +911,10 @@ namespace Obf_CA {
                     Interlocked.Decrement(ref a.Obf_Neb);
                     return;
                 }
-                // A callback with code 0 but a description other than "OK" never decrements the
-                // count, so the request stays pending.
-                if (code != 0)
-                {
-                    a.Obf_Oeb.Add(downloadPath);
-                    Interlocked.Decrement(ref a.Obf_Neb);
-                }
+                // Any other answer, code 0 with another description included, counts as failed,
+                // so the request is not left pending.
+                a.Obf_Oeb.Add(downloadPath);
+                Interlocked.Decrement(ref a.Obf_Neb);
             });
         }
 
@@ -991,8 +988,9 @@ namespace Obf_CA {
                         fileInfo.Delete();
                     }
                 }
-                // This total is taken from the files listed before the age pass, so it still
-                // counts the lengths of files deleted in that pass.
+                // The files are listed again after the age pass, so the total counts only those
+                // still there.
+                files = new DirectoryInfo(directory).GetFiles();
                 long num = files.Sum((FileInfo f) => f.Length);
                 if (num <= _cacheMaxBytes)
                 {

@@ -23,6 +23,9 @@ namespace HappyEngine
 
         public static void LogError(string message) => Debug.LogError(message);
 
+        // A notice of success; green in the engine's console, a plain line here.
+        public static void AddGreenLog(string message) => Debug.Log(message);
+
         public static void LogFormat(LogType type, bool force, string format, params object[] args)
         {
             string message = args == null || args.Length == 0 ? format : string.Format(format, args);

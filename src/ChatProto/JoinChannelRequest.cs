@@ -1,0 +1,77 @@
+using pb = global::Google.Protobuf;
+using pbr = global::Google.Protobuf.Reflection;
+
+namespace ChatProto {
+  /// <summary>
+  /// JoinChannelRequest of client_proto/yim.proto (package YM.IM): string channel_id.
+  /// Fields at their defaults are not written.
+  /// </summary>
+  public sealed class JoinChannelRequest : pb::IMessage<JoinChannelRequest> {
+    private static readonly pb::MessageParser<JoinChannelRequest> _parser = new pb::MessageParser<JoinChannelRequest>(() => new JoinChannelRequest());
+    private pb::UnknownFieldSet _unknownFields;
+
+    public static pb::MessageParser<JoinChannelRequest> Parser { get { return _parser; } }
+    public static pbr::MessageDescriptor Descriptor { get { return ChatProtoReflection.Descriptor.MessageTypes[10]; } }
+    pbr::MessageDescriptor pb::IMessage.Descriptor { get { return Descriptor; } }
+
+    private string channelId_ = "";
+    public string ChannelId { get { return channelId_; } set { channelId_ = pb::ProtoPreconditions.CheckNotNull(value, "value"); } }
+
+    public JoinChannelRequest Clone() {
+      var copy = new JoinChannelRequest();
+      copy.MergeFrom(this);
+      return copy;
+    }
+
+    public void MergeFrom(JoinChannelRequest other) {
+      if (other == null) {
+        return;
+      }
+      if (other.ChannelId.Length != 0) ChannelId = other.ChannelId;
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch (tag) {
+          case 10: ChannelId = input.ReadString(); break;
+          default: _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input); break;
+        }
+      }
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      if (ChannelId.Length != 0) { output.WriteRawTag(10); output.WriteString(ChannelId); }
+      _unknownFields?.WriteTo(output);
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (ChannelId.Length != 0) size += 1 + pb::CodedOutputStream.ComputeStringSize(ChannelId);
+      return size + (_unknownFields == null ? 0 : _unknownFields.CalculateSize());
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as JoinChannelRequest);
+    }
+
+    public bool Equals(JoinChannelRequest other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      return ReferenceEquals(other, this) || Equals(ChannelId, other.ChannelId) &&
+        Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (ChannelId.Length != 0) hash ^= ChannelId.GetHashCode();
+      return hash ^ (_unknownFields == null ? 0 : _unknownFields.GetHashCode());
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+  }
+}

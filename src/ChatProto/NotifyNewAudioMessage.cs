@@ -1,0 +1,82 @@
+using pb = global::Google.Protobuf;
+using pbr = global::Google.Protobuf.Reflection;
+
+namespace ChatProto {
+  /// <summary>
+  /// NotifyNewAudioMessage of client_proto/yim.proto (package YM.IM): AudioChatMessage msg.
+  /// Fields at their defaults are not written.
+  /// </summary>
+  public sealed class NotifyNewAudioMessage : pb::IMessage<NotifyNewAudioMessage> {
+    private static readonly pb::MessageParser<NotifyNewAudioMessage> _parser = new pb::MessageParser<NotifyNewAudioMessage>(() => new NotifyNewAudioMessage());
+    private pb::UnknownFieldSet _unknownFields;
+
+    public static pb::MessageParser<NotifyNewAudioMessage> Parser { get { return _parser; } }
+    public static pbr::MessageDescriptor Descriptor { get { return ChatProtoReflection.Descriptor.MessageTypes[5]; } }
+    pbr::MessageDescriptor pb::IMessage.Descriptor { get { return Descriptor; } }
+
+    public AudioChatMessage Msg { get; set; }
+
+    public NotifyNewAudioMessage Clone() {
+      var copy = new NotifyNewAudioMessage();
+      copy.MergeFrom(this);
+      return copy;
+    }
+
+    public void MergeFrom(NotifyNewAudioMessage other) {
+      if (other == null) {
+        return;
+      }
+      if (other.Msg != null) {
+        if (Msg == null) Msg = new AudioChatMessage();
+        Msg.MergeFrom(other.Msg);
+      }
+      _unknownFields = pb::UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
+    }
+
+    public void MergeFrom(pb::CodedInputStream input) {
+      uint tag;
+      while ((tag = input.ReadTag()) != 0) {
+        switch (tag) {
+          case 10:
+            if (Msg == null) Msg = new AudioChatMessage();
+            input.ReadMessage(Msg);
+            break;
+          default: _unknownFields = pb::UnknownFieldSet.MergeFieldFrom(_unknownFields, input); break;
+        }
+      }
+    }
+
+    public void WriteTo(pb::CodedOutputStream output) {
+      if (Msg != null) { output.WriteRawTag(10); output.WriteMessage(Msg); }
+      _unknownFields?.WriteTo(output);
+    }
+
+    public int CalculateSize() {
+      int size = 0;
+      if (Msg != null) size += 1 + pb::CodedOutputStream.ComputeMessageSize(Msg);
+      return size + (_unknownFields == null ? 0 : _unknownFields.CalculateSize());
+    }
+
+    public override bool Equals(object other) {
+      return Equals(other as NotifyNewAudioMessage);
+    }
+
+    public bool Equals(NotifyNewAudioMessage other) {
+      if (ReferenceEquals(other, null)) {
+        return false;
+      }
+      return ReferenceEquals(other, this) || Equals(Msg, other.Msg) &&
+        Equals(_unknownFields, other._unknownFields);
+    }
+
+    public override int GetHashCode() {
+      int hash = 1;
+      if (Msg != null) hash ^= Msg.GetHashCode();
+      return hash ^ (_unknownFields == null ? 0 : _unknownFields.GetHashCode());
+    }
+
+    public override string ToString() {
+      return pb::JsonFormatter.ToDiagnosticString(this);
+    }
+  }
+}
