@@ -39,7 +39,7 @@ namespace NetworkLib
         /// <summary>
         /// Signs out if signed in; the adapter is dropped.
         /// </summary>
-        public void Uninit()
+        public override void Uninit()
         {
             if (Adapter != null && IsLoggedIn)
             {

@@ -9,8 +9,6 @@ namespace Obf_CA {
     {
         private static readonly Dictionary<string, bool> s_active = new Dictionary<string, bool>();
 
-        public static IReadOnlyDictionary<string, bool> Active { get { lock (s_active) return new Dictionary<string, bool>(s_active); } }
-
         public static void Obf_PXC(string name, bool accepted)
         {
             lock (s_active) s_active[name] = accepted;
