@@ -8,12 +8,9 @@ using HappyEngine;
 using HappyEngine.Base;
 using HappyEngine.HLAsset;
 using MonoMemoryAnalyzer;
-using Obf_f;
 using Obf_Q;
-using RuntimeInspectorNamespace;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
-using VAT;
 using WwisePerformance;
 using XLua;
 using XLua.LuaDLL;
@@ -66,7 +63,7 @@ public class GMCallback
 		Transform transform = SingletonMonoBehaviour<GMManager>.Instance.transform;
 		// The callback registered here repeats the show call below, so the panel is shown again on
 		// that callback as well as immediately.
-		Obf_sA.Obf_a.Obf_TbD(delegate
+		Obf_sA.Obf_a.Init(delegate
 		{
 			Obf_sA.Obf_a.Obf_ubD(transform);
 		});
@@ -101,7 +98,7 @@ public class GMCallback
 				Debug.Log(text);
 				// The proto version is read from Lua each time loading runs, so the Lua manager
 				// must be ready before the first version query.
-				string text2 = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_qD("__ProtoVersion");
+				string text2 = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetGlobalString("__ProtoVersion");
 				s_sVersionInfo = text + ";protoVersion:" + text2;
 			}
 		}
@@ -124,7 +121,7 @@ public class GMCallback
 	public static void Obf_LK()
 	{
 		Transform uInode = SingletonMonoBehaviour<LC_WorldManager>.Instance.m_kUINode;
-		Obf_xA.Obf_a.Obf_TbD(delegate
+		Obf_xA.Obf_a.Init(delegate
 		{
 			Obf_xA.Obf_a.Obf_ubD(uInode);
 		});
@@ -136,11 +133,11 @@ public class GMCallback
 	{
 		if (Convert.ToBoolean(args[0]))
 		{
-			UT_ResourceUtils.Obf_JZ();
+			UT_ResourceUtils.EnablePCResources();
 		}
 		else
 		{
-			UT_ResourceUtils.Obf_kZ();
+			UT_ResourceUtils.DisablePCResources();
 		}
 	}
 
@@ -191,15 +188,15 @@ public class GMCallback
 			num = 0;
 			s_bOldGMOpen = false;
 		}
-		XLua.LuaTable luaTable = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD().Global.Get<XLua.LuaTable>("GameLogic");
-		SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_OD(luaTable, "OpenOldGMCallBack", num);
+		XLua.LuaTable luaTable = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv().Global.Get<XLua.LuaTable>("GameLogic");
+		SingletonMonoBehaviour<LA_LuaManager>.Instance.CallLuaFunction(luaTable, "OpenOldGMCallBack", num);
 	}
 
 	[LuaExportWhiteList]
 	public static void Obf_oK()
 	{
 		Transform transform = SingletonMonoBehaviour<GMManager>.Instance.transform;
-		Obf_TA.Obf_a.Obf_TbD(delegate
+		Obf_TA.Obf_a.Init(delegate
 		{
 			Obf_TA.Obf_a.Obf_xL(transform, ShowSelectedScene, "name", "id");
 		});
@@ -208,12 +205,12 @@ public class GMCallback
 
 	private static void ShowSelectedScene(Dictionary<string, string> obj)
 	{
-		object luaTable = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_oD<object>("enum_SceneShowLayer.SSL_MAIN");
+		object luaTable = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetGlobalPath<object>("enum_SceneShowLayer.SSL_MAIN");
 		// The dictionary must hold "name" and "id"; a missing key or a non-numeric id throws
 		// before the scene is shown.
-		using (XLua.LuaTable luaTable2 = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_ND("m_kSceneResName", obj["name"], "m_iSceneId", int.Parse(obj["id"])))
+		using (XLua.LuaTable luaTable2 = SingletonMonoBehaviour<LA_LuaManager>.Instance.CreateMapTable("m_kSceneResName", obj["name"], "m_iSceneId", int.Parse(obj["id"])))
 		{
-			LA_LuaBridge.Obf_OO("LC_SceneManager", "ShowScene", luaTable, luaTable2, false);
+			LA_LuaBridge.DoLuaSingleton("LC_SceneManager", "ShowScene", luaTable, luaTable2, false);
 			// The UI camera is switched off after the scene call and is not switched back on here.
 			SingletonMonoBehaviour<LC_WorldManager>.Instance.m_kUICamera.gameObject.SetActive(value: false);
 		}
@@ -233,15 +230,15 @@ public class GMCallback
 			num = 0;
 			s_bGMCameraOpen = false;
 		}
-		XLua.LuaTable luaTable = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD().Global.Get<XLua.LuaTable>("GameLogic");
-		SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_OD(luaTable, "OpenGMCameraCallBack", num);
+		XLua.LuaTable luaTable = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv().Global.Get<XLua.LuaTable>("GameLogic");
+		SingletonMonoBehaviour<LA_LuaManager>.Instance.CallLuaFunction(luaTable, "OpenGMCameraCallBack", num);
 	}
 
 	[LuaExportWhiteList]
 	public static void Obf_pK()
 	{
 		Transform transform = SingletonMonoBehaviour<GMManager>.Instance.transform;
-		Obf_Ab.Obf_a.Obf_TbD(delegate
+		Obf_Ab.Obf_a.Init(delegate
 		{
 			Obf_Ab.Obf_a.Obf_Wm(transform, SendMessageToGameServer);
 		});
@@ -250,7 +247,7 @@ public class GMCallback
 
 	private static void SendMessageToGameServer(string name, string id)
 	{
-		LA_LuaBridge.Obf_OO("NW_NetworkManager", "SendMessageToGameServer", name, id);
+		LA_LuaBridge.DoLuaSingleton("NW_NetworkManager", "SendMessageToGameServer", name, id);
 	}
 
 	public static void Obf_PK(object[] args)
@@ -286,7 +283,7 @@ public class GMCallback
 	public static void Obf_SK(int version)
 	{
 		Debug.Log(" GM HotFixTest version " + version);
-		UT_ResourceLoadManager.Obf_a.OnLoadCdnFile("S1Boss4.mp4", delegate(int lerpPg)
+		UT_ResourceLoadManager.Instance.OnLoadCdnFile("S1Boss4.mp4", delegate(int lerpPg)
 		{
 			Debug.Log(" load progress " + lerpPg);
 		}, delegate(string path)
@@ -318,7 +315,7 @@ public class GMCallback
 		}
 		// Trailing whitespace is removed before the value is passed to mobdebug start.
 		string s = ((string)args[0]).TrimEnd();
-		SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_LD("mobdebug", "start", false, true, s);
+		SingletonMonoBehaviour<LA_LuaManager>.Instance.DoLuaFunc("mobdebug", "start", false, true, s);
 	}
 
 	[LuaExportWhiteList]
@@ -341,19 +338,19 @@ public class GMCallback
 		string text = (string)args[1];
 		if (text == "英语")
 		{
-			LanguageMain.Obf_DO("english");
+			LanguageMain.SetLanguage("english");
 		}
 		else if (text == "韩语")
 		{
-			LanguageMain.Obf_DO("korean");
+			LanguageMain.SetLanguage("korean");
 		}
 		else if (text == "泰语")
 		{
-			LanguageMain.Obf_DO("thai");
+			LanguageMain.SetLanguage("thai");
 		}
 		else if (text == "台湾繁体")
 		{
-			LanguageMain.Obf_DO("chinesetraditional");
+			LanguageMain.SetLanguage("chinesetraditional");
 		}
 	}
 
@@ -381,7 +378,7 @@ public class GMCallback
 		string text = (string)args[0];
 		// Logged as an error so the executed code appears in error-level logs too.
 		Debug.LogError("ExecuteLuaCode [ " + text + " ]");
-		SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_KD(text);
+		SingletonMonoBehaviour<LA_LuaManager>.Instance.DoString(text);
 	}
 
 	[LuaExportWhiteList]
@@ -389,14 +386,14 @@ public class GMCallback
 	{
 		// Copied into a local so the load callback logs the path that was requested.
 		string text = assetPath;
-		UT_ResourceLoadManager.Obf_a.LoadUObjectAsync(text, delegate
+		UT_ResourceLoadManager.Instance.LoadUObjectAsync(text, delegate
 		{
 			Debug.Log(text + " load Success");
 		});
 	}
 
 	[LuaExportWhiteList]
-	[Obf_bC("音频-Wwise性能", "开启/关闭 Wwise 性能监控运行时面板")]
+	[GMCommand("音频-Wwise性能", "开启/关闭 Wwise 性能监控运行时面板")]
 	public static void Obf_XK()
 	{
 		WwisePerformanceRuntimePanel.Toggle();
@@ -409,7 +406,7 @@ public class GMCallback
 		// it.
 		if (s_kRuntimeInspector == null)
 		{
-			UT_ResourceLoadManager.Obf_a.LoadUObjectAsync("runtimeinspectorcanvas.prefab", delegate(UnityEngine.Object loaded)
+			UT_ResourceLoadManager.Instance.LoadUObjectAsync("runtimeinspectorcanvas.prefab", delegate(UnityEngine.Object loaded)
 			{
 				// If the loaded object is not a GameObject, the next line throws on null.
 				s_kRuntimeInspector = loaded as GameObject;
@@ -464,19 +461,19 @@ public class GMCallback
 	[LuaExportWhiteList]
 	public static void Obf_bl()
 	{
-		SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_mD("GMGlobalMock");
+		SingletonMonoBehaviour<LA_LuaManager>.Instance.DoGlobalLuaFunc("GMGlobalMock");
 	}
 
 	[LuaExportWhiteList]
 	public static void Obf_Bl(object[] args)
 	{
-		SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_mD("CloseQualityFilter", args[0]);
+		SingletonMonoBehaviour<LA_LuaManager>.Instance.DoGlobalLuaFunc("CloseQualityFilter", args[0]);
 	}
 
 	[LuaExportWhiteList]
 	public static void Obf_cl(object[] args)
 	{
-		SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_mD("ControlTagerAvatarGM", args[0]);
+		SingletonMonoBehaviour<LA_LuaManager>.Instance.DoGlobalLuaFunc("ControlTagerAvatarGM", args[0]);
 	}
 
 	[LuaExportWhiteList]
@@ -486,14 +483,14 @@ public class GMCallback
 		{
 			string s = ((string)args[0]).Trim();
 			// The trimmed text must parse as an int, otherwise int.Parse throws.
-			SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_LD("LC_NpcDialogHelper", "TriggerDialog", true, true, int.Parse(s));
+			SingletonMonoBehaviour<LA_LuaManager>.Instance.DoLuaFunc("LC_NpcDialogHelper", "TriggerDialog", true, true, int.Parse(s));
 		}
 	}
 
 	[LuaExportWhiteList]
 	public static void Obf_dl()
 	{
-		SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_LD("LC_BecomeStrongerHelper", "ShowPowerDetail", true, false);
+		SingletonMonoBehaviour<LA_LuaManager>.Instance.DoLuaFunc("LC_BecomeStrongerHelper", "ShowPowerDetail", true, false);
 	}
 
 	[LuaExportWhiteList]
@@ -555,7 +552,7 @@ public class GMCallback
 
 	public static void Obf_il()
 	{
-		LA_LuaBridge.Obf_OO("NW_NetworkManager", "SendReconnectReq");
+		LA_LuaBridge.DoLuaSingleton("NW_NetworkManager", "SendReconnectReq");
 	}
 
 	[LuaExportWhiteList]
@@ -638,14 +635,14 @@ public class GMCallback
 		}
 	}
 
-	[Obf_bC("资源统计", "开关 HappyResStatistics 资源引用统计面板")]
+	[GMCommand("资源统计", "开关 HappyResStatistics 资源引用统计面板")]
 	[XLua.LuaCallCSharp(GenFlag.No)]
 	public static void Obf_ll()
 	{
-		GM_ResourceStatPanel.Obf_IL();
+		GM_ResourceStatPanel.TogglePanel();
 	}
 
-	[Obf_bC("内存-C#", "截取C#托管堆内存快照")]
+	[GMCommand("内存-C#", "截取C#托管堆内存快照")]
 	[XLua.LuaCallCSharp(GenFlag.No)]
 	public static void Obf_Ll()
 	{
@@ -667,20 +664,20 @@ public class GMCallback
 	}
 
 	[XLua.LuaCallCSharp(GenFlag.No)]
-	[Obf_bC("内存-Lua", "截取Lua Registry内存快照(BFS遍历)")]
+	[GMCommand("内存-Lua", "截取Lua Registry内存快照(BFS遍历)")]
 	public static void Obf_ml()
 	{
 		try
 		{
 			Debug.Log("[GM] 开始截取Lua内存...");
-			XLua.LuaEnv luaEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD();
+			XLua.LuaEnv luaEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv();
 			if (luaEnv == null)
 			{
 				Debug.LogError("[GM] 无法获取LuaEnv");
 				return;
 			}
 			// Passes limits of 100 and 100000000 to the Lua snapshot.
-			string text = Obf_tE.Obf_wSA(luaEnv, 100, 100000000);
+			string text = XLuaMemoryAnalysis.ExportToPersistentDataPath(luaEnv, 100, 100000000);
 			Debug.Log("[GM] ✓ Lua内存分析完成: " + text);
 		}
 		catch (Exception ex)
@@ -690,7 +687,7 @@ public class GMCallback
 	}
 
 	[XLua.LuaCallCSharp(GenFlag.No)]
-	[Obf_bC("内存-全部", "同时截取C#和Lua内存快照")]
+	[GMCommand("内存-全部", "同时截取C#和Lua内存快照")]
 	public static void Obf_Ml()
 	{
 		// The C# snapshot runs first; a failure in it is caught there, so the Lua snapshot still
@@ -743,7 +740,7 @@ public class GMCallback
 			ParseLuaArg((string)args[8])
 		};
 		// An empty or "0" module name calls the function globally, without a table.
-		object[] array = ((!string.IsNullOrEmpty(text) && !(text == "0")) ? SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_LD(text, text2, relay, dotCall, callArgs) : SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_mD(text2, callArgs));
+		object[] array = ((!string.IsNullOrEmpty(text) && !(text == "0")) ? SingletonMonoBehaviour<LA_LuaManager>.Instance.DoLuaFunc(text, text2, relay, dotCall, callArgs) : SingletonMonoBehaviour<LA_LuaManager>.Instance.DoGlobalLuaFunc(text2, callArgs));
 		if (array != null && array.Length != 0)
 		{
 			for (int i = 0; i < array.Length; i++)

@@ -4,7 +4,8 @@ using UnityEngine;
 using HappyEngine.Base;
 
 /// <summary>
-/// Drives GameLock and FsManager updates while execution is enabled.
+/// Drives the open GM console and profiler overlay each frame, and GameLock and FsManager updates
+/// while execution is enabled.
 /// </summary>
 public class GMManager : SingletonMonoBehaviour<GMManager>
 {
@@ -15,6 +16,12 @@ public class GMManager : SingletonMonoBehaviour<GMManager>
 
     void Update()
     {
+        // The open console and profiler overlay take their per-frame refresh here.
+        if (Obf_sA.Obf_TL())
+            Obf_sA.Obf_a.Obf_RL();
+        if (Obf_xA.Obf_Nm())
+            Obf_xA.Obf_a.Obf_Lm();
+
         // When InitState(false) is called, neither subsystem is ticked.
         if (!_mIsCanExecute)
             return;
@@ -30,9 +37,9 @@ public class GMManager : SingletonMonoBehaviour<GMManager>
         }
     }
     // ===== 内存统计接口 =====
-    [Category("内存-分配器", "开启/关闭 MemoryBufferFactory FSNI 内存统计")]
+    [GMCommand("内存-分配器", "开启/关闭 MemoryBufferFactory FSNI 内存统计")]
     public static void EnableMemoryBufferFsniStatistics(
-        [Param("是否开启", GMParamType.Bool)] bool bEnable)
+        [GMParam("是否开启", GMParamType.Bool)] bool bEnable)
     {
         // Only logs a warning; the argument is ignored.
         Debug.LogWarning("[GM] 内存统计功能仅在 Editor 或 Development Build 中可用");

@@ -167,7 +167,7 @@ public class GamePlayerEditorLauncher : MonoBehaviour
             splashScreen = null;
         }
 
-        SingletonMonoBehaviour<GMManager>.Instance.Obf_HL(this.m_bGameManager);
+        SingletonMonoBehaviour<GMManager>.Instance.InitState(this.m_bGameManager);
         Resources.UnloadUnusedAssets();
     }
 
@@ -267,7 +267,7 @@ public class GamePlayerEditorLauncher : MonoBehaviour
         {
             SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_LD("GameMain", "Init", true, true, false, userName, platform, roleType, sceneName, birthPoint.x, birthPoint.y, birthPoint.z, this.m_iBigAreaId);
         }
-        SingletonMonoBehaviour<GMManager>.Instance.Obf_HL(this.m_bGameManager);
+        SingletonMonoBehaviour<GMManager>.Instance.InitState(this.m_bGameManager);
     }
 
     public bool IsLuaStarted()

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using HappyEngine;
 using System;
 using System.Collections.Generic;
@@ -8,7 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public class Obf_TA : Obf_eb
+public class Obf_TA : UIWidgetBase
 {
     private static Obf_TA instance;
     public static Obf_TA Obf_a => instance == null ? instance = new Obf_TA() : instance;
@@ -19,12 +18,12 @@ public class Obf_TA : Obf_eb
 
     public Obf_TA()
     {
-        Obf_eb.Obf_wi = "GMKeyAndValuePanel.prefab";
+        UIWidgetBase._mPrefabName = "GMKeyAndValuePanel.prefab";
     }
 
-    public override void Obf_TbD(Action onLoaded)
+    public override void Init(Action onLoaded)
     {
-        base.Obf_TbD(() =>
+        base.Init(() =>
         {
             Obf_yL();
             instance = Obf_WL();
@@ -66,18 +65,18 @@ public class Obf_TA : Obf_eb
 
     public void Obf_XL()
     {
-        var btnClose = Obf_oM<Button>("m_BtnClose");
+        var btnClose = _getComponent<Button>("m_BtnClose");
         btnClose.onClick.AddListener(OnCloseClicked);
-        var btnOk = Obf_oM<Button>("m_BtnOk");
+        var btnOk = _getComponent<Button>("m_BtnOk");
         btnOk.onClick.AddListener(OnOkClicked);
     }
 
     public void Obf_yL()
     {
-        Obf_NM<Button>("m_BtnClose", "Bg/BtnClose");
-        Obf_NM<Button>("m_BtnOk", "Bg/BtnOk");
-        Obf_NM<RectTransform>("m_Content", "Bg/Scroll View/Viewport/Content");
-        Obf_NM<RectTransform>("m_Item", "Bg/Scroll View/Viewport/Content/Item");
+        _bindComponenet<Button>("m_BtnClose", "Bg/BtnClose");
+        _bindComponenet<Button>("m_BtnOk", "Bg/BtnOk");
+        _bindComponenet<RectTransform>("m_Content", "Bg/Scroll View/Viewport/Content");
+        _bindComponenet<RectTransform>("m_Item", "Bg/Scroll View/Viewport/Content/Item");
     }
 
 
@@ -89,8 +88,8 @@ public class Obf_TA : Obf_eb
         if (!values.ContainsKey(info))
         {
             values.Add(info, "");
-            var rectTransform = Obf_oM<RectTransform>("m_Item");
-            var contentRectTransform = Obf_oM<RectTransform>("m_Content");
+            var rectTransform = _getComponent<RectTransform>("m_Item");
+            var contentRectTransform = _getComponent<RectTransform>("m_Content");
             var go = GameObject.Instantiate(rectTransform.gameObject, contentRectTransform);
             go.GetComponentInChildren<UnityEngine.UI.Text>().text = info;
             go.GetComponentInChildren<TMPro.TMP_InputField>().onValueChanged.AddListener((value) =>

@@ -477,7 +477,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         Singleton<LC_CursorManager>.Instance.Obf_hp();
         Singleton<SceneStaticModelManager>.Instance.Init();
 
-        GMManager.Instance.Obf_HL(_isCommandThisTime);
+        GMManager.Instance.InitState(_isCommandThisTime);
 
         // 先更新语言，再加载Lua
         _changeLanguage();

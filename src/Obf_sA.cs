@@ -1,4 +1,3 @@
-using DG.Tweening;
 using HappyEngine;
 using System;
 using System.Collections.Generic;
@@ -8,7 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public class Obf_sA : Obf_eb
+public class Obf_sA : UIWidgetBase
 {
     private static Obf_sA instance;
     public static Obf_sA Obf_a => instance == null ? instance = new Obf_sA() : instance;
@@ -23,11 +22,11 @@ public class Obf_sA : Obf_eb
 
     public Obf_sA()
     {
-        Obf_eb.Obf_wi = "consolepanel.prefab";
+        UIWidgetBase._mPrefabName = "consolepanel.prefab";
     }
-    public override void Obf_TbD(Action onLoaded)
+    public override void Init(Action onLoaded)
     {
-        base.Obf_TbD(() =>
+        base.Init(() =>
         {
             RegisterWidgets();
             instance = CreatePanel();
@@ -51,18 +50,19 @@ public class Obf_sA : Obf_eb
     /// </summary>
     void AddInputListener()
     {
-        InputField input = Obf_oM<InputField>("m_Input");
+        InputField input = _getComponent<InputField>("m_Input");
         input.onValueChanged.AddListener(OnSearchChanged);
     }
 
     private void CreateLogTypeToggles()
     {
-        Toggle toggle = Obf_oM<Toggle>("m_Toggle");
+        Toggle toggle = _getComponent<Toggle>("m_Toggle");
         string[] names = Enum.GetNames(typeof(LogType));
         for (int i = 0; i < names.Length; i++)
         {
             Toggle item = GameObject.Instantiate(toggle, toggle.transform.parent, false);
-            item.GetComponentInChildren<TMPro.TextMeshProUGUI>().text = names[i];
+            // The copy is still hidden here, so the label is looked up among inactive children too.
+            item.GetComponentInChildren<TMPro.TextMeshProUGUI>(true).text = names[i];
             var index = i;
             // Every log type starts enabled. The index matches the LogType enum value, and that
             // index becomes a bit in the search mask.
@@ -88,16 +88,16 @@ public class Obf_sA : Obf_eb
     /// </summary>
     private void AddCloseListener()
     {
-        Button btn = Obf_oM<Button>("m_CloseButton");
+        Button btn = _getComponent<Button>("m_CloseButton");
         btn.onClick.AddListener(OnCloseClicked);
     }
 
     void RegisterWidgets()
     {
-        Obf_NM<DynamicScrollList>("m_Scroller", "Scroll View");
-        Obf_NM<Toggle>("m_Toggle", "LayoutToggle/Toggle");
-        Obf_NM<InputField>("m_Input", "InputKey");
-        Obf_NM<Button>("m_CloseButton", "ImgBg/CloseButton");
+        _bindComponenet<DynamicScrollList>("m_Scroller", "Scroll View");
+        _bindComponenet<Toggle>("m_Toggle", "LayoutToggle/Toggle");
+        _bindComponenet<InputField>("m_Input", "InputKey");
+        _bindComponenet<Button>("m_CloseButton", "ImgBg/CloseButton");
     }
 
 
@@ -130,8 +130,8 @@ public class Obf_sA : Obf_eb
             mask = mask + (1 << pair);
         }
 
-        DynamicScrollList dynList = Obf_oM<DynamicScrollList>("m_Scroller");
-        var key = Obf_oM<InputField>("m_Input").text;
+        DynamicScrollList dynList = _getComponent<DynamicScrollList>("m_Scroller");
+        var key = _getComponent<InputField>("m_Input").text;
         dynList.Obf_qbD(GS_Debug.SearchLogs(mask, key));
 
     }
@@ -143,10 +143,10 @@ public class Obf_sA : Obf_eb
         {
             mask = mask + (1 << pair);
         }
-        var key = Obf_oM<InputField>("m_Input").text;
+        var key = _getComponent<InputField>("m_Input").text;
         var list = GS_Debug.SearchLogs(mask, key);
 
-        DynamicScrollList dynList = Obf_oM<DynamicScrollList>("m_Scroller");
+        DynamicScrollList dynList = _getComponent<DynamicScrollList>("m_Scroller");
         // Only the difference between the search result count and the current list count is
         // appended, taken from the end of the results. This assumes new matching logs are only
         // ever added after the existing ones.

@@ -1,4 +1,4 @@
-using DG.Tweening;
+using Fenlevo.RegularGM;
 using HappyEngine;
 using System;
 using System.Collections.Generic;
@@ -8,12 +8,12 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public class Obf_vA : Obf_eb
+public class Obf_vA : UIWidgetBase
 {
     static Obf_vA instance;
     public static Obf_vA Obf_a => instance == null ? instance = new Obf_vA() : instance;
 
-    Dictionary<string, Obf_eb> entries = new Dictionary<string, Obf_eb>();
+    Dictionary<string, UIWidgetBase> entries = new Dictionary<string, UIWidgetBase>();
     List<GameObject> menus = new List<GameObject>();
     /// <summary>
     /// Width budget for one button row; an entry that would push past it starts a new row.
@@ -25,12 +25,12 @@ public class Obf_vA : Obf_eb
     GameObject currentRow;
     public Obf_vA()
     {
-        Obf_eb.Obf_wi = "GMPanel.prefab";
+        UIWidgetBase._mPrefabName = "GMPanel.prefab";
     }
 
-    public override void Obf_TbD(Action onLoaded)
+    public override void Init(Action onLoaded)
     {
-        base.Obf_TbD(() =>
+        base.Init(() =>
         {
             Obf_Cm();
             instance = Obf_Dm();
@@ -41,14 +41,14 @@ public class Obf_vA : Obf_eb
 
     public void Obf_Cm()
     {
-        Obf_NM<RectTransform>("m_ImgBg", "ImgBg");
-        Obf_NM<Button>("m_BtnClose", "BtnClose");
-        Obf_NM<InputField>("m_InputSearch", "ImgBg/InputSearch");
+        _bindComponenet<RectTransform>("m_ImgBg", "ImgBg");
+        _bindComponenet<Button>("m_BtnClose", "BtnClose");
+        _bindComponenet<InputField>("m_InputSearch", "ImgBg/InputSearch");
     }
 
     public void Obf_dm()
     {
-        var gameObject = Obf_oM<RectTransform>("m_ImgBg").gameObject;
+        var gameObject = _getComponent<RectTransform>("m_ImgBg").gameObject;
         // Toggles only the background, so the close button stays on screen as a handle that shows
         // and hides the menu.
         UT_Utils.Obf_SZ(gameObject, !gameObject.activeSelf);
@@ -65,19 +65,19 @@ public class Obf_vA : Obf_eb
     {
         Obf_xi.GetComponent<Canvas>().sortingOrder = 30010;
         
-        var btn = Obf_oM<Button>("m_BtnClose");
+        var btn = _getComponent<Button>("m_BtnClose");
         btn.onClick.AddListener(Obf_Gm);
 
         // The close button doubles as a drag handle. This needs an EventTrigger already on the
         // button, otherwise the next line throws.
-        EventTrigger trigger = Obf_oM<Button>("m_BtnClose").GetComponent<EventTrigger>();
+        EventTrigger trigger = _getComponent<Button>("m_BtnClose").GetComponent<EventTrigger>();
         EventTrigger.Entry beginDragEntry = new EventTrigger.Entry();
         beginDragEntry.eventID = EventTriggerType.Drag;
         beginDragEntry.callback = new EventTrigger.TriggerEvent();
         beginDragEntry.callback.AddListener(OnCloseButtonDrag);
         trigger.triggers.Add(beginDragEntry);
 
-        var input = Obf_oM<InputField>("m_InputSearch");
+        var input = _getComponent<InputField>("m_InputSearch");
         input.onValueChanged.AddListener(Obf_Fm);
     }
     public void Obf_Em(string innerRootSy, UnityAction callBack)
@@ -86,7 +86,7 @@ public class Obf_vA : Obf_eb
         // asynchronous load, so two quick calls with the same label can both pass it.
         if (entries.ContainsKey(innerRootSy)) return;
         Obf_rA go = new Obf_rA();
-        go.Obf_TbD(() =>
+        go.Init(() =>
         {
             Obf_rA item = go.Obf_WbD<Obf_rA>(null, false);
             AddToRow(item.Obf_xi, item.Obf_VbD());
@@ -99,7 +99,7 @@ public class Obf_vA : Obf_eb
     {
         if (entries.ContainsKey(innerRootSy)) return;
         Obf_Bb go = new Obf_Bb();
-        go.Obf_TbD(() =>
+        go.Init(() =>
         {
             Obf_Bb item = go.Obf_WbD<Obf_Bb>(null, false);
             item.Obf_kM(callBack, innerRootSy, valueTypes);
@@ -169,7 +169,7 @@ public class Obf_vA : Obf_eb
     void CreateRow()
     {
         GameObject go = new GameObject();
-        go.SetParent(Obf_oM<RectTransform>("m_ImgBg").gameObject);
+        go.SetParent(_getComponent<RectTransform>("m_ImgBg").gameObject);
         RectTransform trans = go.AddComponent<RectTransform>();
         trans.sizeDelta = new Vector2(rowWidth, 60);
         HorizontalLayoutGroup group = go.AddComponent<HorizontalLayoutGroup>();
@@ -219,6 +219,6 @@ public class Obf_vA : Obf_eb
         isDragging = true;
         // The null camera treats the screen point as overlay space.
         RectTransformUtility.ScreenPointToWorldPointInRectangle(Obf_xi.GetComponent<Canvas>().transform as RectTransform, Input.mousePosition, null, out var worldPoint);
-        Obf_oM<Button>("m_BtnClose").GetComponent<RectTransform>().position = worldPoint;
+        _getComponent<Button>("m_BtnClose").GetComponent<RectTransform>().position = worldPoint;
     }
 }

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using HappyEngine;
 using HappyEngine.Base;
 using HappyEngine.Runtime.Resource.JobManagerSystem;
@@ -8,13 +7,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using static Obf_Bb;
+using Fenlevo.RegularGM;
 
-public class Obf_xA : Obf_eb
+public class Obf_xA : UIWidgetBase
 {
     static Obf_xA instance;
     /// <summary>
-    /// Lazily creates a template instance on first access; once Obf_TbD finishes loading, this
+    /// Lazily creates a template instance on first access; once Init finishes loading, this
     /// field is replaced by the spawned panel from Obf_Mm.
     /// </summary>
     public static Obf_xA Obf_a => instance == null ? instance = new Obf_xA() : instance;
@@ -39,15 +38,15 @@ public class Obf_xA : Obf_eb
 
     public Obf_xA()
     {
-        Obf_eb.Obf_wi = "gmprofilerpanel.prefab";
+        UIWidgetBase._mPrefabName = "gmprofilerpanel.prefab";
     }
 
-    public override void Obf_TbD(Action onLoaded)
+    public override void Init(Action onLoaded)
     {
-        base.Obf_TbD(() =>
+        base.Init(() =>
         {
-            Obf_NM<RectTransform>("m_Content", "ImgBg/Scroll View/Viewport/Content");
-            Obf_NM<Button>("m_BtnClose", "ImgBg/BtnClose");
+            _bindComponenet<RectTransform>("m_Content", "ImgBg/Scroll View/Viewport/Content");
+            _bindComponenet<Button>("m_BtnClose", "ImgBg/BtnClose");
 
             // The instance is swapped before onLoaded runs, so callers reached from the callback
             // already see the spawned panel.
@@ -75,10 +74,10 @@ public class Obf_xA : Obf_eb
 
         Obf_mm("QualityLevel : ", $"{QS_QualitySystem.Instance.GetDriverDetialLevel()}");
         Obf_mm("FPS : ", $"{Singleton<HLQS.QS_ProfilerRecord>.Instance.FPS()}({Time.deltaTime * 1000:F2} ms)");
-        Obf_mm("Ping : ", $"{SingletonMonoBehaviour<NW_CBBNetworkManager>.Instance.Obf_SBd():F2} ms");
-        Obf_mm("CB_RTT : ", $"{SingletonMonoBehaviour<NW_CBBNetworkManager>.Instance.Obf_RBd():F2} ms");
+        Obf_mm("Ping : ", $"{SingletonMonoBehaviour<NW_CBBNetworkManager>.Instance.GetServerPingValue():F2} ms");
+        Obf_mm("CB_RTT : ", $"{SingletonMonoBehaviour<NW_CBBNetworkManager>.Instance.GetServerRttValue():F2} ms");
 
-        Obf_mm("Msg_Pending : ", $"{SingletonMonoBehaviour<NW_CBBNetworkManager>.Instance.Obf_sBd()} ms");
+        Obf_mm("Msg_Pending : ", $"{SingletonMonoBehaviour<NW_CBBNetworkManager>.Instance.GetPendingMsgCount()} ms");
 
         Obf_mm("DownSpeed : ", $"{JobDefine.DownSpeed:F2} KB/s");
         Obf_mm("Bandwidth : ", $"{JobDefine.Bandwidth:F2} Mbps");
@@ -145,11 +144,11 @@ public class Obf_xA : Obf_eb
         // return early instead of starting a second load.
         monitor = null;
         monitors.Add(key, monitor);
-        Obf_YA.Obf_a.Obf_TbD(() =>
+        Obf_YA.Obf_a.Init(() =>
         {
             monitor = Obf_YA.Obf_a.Obf_WbD<Obf_YA>(null, false);
             monitor.Obf_qm(key, value);
-            monitor.Obf_UbD(Obf_oM<RectTransform>("m_Content"));
+            monitor.Obf_UbD(_getComponent<RectTransform>("m_Content"));
             var currentRectTransform = monitor.Obf_xi.GetComponent<RectTransform>();
             currentRectTransform.localPosition = Vector3.zero;
             currentRectTransform.localRotation = Quaternion.identity;
@@ -193,7 +192,7 @@ public class Obf_xA : Obf_eb
 
     public void Obf_nm()
     {
-        var closeBtn = Obf_oM<Button>("m_BtnClose");
+        var closeBtn = _getComponent<Button>("m_BtnClose");
         closeBtn.onClick.AddListener(OnCloseClicked);
     }
 

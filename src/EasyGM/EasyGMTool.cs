@@ -71,8 +71,8 @@ namespace EasyGM
             Debug.LogError($"WarmUpShader Use Time {Time.realtimeSinceStartup - time}s");
         }
 
-        private List<GMCommandGroup> allGroups = new List<GMCommandGroup>();
-        private List<GMCommandGroup> filteredGroups = new List<GMCommandGroup>();
+        private List<GMCategoryInfo> allGroups = new List<GMCategoryInfo>();
+        private List<GMCategoryInfo> filteredGroups = new List<GMCategoryInfo>();
         private int selectedGroupIndex = -1;
         private int selectedCommandIndex = -1;
         private bool isVisible = true;
@@ -121,7 +121,7 @@ namespace EasyGM
             InitWindowRect();
             GMRegistry.Initialize();
             CollectCommands();
-            filteredGroups = new List<GMCommandGroup>(allGroups);
+            filteredGroups = new List<GMCategoryInfo>(allGroups);
         }
 
         void InitScale()
@@ -211,7 +211,7 @@ namespace EasyGM
         void CollectCommands()
         {
             allGroups.Clear();
-            Dictionary<string, GMCommandGroup> groupMap = new Dictionary<string, GMCommandGroup>();
+            Dictionary<string, GMCategoryInfo> groupMap = new Dictionary<string, GMCategoryInfo>();
 
             // 优先使用注册的类型，性能更好
             IEnumerable<Type> types;
@@ -262,14 +262,14 @@ namespace EasyGM
                     // is not refreshed later.
                     if (!method.IsStatic) {
                         if (typeof(MonoBehaviour).IsAssignableFrom(type)) {
-                            command.Instance = FindObjectOfType(type);
+                            command.Target = FindObjectOfType(type);
                         }
                         else {
                             try {
                                 // Non-MonoBehaviour types need a public parameterless constructor;
                                 // a fresh instance is created per command, so commands on the same
                                 // class do not share state.
-                                command.Instance = Activator.CreateInstance(type);
+                                command.Target = Activator.CreateInstance(type);
                             }
                             catch {
                                 Debug.LogWarning($"无法创建{type.Name}的实例，跳过方法{method.Name}");
@@ -295,7 +295,7 @@ namespace EasyGM
                         // Initial values are boxed by GMParamType, and DrawCommandDetail later
                         // unboxes them by that same type, so a new enum member needs a case here
                         // and there.
-                        switch (paramAttribute.Type) {
+                        switch (paramAttribute.ParamType) {
                             case GMParamType.Bool:
                                 command.ParamValues.Add(false);
                                 break;
@@ -319,7 +319,7 @@ namespace EasyGM
                         // different namespaces merge into one group.
                         string groupName = type.Name;
                         if (!groupMap.ContainsKey(groupName)) {
-                            groupMap[groupName] = new GMCommandGroup() { GroupName = groupName };
+                            groupMap[groupName] = new GMCategoryInfo() { CategoryName = groupName };
                         }
                         groupMap[groupName].Commands.Add(command);
                     }
@@ -328,8 +328,8 @@ namespace EasyGM
 
             // Sorting by name makes list order stable across runs, which the index-based selection
             // relies on.
-            allGroups = groupMap.Values.OrderBy(g => g.GroupName).ToList();
-            foreach (GMCommandGroup group in allGroups) {
+            allGroups = groupMap.Values.OrderBy(g => g.CategoryName).ToList();
+            foreach (GMCategoryInfo group in allGroups) {
                 group.Commands = group.Commands.OrderBy(c => c.Name).ToList();
             }
         }
@@ -341,25 +341,25 @@ namespace EasyGM
         void FilterCommands()
         {
             if (string.IsNullOrEmpty(searchText)) {
-                filteredGroups = new List<GMCommandGroup>(allGroups);
+                filteredGroups = new List<GMCategoryInfo>(allGroups);
             }
             else {
                 string keyword = searchText.ToLower();
-                filteredGroups = new List<GMCommandGroup>();
+                filteredGroups = new List<GMCategoryInfo>();
 
-                foreach (GMCommandGroup group in allGroups) {
+                foreach (GMCategoryInfo group in allGroups) {
                     // A group-name match keeps all of that group's commands; matching is
                     // case-insensitive via ToLower on both sides. A null Description would throw
                     // here.
                     List<GMCommandInfo> matched = group.Commands.Where(c =>
                         c.Name.ToLower().Contains(keyword) ||
                         c.Description.ToLower().Contains(keyword) ||
-                        group.GroupName.ToLower().Contains(keyword)
+                        group.CategoryName.ToLower().Contains(keyword)
                     ).ToList();
 
                     if (matched.Count > 0) {
-                        filteredGroups.Add(new GMCommandGroup() {
-                            GroupName = group.GroupName,
+                        filteredGroups.Add(new GMCategoryInfo() {
+                            CategoryName = group.CategoryName,
                             Commands = matched
                         });
                     }
@@ -381,7 +381,7 @@ namespace EasyGM
             }
 
             if (selectedCommandIndex >= 0) {
-                GMCommandGroup selectedGroup = filteredGroups[selectedGroupIndex];
+                GMCategoryInfo selectedGroup = filteredGroups[selectedGroupIndex];
                 if (selectedCommandIndex >= selectedGroup.Commands.Count)
                     selectedCommandIndex = -1;
             }
@@ -451,7 +451,7 @@ namespace EasyGM
             groupScrollPosition = GUILayout.BeginScrollView(groupScrollPosition);
 
             for (int groupIndex = 0; groupIndex < filteredGroups.Count; groupIndex++) {
-                GMCommandGroup group = filteredGroups[groupIndex];
+                GMCategoryInfo group = filteredGroups[groupIndex];
 
                 // groupButtonStyle is shared by all group buttons, so every property is reassigned
                 // per button.
@@ -460,7 +460,7 @@ namespace EasyGM
                 groupButtonStyle.fontStyle = FontStyle.Bold;
                 groupButtonStyle.fontSize = Mathf.RoundToInt(13f * uiScale);
 
-                if (GUILayout.Button($"{group.GroupName} ({group.Commands.Count})", groupButtonStyle,
+                if (GUILayout.Button($"{group.CategoryName} ({group.Commands.Count})", groupButtonStyle,
                     GUILayout.Height(30f * uiScale))) {
                     selectedGroupIndex = selectedGroupIndex == groupIndex ? -1 : groupIndex;
                     selectedCommandIndex = -1;
@@ -506,10 +506,10 @@ namespace EasyGM
             );
 
             if (selectedGroupIndex >= 0 && selectedGroupIndex < filteredGroups.Count && selectedCommandIndex >= 0 && selectedCommandIndex < filteredGroups[selectedGroupIndex].Commands.Count) {
-                GMCommandGroup group = filteredGroups[selectedGroupIndex];
+                GMCategoryInfo group = filteredGroups[selectedGroupIndex];
                 GMCommandInfo command = group.Commands[selectedCommandIndex];
 
-                GUILayout.Label(group.GroupName + " > " + command.Name, headerStyle);
+                GUILayout.Label(group.CategoryName + " > " + command.Name, headerStyle);
                 GUILayout.Space(10f * uiScale);
                 GUILayout.Label("描述:", headerStyle);
                 GUILayout.Label(command.Description, descriptionStyle);
@@ -524,9 +524,9 @@ namespace EasyGM
                     System.Object value = command.ParamValues[i];
 
                     GUILayout.BeginHorizontal();
-                    GUILayout.Label($"{paramAttribute.Name}:", headerStyle, GUILayout.Width(120f * uiScale));
+                    GUILayout.Label($"{paramAttribute.DisplayName}:", headerStyle, GUILayout.Width(120f * uiScale));
 
-                    switch (paramAttribute.Type) {
+                    switch (paramAttribute.ParamType) {
                         case GMParamType.Bool:
                             command.ParamValues[i] = GUILayout.Toggle((bool)value, "",
                                 GUILayout.Height(25f * uiScale), GUILayout.Width(25f * uiScale));
@@ -548,10 +548,10 @@ namespace EasyGM
                             int selection = (int)value;
                             // Clamps a stale or out-of-range index before drawing, e.g. 5 with
                             // four options becomes 3.
-                            selection = Mathf.Clamp(selection, 0, paramAttribute.Options.Length - 1);
+                            selection = Mathf.Clamp(selection, 0, paramAttribute.SelectionOptions.Length - 1);
 
                             commandButtonStyle.fontSize = Mathf.RoundToInt(12f * uiScale);
-                            selection = GUILayout.SelectionGrid(selection, paramAttribute.Options, 1, commandButtonStyle);
+                            selection = GUILayout.SelectionGrid(selection, paramAttribute.SelectionOptions, 1, commandButtonStyle);
                             command.ParamValues[i] = selection;
                             GUILayout.Label($" (序号: {selection})", normalLabelStyle, GUILayout.Width(80f * uiScale));
                             break;
@@ -605,7 +605,7 @@ namespace EasyGM
                     else if (paramType.IsEnum) {
                         args[i] = Enum.Parse(paramType, value.ToString());
                     }
-                    else if (paramAttribute.Type == GMParamType.Selection && paramType == typeof(int)) { // 选项参数直接返回序号
+                    else if (paramAttribute.ParamType == GMParamType.Selection && paramType == typeof(int)) { // 选项参数直接返回序号
                         args[i] = (int)value;
                     }
                     else {
@@ -615,7 +615,7 @@ namespace EasyGM
 
                 // Exceptions thrown by the command arrive wrapped in TargetInvocationException, so
                 // the logged message describes the wrapper.
-                command.Method.Invoke(command.Instance, args);
+                command.Method.Invoke(command.Target, args);
                 Debug.Log($"成功执行GM命令: {command.DeclaringType.Name}.{command.Name}");
             }
             catch (Exception ex) {

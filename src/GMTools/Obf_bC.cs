@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using static EasyGM;
 
 /// <summary>
 /// GM命令特性，用于标记可被GM系统调用的方法
 /// </summary>
-namespace GMTools {
+namespace EasyGM {
     [AttributeUsage(AttributeTargets.Method)]
     public class GMCommandAttribute : Attribute {
         public string Name { get; private set; }
@@ -30,7 +29,7 @@ namespace GMTools {
         public GMParamType ParamType { get; private set; }
         public string[] SelectionOptions { get; private set; }
 
-        public GMParamAttribute(string displayName, GMParamType paramType, string[] selectionOptions = null) {
+        public GMParamAttribute(string displayName, GMParamType paramType, params string[] selectionOptions) {
             DisplayName = displayName;
             ParamType = paramType;
 

@@ -60,5 +60,17 @@ namespace HLQS
 
         // Units of a tag in use: the game registers none with this stand-in.
         public int GetUnitNowUseCount(int unitTag) => 0;
+
+        public int GetUnitPoolCount(int unitTag) => 0;
+
+        // Nothing is drawn, so no draw calls, passes, vertices or batches are counted.
+        public int DrawCalls() => 0;
+        public int SetPassCalls() => 0;
+        public int Vertices() => 0;
+        public int Batches() => 0;
+
+        // Bytes the managed heap holds; the Lua heap in KB is not measured here.
+        public long TotalUsedMemory() => System.GC.GetTotalMemory(false);
+        public float LuaMemory() => 0f;
     }
 }

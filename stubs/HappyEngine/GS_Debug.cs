@@ -1,5 +1,7 @@
-// Stand-in for the in-house engine's logger: messages go to UnityEngine.Debug.
+// Stand-in for the in-house engine's logger: messages go to UnityEngine.Debug; from InitLogging on, the lines logged are kept in
+// memory for the log search (no log file is written or uploaded).
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace HappyEngine
@@ -15,8 +17,35 @@ namespace HappyEngine
         // Messages already go to the console; no log file is kept here, so this only says so.
         public static void InitLogging(bool enableLog, bool saveLog, Get content)
         {
+            if (!s_Keeping)
+            {
+                s_Keeping = true;
+                Application.logMessageReceived += (text, stackTrace, type) => s_Lines.Add((type, text));
+            }
             Debug.Log($"GS_Debug: logging on (save {saveLog}, {content})");
         }
+
+        static bool s_Keeping;
+        static readonly List<(LogType type, string text)> s_Lines = new List<(LogType, string)>();
+
+        // The kept lines, oldest first, whose type's bit (1 << (int)type) is in the mask and whose
+        // text contains the key (any text for an empty key).
+        public static List<string> SearchLogs(int mask, string key)
+        {
+            var found = new List<string>();
+            foreach ((LogType type, string text) in s_Lines)
+                if ((mask & (1 << (int)type)) != 0 && (string.IsNullOrEmpty(key) || text.Contains(key)))
+                    found.Add(text);
+            return found;
+        }
+
+        public static void WriteAllLog() => Debug.Log("GS_Debug: no log file is kept");
+
+        public static void OpenFile() => Debug.Log("GS_Debug: no log file to open");
+
+        public static void DeleteAllLogFiles() => Debug.Log("GS_Debug: no log files to delete");
+
+        public static void UploadLogFile() => Debug.LogWarning("GS_Debug: log upload is not available");
 
         // Where messages from outside C# (the Lua side) go; the program may point it elsewhere.
         public static Action<LogType, string> LogExternal = (type, message) => LogFormat(type, false, message);

@@ -25,13 +25,26 @@ namespace HappyEngine.Base
         {
             if (size < 0)
                 return IntPtr.Zero;
+            m_UsedBytes += size;
+            m_AllocBytes += size;
             return (IntPtr)NativeMemory.AllocZeroed((nuint)Math.Max(size, 1));
         }
 
         public unsafe void FreeBlock(IntPtr block, int size = 0)
         {
-            if (block != IntPtr.Zero)
-                NativeMemory.Free((void*)block);
+            if (block == IntPtr.Zero)
+                return;
+            m_UsedBytes -= size;
+            NativeMemory.Free((void*)block);
+        }
+
+        long m_UsedBytes, m_AllocBytes;
+
+        // KB of blocks in use (less those freed with their size) and KB of all blocks ever allocated.
+        public void UserMemoryProfiler(out float usedKB, out float allocKB)
+        {
+            usedKB = m_UsedBytes / 1024f;
+            allocKB = m_AllocBytes / 1024f;
         }
     }
 }

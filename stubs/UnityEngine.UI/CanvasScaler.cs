@@ -3,5 +3,12 @@ namespace UnityEngine.UI
 {
     public class CanvasScaler : MonoBehaviour
     {
+        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+        public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
+
+        public ScaleMode uiScaleMode { get; set; }
+        public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
+        public ScreenMatchMode screenMatchMode { get; set; }
+        public float matchWidthOrHeight { get; set; }
     }
 }

@@ -3,5 +3,12 @@ namespace UnityEngine.UI
 {
     public class HorizontalLayoutGroup : MonoBehaviour
     {
+        public float spacing { get; set; }
+        public TextAnchor childAlignment { get; set; }
+        public bool childForceExpandWidth { get; set; } = true;
+        public bool childForceExpandHeight { get; set; } = true;
+        public bool childControlWidth { get; set; } = true;
+        public bool childControlHeight { get; set; } = true;
+        public RectOffset padding { get; set; } = new RectOffset();
     }
 }

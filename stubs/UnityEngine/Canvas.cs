@@ -1,10 +1,15 @@
 // Stand-in for UnityEngine.Canvas: its sorting settings and the per-frame canvas update (nothing is drawn).
 namespace UnityEngine
 {
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
     public sealed class Canvas : Behaviour
     {
         public int sortingLayerID { get; set; }
         public int sortingOrder { get; set; }
+        public RenderMode renderMode { get; set; }
+        public Camera worldCamera { get; set; }
+        public float planeDistance { get; set; } = 100f;
 
         // Raised once a frame after LateUpdate (and by ForceUpdateCanvases): UI graphics rebuild here.
         public delegate void WillRenderCanvases();

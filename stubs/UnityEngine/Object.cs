@@ -100,6 +100,14 @@ namespace UnityEngine
         {
             if (!IsAlive(original))
                 throw new ArgumentException("The Object you want to instantiate is null.");
+            // A component is copied with its whole object, as the engine does; the copy's own component is returned.
+            if (original is Component component && component.gameObject != null)
+            {
+                GameObject source = component.gameObject;
+                var objectCopy = (GameObject)source.CloneObject();
+                objectCopy.name = source.name + "(Clone)";
+                return (T)(Object)objectCopy.m_Components[source.m_Components.IndexOf(component)];
+            }
             T copy = (T)original.CloneObject();
             copy.name = original.name + "(Clone)";
             return copy;

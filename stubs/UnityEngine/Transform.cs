@@ -165,13 +165,20 @@ namespace UnityEngine
 
         static float Divide(float a, float b) => b == 0 ? 0 : a / b;
 
-        // Takes the local values of another transform; when that one was this object's own (a
+        // Takes the local values (and a rectangle's anchors, pivot and size) of another transform; when that one was this object's own (a
         // RectTransform replacing a Transform), also its place in the hierarchy.
         internal void CopyFrom(Transform other)
         {
             localPosition = other.localPosition;
             localRotation = other.localRotation;
             localScale = other.localScale;
+            if (this is RectTransform rect && other is RectTransform otherRect)
+            {
+                rect.anchorMin = otherRect.anchorMin;
+                rect.anchorMax = otherRect.anchorMax;
+                rect.pivot = otherRect.pivot;
+                rect.sizeDelta = otherRect.sizeDelta;
+            }
             if (other.gameObject != gameObject)
                 return;
             m_Parent = other.m_Parent;
@@ -192,6 +199,20 @@ namespace UnityEngine
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
+
+        public enum Axis { Horizontal, Vertical }
+
+        // Sets the size along one axis, keeping the anchors: the size beyond the anchored part.
+        public void SetSizeWithCurrentAnchors(Axis axis, float size)
+        {
+            Rect parentRect = ParentRect;
+            Vector2 delta = sizeDelta;
+            if (axis == Axis.Horizontal)
+                delta.x = size - parentRect.width * (anchorMax.x - anchorMin.x);
+            else
+                delta.y = size - parentRect.height * (anchorMax.y - anchorMin.y);
+            sizeDelta = delta;
+        }
 
         Rect ParentRect => parent is RectTransform p ? p.rect : new Rect(0, 0, 0, 0);
 
@@ -235,6 +256,14 @@ namespace UnityEngine
     {
         // The screen point on the rectangle's plane, in its local space: seen through the camera, or
         // straight on (overlay) without one. False when the camera's ray misses the plane.
+        // The same point in world space.
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            bool hit = ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out Vector2 localPoint);
+            worldPoint = hit ? rect.TransformPoint(new Vector3(localPoint.x, localPoint.y, 0f)) : Vector3.zero;
+            return hit;
+        }
+
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
             localPoint = Vector2.zero;

@@ -4,9 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 namespace Fenlevo.RegularGM {
-  public class Obf_Ab : Obf_eb {
+  public class Obf_Ab : UIWidgetBase {
     public Obf_Ab() {
-      Obf_wi = "GMSendMessagePanel.prefab";
+      _mPrefabName = "GMSendMessagePanel.prefab";
     }
 
     public const int Obf_Ji = 7;
@@ -24,8 +24,8 @@ namespace Fenlevo.RegularGM {
     string[] m_Keys = new string[Obf_Ji];
     string[] m_Values = new string[Obf_Ji];
 
-    public override void Obf_TbD(Action a) {
-      base.Obf_TbD(() => {
+    public override void Init(Action a) {
+      base.Init(() => {
         Obf_xm();
         // The shared instance is replaced by the created copy, so Obf_a afterwards returns the
         // live panel and not the template.
@@ -59,12 +59,12 @@ namespace Fenlevo.RegularGM {
     /// handlers. The loop is 1-based to match the Item1 to Item7 prefab paths.
     /// </summary>
     public void Obf_xm() {
-      Obf_NM<Button>("m_BtnClose", "Bg/BtnClose");
+      _bindComponenet<Button>("m_BtnClose", "Bg/BtnClose");
       for (int i = 1; i <= Obf_Ji; i++) {
-        Obf_NM<Text>("m_Text" + i, "Bg/Scroll View/Viewport/Content/Item" + i + "/TextAttr");
-        Obf_NM<TMP_InputField>("m_Key" + i, "Bg/Scroll View/Viewport/Content/Item" + i + "/KeyAttr");
-        Obf_NM<TMP_InputField>("m_Value" + i, "Bg/Scroll View/Viewport/Content/Item" + i + "/ValueAttr");
-        Obf_NM<Button>("m_Send" + i, "Bg/Scroll View/Viewport/Content/Item" + i + "/BtnSend");
+        _bindComponenet<Text>("m_Text" + i, "Bg/Scroll View/Viewport/Content/Item" + i + "/TextAttr");
+        _bindComponenet<TMP_InputField>("m_Key" + i, "Bg/Scroll View/Viewport/Content/Item" + i + "/KeyAttr");
+        _bindComponenet<TMP_InputField>("m_Value" + i, "Bg/Scroll View/Viewport/Content/Item" + i + "/ValueAttr");
+        _bindComponenet<Button>("m_Send" + i, "Bg/Scroll View/Viewport/Content/Item" + i + "/BtnSend");
       }
     }
     /// <summary>
@@ -72,35 +72,35 @@ namespace Fenlevo.RegularGM {
     /// handlers here.
     /// </summary>
     public void Obf_Xm() {
-      Obf_oM<Button>("m_BtnClose").onClick.AddListener(OnCloseClicked);
-      Obf_oM<Text>("m_Text" + 1).text = "Message " + 1;
-      Obf_oM<TMP_InputField>("m_Key" + 1).onValueChanged.AddListener(OnKey1Changed);
-      Obf_oM<TMP_InputField>("m_Value" + 1).onValueChanged.AddListener(OnValue1Changed);
-      Obf_oM<Button>("m_Send" + 1).onClick.AddListener(OnSend1Clicked);
-      Obf_oM<Text>("m_Text" + 2).text = "Message " + 2;
-      Obf_oM<TMP_InputField>("m_Key" + 2).onValueChanged.AddListener(OnKey2Changed);
-      Obf_oM<TMP_InputField>("m_Value" + 2).onValueChanged.AddListener(OnValue2Changed);
-      Obf_oM<Button>("m_Send" + 2).onClick.AddListener(OnSend2Clicked);
-      Obf_oM<Text>("m_Text" + 3).text = "Message " + 3;
-      Obf_oM<TMP_InputField>("m_Key" + 3).onValueChanged.AddListener(OnKey3Changed);
-      Obf_oM<TMP_InputField>("m_Value" + 3).onValueChanged.AddListener(OnValue3Changed);
-      Obf_oM<Button>("m_Send" + 3).onClick.AddListener(OnSend3Clicked);
-      Obf_oM<Text>("m_Text" + 4).text = "Message " + 4;
-      Obf_oM<TMP_InputField>("m_Key" + 4).onValueChanged.AddListener(OnKey4Changed);
-      Obf_oM<TMP_InputField>("m_Value" + 4).onValueChanged.AddListener(OnValue4Changed);
-      Obf_oM<Button>("m_Send" + 4).onClick.AddListener(OnSend4Clicked);
-      Obf_oM<Text>("m_Text" + 5).text = "Message " + 5;
-      Obf_oM<TMP_InputField>("m_Key" + 5).onValueChanged.AddListener(OnKey5Changed);
-      Obf_oM<TMP_InputField>("m_Value" + 5).onValueChanged.AddListener(OnValue5Changed);
-      Obf_oM<Button>("m_Send" + 5).onClick.AddListener(OnSend5Clicked);
-      Obf_oM<Text>("m_Text" + 6).text = "Message " + 6;
-      Obf_oM<TMP_InputField>("m_Key" + 6).onValueChanged.AddListener(OnKey6Changed);
-      Obf_oM<TMP_InputField>("m_Value" + 6).onValueChanged.AddListener(OnValue6Changed);
-      Obf_oM<Button>("m_Send" + 6).onClick.AddListener(OnSend6Clicked);
-      Obf_oM<Text>("m_Text" + 7).text = "Message " + 7;
-      Obf_oM<TMP_InputField>("m_Key" + 7).onValueChanged.AddListener(OnKey7Changed);
-      Obf_oM<TMP_InputField>("m_Value" + 7).onValueChanged.AddListener(OnValue7Changed);
-      Obf_oM<Button>("m_Send" + 7).onClick.AddListener(OnSend7Clicked);
+      _getComponent<Button>("m_BtnClose").onClick.AddListener(OnCloseClicked);
+      _getComponent<Text>("m_Text" + 1).text = "Message " + 1;
+      _getComponent<TMP_InputField>("m_Key" + 1).onValueChanged.AddListener(OnKey1Changed);
+      _getComponent<TMP_InputField>("m_Value" + 1).onValueChanged.AddListener(OnValue1Changed);
+      _getComponent<Button>("m_Send" + 1).onClick.AddListener(OnSend1Clicked);
+      _getComponent<Text>("m_Text" + 2).text = "Message " + 2;
+      _getComponent<TMP_InputField>("m_Key" + 2).onValueChanged.AddListener(OnKey2Changed);
+      _getComponent<TMP_InputField>("m_Value" + 2).onValueChanged.AddListener(OnValue2Changed);
+      _getComponent<Button>("m_Send" + 2).onClick.AddListener(OnSend2Clicked);
+      _getComponent<Text>("m_Text" + 3).text = "Message " + 3;
+      _getComponent<TMP_InputField>("m_Key" + 3).onValueChanged.AddListener(OnKey3Changed);
+      _getComponent<TMP_InputField>("m_Value" + 3).onValueChanged.AddListener(OnValue3Changed);
+      _getComponent<Button>("m_Send" + 3).onClick.AddListener(OnSend3Clicked);
+      _getComponent<Text>("m_Text" + 4).text = "Message " + 4;
+      _getComponent<TMP_InputField>("m_Key" + 4).onValueChanged.AddListener(OnKey4Changed);
+      _getComponent<TMP_InputField>("m_Value" + 4).onValueChanged.AddListener(OnValue4Changed);
+      _getComponent<Button>("m_Send" + 4).onClick.AddListener(OnSend4Clicked);
+      _getComponent<Text>("m_Text" + 5).text = "Message " + 5;
+      _getComponent<TMP_InputField>("m_Key" + 5).onValueChanged.AddListener(OnKey5Changed);
+      _getComponent<TMP_InputField>("m_Value" + 5).onValueChanged.AddListener(OnValue5Changed);
+      _getComponent<Button>("m_Send" + 5).onClick.AddListener(OnSend5Clicked);
+      _getComponent<Text>("m_Text" + 6).text = "Message " + 6;
+      _getComponent<TMP_InputField>("m_Key" + 6).onValueChanged.AddListener(OnKey6Changed);
+      _getComponent<TMP_InputField>("m_Value" + 6).onValueChanged.AddListener(OnValue6Changed);
+      _getComponent<Button>("m_Send" + 6).onClick.AddListener(OnSend6Clicked);
+      _getComponent<Text>("m_Text" + 7).text = "Message " + 7;
+      _getComponent<TMP_InputField>("m_Key" + 7).onValueChanged.AddListener(OnKey7Changed);
+      _getComponent<TMP_InputField>("m_Value" + 7).onValueChanged.AddListener(OnValue7Changed);
+      _getComponent<Button>("m_Send" + 7).onClick.AddListener(OnSend7Clicked);
       // Saved text is loaded after the listeners are added. SetTextWithoutNotify skips
       // OnKeyNChanged, so m_Keys stays null until an edit or a send.
       Obf_ym();
@@ -136,8 +136,8 @@ namespace Fenlevo.RegularGM {
     /// for slots 2 to 7.
     /// </summary>
     void OnSend1Clicked() {
-      m_Keys[0] = Obf_oM<TMP_InputField>("m_Key" + 1).text;
-      m_Values[0] = Obf_oM<TMP_InputField>("m_Value" + 1).text;
+      m_Keys[0] = _getComponent<TMP_InputField>("m_Key" + 1).text;
+      m_Values[0] = _getComponent<TMP_InputField>("m_Value" + 1).text;
       PlayerPrefs.SetString("GMSendMessage_Key" + 1, m_Keys[0]);
       PlayerPrefs.SetString("GMSendMessage_Value" + 1, m_Values[0]);
       Obf_Ki?.Invoke(m_Keys[0], m_Values[0]);
@@ -149,8 +149,8 @@ namespace Fenlevo.RegularGM {
       m_Values[1] = a;
     }
     void OnSend2Clicked() {
-      m_Keys[1] = Obf_oM<TMP_InputField>("m_Key" + 2).text;
-      m_Values[1] = Obf_oM<TMP_InputField>("m_Value" + 2).text;
+      m_Keys[1] = _getComponent<TMP_InputField>("m_Key" + 2).text;
+      m_Values[1] = _getComponent<TMP_InputField>("m_Value" + 2).text;
       PlayerPrefs.SetString("GMSendMessage_Key" + 2, m_Keys[1]);
       PlayerPrefs.SetString("GMSendMessage_Value" + 2, m_Values[1]);
       Obf_Ki?.Invoke(m_Keys[1], m_Values[1]);
@@ -162,8 +162,8 @@ namespace Fenlevo.RegularGM {
       m_Values[2] = a;
     }
     void OnSend3Clicked() {
-      m_Keys[2] = Obf_oM<TMP_InputField>("m_Key" + 3).text;
-      m_Values[2] = Obf_oM<TMP_InputField>("m_Value" + 3).text;
+      m_Keys[2] = _getComponent<TMP_InputField>("m_Key" + 3).text;
+      m_Values[2] = _getComponent<TMP_InputField>("m_Value" + 3).text;
       PlayerPrefs.SetString("GMSendMessage_Key" + 3, m_Keys[2]);
       PlayerPrefs.SetString("GMSendMessage_Value" + 3, m_Values[2]);
       Obf_Ki?.Invoke(m_Keys[2], m_Values[2]);
@@ -175,8 +175,8 @@ namespace Fenlevo.RegularGM {
       m_Values[3] = a;
     }
     void OnSend4Clicked() {
-      m_Keys[3] = Obf_oM<TMP_InputField>("m_Key" + 4).text;
-      m_Values[3] = Obf_oM<TMP_InputField>("m_Value" + 4).text;
+      m_Keys[3] = _getComponent<TMP_InputField>("m_Key" + 4).text;
+      m_Values[3] = _getComponent<TMP_InputField>("m_Value" + 4).text;
       PlayerPrefs.SetString("GMSendMessage_Key" + 4, m_Keys[3]);
       PlayerPrefs.SetString("GMSendMessage_Value" + 4, m_Values[3]);
       Obf_Ki?.Invoke(m_Keys[3], m_Values[3]);
@@ -188,8 +188,8 @@ namespace Fenlevo.RegularGM {
       m_Values[4] = a;
     }
     void OnSend5Clicked() {
-      m_Keys[4] = Obf_oM<TMP_InputField>("m_Key" + 5).text;
-      m_Values[4] = Obf_oM<TMP_InputField>("m_Value" + 5).text;
+      m_Keys[4] = _getComponent<TMP_InputField>("m_Key" + 5).text;
+      m_Values[4] = _getComponent<TMP_InputField>("m_Value" + 5).text;
       PlayerPrefs.SetString("GMSendMessage_Key" + 5, m_Keys[4]);
       PlayerPrefs.SetString("GMSendMessage_Value" + 5, m_Values[4]);
       Obf_Ki?.Invoke(m_Keys[4], m_Values[4]);
@@ -201,8 +201,8 @@ namespace Fenlevo.RegularGM {
       m_Values[5] = a;
     }
     void OnSend6Clicked() {
-      m_Keys[5] = Obf_oM<TMP_InputField>("m_Key" + 6).text;
-      m_Values[5] = Obf_oM<TMP_InputField>("m_Value" + 6).text;
+      m_Keys[5] = _getComponent<TMP_InputField>("m_Key" + 6).text;
+      m_Values[5] = _getComponent<TMP_InputField>("m_Value" + 6).text;
       PlayerPrefs.SetString("GMSendMessage_Key" + 6, m_Keys[5]);
       PlayerPrefs.SetString("GMSendMessage_Value" + 6, m_Values[5]);
       Obf_Ki?.Invoke(m_Keys[5], m_Values[5]);
@@ -214,8 +214,8 @@ namespace Fenlevo.RegularGM {
       m_Values[6] = a;
     }
     void OnSend7Clicked() {
-      m_Keys[6] = Obf_oM<TMP_InputField>("m_Key" + 7).text;
-      m_Values[6] = Obf_oM<TMP_InputField>("m_Value" + 7).text;
+      m_Keys[6] = _getComponent<TMP_InputField>("m_Key" + 7).text;
+      m_Values[6] = _getComponent<TMP_InputField>("m_Value" + 7).text;
       PlayerPrefs.SetString("GMSendMessage_Key" + 7, m_Keys[6]);
       PlayerPrefs.SetString("GMSendMessage_Value" + 7, m_Values[6]);
       Obf_Ki?.Invoke(m_Keys[6], m_Values[6]);

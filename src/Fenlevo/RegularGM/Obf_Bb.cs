@@ -4,7 +4,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Fenlevo.RegularGM {
-  public class Obf_Bb : Obf_eb {
+  public class Obf_Bb : UIWidgetBase {
     /// <summary>
     /// Label shares the value of None. A switch must not list both, or it will not compile.
     /// </summary>
@@ -38,11 +38,11 @@ namespace Fenlevo.RegularGM {
     System.Collections.Generic.List<Obf_ZA> m_Items = new System.Collections.Generic.List<Obf_ZA>();
     
     public Obf_Bb() {
-      Obf_wi = "GMSeniorButton.prefab";
+      _mPrefabName = "GMSeniorButton.prefab";
     }
     
-    public override void Obf_TbD(Action a) {
-      base.Obf_TbD(() => {
+    public override void Init(Action a) {
+      base.Init(() => {
         BindControls();
         a?.Invoke();
       });
@@ -57,7 +57,7 @@ namespace Fenlevo.RegularGM {
         // The extra 1 makes room for the button in the width.
         m_ItemCount = count + 1;
         var item = new Obf_ZA();
-        item.Obf_TbD(() => { 
+        item.Init(() => { 
           // Items are put under the live object, or under Obf_Wi if none exists yet.
           var parent = Obf_xi ? Obf_xi : Obf_Wi;
           for (int i = 0; i < count; ++i) {
@@ -65,7 +65,7 @@ namespace Fenlevo.RegularGM {
           }
           Obf_xi.GetComponent<RectTransform>().sizeDelta = new Vector2(Obf_VbD(), ItemHeight);
           // The button is moved after the newly added items so it stays at the end of the layout.
-          Obf_oM<Button>("m_Button").transform.SetAsLastSibling();
+          _getComponent<Button>("m_Button").transform.SetAsLastSibling();
           Setup(a, b, c);
         });
       } else {
@@ -80,8 +80,8 @@ namespace Fenlevo.RegularGM {
       return ItemWidth * m_ItemCount + ItemSpacing * (m_ItemCount - 1);
     }
     void BindControls() {
-      Obf_NM<Button>("m_Button", "Button");
-      Obf_NM<Text>("m_BtnText", "Button/Text");
+      _bindComponenet<Button>("m_Button", "Button");
+      _bindComponenet<Text>("m_BtnText", "Button/Text");
     }
     /// <summary>
     /// m_ValueCount and the click listeners build up across calls. A second Setup grows the array
@@ -94,8 +94,8 @@ namespace Fenlevo.RegularGM {
           ++m_ValueCount;
         }
       }
-      Obf_oM<Text>("m_BtnText").text = b;
-      Obf_oM<Button>("m_Button").onClick.AddListener(() => {
+      _getComponent<Text>("m_BtnText").text = b;
+      _getComponent<Button>("m_Button").onClick.AddListener(() => {
         // The output order follows the item order. Input items give a string, and dropdown items
         // give their selected index as an int, not its text.
         var ret = new object[m_ValueCount];

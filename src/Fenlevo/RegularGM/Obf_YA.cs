@@ -6,9 +6,9 @@ namespace Fenlevo.RegularGM {
   /// One label and value row. Obf_a is a lazily created shared instance; it is not thread-safe,
   /// which is fine for main-thread UI.
   /// </summary>
-  public class Obf_YA : Obf_eb {
+  public class Obf_YA : UIWidgetBase {
     public Obf_YA() {
-      Obf_wi = "gmprofileritem.prefab";
+      _mPrefabName = "gmprofileritem.prefab";
     }
 
     static Obf_YA s_instance;
@@ -25,19 +25,19 @@ namespace Fenlevo.RegularGM {
     /// The controls are bound inside the base callback, so Obf_oM in Obf_qm and Obf_Qm only works
     /// once this callback has run.
     /// </summary>
-    public override void Obf_TbD(Action a) {
-      base.Obf_TbD(() => {
-        Obf_NM<TextMeshProUGUI>("m_Label", "TextLabel");
-        Obf_NM<TextMeshProUGUI>("m_Value", "TextValue");
+    public override void Init(Action a) {
+      base.Init(() => {
+        _bindComponenet<TextMeshProUGUI>("m_Label", "TextLabel");
+        _bindComponenet<TextMeshProUGUI>("m_Value", "TextValue");
         a?.Invoke();
       });
     }
     public void Obf_qm(string a, string b) {
-      Obf_oM<TextMeshProUGUI>("m_Label").text = a;
-      Obf_oM<TextMeshProUGUI>("m_Value").text = b;
+      _getComponent<TextMeshProUGUI>("m_Label").text = a;
+      _getComponent<TextMeshProUGUI>("m_Value").text = b;
     }
     public void Obf_Qm(string a) {
-      Obf_oM<TextMeshProUGUI>("m_Value").text = a;
+      _getComponent<TextMeshProUGUI>("m_Value").text = a;
     }
   }
 }

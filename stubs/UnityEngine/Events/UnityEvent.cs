@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events.UnityEvent: listeners added and removed, called in order by Invoke.
+// Stand-in for UnityEngine.Events.UnityEvent and UnityEvent<T0>: listeners added and removed, called in order by Invoke.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -18,6 +18,20 @@ namespace UnityEngine.Events
         {
             foreach (UnityAction call in m_Listeners.ToArray())
                 call();
+        }
+    }
+
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) => m_Listeners.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => m_Listeners.Remove(call);
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in m_Listeners.ToArray())
+                call(arg0);
         }
     }
 }

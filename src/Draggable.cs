@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Drag handle of a UI panel; the UI camera is the one its canvas is seen through.
+/// </summary>
+public class Draggable : MonoBehaviour
+{
+	public Camera m_kUICamera;
+}

@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.TextAnchor: where text or children sit in their rectangle.
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+}
