@@ -5,7 +5,7 @@ using UnityEngine;
 using valrilix.libvlc;
 using valrilix.libvlc.Core;
 
-public class AndroidMediaPlayerAdapter : MonoBehaviour, IMediaPlayerAdapter
+public partial class AndroidMediaPlayerAdapter : MonoBehaviour, IMediaPlayerAdapter
 {
     /// <summary>
     /// None means no display target has been set yet, and OpenMedia refuses to play in that state.
@@ -250,7 +250,7 @@ public class AndroidMediaPlayerAdapter : MonoBehaviour, IMediaPlayerAdapter
     {
         if (m_eDisplayMode == DisplayMode.Mesh)
         {
-            Mesh_Player?.SetMute(value); // MediaPlayerMesh.SetMute(float value)
+            Mesh_Player?.SetVolume(value); // MediaPlayerMesh.SetVolume(float volume)
         }
         else
         {
@@ -272,7 +272,7 @@ public class AndroidMediaPlayerAdapter : MonoBehaviour, IMediaPlayerAdapter
     {
         if (m_eDisplayMode == DisplayMode.Mesh)
         {
-            return Mesh_Player != null && Mesh_Player.State == libvlc_state_t.libvlc_Paused;
+            return Mesh_Player != null && Mesh_Player.VidioState == libvlc_state_t.libvlc_Paused;
         }
 
         // A null player gives null, which compares unequal, so the result is false.
@@ -283,7 +283,7 @@ public class AndroidMediaPlayerAdapter : MonoBehaviour, IMediaPlayerAdapter
     {
         if (m_eDisplayMode == DisplayMode.Mesh)
         {
-            return Mesh_Player?.GetTimeInSeconds() ?? 0.0;
+            return Mesh_Player?.GetTime() ?? 0.0;
         }
 
         return Android_Player?.GetTimeInSeconds() ?? 0.0;
@@ -366,7 +366,7 @@ public class AndroidMediaPlayerAdapter : MonoBehaviour, IMediaPlayerAdapter
         if (m_eDisplayMode == DisplayMode.Mesh)
         {
             Mesh_Player?.SetLoop(loopPlayback);
-            Mesh_Player?.OpenAndPlay(openPathToLib, autoPlay);
+            Mesh_Player?.SetSource(openPathToLib, autoPlay);
         }
         else
         {

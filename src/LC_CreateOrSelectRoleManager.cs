@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using HappyEngine;
 using HappyEngine.Base;
+using IxdeVio.Base;
 using UnityEngine;
 using UnityEngine.Playables;
 using XLua;
@@ -191,19 +192,19 @@ public class LC_CreateOrSelectRoleManager : MonoBehaviour
             return;
         }
 
-        VideoManager.Instance.PlayVideo(EnvVideoType.HUD_Village, rTargetDisplay.transform);
+        VideoManager.Instance.SetDisplayTargetToMeshByChannel((int)VideoChannel.Main, rTargetDisplay.transform);
     }
 
     [LuaExportWhiteList]
     public void PlayVideoExtend(string video, string audio, System.Action startCallback = null, System.Action endCallback = null)
     {
-        VideoManager.Instance.PlayVideoExtend(EnvVideoType.HUD_Village, video, audio, startCallback, endCallback, false, true);
+        VideoManager.Instance.Play(VideoChannel.Main, video, audio, startCallback, endCallback, false, true);
     }
 
     [LuaExportWhiteList]
     public void StopVideo()
     {
-        VideoManager.Instance.StopVideo(EnvVideoType.HUD_Village);
+        VideoManager.Instance.StopVideo(VideoChannel.Main);
     }
 
     /// <summary>

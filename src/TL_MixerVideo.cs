@@ -1,5 +1,6 @@
 using System;
 using HappyEngine.Base;
+using IxdeVio.Base;
 using UnityEngine;
 using UnityEngine.Playables;
 
@@ -101,7 +102,7 @@ public class TL_MixerVideo : PlayableBehaviour
             return;
         }
 
-        SingletonMonoBehaviour<VideoManager>.Instance.Obf_tZC(0, fileName, videoPath, () =>
+        SingletonMonoBehaviour<VideoManager>.Instance.PlayByChannel(0, fileName, videoPath, () =>
         {
             if (this.m_iMovePlaybackToken != token)
                 return;
@@ -122,7 +123,7 @@ public class TL_MixerVideo : PlayableBehaviour
             }
             else
             {
-                SingletonMonoBehaviour<VideoManager>.Instance.Obf_YZC(0);
+                SingletonMonoBehaviour<VideoManager>.Instance.PauseByChannel(0);
             }
         },
         () => _onMovieStartEnded(token),
@@ -185,7 +186,7 @@ public class TL_MixerVideo : PlayableBehaviour
 
         if (ownerGo != null)
         {
-            SingletonMonoBehaviour<VideoManager>.Instance.Obf_QZC(0, ownerGo.transform);
+            SingletonMonoBehaviour<VideoManager>.Instance.SetDisplayTargetToMeshByChannel(0, ownerGo.transform);
             logicalVisualRenderers = ownerGo.GetComponentsInChildren<Renderer>(true);
             // The quad stays hidden until the video reports that it has started.
             SetClipRenderersEnabled(logicalVisualRenderers, false);
@@ -208,7 +209,7 @@ public class TL_MixerVideo : PlayableBehaviour
             if (m_bStartCompleted)
             {
                 SetClipRenderersEnabled(logicalVisualRenderers, true);
-                SingletonMonoBehaviour<VideoManager>.Instance.Obf_aad(0);
+                SingletonMonoBehaviour<VideoManager>.Instance.ResumeByChannel(0);
             }
             else if (bindedPlayableDirector != null)
             {
@@ -239,7 +240,7 @@ public class TL_MixerVideo : PlayableBehaviour
         m_bCinematicTerminal = true;
         if (Application.isPlaying)
         {
-            SingletonMonoBehaviour<VideoManager>.Instance.Obf_xZC(0);
+            SingletonMonoBehaviour<VideoManager>.Instance.StopByChannel(0);
         }
 
         SetClipRenderersEnabled(logicalVisualRenderers, false);

@@ -54,7 +54,7 @@ public class VD_VideoPlayer : MonoBehaviour
         }
 
         m_kVideoPlayer.targetCameraAlpha = 1.0f;
-        m_fFadeInCount = m_fPlayFadeIn;
+        m_fFadeInCount = 0;
         m_fFadeOutCount = m_fPlayFadeOut;
         // Update stays off until the clip has loaded, so no fade runs against the previous alpha
         // while loading.

@@ -1,6 +1,7 @@
 // Stand-in for the in-house engine's downloads (HappyEngine.Runtime.NewRuntimeSystem): dynamic
 // resource groups and files from the CDN. There is no CDN here: nothing is downloaded or installed,
-// a group download does not start (its error callback says so) and a file request answers null.
+// a group download does not start (its error callback says so) and a file request answers the
+// copy already downloaded under persistentDataPath, or null.
 using System;
 using UnityEngine;
 
@@ -46,8 +47,16 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
         // Bytes the downloads have brought in; nothing is downloaded here.
         public long DownloadedSize => 0;
 
+        // A file downloaded before sits under persistentDataPath by its CDN name, and its path is
+        // answered at once; anything else has no CDN to come from and answers null.
         public void ReqDownCdnFiles(string fileName, Action<int> onProgress, Action<string> callback)
         {
+            string cached = System.IO.Path.Combine(Application.persistentDataPath, fileName).Replace('\\', '/');
+            if (System.IO.File.Exists(cached))
+            {
+                callback?.Invoke(cached);
+                return;
+            }
             Debug.LogWarning($"DownloadManager: no CDN to download '{fileName}' from");
             callback?.Invoke(null);
         }

@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_DontDestroyOnLoad;
-        internal readonly string m_SceneName = SceneManagement.SceneManager.s_ActiveScene;
+        internal string m_SceneName = SceneManagement.SceneManager.s_ActiveScene;
         bool m_ActiveSelf = true;
 
         public GameObject() : this("New Game Object") { }

@@ -34,6 +34,29 @@ namespace UnityEngine
         public Color[] colors => (Color[])m_Colors.Clone();
         public int[] triangles { get => (int[])m_Indices.Clone(); set => m_Indices = (int[])value.Clone(); }
         public MeshTopology topology { get; private set; }
+        public Bounds bounds { get; set; }
+        public Vector2[] uv
+        {
+            get => m_UVs.TryGetValue(0, out Vector4[] uvs) ? System.Array.ConvertAll(uvs, v => new Vector2(v.x, v.y)) : new Vector2[0];
+            set => m_UVs[0] = System.Array.ConvertAll(value, v => new Vector4(v.x, v.y, 0, 0));
+        }
+
+        // The box around the vertices.
+        public void RecalculateBounds()
+        {
+            if (m_Vertices.Length == 0)
+            {
+                bounds = default;
+                return;
+            }
+            Vector3 lo = m_Vertices[0], hi = m_Vertices[0];
+            foreach (Vector3 v in m_Vertices)
+            {
+                lo = Vector3.Min(lo, v);
+                hi = Vector3.Max(hi, v);
+            }
+            bounds = new Bounds((lo + hi) * 0.5f, hi - lo);
+        }
         public bool isDynamic { get; private set; }
 
         public void Clear()

@@ -16,6 +16,28 @@ namespace UnityEngine
             set => sharedMaterials = new[] { value };
         }
         public Bounds bounds { get; set; }
+
+        bool m_OwnMaterials;
+
+        // Reading these gives the renderer its own copies of the shared materials, once, as Unity does.
+        public Material[] materials
+        {
+            get
+            {
+                if (!m_OwnMaterials)
+                {
+                    sharedMaterials = System.Array.ConvertAll(sharedMaterials, m => m == null ? null : new Material(m));
+                    m_OwnMaterials = true;
+                }
+                return (Material[])sharedMaterials.Clone();
+            }
+            set { sharedMaterials = (Material[])value.Clone(); m_OwnMaterials = true; }
+        }
+        public Material material
+        {
+            get => materials.Length > 0 ? materials[0] : null;
+            set { sharedMaterial = value; m_OwnMaterials = true; }
+        }
     }
 
     public class Material : Object
@@ -23,9 +45,10 @@ namespace UnityEngine
         readonly Dictionary<int, object> m_Values = new Dictionary<int, object>();
 
         public Material() { }
-        public Material(Shader shader) { }
+        public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
         {
+            shader = source.shader;
             foreach (var pair in source.m_Values)
                 m_Values[pair.Key] = pair.Value;
             mainTexture = source.mainTexture;
@@ -33,6 +56,7 @@ namespace UnityEngine
             mainTextureOffset = source.mainTextureOffset;
         }
 
+        public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureScale { get; set; } = Vector2.one;
         public Vector2 mainTextureOffset { get; set; }

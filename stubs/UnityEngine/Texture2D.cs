@@ -11,6 +11,7 @@ namespace UnityEngine
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode { get; set; }
         public virtual Experimental.Rendering.GraphicsFormat graphicsFormat => Experimental.Rendering.GraphicsFormat.None;
 
         internal void Allocate(int w, int h)
@@ -44,6 +45,8 @@ namespace UnityEngine
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
+
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             format = textureFormat;
@@ -71,6 +74,17 @@ namespace UnityEngine
         public void SetPixels32(int x, int y, int blockWidth, int blockHeight, Color32[] colors) =>
             Write(x, y, blockWidth, blockHeight, System.Array.ConvertAll(colors, c => (Color)c));
         public void Apply() { }
+        public void Apply(bool updateMipmaps) { }
+
+        // Raw bytes in the texture's format (RGB24: 3 a pixel, RGBA32: 4), rows from the bottom.
+        public void LoadRawTextureData(byte[] data)
+        {
+            int size = format == TextureFormat.RGB24 ? 3 : 4;
+            if (data.Length < pixels.Length * size)
+                throw new System.ArgumentException("LoadRawTextureData: not enough data provided (will result in overread).");
+            for (int i = 0; i < pixels.Length; i++)
+                pixels[i] = new Color32(data[i * size], data[i * size + 1], data[i * size + 2], size == 4 ? data[i * size + 3] : (byte)255);
+        }
 
         // Places the rects in rows, in the given order, inside an atlasSize square; false when they
         // do not all fit.

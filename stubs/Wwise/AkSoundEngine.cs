@@ -6,4 +6,6 @@ public static class AkSoundEngine
     public const uint AK_INVALID_PLAYING_ID = 0;
 
     public static uint PostEvent(string in_pszEventName, GameObject in_gameObjectID) => AK_INVALID_PLAYING_ID;
+
+    public static void StopPlayingID(uint in_playingID) { }
 }

@@ -2,7 +2,7 @@
 
 #region
 
-using IxdeVio.Base.Local;
+using HappyEngine.Base;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -10,8 +10,6 @@ using System;
 using UnityEngine;
 using System.Linq;
 using System.Security.Cryptography;
-using UIFramework;
-using UT_ResourceLoadManager; // 引入 UT_ResourceLoadManager 命名空间
 
 #endregion
 
@@ -258,10 +256,10 @@ namespace IxdeVio.Base
 
             // The adapter is reused if it is already on the node. CreatePlayer and BindCallbacks
             // still run again on every CreateChannel.
-            var existingAdapter = context.channelRoot.GetComponent<AVProVideoPlayerAdapter>();
+            var existingAdapter = context.channelRoot.GetComponent<AndroidMediaPlayerAdapter>();
             if (existingAdapter == null)
             {
-                existingAdapter = context.channelRoot.gameObject.AddComponent<AVProVideoPlayerAdapter>();
+                existingAdapter = context.channelRoot.gameObject.AddComponent<AndroidMediaPlayerAdapter>();
             }
 
             context.player = existingAdapter;
@@ -487,8 +485,7 @@ namespace IxdeVio.Base
                 (pkgVer) => { },
                 (downloadedAbsoluteFilePath) =>
                 {
-                    // The download may finish after a newer Play or after a Stop that bumped
-                    // nothing. Only the token decides whether this result still belongs to the
+                    // The download may finish after a newer Play or after a Stop. Only the token decides whether this result still belongs to the
                     // channel.
                     if (!IsPlayRequestCurrent(context, token))
                     {
@@ -549,8 +546,9 @@ namespace IxdeVio.Base
             }
 
             // The callbacks are cleared before Stop so that a finish event raised by stopping does
-            // not reach the caller. The play token is not bumped, so a download still pending from
-            // an earlier Play can open its video after this stop.
+            // not reach the caller. The play token is bumped, so a download still pending from an
+            // earlier Play does not open its video after this stop.
+            context.playRequestToken++;
             if (context.onStartCallbackForChannel != null)
             {
                 context.onStartCallbackForChannel = null;
@@ -790,8 +788,22 @@ namespace IxdeVio.Base
             fileName = "Videos/" + fileName; // 确保文件名有正确的路径前缀
             Debug.Log($"[VideoManager] ReqDownCdnFiles 已被调用，请求下载文件: {fileName}。");
             // The end callback is passed in the failure slot, and the success slot is null, so
-            // onDownloadSuccess is never invoked.
-            ResLoadEntranceMB.OnLoadCdnFile(fileName, null, onDownloadFailed, expectedMD5);
+            // onDownloadSuccess is never invoked. A file whose MD5 differs from the expected one
+            // ends as a failed download (empty path).
+            Action<string> onDownloadEnd = onDownloadFailed;
+            if (!string.IsNullOrEmpty(expectedMD5))
+            {
+                onDownloadEnd = path =>
+                {
+                    if (!string.IsNullOrEmpty(path) && !string.Equals(CalculateMD5(path), expectedMD5, StringComparison.OrdinalIgnoreCase))
+                    {
+                        Debug.LogError($"[VideoManager] 文件 '{fileName}' MD5 校验失败。");
+                        path = null;
+                    }
+                    onDownloadFailed?.Invoke(path);
+                };
+            }
+            UT_ResourceLoadManager.Instance.OnLoadCdnFile(fileName, null, onDownloadEnd, expectedMD5);
         }
 
         /// <summary>
@@ -822,9 +834,13 @@ namespace IxdeVio.Base
                 yield break;
             }
 
-            // With zero files no download callback ever runs, so the completion callback is never
-            // raised for an empty batch.
+            // With zero files no download callback ever runs, so an empty batch completes here.
             int totalFilesToProcess = fileNames.Length;
+            if (totalFilesToProcess == 0)
+            {
+                onAllDownloadsComplete?.Invoke();
+                yield break;
+            }
             int attemptedDownloads = 0; // 记录已尝试下载的文件数量（成功或失败）
             bool allCallbacksCompleted = false;
 

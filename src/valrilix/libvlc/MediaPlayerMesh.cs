@@ -8,7 +8,7 @@ namespace valrilix.libvlc
     /// 播放来源：本地文件路径或 http(s) 网络地址。
     /// </summary>
     [RequireComponent(typeof(MeshRenderer))]
-    public class MediaPlayerMesh : MonoBehaviour
+    public partial class MediaPlayerMesh : MonoBehaviour
     {
         [SerializeField]
         [Tooltip("媒体URL地址")]

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Networking.UnityWebRequest: a real HTTP GET (HttpClient, no proxy); the request is done once the answer or its failure is in, and its operation completes on the first frame that looks at it after that.
+// Stand-in for UnityEngine.Networking.UnityWebRequest: a real HTTP GET (HttpClient, no proxy) or a read of a file:// address; the request is done once the answer or its failure is in, and its operation completes on the first frame that looks at it after that.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -33,7 +33,7 @@ namespace UnityEngine.Networking
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
         public long responseCode { get; private set; }
-        public DownloadHandler downloadHandler { get; } = new DownloadHandler();
+        public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
         public bool isDone => m_Task != null && m_Task.IsCompleted;
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest { url = uri };
@@ -52,12 +52,26 @@ namespace UnityEngine.Networking
             {
                 if (timeout > 0)
                     m_Cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
+                if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+                {
+                    // Extra slashes after the scheme (file:////tmp/a) are taken as one, as Unity does.
+                    string path = "/" + Uri.UnescapeDataString(url.Substring("file://".Length)).TrimStart('/');
+                    if (!System.IO.File.Exists(path))
+                    {
+                        error = "Cannot connect to destination host";
+                        result = Result.ConnectionError;
+                        return;
+                    }
+                    downloadHandler.Receive(await System.IO.File.ReadAllBytesAsync(path, m_Cancel.Token).ConfigureAwait(false));
+                    result = Result.Success;
+                    return;
+                }
                 using var message = new HttpRequestMessage(HttpMethod.Get, url);
                 foreach (var header in m_Headers)
                     message.Headers.TryAddWithoutValidation(header.Key, header.Value);
                 using HttpResponseMessage response = await s_Client.SendAsync(message, m_Cancel.Token).ConfigureAwait(false);
                 responseCode = (long)response.StatusCode;
-                downloadHandler.data = await response.Content.ReadAsByteArrayAsync(m_Cancel.Token).ConfigureAwait(false);
+                downloadHandler.Receive(await response.Content.ReadAsByteArrayAsync(m_Cancel.Token).ConfigureAwait(false));
                 if (response.IsSuccessStatusCode)
                     result = Result.Success;
                 else
@@ -66,7 +80,7 @@ namespace UnityEngine.Networking
                     result = Result.ProtocolError;
                 }
             }
-            catch (Exception e) when (e is HttpRequestException || e is OperationCanceledException || e is InvalidOperationException)
+            catch (Exception e) when (e is HttpRequestException || e is OperationCanceledException || e is InvalidOperationException || e is System.IO.IOException)
             {
                 error = m_Cancel.IsCancellationRequested ? "Request timeout" : e.Message;
                 result = Result.ConnectionError;
@@ -83,6 +97,20 @@ namespace UnityEngine.Networking
     {
         public byte[] data { get; internal set; }
         public string text => data == null ? null : Encoding.UTF8.GetString(data);
+
+        internal virtual void Receive(byte[] bytes) => data = bytes;
+    }
+
+    // Writes what comes to a file instead of keeping it; the file is written only once all of it is in.
+    public class DownloadHandlerFile : DownloadHandler
+    {
+        readonly string m_Path;
+
+        public DownloadHandlerFile(string path) { m_Path = path; }
+
+        public bool removeFileOnAbort { get; set; }
+
+        internal override void Receive(byte[] bytes) => System.IO.File.WriteAllBytes(m_Path, bytes);
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation

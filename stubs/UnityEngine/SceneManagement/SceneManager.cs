@@ -12,6 +12,15 @@ namespace UnityEngine.SceneManagement
         public string name => m_Name;
         public bool isLoaded => SceneManager.s_Loaded.Contains(m_Name);
 
+        public bool IsValid() => m_Name != null;
+
+        public GameObject[] GetRootGameObjects()
+        {
+            var roots = new List<GameObject>();
+            GetRootGameObjects(roots);
+            return roots.ToArray();
+        }
+
         public void GetRootGameObjects(List<GameObject> rootGameObjects)
         {
             rootGameObjects.Clear();
@@ -40,6 +49,15 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
 
         public static Scene GetActiveScene() => new Scene { m_Name = s_ActiveScene };
+
+        // Only a root object moves; it leaves DontDestroyOnLoad for that scene.
+        public static void MoveGameObjectToScene(GameObject go, Scene scene)
+        {
+            if (go.transform.parent != null || !scene.IsValid())
+                return;
+            go.m_SceneName = scene.m_Name;
+            go.m_DontDestroyOnLoad = false;
+        }
 
         // The scene's own objects are not in any file here, so a loaded scene starts empty. Single
         // unloads the other scenes (their objects, less those kept by DontDestroyOnLoad) and makes
