@@ -14,4 +14,12 @@ public class AudioManager : Singleton<AudioManager>
             return 0;
         return AkSoundEngine.PostEvent(eventName, null);
     }
+
+    /// <summary>
+    /// Posts an event by id on the object at emitter; returns the playing id as above.
+    /// </summary>
+    public uint PostEvent(uint eventId, UnityEngine.Transform emitter)
+    {
+        return AkSoundEngine.PostEvent(eventId, emitter != null ? emitter.gameObject : null);
+    }
 }

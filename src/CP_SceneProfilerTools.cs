@@ -162,8 +162,8 @@ public class CP_SceneProfilerTools : MonoBehaviour
 
     private void ApplyOtherReference()
     {
-        WS_WorldStreamProxy.Obf_uAA();
-        WS_WorldStreamProxy.Obf_WAA();
+        WS_WorldStreamProxy.InstallResMgr();
+        WS_WorldStreamProxy.Init();
     }
 
     private void InitBase()
@@ -356,7 +356,7 @@ public class CP_SceneProfilerTools : MonoBehaviour
 
     void Reg()
     {
-        WS_WorldStreamProxy.Obf_Ew = GetCameraPosition;
+        WS_WorldStreamProxy.CustomViewPositionFunc = GetCameraPosition;
     }
 
     void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)

@@ -595,7 +595,7 @@ public class GMCallback
 	[LuaExportWhiteList]
 	public static void Obf_kl(bool enable)
 	{
-		WS_WorldStreamProxy.Obf_a = enable;
+		WS_WorldStreamProxy.CompatibleMode = enable;
 		// Called after the flag is set so that it sees the new streaming state.
 		Obf_eA.Obf_Ji.Obf_RzC();
 	}

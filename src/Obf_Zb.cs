@@ -135,7 +135,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
             {
                 GS_Debug.LogFormat(LogType.Warning, true, "OnApplicationQuitDoubleCheck: 确认退出游戏");
 
-                Singleton<ResolutionManager>.Instance.Obf_hW();
+                Singleton<ResolutionManager>.Instance.ApplyMaximizeFix();
                 Singleton<ResolutionManager>.Instance.Uninit();
                 NetworkLib.NW_ChatNetworkManager.Instance.Uninit();
                 Singleton<Obf_Jb>.Instance.Uninit();
@@ -629,7 +629,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         PF_AStar.Obf_EQ(Time.deltaTime);
         DORBENO.VersionNoticeUtil.Update();
 
-        Singleton<ResolutionManager>.Instance.Obf_iW();
+        Singleton<ResolutionManager>.Instance.RefreshScreenData();
         Singleton<NetworkLib.VoiceCallAdapter>.Instance.Obf_ZyC();
         if (HLQS.QS_QualitySystem.Instance != null)
             HLQS.QS_QualitySystem.Instance.Update();
@@ -699,7 +699,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
             RD_Utils.PostTickAnimators(Time.deltaTime);
             LC_HUDDisplayMgrProxy.Instance.Obf_Rp();
             Singleton<RD_GfxManager>.Instance.LateUpdate();
-            SceneStaticModelManager.Instance.Obf_Rw();
+            SceneStaticModelManager.Instance.Tick();
             LC_CursorManager.Instance.Obf_ip();
             _updateInvoker.Obf_Je();
         }

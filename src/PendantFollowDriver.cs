@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Pool;
 
 /// <summary>
 /// Cutscene 挂件跟随驱动。
@@ -20,7 +19,7 @@ public class PendantFollowDriver : ISmoothUpdatable
     /// <summary>
     /// 驱动实例的对象池
     /// </summary>
-    private static readonly ObjectPool<PendantFollowDriver> s_pool = new ObjectPool<PendantFollowDriver>(() => new PendantFollowDriver(), null, null, null, true, 8, 64);
+    private static readonly UnityEngine.Pool.ObjectPool<PendantFollowDriver> s_pool = new UnityEngine.Pool.ObjectPool<PendantFollowDriver>(() => new PendantFollowDriver(), null, null, null, true, 8, 64);
 
     [LuaExportWhiteList] public static void SetArgs(LuaArrAccess args)
     {

@@ -23,6 +23,13 @@ public class RD_GfxManager : Singleton<RD_GfxManager>
         return gfx.gfxHandleId;
     }
 
+    public RD_GFXRegisterData FindGfxRegisterData(long handleId)
+    {
+        if (!m_kGfxs.TryGetValue(handleId, out RD_Gfx gfx))
+            return null;
+        return new RD_GFXRegisterData { m_lHandleId = handleId, m_kGfx = gfx };
+    }
+
     public void UnRegisterGfx(long handleId)
     {
         if (!m_kGfxs.TryGetValue(handleId, out RD_Gfx gfx))
@@ -31,4 +38,13 @@ public class RD_GfxManager : Singleton<RD_GfxManager>
         if (gfx != null)
             Object.Destroy(gfx.gameObject);
     }
+}
+
+/// <summary>
+/// A registered effect and its handle id.
+/// </summary>
+public class RD_GFXRegisterData
+{
+    public long m_lHandleId;
+    public RD_Gfx m_kGfx;
 }

@@ -1,16 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
-using AK.Wwise;
 using TMPro;
-using HappyEngine.Network;
 using Google.Protobuf;
 using Google.Protobuf.Collections;
 using HappyEngine.Base;
-using HappyEngine.Resource;
-using UnityEngine.AI;
-using HappyEngine.ShawnLib;
-using HappyEvent;
-using HappyEngine.UI.Framework;
 
 /// <summary>
 /// Holds robot test data files and their play state; the entry points currently do nothing.

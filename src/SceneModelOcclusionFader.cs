@@ -350,13 +350,18 @@ public class SceneModelOcclusionFader : Singleton<SceneModelOcclusionFader>
 
     /// <summary>
     /// Restores full alpha and clears the keyword on every tracked model before the states go back
-    /// to the pool.
+    /// to the pool; a model that had faded to zero is shown again.
     /// </summary>
     private void ResetAll()
     {
         foreach (var a in m_kFadingModels)
         {
             var b = a.Value;
+            if (a.Key != null && m_kModelManager != null)
+            {
+                m_kModelManager.SetModelVisible(a.Key.Uid, true,
+                    SceneStaticModelManager.enum_EnableFlag.Occlusion);
+            }
             b.SetKeyword(false);
             b.Alpha = 1.0f;
             b.ApplyAlpha();
@@ -370,7 +375,7 @@ public class SceneModelOcclusionFader : Singleton<SceneModelOcclusionFader>
         m_kCamera = LC_WorldManager.Instance.m_kMainCamera;
 
         m_kRenderController = RD_RenderEffectController.Instance;
-        m_kTarget = LC_WorldManager.Instance.GetMainPlayerTransform();
+        m_kTarget = LC_WorldManager.Instance.GetPlayerInFocus();
     }
 
     public void Detach()

@@ -62,12 +62,14 @@ public class SceneParticleManager:Singleton<SceneParticleManager>
     /// </summary>
     private void OnSectorParticleLoad(ParticleSystem[] a)
     {
+        AddParticles(a);
     }
     /// <summary>
     /// 清除粒子管理 列表
     /// </summary>
     private void OnSectorParticleUnload(ParticleSystem[] a)
     {
+        RemoveParticles(a);
     }
 
     /// <summary>

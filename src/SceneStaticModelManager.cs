@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using HappyEngine.Base;
+using XLua;
 
 /// <summary>
 /// 不会被lua和c#层创建与销毁的模型

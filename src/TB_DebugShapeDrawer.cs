@@ -105,11 +105,17 @@ public class TB_DebugShapeDrawer : IDisposable
     }
 
     /// <summary>
-    /// Every public Add/Draw call goes through this check, so shapes are silently dropped while
-    /// CamMain is null or the feature is not active; it logs on each failed call.
+    /// Every public Add/Draw call goes through this check, so shapes are dropped while there is no
+    /// main camera (CamMain, taken from LC_WorldManager) or the feature is not active; it logs on
+    /// each failed call.
     /// </summary>
     public static bool m_kInited()
     {
+        if (CamMain == null)
+        {
+            CamMain = LC_WorldManager.Instance.m_kMainCamera;
+        }
+
         // 检查相机有效性
         if (CamMain == null)
         {

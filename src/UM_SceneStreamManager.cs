@@ -30,6 +30,8 @@ public class UM_SceneStreamManager : MonoBehaviour {
     private MapInfo streamData;
     private List<int> excludedIds = new List<int>(32);
     private Dictionary<string, long> meshLoadIds = new Dictionary<string, long>(64);
+    // One empty mesh per mesh name still loading, shared by every instance waiting on it.
+    private Dictionary<string, Mesh> pendingMeshes = new Dictionary<string, Mesh>();
     private List<long> materialLoadIds = new List<long>(128);
     private SceneStreamChunk[] chunks;
 
@@ -135,6 +137,8 @@ public class UM_SceneStreamManager : MonoBehaviour {
                 }
             };
 
+            var meshPath = i.MKMeshPaths[j];
+
             // One load per mesh name across all chunks; later instances reuse the same load id.
             if (!meshLoadIds.ContainsKey(i.MKMeshPaths[j])) {
                 var tempID =
@@ -146,9 +150,14 @@ public class UM_SceneStreamManager : MonoBehaviour {
 
             var itemObj = UT_ResourceLoadManager.Instance.GetIDObject(idItem);
 
-            // Until the mesh arrives an empty mesh stands in, so the first merge can still run.
+            // Until the mesh arrives an empty mesh stands in, so the first merge can still run; all
+            // instances waiting on one name share it, and the load swaps it out in every chunk.
             if (itemObj == null) {
-                tempCombine.mesh = new Mesh();
+                if (!pendingMeshes.TryGetValue(meshPath, out var placeholder)) {
+                    placeholder = new Mesh();
+                    pendingMeshes.Add(meshPath, placeholder);
+                }
+                tempCombine.mesh = placeholder;
             } else {
                 tempCombine.mesh = itemObj as Mesh;
             }
@@ -159,12 +168,28 @@ public class UM_SceneStreamManager : MonoBehaviour {
 
             arr[j] = 1;
 
-            // Captures this chunk's index and combine slot, then merges again once the real mesh
-            // is in place. It reaches chunks[index], so it relies on the chunk being stored by
-            // then.
+            // Replaces the name's placeholder in every loaded chunk and merges those chunks again.
+            // It relies on the chunks being stored by then.
             void OnMeshLoaded(Object m) {
-                chunks[index].Combines[combineIndex].mesh = m as Mesh;
-                chunks[index].Combine();
+                if (chunks == null || !pendingMeshes.TryGetValue(meshPath, out var placeholder)) {
+                    return;
+                }
+                pendingMeshes.Remove(meshPath);
+                foreach (var chunk in chunks) {
+                    if (chunk == null) {
+                        continue;
+                    }
+                    var changed = false;
+                    for (var k = 0; k < chunk.Combines.Length; k++) {
+                        if (chunk.Combines[k].mesh == placeholder) {
+                            chunk.Combines[k].mesh = m as Mesh;
+                            changed = true;
+                        }
+                    }
+                    if (changed) {
+                        chunk.Combine();
+                    }
+                }
             }
         }
 

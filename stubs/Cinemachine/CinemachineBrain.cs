@@ -1,4 +1,4 @@
-// Stand-in for Cinemachine's CinemachineBrain: its update and blend settings (a data holder; no camera solving).
+// Stand-in for Cinemachine's CinemachineBrain: its update and blend settings and the live virtual camera by priority (no camera solving).
 using UnityEngine;
 
 namespace Cinemachine
@@ -12,6 +12,19 @@ namespace Cinemachine
         public BrainUpdateMethod m_BlendUpdateMethod = BrainUpdateMethod.LateUpdate;
         public CinemachineBlendDefinition m_DefaultBlend = new CinemachineBlendDefinition(CinemachineBlendDefinition.Style.EaseInOut, 2f);
         public CinemachineBlenderSettings m_CustomBlends;
+
+        // The live virtual camera: the enabled one of highest priority (the first found on a tie).
+        public ICinemachineCamera ActiveVirtualCamera
+        {
+            get
+            {
+                CinemachineVirtualCamera best = null;
+                foreach (var vcam in FindObjectsOfType<CinemachineVirtualCamera>())
+                    if (vcam.isActiveAndEnabled && (best == null || vcam.Priority > best.Priority))
+                        best = vcam;
+                return best;
+            }
+        }
 
         // Nothing is solved, so a manual update has nothing to move.
         public void ManualUpdate() { }

@@ -19,7 +19,12 @@ namespace Cinemachine
         public static LensSettings Default => new LensSettings { FieldOfView = 40f, NearClipPlane = 0.1f, FarClipPlane = 5000f };
     }
 
-    public class CinemachineVirtualCamera : MonoBehaviour
+    public interface ICinemachineCamera
+    {
+        Transform Follow { get; set; }
+    }
+
+    public class CinemachineVirtualCamera : MonoBehaviour, ICinemachineCamera
     {
         public int m_Priority = 10;
         public Transform m_Follow;

@@ -58,6 +58,9 @@ namespace HappyEngine.CustomAssetFormat.Resource
 
         public void Init(IHappyResManagerImpl impl) => m_Impl = impl;
 
+        // The engine's debug overlay of live handles; nothing is drawn here.
+        public static void OnGUI() { }
+
         public IHappyResHandle CreateAssetAsync(string path, Action<IHappyResHandle> callback, EHappyResType type)
             => m_Impl.CreateAssetAsync(path, callback, type);
 

@@ -107,16 +107,44 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
     }
 
-    // The display: a window of the standalone player's default size.
-    public static class Screen
+    public enum FullScreenMode
     {
-        public static int width => 1920;
-        public static int height => 1080;
+        ExclusiveFullScreen = 0,
+        FullScreenWindow = 1,
+        MaximizedWindow = 2,
+        Windowed = 3
     }
 
-    // No input device is attached, so the pointer stays at the screen's origin.
+    public struct Resolution
+    {
+        public int width;
+        public int height;
+    }
+
+    // The display: a 1920x1080 monitor; the window starts full screen at that size and takes the
+    // size SetResolution asks for.
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static bool fullScreen { get; private set; } = true;
+        public static Resolution currentResolution => new Resolution { width = 1920, height = 1080 };
+
+        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreenMode != FullScreenMode.Windowed;
+        }
+    }
+
+    // No input device is attached: the pointer stays at the screen's origin, no key or button is
+    // down and every axis rests at 0.
     public static class Input
     {
         public static Vector3 mousePosition => Vector3.zero;
+        public static float GetAxis(string axisName) => 0f;
+        public static bool GetMouseButton(int button) => false;
+        public static bool GetKeyDown(KeyCode key) => false;
     }
 }

@@ -5,6 +5,9 @@ namespace UnityEngine
     {
         public static Color color { get; set; } = Color.white;
 
+        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
+        public static void DrawCube(Vector3 center, Vector3 size) { }
     }
 }

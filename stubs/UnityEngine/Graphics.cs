@@ -3,6 +3,9 @@ namespace UnityEngine
 {
     public static class Graphics
     {
+        // No card is driven, so the lowest tier is active.
+        public static Rendering.GraphicsTier activeTier => Rendering.GraphicsTier.Tier1;
+
         public static void CopyTexture(Texture src, int srcElement, int srcMip, int srcX, int srcY, int srcWidth, int srcHeight,
                                        Texture dst, int dstElement, int dstMip, int dstX, int dstY)
         {

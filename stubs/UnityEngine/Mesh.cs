@@ -42,6 +42,7 @@ namespace UnityEngine
             m_Colors = new Color[0];
             m_Indices = new int[0];
             m_UVs.Clear();
+            m_SubMeshStarts = new[] { 0 };
         }
 
         static T[] Slice<T>(NativeArray<T> data, int start, int length) where T : struct
@@ -66,6 +67,8 @@ namespace UnityEngine
                 uvs.AddRange(stored);
         }
 
+        public void SetIndices(List<int> indices, MeshTopology topology, int submesh, bool calculateBounds) => SetIndices(indices, topology, submesh);
+
         public void SetIndices(List<int> indices, MeshTopology topology, int submesh)
         {
             m_Indices = indices.ToArray();
@@ -80,15 +83,17 @@ namespace UnityEngine
             this.topology = topology;
         }
 
-        // One index list for all instances (submeshes are not kept apart). Appends the meshes' vertices (moved by their transforms), indices and colours; their
+        // One index list for all instances; without mergeSubMeshes each instance's indices are a submesh of their own. Appends the meshes' vertices (moved by their transforms), indices and colours; their
         // second uv set, with lightmap data, is placed by each instance's lightmap scale and offset.
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices, bool hasLightmapData)
         {
             var vertices = new List<Vector3>();
             var indices = new List<int>();
             var lightmapUVs = new List<Vector4>();
+            var subMeshStarts = new List<int>();
             foreach (CombineInstance c in combine)
             {
+                subMeshStarts.Add(indices.Count);
                 Matrix4x4 m = c.transform;
                 foreach (int index in c.mesh.m_Indices)
                     indices.Add(vertices.Count + index);
@@ -107,6 +112,18 @@ namespace UnityEngine
             m_Vertices = vertices.ToArray();
             m_Indices = indices.ToArray();
             m_UVs[1] = lightmapUVs.ToArray();
+            m_SubMeshStarts = mergeSubMeshes || combine.Length == 0 ? new[] { 0 } : subMeshStarts.ToArray();
+        }
+
+        int[] m_SubMeshStarts = { 0 };
+
+        public int subMeshCount => m_SubMeshStarts.Length;
+
+        public int[] GetIndices(int submesh)
+        {
+            int start = m_SubMeshStarts[submesh];
+            int end = submesh + 1 < m_SubMeshStarts.Length ? m_SubMeshStarts[submesh + 1] : m_Indices.Length;
+            return m_Indices[start..end];
         }
 
         public void MarkDynamic() => isDynamic = true;

@@ -60,6 +60,15 @@ namespace UnityEngine
             return n;
         }
 
+        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask)
+        {
+            int n = 0;
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+                if (n < results.Length && Accepts(c, layerMask) && (c.NearestPoint(position) - position).sqrMagnitude <= radius * radius)
+                    results[n++] = c;
+            return n;
+        }
+
         static bool Accepts(Collider c, int layerMask) => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0;
 
         static List<RaycastHit> Hits(Ray ray, float maxDistance, int layerMask)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Renderer and Material (nothing is drawn; a material keeps the values set on it).
+// Stand-in for UnityEngine.Renderer and Material (nothing is drawn; a material keeps the values and keywords set on it, a renderer its property block and lightmap slot).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,6 +16,35 @@ namespace UnityEngine
             set => sharedMaterials = new[] { value };
         }
         public Bounds bounds { get; set; }
+        public int lightmapIndex { get; set; } = -1;
+        public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1, 1, 0, 0);
+
+        // The first use gives this renderer its own copy of the shared material.
+        Material m_Instance;
+        public Material material
+        {
+            get
+            {
+                if (m_Instance == null && sharedMaterial != null)
+                    sharedMaterial = m_Instance = new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" };
+                return m_Instance;
+            }
+            set => sharedMaterial = m_Instance = value;
+        }
+
+        readonly MaterialPropertyBlock m_Block = new MaterialPropertyBlock();
+        public void GetPropertyBlock(MaterialPropertyBlock properties)
+        {
+            properties.Clear();
+            foreach (var pair in m_Block.m_Floats)
+                properties.SetFloat(pair.Key, pair.Value);
+        }
+        public void SetPropertyBlock(MaterialPropertyBlock properties)
+        {
+            m_Block.Clear();
+            foreach (var pair in properties.m_Floats)
+                m_Block.SetFloat(pair.Key, pair.Value);
+        }
     }
 
     public class Material : Object
@@ -31,11 +60,16 @@ namespace UnityEngine
             mainTexture = source.mainTexture;
             mainTextureScale = source.mainTextureScale;
             mainTextureOffset = source.mainTextureOffset;
+            m_Keywords.UnionWith(source.m_Keywords);
         }
 
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureScale { get; set; } = Vector2.one;
         public Vector2 mainTextureOffset { get; set; }
+        readonly HashSet<string> m_Keywords = new HashSet<string>();
+        public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);
+        public void DisableKeyword(string keyword) => m_Keywords.Remove(keyword);
+        public bool IsKeywordEnabled(string keyword) => m_Keywords.Contains(keyword);
         public void SetColor(string name, Color value) => m_Values[Shader.PropertyToID(name)] = value;
         public Color GetColor(string name) => m_Values.TryGetValue(Shader.PropertyToID(name), out object v) && v is Color c ? c : default;
 
@@ -55,6 +89,7 @@ namespace UnityEngine
         // Integers are kept as floats, as the engine does.
         public void SetInt(int nameID, int value) => SetFloat(nameID, value);
         public int GetInt(int nameID) => (int)GetFloat(nameID);
+        public void SetInt(string name, int value) => SetInt(Shader.PropertyToID(name), value);
         public void SetColor(int nameID, Color value) => m_Values[nameID] = value;
         public Color GetColor(int nameID) => m_Values.TryGetValue(nameID, out object v) && v is Color c ? c : default;
     }

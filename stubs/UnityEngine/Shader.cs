@@ -10,6 +10,11 @@ namespace UnityEngine
         // Every shader the game names is taken to be in the build.
         public static Shader Find(string name) => new Shader { name = name };
 
+        // Global values that every material sees, kept by property id.
+        static readonly Dictionary<int, object> s_Globals = new Dictionary<int, object>();
+        public static void SetGlobalColor(int nameID, Color value) { lock (s_Globals) s_Globals[nameID] = value; }
+        public static Color GetGlobalColor(int nameID) { lock (s_Globals) return s_Globals.TryGetValue(nameID, out object v) && v is Color c ? c : default; }
+
         public static int PropertyToID(string name)
         {
             lock (s_Ids)

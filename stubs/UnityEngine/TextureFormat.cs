@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's texture enums (TextureFormat, FilterMode) and Experimental.Rendering.GraphicsFormat.
+// Stand-in for UnityEngine's texture enums (TextureFormat, FilterMode) and Experimental.Rendering.GraphicsFormat, FormatUsage, GraphicsFormatUtility; RenderTextureFormat.
 namespace UnityEngine
 {
     public enum TextureFormat
@@ -25,5 +25,34 @@ namespace UnityEngine.Experimental.Rendering
         R8G8B8A8_SRGB = 8,
         B8G8R8A8_SRGB = 88,
         RGBA_DXT5_SRGB = 100,
+        R8G8B8A8_UNorm = 4,
+        R5G6B5_UNormPack16 = 75,
+    }
+
+    public enum FormatUsage
+    {
+        Sample = 0,
+        Linear = 1,
+        Render = 3,
+        Blend = 4,
+    }
+
+    public static class GraphicsFormatUtility
+    {
+        public static GraphicsFormat GetGraphicsFormat(RenderTextureFormat format, bool isSRGB) => format switch
+        {
+            RenderTextureFormat.ARGB32 => isSRGB ? GraphicsFormat.R8G8B8A8_SRGB : GraphicsFormat.R8G8B8A8_UNorm,
+            RenderTextureFormat.RGB565 => GraphicsFormat.R5G6B5_UNormPack16,
+            _ => GraphicsFormat.None,
+        };
+    }
+}
+
+namespace UnityEngine
+{
+    public enum RenderTextureFormat
+    {
+        ARGB32 = 0,
+        RGB565 = 4,
     }
 }

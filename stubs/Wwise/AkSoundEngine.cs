@@ -6,4 +6,5 @@ public static class AkSoundEngine
     public const uint AK_INVALID_PLAYING_ID = 0;
 
     public static uint PostEvent(string in_pszEventName, GameObject in_gameObjectID) => AK_INVALID_PLAYING_ID;
+    public static uint PostEvent(uint in_eventID, GameObject in_gameObjectID) => AK_INVALID_PLAYING_ID;
 }

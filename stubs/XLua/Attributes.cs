@@ -26,6 +26,12 @@ namespace XLua
         Stateless = 0
     }
 
+    // The in-house XLua's per-method switch, written as [Hotfix(Flag = HotfixFlagInValue.No)].
+    public enum HotfixFlagInValue
+    {
+        No = 0
+    }
+
     [AttributeUsage(AttributeTargets.All)]
     public class HotfixAttribute : Attribute
     {
@@ -33,6 +39,7 @@ namespace XLua
         public HotfixAttribute(HotfixFlag flag) { }
         // LC_WorldManager passes XLua's GenFlag, which the scripts declare themselves.
         public HotfixAttribute(object flag) { }
+        public HotfixFlagInValue Flag { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Method)]

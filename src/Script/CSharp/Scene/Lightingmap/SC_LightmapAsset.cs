@@ -99,7 +99,7 @@ namespace Script.CSharp.Scene.Lightingmap
                 }
             }
 
-            m_PreLightKey = m_CurLightKeyForEditor;
+            m_PreLightKey = key;
             foreach (var lightInfo in m_kLightmapInfos)
             {
                 var info = lightInfo;

@@ -1,0 +1,22 @@
+// Stand-in for URP's per-camera data and renderer (UniversalAdditionalCameraData, ScriptableRenderer, ScriptableRendererFeature): the renderer lists the features added to it; nothing is rendered.
+using System.Collections.Generic;
+
+namespace UnityEngine.Rendering.Universal
+{
+    public class ScriptableRendererFeature : ScriptableObject
+    {
+        public bool isActive { get; private set; } = true;
+
+        public void SetActive(bool active) => isActive = active;
+    }
+
+    public class ScriptableRenderer
+    {
+        public List<ScriptableRendererFeature> rendererFeatures { get; } = new List<ScriptableRendererFeature>();
+    }
+
+    public class UniversalAdditionalCameraData : MonoBehaviour
+    {
+        public ScriptableRenderer scriptableRenderer { get; } = new ScriptableRenderer();
+    }
+}

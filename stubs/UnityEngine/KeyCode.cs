@@ -1,0 +1,18 @@
+// Stand-in for UnityEngine.KeyCode: the keys src names.
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0,
+        Return = 13,
+        Minus = 45,
+        Alpha0 = 48,
+        Alpha1 = 49,
+        Alpha2 = 50,
+        Equals = 61,
+        J = 106,
+        K = 107,
+        Home = 278,
+        End = 279
+    }
+}
