@@ -94,6 +94,12 @@ namespace UnityEngine
             foreach (CombineInstance c in combine)
             {
                 subMeshStarts.Add(indices.Count);
+                if (c.mesh == null)
+                {
+                    // As the engine does, an instance without a mesh is reported and left empty.
+                    Debug.LogError("Combine mesh instance is null");
+                    continue;
+                }
                 Matrix4x4 m = c.transform;
                 foreach (int index in c.mesh.m_Indices)
                     indices.Add(vertices.Count + index);
