@@ -8,4 +8,5 @@ public static class AkSoundEngine
     public static uint PostEvent(string in_pszEventName, GameObject in_gameObjectID) => AK_INVALID_PLAYING_ID;
 
     public static void StopPlayingID(uint in_playingID) { }
+    public static uint PostEvent(uint in_eventID, GameObject in_gameObjectID) => AK_INVALID_PLAYING_ID;
 }
