@@ -19,7 +19,7 @@ public class LC_HUDDisplayMgrProxy : SingletonMonoBehaviour<LC_HUDDisplayMgrProx
         HUD_DisplayMgr.onHUDInit += () =>
         {
             DataAssembly dataAssembly = MSingleton<HUD_DisplayMgr>.singleton.GetDataAssembly();
-            MSingleton<MapObjMgr>.singleton.Init(dataAssembly.m_kMapConfigData as MapConfigData, dataAssembly.m_kMapSpriteMeshMaterial, dataAssembly.m_kMapBgMeshMaterial);
+            MSingleton<MapObjMgr>.singleton.Obf_Mh(dataAssembly.m_kMapConfigData as MapConfigData, dataAssembly.m_kMapSpriteMeshMaterial, dataAssembly.m_kMapBgMeshMaterial);
             MSingleton<MapObjMgr>.singleton.Init();
         };
 
@@ -55,6 +55,7 @@ public class LC_HUDDisplayMgrProxy : SingletonMonoBehaviour<LC_HUDDisplayMgrProx
         {
             resHandle = new HUD_ResHandle();
             resHandle.DataLocation = dataLocation;
+            m_resHandleDic.Add(dataLocation, resHandle);
             resHandle.callback += callback;
             resHandle.IncreaseRefCount();
 
@@ -70,6 +71,7 @@ public class LC_HUDDisplayMgrProxy : SingletonMonoBehaviour<LC_HUDDisplayMgrProx
                 else
                 {
                     resHandle.Obj = r;
+                    resHandle.IsLoaded = true;
                     if (resHandle.callback != null)
                     {
                         resHandle.callback(r);
@@ -104,8 +106,9 @@ public class LC_HUDDisplayMgrProxy : SingletonMonoBehaviour<LC_HUDDisplayMgrProx
     public void UnLoad(HUD_IResHandle handle)
     {
         HUD_ResHandle resHandle = handle as HUD_ResHandle;
-        // The asset is unloaded only when the count reaches 0 and ResID is positive; a count below
-        // 0 is logged as unmatched load and unload calls.
+        // The asset is unloaded only when the count reaches 0 and ResID is positive, and its entry
+        // then leaves the cache so that a later Load loads it again; a count below 0 is logged as
+        // unmatched load and unload calls.
         resHandle.DecreaseRefCount();
         if (resHandle.GetRefCount() < 0)
         {
@@ -115,6 +118,7 @@ public class LC_HUDDisplayMgrProxy : SingletonMonoBehaviour<LC_HUDDisplayMgrProx
         {
             UT_ResourceLoadManager.Instance.UnLoadUObjectByID(resHandle.ResID);
             resHandle.ResID = -1;
+            m_resHandleDic.Remove(resHandle.DataLocation);
         }
 
     }

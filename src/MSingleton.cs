@@ -1,6 +1,6 @@
 /// <summary>
 /// Plain (non-component) singleton of the HUD and map code: one instance per type, made at first
-/// use of singleton.
+/// use of singleton; Init and Uninit are the hooks the HUD start calls, empty unless a type has work.
 /// </summary>
 public class MSingleton<T> where T : class, new()
 {
@@ -14,5 +14,13 @@ public class MSingleton<T> where T : class, new()
                 s_kInstance = new T();
             return s_kInstance;
         }
+    }
+
+    public virtual void Init()
+    {
+    }
+
+    public virtual void Uninit()
+    {
     }
 }

@@ -109,8 +109,9 @@ public class MUIBlockBuffer : MonoBehaviour
 
             // 计算当前控件的深度
             float4 localOrigin = math.mul(currentMatrix, new float4(0, 0, 0, 1));
-            // Depth is the z of the rect's pivot in camera space, not in clip space.
-            float tarDepth = math.mul(MatCameraWorld2Screen, localOrigin).z;
+            // Depth is the distance of the rect's pivot in front of the camera, as the occluders'
+            // distances are; camera space looks down -z, so its z is negated.
+            float tarDepth = -math.mul(MatCameraWorld2Screen, localOrigin).z;
 
             byte hideFlag = 0;
             for (int j = 0; j < OccRects.Length; j++)

@@ -159,8 +159,9 @@ namespace HUDUber
             Image img = (Image)m_MeshUINodePoolInst.GetNode(GraphicType.Image);
             img.Copy(this);
             // The copy brings the sprite over, then this registers it in the atlas and refreshes
-            // the clone's UV rect.
+            // the clone's UV rect; the slice lines are not copied, so they are built for its size.
             img.WriteImageToDynamic();
+            img.BuildVertScratch();
 
             for (int i = 0; i < m_kChilds.Count; i++)
             {

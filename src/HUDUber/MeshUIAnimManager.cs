@@ -126,6 +126,8 @@ namespace HUDUber
                 }
                 kImg.m_iAtlasIdx = info.m_kAtlasIdxList[uvIdx];
                 kImg.MainSprite.UvRect = info.m_kUVList[uvIdx];
+                // The job draws from the image's draw data, so the frame's UVs go there too.
+                kImg.SetDrawData();
             }
 
             // Removal is deferred because changing the dictionary while enumerating its Values

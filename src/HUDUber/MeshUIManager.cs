@@ -517,6 +517,9 @@ namespace HUDUber
             // then refreshes positions and scales for the job that OnDraw starts.
             if (!IsReady()) return;
 
+            // Animation frames are written into the images' draw data before it is gathered.
+            SingletonMonoBehaviour<MeshUIAnimManager>.Instance.UpdateLogic();
+
             var trackTarget = SingletonMonoBehaviour<LC_WorldManager>.Instance.GetPlayerInFocus();
             if (trackTarget == null)
             {
@@ -574,6 +577,9 @@ namespace HUDUber
                         if (node.PrepareDrawData() == -1) continue;
 
                         ref var drawData = ref jobMgr.GetDrawData(node.m_iDrawDataIdx);
+                        // A node whose sprites would run past the job's vertex arrays is left
+                        // out of this frame.
+                        if (spriteOffset + drawData.m_iSpriteCount > MeshUIJobManager.MaxSpriteCount) continue;
                         drawData.m_iPanelDataId = panelDataIdx;
                         drawData.m_iSpriteOffset = spriteOffset;
                         spriteOffset += drawData.m_iSpriteCount;
@@ -835,7 +841,7 @@ namespace HUDUber
 
             foreach (int panelId in m_kClickablePanelList)
             {
-                if (panelId < 0 || panelId > m_kMeshUIGroupList.Length) continue;
+                if (panelId < 0 || panelId >= m_kMeshUIGroupList.Length) continue;
                 var kGroup = m_kMeshUIGroupList[panelId];
                 if (kGroup == null) continue;
 
@@ -1004,6 +1010,8 @@ namespace HUDUber
             InitMesh();
             InitAtlas();
             m_kFontHelper.InitFont(m_kMeshRenderer);
+            // The animation frames go into the atlas, so the animations load once it exists.
+            SingletonMonoBehaviour<MeshUIAnimManager>.Instance.Init();
             
             // 初始化MeshUIJobManager
             SingletonMonoBehaviour<MeshUIJobManager>.Instance.Init();

@@ -117,8 +117,8 @@ public class MeshUIUtils
         Graphic iNode = MeshUIManagerInst.GetNode(iMeshUIId, iNodeIdx);
         if (iNode != null)
         {
-            // The Lua id is cast straight to ResourceIDType with no range check.
-            HappyEngine.Runtime.NewRuntimeSystem.ResHandle kResHandle = UT_ResourceLoadManager.Instance.LoadResourceInPackage((HappyEngine.ShawnLib.ResourceIDType)iResId);
+            // The Lua id is the handle id of an earlier load; it is looked up with no range check.
+            HappyEngine.Runtime.NewRuntimeSystem.ResHandle kResHandle = UT_ResourceLoadManager.Instance.GetHandle(iResId);
             if (kResHandle != null)
             {
                 Sprite tex = kResHandle.Asset as Sprite;
@@ -336,11 +336,21 @@ public class MeshUIUtils
     [LuaExportWhiteList]
     public static void PlayAnim(int iMeshUIId, int iNodeIdx, string kAnim)
     {
+        Image kImage = MeshUIManagerInst.GetNode(iMeshUIId, iNodeIdx) as Image;
+        if (kImage != null)
+        {
+            SingletonMonoBehaviour<MeshUIAnimManager>.Instance.PlayAnim(kImage, kAnim);
+        }
     }
 
     [LuaExportWhiteList]
     public static void StopAnim(int iMeshUIId, int iNodeIdx, bool bForce = false)
     {
+        Image kImage = MeshUIManagerInst.GetNode(iMeshUIId, iNodeIdx) as Image;
+        if (kImage != null)
+        {
+            SingletonMonoBehaviour<MeshUIAnimManager>.Instance.StopAnim(kImage, bForce);
+        }
     }
 }
 }

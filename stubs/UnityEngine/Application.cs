@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Application: folders under a root that the GAME_DATA_ROOT setting names
-// (a folder in the temp directory when unset), the platform this runs on, and the quit, low-memory
-// and log events.
+// (a folder in the temp directory when unset), the platform this runs on, and the quit, low-memory,
+// log and before-render events.
 using System;
 using System.IO;
 
@@ -35,6 +35,8 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
         public static event Func<bool> wantsToQuit;
         public static event Action quitting;
+        // Raised each frame after LateUpdate, where rendering would begin.
+        public static event Events.UnityAction onBeforeRender;
 
         static string Root => Environment.GetEnvironmentVariable("GAME_DATA_ROOT") is string root && root.Length > 0
             ? root : Path.Combine(Path.GetTempPath(), "game-client");
@@ -74,6 +76,7 @@ namespace UnityEngine
         }
 
         internal static void RaiseQuitting() => quitting?.Invoke();
+        internal static void RaiseBeforeRender() => onBeforeRender?.Invoke();
         internal static void RaiseLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
     }
 }

@@ -10,6 +10,7 @@ namespace UnityEngine
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
         public float aspect => (float)pixelWidth / pixelHeight;
+        public Rect pixelRect => new Rect(0, 0, pixelWidth, pixelHeight);
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public int cullingMask { get; set; } = -1;

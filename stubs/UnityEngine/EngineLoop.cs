@@ -1,5 +1,5 @@
 // Stand-in for the engine's player loop: Awake, OnEnable, Start, FixedUpdate, Update, coroutines,
-// directors, LateUpdate, end of frame, delayed Destroy, and the quit sequence, with a fixed frame time.
+// directors, LateUpdate, before-render, end of frame, delayed Destroy, and the quit sequence, with a fixed frame time.
 // EngineLoop.Run(frames) is the one entry that host/ and the tests use to run frames.
 using System;
 using System.Collections;
@@ -55,6 +55,7 @@ namespace UnityEngine
             Playables.PlayableDirector.UpdateAll();
             SendAll("LateUpdate");
             Canvas.ForceUpdateCanvases();
+            Application.RaiseBeforeRender();
             s_InEndOfFrame = true;
             ResumeRoutines(true);
             s_InEndOfFrame = false;

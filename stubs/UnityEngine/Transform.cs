@@ -216,6 +216,16 @@ namespace UnityEngine
             }
         }
 
+        // The rectangle's corners in world space: bottom-left, top-left, top-right, bottom-right.
+        public void GetWorldCorners(Vector3[] fourCornersArray)
+        {
+            Rect r = rect;
+            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0));
+            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0));
+            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0));
+            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
+        }
+
         public Vector2 anchoredPosition
         {
             get
@@ -233,6 +243,15 @@ namespace UnityEngine
 
     public static class RectTransformUtility
     {
+        // Seen through the camera, or straight on (overlay) without one.
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+        {
+            if (cam == null)
+                return new Vector2(worldPoint.x, worldPoint.y);
+            Vector3 screen = cam.WorldToScreenPoint(worldPoint);
+            return new Vector2(screen.x, screen.y);
+        }
+
         // The screen point on the rectangle's plane, in its local space: seen through the camera, or
         // straight on (overlay) without one. False when the camera's ray misses the plane.
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
