@@ -1,4 +1,6 @@
-// Stand-in for UnityEngine.Rendering.CommandBuffer and the blend/cull enums: a draw is accepted and nothing is drawn.
+// Stand-in for UnityEngine.Rendering.CommandBuffer and the blend/cull enums: draw calls are recorded in order; nothing is rendered.
+using System.Collections.Generic;
+
 namespace UnityEngine.Rendering
 {
     public enum BlendMode
@@ -18,8 +20,18 @@ namespace UnityEngine.Rendering
 
     public class CommandBuffer
     {
+        public struct DrawMeshCall
+        {
+            public Mesh mesh;
+            public Matrix4x4 matrix;
+            public Material material;
+        }
+
         public string name { get; set; }
 
-        public void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material) { }
+        public readonly List<DrawMeshCall> drawMeshCalls = new List<DrawMeshCall>();
+
+        public void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material) =>
+            drawMeshCalls.Add(new DrawMeshCall { mesh = mesh, matrix = matrix, material = material });
     }
 }
