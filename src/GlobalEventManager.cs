@@ -33,6 +33,7 @@ public static class GlobalEventManager
     private class Handler : IEventHandler
     {
         public Action<GlobalEventArgBase> Callback;
+        public bool Once;
     }
 
     private static Dictionary<int, List<Handler>> s_handlers = new Dictionary<int, List<Handler>>();
@@ -78,6 +79,16 @@ public static class GlobalEventManager
     }
 
     /// <summary>
+    /// As above; with bOnce the handler is dropped after its first call.
+    /// </summary>
+    public static IEventHandler RegisterEvent(int eventId, Action<GlobalEventArgBase> callback, bool bOnce)
+    {
+        var handler = (Handler)RegisterEvent(eventId, callback);
+        handler.Once = bOnce;
+        return handler;
+    }
+
+    /// <summary>
     /// Removes the handler and clears the caller's reference to it.
     /// </summary>
     public static void UnregisterEvent(int eventId, ref IEventHandler handler)
@@ -103,6 +114,10 @@ public static class GlobalEventManager
             return;
         // A handler that registers or unregisters while the event runs changes the next dispatch.
         foreach (Handler h in list.ToArray())
+        {
+            if (h.Once)
+                list.Remove(h);
             h.Callback?.Invoke(arg);
+        }
     }
 }

@@ -14,4 +14,14 @@ public class RD_Renderer : MonoBehaviour
         Renderer renderer = GetComponent<Renderer>();
         return renderer != null ? new List<Material>(renderer.sharedMaterials) : null;
     }
+
+    /// <summary>
+    /// The materials the DOTS animator draws this renderer's mesh with; null until set.
+    /// </summary>
+    public List<Material> DOTSAnimatorMaterials { get; private set; }
+
+    public void SetMaterialsToDOTSAnimator(List<Material> materials)
+    {
+        DOTSAnimatorMaterials = materials;
+    }
 }

@@ -98,7 +98,7 @@ public class TransformLuaExporter : MonoBehaviour
     {
         // Registering on Start lets the render manager resolve this node when a key is built in
         // TryWriteConfig.
-        SingletonMonoBehaviour<UIModelRenderManager>.Instance.RegisterNode(this.transform, this);
+        SingletonMonoBehaviour<UIModelRenderManager>.Instance.DeserializationTransformLuaExporter(this.transform, this);
     }
 
 
@@ -267,7 +267,7 @@ public class TransformLuaExporter : MonoBehaviour
             }
         }
 
-        Vector3 baseRootPosition = SingletonMonoBehaviour<UIModelRenderManager>.Instance.GetModelRootPosition(currentModel);
+        Vector3 baseRootPosition = SingletonMonoBehaviour<UIModelRenderManager>.Instance.GetModelPositionInContainer(currentModel);
 
         // The offset is stored relative to the model root, so the pose survives a moved root; e.g.
         // root (0,1,0) and model (0,1.5,2) give { x = 0, y = 0.5, z = 2 }.

@@ -15,5 +15,13 @@ namespace HappyEngine
 
         // Puts the object under the parent (the top level for null), as Transform.SetParent does.
         public static void SetParent(this UnityEngine.GameObject go, UnityEngine.GameObject parent) => go.transform.SetParent(parent == null ? null : parent.transform);
+
+        // Destroys the object's component of that type, if it has one.
+        public static void RemoveComponent<T>(this UnityEngine.GameObject go) where T : UnityEngine.Component
+        {
+            T component = go.GetComponent<T>();
+            if (component != null)
+                UnityEngine.Object.Destroy(component);
+        }
     }
 }

@@ -14,6 +14,9 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public int cullingMask { get; set; } = -1;
         public bool useOcclusionCulling { get; set; } = true;
+        public RenderTexture targetTexture { get; set; }
+        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+        public Color backgroundColor { get; set; }
 
         // The first enabled camera tagged "MainCamera".
         public static Camera main
@@ -107,6 +110,8 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
     }
 
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
     // The display: a window of the standalone player's default size.
     public static class Screen
     {
@@ -118,5 +123,6 @@ namespace UnityEngine
     public static class Input
     {
         public static Vector3 mousePosition => Vector3.zero;
+        public static Vector2 mouseScrollDelta => Vector2.zero;
     }
 }

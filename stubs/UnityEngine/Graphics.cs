@@ -27,5 +27,13 @@ namespace UnityEngine
     {
         // The stand-in renders with OpenGL's conventions, which need no adjustment.
         public static Matrix4x4 GetGPUProjectionMatrix(Matrix4x4 proj, bool renderIntoTexture) => proj;
+
+        // Fills the active render texture with the colour (no depth is kept).
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
+        {
+            RenderTexture rt = RenderTexture.active;
+            if (clearColor && rt != null && rt.pixels != null)
+                System.Array.Fill(rt.pixels, backgroundColor);
+        }
     }
 }

@@ -16,6 +16,11 @@ namespace UnityEngine
             set => sharedMaterials = new[] { value };
         }
         public Bounds bounds { get; set; }
+
+        // The renderer's own overrides; null clears them.
+        MaterialPropertyBlock m_Block;
+        public void SetPropertyBlock(MaterialPropertyBlock properties) => m_Block = properties == null ? null : properties.Copy();
+        public void GetPropertyBlock(MaterialPropertyBlock dest) => dest.CopyFrom(m_Block);
     }
 
     public class Material : Object

@@ -193,6 +193,16 @@ namespace UnityEngine
 
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
 
+        // The rectangle's corners in world space: bottom-left, top-left, top-right, bottom-right.
+        public void GetWorldCorners(Vector3[] fourCornersArray)
+        {
+            Rect r = rect;
+            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
+            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
+            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
+            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
+        }
+
         Rect ParentRect => parent is RectTransform p ? p.rect : new Rect(0, 0, 0, 0);
 
         public Rect rect
