@@ -1,4 +1,3 @@
-using HUD.PopupTextSystem;
 using UnityEngine;
 
 public class CP_SampleMove : MonoBehaviour

@@ -8,7 +8,7 @@ using XLua;
 /// Binds a GameObject to one Lua class instance; inspector-configured export lists are pushed into
 /// that instance's table only when the script's ExportConfigs declares a matching entry.
 /// </summary>
-public class LA_LuaComponent : MonoBehaviour
+public partial class LA_LuaComponent : MonoBehaviour
 {
     /// <summary>
     /// Every script-binding failure in this file is routed through this delegate, so replacing it

@@ -69,7 +69,7 @@ public class LuaDynamicScrollList : DynamicListBase
 		if (count == 0)
 			return;
 		List<object> list = new List<object>();
-		for (int i = 0; i <= count; ++i)
+		for (int i = 0; i < count; ++i)
 		{
 			list.Add(i + 1);
 		}
@@ -253,11 +253,13 @@ public class LuaDynamicScrollList : DynamicListBase
 				{
 					luaComp.SetExistsItem(false);
 				}
+				listItem.gameObject.SetActive(true);
 				itemsActive.Add(listItem);
 			}
 			else
 			{
 				DynamicListItem listItem = itemPool.Dequeue();
+				listItem.gameObject.SetActive(true);
 				itemsActive.Add(listItem);
 			}
 		}

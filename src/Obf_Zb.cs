@@ -462,7 +462,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
             var dualKawaseBlurAsset = handle.Asset as Material;
             if (dualKawaseBlurAsset != null)
             {
-                CaptureBlurManager.Instance.Obf_vg(dualKawaseBlurAsset);
+                CaptureBlurManager.Instance.Init(dualKawaseBlurAsset);
             }
             else
             {
@@ -784,7 +784,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         Singleton<AudioManager>.Instance.Uninit();
         LC_WorldManager.Instance.Obf_mq();
         DynamicAtlasManager.Instance.Uninit();
-        CaptureBlurManager.Instance.Obf_yg();
+        CaptureBlurManager.Instance.Release();
         Singleton<HappyEngine.Runtime.NewRuntimeSystem.NewResourceManager>.Instance.Uninit();
         LanguageMain.Obf_BO();
         GlobalEventManager.UnInit();

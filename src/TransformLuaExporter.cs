@@ -193,16 +193,10 @@ public class TransformLuaExporter : MonoBehaviour
     {
         CultureInfo invariant = CultureInfo.InvariantCulture;
 
-        if (!File.Exists(configPath))
-        {
-            // A missing file yields only an empty table, and no entry is written for this key on
-            // that first save.
-            return "return {\n}";
-        }
-
         var newToken = new StringBuilder();
 
-        var lines = File.ReadAllLines(configPath);
+        // A missing file is read as an empty table, so the first save writes its entry too.
+        var lines = File.Exists(configPath) ? File.ReadAllLines(configPath) : new[] { "return {", "}" };
         bool skipSection = false;
 
         // ========= 解析 + 覆盖 =========

@@ -61,9 +61,9 @@ public class UT_Bezier : MonoBehaviour
 
         m_kLineRenderer.sortingLayerID = sortingLayerId;
 
-        // Each segment uses four points starting at index i, so n points give n - 3 segments; 7
-        // points give 4 segments.
-        curveCount = m_kControlPoints.Length - 3;
+        // Each segment uses four points and shares its last point with the next segment, so n
+        // points give (n - 1) / 3 segments; 7 points give 2 segments.
+        curveCount = (m_kControlPoints.Length - 1) / 3;
     }
 
     void DrawCurve()
@@ -75,7 +75,7 @@ public class UT_Bezier : MonoBehaviour
                 // t runs from 1/50 to 1 and skips 0, so each segment adds exactly lineSegments
                 // points.
                 float t = (float)j / (float)lineSegments;
-                int nodeIndex = i;
+                int nodeIndex = i * 3;
                 Vector3 position = UT_Math.CalculateBezierPoint(t, m_kControlPoints[nodeIndex].position, m_kControlPoints[nodeIndex + 1].position, m_kControlPoints[nodeIndex + 2].position, m_kControlPoints[nodeIndex + 3].position);
 
                 // The point count grows one at a time before each SetPosition, so the index

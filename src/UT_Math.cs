@@ -23,4 +23,22 @@ public static class UT_Math
     {
         return value * (1f - (float)System.Math.Pow(remain, speed * deltaTime));
     }
+
+    /// <summary>
+    /// The point at t (0..1) of the quadratic Bezier curve from p0 to p2 pulled towards p1.
+    /// </summary>
+    public static UnityEngine.Vector3 CalculateBezierPoint(float t, UnityEngine.Vector3 p0, UnityEngine.Vector3 p1, UnityEngine.Vector3 p2)
+    {
+        float u = 1f - t;
+        return u * u * p0 + 2f * u * t * p1 + t * t * p2;
+    }
+
+    /// <summary>
+    /// The point at t (0..1) of the cubic Bezier curve from p0 to p3 with control points p1, p2.
+    /// </summary>
+    public static UnityEngine.Vector3 CalculateBezierPoint(float t, UnityEngine.Vector3 p0, UnityEngine.Vector3 p1, UnityEngine.Vector3 p2, UnityEngine.Vector3 p3)
+    {
+        float u = 1f - t;
+        return u * u * u * p0 + 3f * u * u * t * p1 + 3f * u * t * t * p2 + t * t * t * p3;
+    }
 }

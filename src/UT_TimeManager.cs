@@ -5,4 +5,11 @@ using HappyEngine.Base;
 /// </summary>
 public class UT_TimeManager : SingletonMonoBehaviour<UT_TimeManager>
 {
+    /// <summary>
+    /// Seconds of real time since the program started.
+    /// </summary>
+    public float GetProcessTime()
+    {
+        return UnityEngine.Time.realtimeSinceStartup;
+    }
 }

@@ -38,13 +38,10 @@ namespace UIAnimation {
         }
 
         public void PlayDistances(float initDistance, float targetDistance) {
-            // Distances are stored only when Play(true) succeeds; a refused play keeps the
-            // previous values.
-            if (Play(true) == false)
-                return;
-
+            // The distances are stored before Play(true), whose first frame draws with them.
             InitVerticesDistances = initDistance;
             TargetVerticesDistances = targetDistance;
+            Play(true);
         }
 
         protected override void OnPlay() {

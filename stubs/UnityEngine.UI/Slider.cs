@@ -1,7 +1,7 @@
 // Stand-in for Unity UI's Slider: a value kept between minValue and maxValue (nothing is drawn).
 namespace UnityEngine.UI
 {
-    public class Slider : MonoBehaviour
+    public class Slider : Selectable
     {
         float m_Value;
 

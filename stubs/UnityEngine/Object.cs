@@ -100,6 +100,12 @@ namespace UnityEngine
         {
             if (!IsAlive(original))
                 throw new ArgumentException("The Object you want to instantiate is null.");
+            // A component is copied with its whole object, and the copy's matching component is returned.
+            if (original is Component component && !(original is Transform))
+            {
+                Component[] parts = component.gameObject.GetComponents<Component>();
+                return (T)(Object)Instantiate(component.gameObject).GetComponents<Component>()[Array.IndexOf(parts, component)];
+            }
             T copy = (T)original.CloneObject();
             copy.name = original.name + "(Clone)";
             return copy;

@@ -15,7 +15,7 @@ namespace UnityEngine
             Allocate(width, height);
         }
 
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => new RenderTexture(width, height, depthBuffer);
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) => new RenderTexture(width, height, depthBuffer);
 
         public static void ReleaseTemporary(RenderTexture temp) => Destroy(temp);
     }

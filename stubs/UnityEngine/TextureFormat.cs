@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's texture enums (TextureFormat, FilterMode) and Experimental.Rendering.GraphicsFormat.
+// Stand-in for UnityEngine's texture enums (TextureFormat, FilterMode, TextureWrapMode) and Experimental.Rendering.GraphicsFormat.
 namespace UnityEngine
 {
     public enum TextureFormat
@@ -13,6 +13,12 @@ namespace UnityEngine
     {
         Point = 0,
         Bilinear = 1,
+    }
+
+    public enum TextureWrapMode
+    {
+        Repeat = 0,
+        Clamp = 1,
     }
 }
 

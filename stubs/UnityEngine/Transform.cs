@@ -187,6 +187,19 @@ namespace UnityEngine
     // beyond them and the pivot place it; the transform's local position follows anchoredPosition.
     public class RectTransform : Transform
     {
+        public enum Axis { Horizontal = 0, Vertical = 1 }
+
+        // Sets the size along one axis, keeping the anchors: the size delta takes up what the anchors do not span.
+        public void SetSizeWithCurrentAnchors(Axis axis, float size)
+        {
+            int i = (int)axis;
+            Vector2 delta = sizeDelta;
+            float parentSize = parent is RectTransform p ? (i == 0 ? p.rect.width : p.rect.height) : 0f;
+            float anchorSpan = i == 0 ? anchorMax.x - anchorMin.x : anchorMax.y - anchorMin.y;
+            if (i == 0) delta.x = size - parentSize * anchorSpan; else delta.y = size - parentSize * anchorSpan;
+            sizeDelta = delta;
+        }
+
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);

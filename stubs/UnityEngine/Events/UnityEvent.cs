@@ -7,6 +7,21 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) => m_Listeners.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => m_Listeners.Remove(call);
+        public void RemoveAllListeners() => m_Listeners.Clear();
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in m_Listeners.ToArray())
+                call(arg0);
+        }
+    }
+
     public class UnityEvent
     {
         readonly List<UnityAction> m_Listeners = new List<UnityAction>();
