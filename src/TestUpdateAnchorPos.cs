@@ -27,7 +27,7 @@ public class TestUpdateAnchorPos : MonoBehaviour
         {
             // require returns the cached module after the first load, so each tick only pays for
             // the call.
-            SingletonMonoBehaviour<LA_LuaManager>.Instance.RunString("local GMDCallBackDefine = require \"gmglobalmock\"   GMDCallBackDefine.UpdateAnchorPos()");
+            SingletonMonoBehaviour<LA_LuaManager>.Instance.DoString("local GMDCallBackDefine = require \"gmglobalmock\"   GMDCallBackDefine.UpdateAnchorPos()");
             _mAccumulateTime = 0f;
         }
     }

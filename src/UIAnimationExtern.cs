@@ -121,16 +121,16 @@ public static class UIAnimationExtern
             PerformanceMonitor.EndProfiling();
         }
         // Events are dropped silently when no Lua environment exists.
-        if (LA_LuaManager.Instance?.GetGlobalLuaEnv() != null)
+        if (LA_LuaManager.Instance?.GetLuaEnv() != null)
         {
             if (idFlag != null)
             {
                 // The instance ID lets Lua handlers tell which object raised the event.
-                LA_LuaManager.Instance.SendLuaEvent("LC_Event", "_DispatchEvent", true, false, rate, idFlag.GetInstanceID());
+                LA_LuaManager.Instance.DoLuaFunc("LC_Event", "_DispatchEvent", true, false, rate, idFlag.GetInstanceID());
             }
             else
             {
-                LA_LuaManager.Instance.SendLuaEvent("LC_Event", "_DispatchEvent", true, false, rate);
+                LA_LuaManager.Instance.DoLuaFunc("LC_Event", "_DispatchEvent", true, false, rate);
             }
         }
         if (isProfiling)

@@ -33,7 +33,7 @@ namespace UnityEngine.Networking
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
         public long responseCode { get; private set; }
-        public DownloadHandler downloadHandler { get; } = new DownloadHandler();
+        public DownloadHandler downloadHandler { get; internal set; } = new DownloadHandler();
         public bool isDone => m_Task != null && m_Task.IsCompleted;
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest { url = uri };
