@@ -3,60 +3,73 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Data side of a virtualised list: the entries and the size each one measures through the item
-/// template; a subclass lays out and shows the visible part in _RefreshDataList, which runs once
-/// in the frame's LateUpdate after any change.
+/// The base of the dynamic lists: it keeps each entry's data and the size the template cell gives
+/// it, and leaves laying the cells out to the list (RefreshList), which runs again at the end of
+/// the frame after a change.
 /// </summary>
 public abstract class DynamicListBase : MonoBehaviour
 {
-	public DynamicListItem m_ItemTemplate;
+    /// <summary>
+    /// The cell that is cloned for the visible entries and measures every entry's size.
+    /// </summary>
+    public DynamicListItem m_ItemTemplate;
 
-	protected List<object> m_DataList = new List<object>();
-	protected List<Vector2> m_SizeList = new List<Vector2>();
+    protected List<object> _ItemDatas = new List<object>();
+    protected List<Vector2> _ItemSizes = new List<Vector2>();
 
-	/// <summary>
-	/// Set when the data or the layout changes, so the list is laid out again this frame.
-	/// </summary>
-	protected bool m_mInit;
+    /// <summary>
+    /// Set when the data or the layout changes; the list is laid out again at the end of the frame.
+    /// </summary>
+    protected bool m_bForceRelayout;
 
-	void LateUpdate()
-	{
-		if (m_mInit)
-		{
-			m_mInit = false;
-			_RefreshDataList();
-		}
-	}
+    public void SetDynamicData(List<object> datas)
+    {
+        _ItemDatas.Clear();
+        _ItemSizes.Clear();
+        foreach (object data in datas)
+        {
+            _ItemDatas.Add(data);
+            _ItemSizes.Add(m_ItemTemplate._GetSize(data));
+        }
+        m_bForceRelayout = false;
+        RefreshList();
+    }
 
-	public abstract void _RefreshDataList();
+    public abstract void RefreshList();
 
-	/// <summary>
-	/// Number of entries.
-	/// </summary>
-	public int Obf_a => m_DataList.Count;
+    private void LateUpdate()
+    {
+        if (m_bForceRelayout)
+        {
+            m_bForceRelayout = false;
+            RefreshList();
+        }
+    }
 
-	/// <summary>
-	/// Replaces the entries.
-	/// </summary>
-	public void Obf_qbD(IEnumerable dataList)
-	{
-		m_DataList.Clear();
-		m_SizeList.Clear();
-		foreach (object data in dataList)
-		{
-			m_DataList.Add(data);
-			m_SizeList.Add(m_ItemTemplate.CalculateItemSzie(data));
-		}
-		m_mInit = true;
-	}
+    /// <summary>
+    /// Number of entries.
+    /// </summary>
+    public int Obf_a => _ItemDatas.Count;
 
-	/// <summary>
-	/// Appends one entry.
-	/// </summary>
-	public void Obf_QbD(object data)
-	{
-		m_DataList.Add(data);
-		m_SizeList.Add(m_ItemTemplate.CalculateItemSzie(data));
-		m_mInit = true;
-	}
+    /// <summary>
+    /// Replaces the entries; the list is laid out at the end of the frame.
+    /// </summary>
+    public void Obf_qbD(IEnumerable dataList)
+    {
+        _ItemDatas.Clear();
+        _ItemSizes.Clear();
+        foreach (object data in dataList)
+            Obf_QbD(data);
+        m_bForceRelayout = true;
+    }
+
+    /// <summary>
+    /// Appends one entry; the list is laid out at the end of the frame.
+    /// </summary>
+    public void Obf_QbD(object data)
+    {
+        _ItemDatas.Add(data);
+        _ItemSizes.Add(m_ItemTemplate._GetSize(data));
+        m_bForceRelayout = true;
+    }
 }

@@ -1,30 +1,35 @@
 using UnityEngine;
 
 /// <summary>
-/// One view of a virtualised list: it measures an entry and shows it at the size measured.
+/// A cell of a dynamic list: it reports the size its data needs and shows the data it is given at
+/// that size.
 /// </summary>
 public class DynamicListItem : MonoBehaviour
 {
-	public RectTransform rectTransform => transform as RectTransform;
+    public RectTransform rectTransform
+    {
+        get { return transform as RectTransform; }
+    }
 
-	/// <summary>
-	/// Size an entry takes; the template's own size unless a subclass measures the data.
-	/// </summary>
-	public virtual Vector2 CalculateItemSzie(object itemData)
-	{
-		return rectTransform != null ? rectTransform.rect.size : Vector2.zero;
-	}
+    /// <summary>
+    /// The size a cell needs for the data; by default the cell's own size, whatever the data.
+    /// </summary>
+    public virtual Vector2 _GetSize(object data)
+    {
+        return rectTransform.rect.size;
+    }
 
-	public virtual void _SetData(object itemData, Vector2 size)
-	{
-		SetDynamicData(itemData, size);
-	}
+    /// <summary>
+    /// Shows the data: the cell takes the size worked out for it.
+    /// </summary>
+    public virtual void _SetData(object data, Vector2 size)
+    {
+        rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, size.x);
+        rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, size.y);
+    }
 
-	public virtual void SetDynamicData(object itemData, Vector2 size)
-	{
-		if (rectTransform != null)
-		{
-			rectTransform.sizeDelta = size;
-		}
-	}
+    public virtual void SetDynamicData(object data, Vector2 size)
+    {
+        _SetData(data, size);
+    }
 }

@@ -24,7 +24,7 @@ public class DynamicScrollList : DynamicListBase
             if (value != m_LayoutType)
             {
                 m_LayoutType = value;
-                m_mInit = true;
+                m_bForceRelayout = true;
                 // Switching axis moves the listener to the other scrollbar; the old one is
                 // detached first so it stops driving refreshes.
                 RegisterScrollEvent();
@@ -76,7 +76,7 @@ public class DynamicScrollList : DynamicListBase
         mCurrentScrollbar.onValueChanged.AddListener(OnScrollBarValueChange);
     }
 
-    public override void _RefreshDataList()
+    public override void RefreshList()
     {
         _UpdateList();
         // Content must be resized first, since the visible range below is computed from the new
@@ -89,18 +89,18 @@ public class DynamicScrollList : DynamicListBase
         // Padding and sizes are summed on both axes, but only the component along the layout axis
         // is used.
         Vector2 totalSize = new Vector2(m_Padding.left, m_Padding.top);
-        foreach (Vector2 itemSize in m_SizeList)
+        foreach (Vector2 itemSize in _ItemSizes)
         {
             totalSize += itemSize;
         }
 
         totalSize += new Vector2(m_Padding.right, m_Padding.bottom);
 
-        if (m_SizeList.Count > 0)
+        if (_ItemSizes.Count > 0)
         {
             // Spacing only goes between entries: 3 entries of height 50 with spacing 10 and
             // padding 5/5 give 5+150+20+5 = 180.
-            totalSize += new Vector2(m_Spacing, m_Spacing) * (m_SizeList.Count - 1);
+            totalSize += new Vector2(m_Spacing, m_Spacing) * (_ItemSizes.Count - 1);
         }
 
         Rect viewport = m_ScrollView.viewport.rect;
@@ -156,7 +156,7 @@ public class DynamicScrollList : DynamicListBase
     public void _RefreshList(float minView, float maxView, float headSize)
     {
         float current = headSize;
-        int itemIndex = m_SizeList.Count;
+        int itemIndex = _ItemSizes.Count;
         List<Vector2> matchedList = new List<Vector2>();
 
         // Offsets are accumulated from the first entry on every call, so the cost grows with the
@@ -166,11 +166,11 @@ public class DynamicScrollList : DynamicListBase
             float localPos = 0.0f;
             if (m_LayoutType == RectTransform.Axis.Vertical)
             {
-                localPos = current + m_SizeList[i].y;
+                localPos = current + _ItemSizes[i].y;
             }
             else
             {
-                localPos = current + m_SizeList[i].x;
+                localPos = current + _ItemSizes[i].x;
             }
 
             // An entry counts as visible if any part of it overlaps the window, including exact
@@ -208,7 +208,7 @@ public class DynamicScrollList : DynamicListBase
             Vector2 millMatchData = matchedList[i];
             int dataIndex = (int)millMatchData.y;
             Vector2 templatePos = m_ItemTemplate.rectTransform.anchoredPosition;
-            item._SetData(m_DataList[dataIndex], m_SizeList[dataIndex]);
+            item.SetDynamicData(_ItemDatas[dataIndex], _ItemSizes[dataIndex]);
             if (m_LayoutType == RectTransform.Axis.Vertical)
             {
                 // Vertical offsets grow downwards, hence the negated y; the cross-axis position is

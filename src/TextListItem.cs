@@ -9,7 +9,7 @@ public class TextListItem : DynamicListItem
 {
 	public Text text;
 
-	public override Vector2 CalculateItemSzie(object itemData)
+	public override Vector2 _GetSize(object itemData)
 	{
 		// Data that is not a string becomes null, which measures and displays as empty.
 		string content = itemData as string;

@@ -98,7 +98,7 @@ public class TransformLuaExporter : MonoBehaviour
     {
         // Registering on Start lets the render manager resolve this node when a key is built in
         // TryWriteConfig.
-        SingletonMonoBehaviour<UIModelRenderManager>.Instance.RegisterNode(this.transform, this);
+        SingletonMonoBehaviour<UIModelRenderManager>.Instance.DeserializationTransformLuaExporter(this.transform, this);
     }
 
 
@@ -193,16 +193,10 @@ public class TransformLuaExporter : MonoBehaviour
     {
         CultureInfo invariant = CultureInfo.InvariantCulture;
 
-        if (!File.Exists(configPath))
-        {
-            // A missing file yields only an empty table, and no entry is written for this key on
-            // that first save.
-            return "return {\n}";
-        }
-
         var newToken = new StringBuilder();
 
-        var lines = File.ReadAllLines(configPath);
+        // A missing file is read as an empty table, so the first save writes its entry too.
+        var lines = File.Exists(configPath) ? File.ReadAllLines(configPath) : new[] { "return {", "}" };
         bool skipSection = false;
 
         // ========= 解析 + 覆盖 =========
@@ -267,7 +261,7 @@ public class TransformLuaExporter : MonoBehaviour
             }
         }
 
-        Vector3 baseRootPosition = SingletonMonoBehaviour<UIModelRenderManager>.Instance.GetModelRootPosition(currentModel);
+        Vector3 baseRootPosition = SingletonMonoBehaviour<UIModelRenderManager>.Instance.GetModelPositionInContainer(currentModel);
 
         // The offset is stored relative to the model root, so the pose survives a moved root; e.g.
         // root (0,1,0) and model (0,1.5,2) give { x = 0, y = 0.5, z = 2 }.

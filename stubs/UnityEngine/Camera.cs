@@ -15,6 +15,9 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public int cullingMask { get; set; } = -1;
         public bool useOcclusionCulling { get; set; } = true;
+        public RenderTexture targetTexture { get; set; }
+        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+        public Color backgroundColor { get; set; }
 
         // The first enabled camera tagged "MainCamera".
         public static Camera main
@@ -122,6 +125,8 @@ namespace UnityEngine
         public int height;
     }
 
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
     // The display: a 1920x1080 monitor; the window starts full screen at that size and takes the
     // size SetResolution asks for.
     public static class Screen
@@ -147,5 +152,6 @@ namespace UnityEngine
         public static float GetAxis(string axisName) => 0f;
         public static bool GetMouseButton(int button) => false;
         public static bool GetKeyDown(KeyCode key) => false;
+        public static Vector2 mouseScrollDelta => Vector2.zero;
     }
 }

@@ -24,11 +24,20 @@ namespace UnityEngine
         }
 
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
     }
 
     public static class GL
     {
         // The stand-in renders with OpenGL's conventions, which need no adjustment.
         public static Matrix4x4 GetGPUProjectionMatrix(Matrix4x4 proj, bool renderIntoTexture) => proj;
+
+        // Fills the active render texture with the colour (no depth is kept).
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
+        {
+            RenderTexture rt = RenderTexture.active;
+            if (clearColor && rt != null && rt.pixels != null)
+                System.Array.Fill(rt.pixels, backgroundColor);
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's texture enums (TextureFormat, FilterMode) and Experimental.Rendering.GraphicsFormat, FormatUsage, GraphicsFormatUtility; RenderTextureFormat.
+// Stand-in for UnityEngine's texture enums (TextureFormat, FilterMode) and Experimental.Rendering.GraphicsFormat, FormatUsage, GraphicsFormatUtility.
 namespace UnityEngine
 {
     public enum TextureFormat
@@ -14,6 +14,7 @@ namespace UnityEngine
         Point = 0,
         Bilinear = 1,
     }
+
 }
 
 namespace UnityEngine.Experimental.Rendering
@@ -48,11 +49,3 @@ namespace UnityEngine.Experimental.Rendering
     }
 }
 
-namespace UnityEngine
-{
-    public enum RenderTextureFormat
-    {
-        ARGB32 = 0,
-        RGB565 = 4,
-    }
-}
