@@ -44,10 +44,10 @@ public class CP_UIPinch : Graphic
     private void DoPinch()
     {
         //双指滑动
-        if (MInput.touchCount == 2)
+        if (TouchInputHelper.TouchCount == 2)
         {
-            Touch finger0 = MInput.GetTouch(0);
-            Touch finger1 = MInput.GetTouch(1);
+            Touch finger0 = TouchInputHelper.GetTouch(0);
+            Touch finger1 = TouchInputHelper.GetTouch(1);
             // m_bStart makes each two-finger contact get only one hit test; if either finger
             // missed, no pinch starts until the touch count leaves 2.
             if (m_bPinch)

@@ -14,7 +14,7 @@ public class ETCRightJoyExtend : MonoBehaviour,IPointerEnterHandler, IDragHandle
     void IPointerDownHandler.OnPointerDown(PointerEventData eventData) {
 
         // Converted to UI space because the joystick is placed by transform position.
-        m_kPressPos = UI_Utils.ScreenToUIPosition(eventData.position);
+        m_kPressPos = UI_Utils.ScreenToUIWorldPoint(eventData.position);
         m_kJoyStick.transform.position = m_kPressPos;
         m_kJoyStick.OnPointerDown(eventData);
     }

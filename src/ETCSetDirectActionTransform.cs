@@ -12,12 +12,12 @@ public class ETCSetDirectActionTransform : MonoBehaviour
 		// axes.
 		if (!string.IsNullOrEmpty(axisName1))
 		{
-		    ETCInput.Obf_gC(axisName1,transform);
+		    ETCInput.SetAxisDirecTransform(axisName1,transform);
 		}
 
 		if (!string.IsNullOrEmpty(axisName2))
 		{
-		    ETCInput.Obf_gC(axisName2,transform);
+		    ETCInput.SetAxisDirecTransform(axisName2,transform);
 		}
 	}
 }

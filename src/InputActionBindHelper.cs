@@ -6,12 +6,6 @@ using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.Interactions;
 using UnityEngine.UI;
 
-public enum InputConfigWay
-{
-    Manual, //手动绑定
-    AutoBindComponentWithButton, //自动绑定到按钮组件（原版）
-    AutoBindButton, //自动绑定到全局注册的button
-}
 public class InputActionBindHelper : MonoBehaviour
 {
     /// <summary>
@@ -43,7 +37,7 @@ public class InputActionBindHelper : MonoBehaviour
         // actions in the asset silently retargets this helper; an index past the end throws here.
         string currentmap = SingletonMonoBehaviour<MyInputSystemManager>.Instance.GetActionMaps()[selectedMapIndex];
         string currentaction = SingletonMonoBehaviour<MyInputSystemManager>.Instance.GetActions(currentmap)[selectedActionIndex];
-        // AutoBindComponentWithButton binds nothing in this method; only Manual and AutoBindButton
+        // AutoBindClickEvent binds nothing in this method; only Manual and AutoBindButton
         // register callbacks.
         if (ConfigWay == InputConfigWay.Manual)
         {

@@ -8,7 +8,7 @@ using UnityEngine;
 /// cursor between shown, hidden-and-locked and hidden-with-attached-node states.
 /// </summary>
 [LuaWhiteList()]
-public class LC_CursorManager : Singleton<LC_CursorManager>
+public partial class LC_CursorManager : Singleton<LC_CursorManager>
 {
     /// <summary>
     /// 光标状态
@@ -222,7 +222,7 @@ public class LC_CursorManager : Singleton<LC_CursorManager>
                 // the normal cursor.
                 if (MyInput.m_iInputMode != (int)MyInput.InputMode.UIOnly && !Input.GetMouseButton(0) && !Input.GetMouseButton(1) && IsPointerOverGameObject())
                 {
-                    MyInput.m_fCursorHitEvent?.Invoke(Vector3.zero, null, false, Vector3.up); //强制刷新
+                    MyInput.m_okOnMouseTouch?.Invoke(Vector3.zero, null, false, Vector3.up); //强制刷新
                     SetCursorType((int)enum_CursorType.NormalAble, false);
                 }
             }
@@ -331,7 +331,7 @@ public class LC_CursorManager : Singleton<LC_CursorManager>
         HappyEngine.Base.SingletonMonoBehaviour<UI_CursorAttach>.Instance.m_kAttachCursorNodeTrans.localScale = Vector3.one * m_fWindowRatio;
         if (show)
         {
-            HappyEngine.Base.SingletonMonoBehaviour<UI_CursorAttach>.Instance.ToggleOn();
+            HappyEngine.Base.SingletonMonoBehaviour<UI_CursorAttach>.Instance.SetupCursorTexture();
             m_eCursorMode = CursorMode.Attach;
         }
         else

@@ -419,7 +419,7 @@ public class LC_TerritoryCellCollider : MonoBehaviour
     private void OnMouseDown()
     {
         // 指针在 UI 上时忽略
-        if (MyInput.IsPointerOverUI(null))
+        if (MyInput.IsUIHover(null))
         {
             return;
         }

@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 [LuaWhiteList]
 [ExecuteInEditMode]
 [Hotfix(GenFlag.No)]
-public class LC_WorldManager : SingletonMonoBehaviour<LC_WorldManager>
+public partial class LC_WorldManager : SingletonMonoBehaviour<LC_WorldManager>
 {
     [LuaExportWhiteList]
     public Transform m_kPoolNode;

@@ -5,7 +5,7 @@ using HappyEngine.Runtime.NewRuntimeSystem;
 using Script.CSharp.SDK;
 using UnityEngine;
 
-public class Launcher : MonoBehaviour
+public partial class Launcher : MonoBehaviour
 {
     private void Awake()
     {

@@ -13,7 +13,7 @@ using HUDUber;
 /// </summary>
 [System.Serializable]
 [XLua.LuaCallCSharp(XLua.GenFlag.No)]
-public class MyInput : EasyTouch
+public partial class MyInput : EasyTouch
 {
     // PC默认视角
     public static int m_iPCCam = 1;
@@ -208,7 +208,7 @@ public class MyInput : EasyTouch
             {
                 continue;
             }
-            CP_ColliderBase cp_Hit = CP_ColliderBase.GetColliderByHoldCollider(collider);
+            CP_ColliderBase cp_Hit = CP_ColliderBase.GetColliderScript(collider);
             if (!cp_Hit)
             {
                 continue;
@@ -280,7 +280,7 @@ public class MyInput : EasyTouch
         m_okOnHoverChanged = null;
     }
 
-    private static void OnViewSimpleTap(Gesture gesture)
+    private static void OnViewSimpleTap(Obf_u.TouchGesture gesture)
     {
         m_okOnMouseMove?.Invoke(gesture.position);
         if (m_iOPMode == PhoneOPMode)
@@ -291,12 +291,12 @@ public class MyInput : EasyTouch
         }
     }
 
-    private static void EasyTouch_On_Drag2Fingers(Gesture gesture)
+    private static void EasyTouch_On_Drag2Fingers(Obf_u.TouchGesture gesture)
     {
         m_emOnOffSetViewChanged?.Invoke(gesture.deltaPosition);
     }
 
-    private static void EasyTouch_On_Swipe(Gesture gesture)
+    private static void EasyTouch_On_Swipe(Obf_u.TouchGesture gesture)
     {
         if (!EasyTouch.IsFingerActive(gesture.fingerIndex))
         {
@@ -306,17 +306,17 @@ public class MyInput : EasyTouch
         m_okOffSet?.Invoke(gesture.deltaPosition);
     }
 
-    private static void EasyTouch_On_TouchStart(Gesture gesture)
+    private static void EasyTouch_On_TouchStart(Obf_u.TouchGesture gesture)
     {
         m_okPCViewChanged?.Invoke();
     }
 
-    private static void EasyTouch_On_TouchUp(Gesture gesture)
+    private static void EasyTouch_On_TouchUp(Obf_u.TouchGesture gesture)
     {
         m_emEndViewChanged?.Invoke();
     }
     
-    private static void EasyTouch_On_Pinch(Gesture gesture)
+    private static void EasyTouch_On_Pinch(Obf_u.TouchGesture gesture)
     {
         // Pinch zoom only applies when the touch is inside the central area; with 0.9 the outer
         // 10% band on each side is ignored.
@@ -331,7 +331,7 @@ public class MyInput : EasyTouch
         m_okMapScaled?.Invoke(scale_, true);
     }
 
-    private static void OnViewTouchDown(Gesture gesture)
+    private static void OnViewTouchDown(Obf_u.TouchGesture gesture)
     {
         m_okOnMouseMove?.Invoke(gesture.position);
     }
@@ -355,7 +355,7 @@ public class MyInput : EasyTouch
         }
 
         if (LC_CursorManager.Instance.m_isMouseDraging ||
-            SkillInputManager.Instance.GetSkillModel() == SkillInputModel.Aiming)
+            SkillInputManager.Instance.GetSkillReleaseState() == (int)SkillState.ReleasingSkill)
         {
             m_bIsHoverTarget = false;
             return;
@@ -400,21 +400,21 @@ public class MyInput : EasyTouch
             switch (type)
             {
                 case MyTouchType.Enemy:
-                    LC_CursorManager.Instance?.SetCursor(enum_CursorType.Attack, false);
+                    LC_CursorManager.Instance?.SetCursorType((int)enum_CursorType.Attack, false);
                     return;
                 case MyTouchType.TravelPoint:
-                    LC_CursorManager.Instance?.SetCursor(enum_CursorType.Transport, false);
+                    LC_CursorManager.Instance?.SetCursorType((int)enum_CursorType.Door, false);
                     return;
                 case MyTouchType.ChatNPC:
                     if (m_isLongTouchNpc)
                     {
-                        LC_CursorManager.Instance?.SetCursor(enum_CursorType.ChatLongPress, false);
+                        LC_CursorManager.Instance?.SetCursorType((int)enum_CursorType.ChatFinal, false);
                         return;
                     }
-                    LC_CursorManager.Instance?.SetCursor(enum_CursorType.Chat, false);
+                    LC_CursorManager.Instance?.SetCursorType((int)enum_CursorType.Chat, false);
                     return;
                 default:
-                    LC_CursorManager.Instance?.SetCursor(enum_CursorType.NormalAble, false);
+                    LC_CursorManager.Instance?.SetCursorType((int)enum_CursorType.NormalAble, false);
                     return;
             }
         }
@@ -428,7 +428,7 @@ public class MyInput : EasyTouch
             m_isLongTouchNpc = false;
             Vector3 normalDir = touchObject_.hit.Value.normal;
             m_okOnMouseTouch?.Invoke(touchObject_.hit.Value.point, null, false, normalDir);
-            LC_CursorManager.Instance?.SetCursor(enum_CursorType.NormalAble, false);
+            LC_CursorManager.Instance?.SetCursorType((int)enum_CursorType.NormalAble, false);
         }
     }
 
@@ -437,9 +437,9 @@ public class MyInput : EasyTouch
         m_bIsDraging = false;
         m_isStartDrag = false;
         LC_CursorManager.Instance.m_isMouseDraging = false;
-        if (LC_CursorManager.Instance.m_nowCursorState != enum_CursorType.NormalAble)
+        if (LC_CursorManager.Instance.m_eCursorType != enum_CursorType.NormalAble)
         {
-            LC_CursorManager.Instance.SetCursor(enum_CursorType.NormalAble, false);
+            LC_CursorManager.Instance.SetCursorType((int)enum_CursorType.NormalAble, false);
         }
         m_isNormal = true;
         m_fLongPressTimer = 0f;
@@ -498,13 +498,13 @@ public class MyInput : EasyTouch
         }
         if (hasFocus)
         {
-            LC_CursorManager.Instance.ShowTotally();
+            LC_CursorManager.Instance.SetCursorMode(true);
         }
         else
         {
             if (LC_CursorManager.Instance.m_isEditorState == false && LC_CursorManager.Instance.m_isBrowserShow)
             {
-                LC_CursorManager.Instance.HideTotally();
+                LC_CursorManager.Instance.SetCursorMode(false);
             }
         }
     }
@@ -515,17 +515,17 @@ public class MyInput : EasyTouch
         // hides it.
         if (pauseStatus == false && m_iOPMode != PhoneOPMode)
         {
-            LC_CursorManager.Instance.SetCursor(enum_CursorType.NormalAble, true);
+            LC_CursorManager.Instance.SetCursorType((int)enum_CursorType.NormalAble, true);
         }
         else
         {
-            LC_CursorManager.Instance.HideTotally();
+            LC_CursorManager.Instance.SetCursorMode(false);
         }
     }
 
     void OnApplicationQuit()
     {
-        LC_CursorManager.Instance.HideTotally();
+        LC_CursorManager.Instance.SetCursorMode(false);
     }
 
     public static void GetPCCursorPos(out float x, out float y)
@@ -650,7 +650,7 @@ public class MyInput : EasyTouch
                 m_isStartDrag = true;
                 m_bIsDraging = true;
                 lastMousePosition = Input.mousePosition;
-                LC_CursorManager.Instance.SetCursor(enum_CursorType.Drag, true);
+                LC_CursorManager.Instance.SetCursorType((int)enum_CursorType.HandDown, true);
                 LC_CursorManager.Instance.m_isMouseDraging = true;
                 m_okStartDrag?.Invoke();
             }
@@ -764,7 +764,7 @@ public class MyInput : EasyTouch
         }
     }
 
-    private static void EasyTouch_On_DragStart(Gesture gesture)
+    private static void EasyTouch_On_DragStart(Obf_u.TouchGesture gesture)
     {
         if (m_iOPMode != PhoneOPMode)
         {
@@ -774,7 +774,7 @@ public class MyInput : EasyTouch
         m_okStartDrag?.Invoke();
     }
 
-    private static void EasyTouch_On_Drag(Gesture gesture)
+    private static void EasyTouch_On_Drag(Obf_u.TouchGesture gesture)
     {
         if (m_iOPMode != PhoneOPMode)
         {
@@ -785,7 +785,7 @@ public class MyInput : EasyTouch
         m_okDrag?.Invoke(gesture.deltaPosition);
     }
 
-    private static void EasyTouch_On_DragEnd(Gesture gesture)
+    private static void EasyTouch_On_DragEnd(Obf_u.TouchGesture gesture)
     {
         if (m_iOPMode != PhoneOPMode)
         {
@@ -870,7 +870,7 @@ public class MyInput : EasyTouch
                     }
                     else
                     {
-                        CP_ColliderBase cp_Hit = CP_ColliderBase.GetColliderByHoldCollider(hit1.collider);
+                        CP_ColliderBase cp_Hit = CP_ColliderBase.GetColliderScript(hit1.collider);
                         if (cp_Hit != null && m_GetOPtypeByUUIDToOPTypeFunc != null &&
                             m_GetOPtypeByUUIDToOPTypeFunc(cp_Hit.m_iUUID) != (int)MyTouchType.MyOp)
                         {
@@ -922,7 +922,7 @@ public class MyInput : EasyTouch
             return false;
         }
         
-        if (!IsUIHover() && SkillInputManager.Instance.GetSkillModel() == SkillInputModel.None)
+        if (!IsUIHover() && SkillInputManager.Instance.GetSkillReleaseState() == (int)SkillState.Regular)
         {
             TouchRayData touchObject_ = GetTouchRayData(screenPos);
             if (touchObject_ == null)
@@ -953,10 +953,10 @@ public class MyInput : EasyTouch
     private static void PCTouchType(Vector3 screenPos)
     {
         // Ground movement is blocked over UI, while aiming and while a skill is casting.
-        if (!IsUIHover() && SkillInputManager.Instance.GetSkillModel() == SkillInputModel.None &&
-            !SkillInputManager.Instance.IsSkillCasting())
+        if (!IsUIHover() && SkillInputManager.Instance.GetSkillReleaseState() == (int)SkillState.Regular &&
+            !SkillInputManager.Instance.IsSkillReleaseDelay())
         {
-            LC_CursorManager.Instance.SetCursor(enum_CursorType.NormalAble, true);
+            LC_CursorManager.Instance.SetCursorType((int)enum_CursorType.NormalAble, true);
             // Casts against the ground layer only, so objects do not block movement clicks.
             TouchRayData touchObject_ = GetTouchRayData(screenPos, true);
             if (touchObject_ == null)

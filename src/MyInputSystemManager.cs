@@ -4,13 +4,6 @@ using UnityEngine.InputSystem;
 using HappyEngine.Base;
 using System;
 
-public enum RoInputActionEvent
-{
-    start,
-    canceled,
-    performed
-}
-
 internal struct RoInputBindInfoItem
 {
     public string RoInputActionMapName;
@@ -198,7 +191,7 @@ public class MyInputSystemManager : SingletonMonoBehaviour<MyInputSystemManager>
         _triggeredtAction.Enable();
         RoInputActionAsset.Enable();
         ReadAllActionMaps();
-        SingletonMonoBehaviour<LC_WorldManager>.Instance.AddIL2CPPEnterOrQuitWorldAction(OnTryBindFinsh);
+        SingletonMonoBehaviour<LC_WorldManager>.Instance.TrySetBlockInput(OnTryBindFinsh);
     }
     private void OnDisable()
     {

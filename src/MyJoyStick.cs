@@ -1,5 +1,4 @@
 using Game.Collider;
-using HUD;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -231,7 +230,7 @@ public class MyJoyStick : ETCJoystick, IScrollHandler
             | (right_key ? 8 : 0);
         bool rawKeyMoving = forward_key || backward_key || left_key || right_key;
         var worldManager = LC_WorldManager.Instance;
-        bool moveBlockedByWorld = worldManager.IsMoveBlocked();
+        bool moveBlockedByWorld = worldManager.m_bBlockInput;
         if (keyMask != m_RecoveryInputDiagLastKeyMask ||
             (keyMask != 0 && moveBlockedByWorld != m_RecoveryInputDiagLastBlocked))
         {
@@ -245,7 +244,7 @@ public class MyJoyStick : ETCJoystick, IScrollHandler
                 $" left={left_key}" +
                 $" right={right_key}" +
                 $" blocked={moveBlockedByWorld}" +
-                $" rawWorldBlock={worldManager.driverConflictBlocked}" +
+                $" rawWorldBlock={worldManager.m_bBlockInput}" +
                 $" canHandle={inputSystemManager.CanHandleShortcut}" +
                 $" inputFieldFocus={inputSystemManager.IsInputFieldFocused}" +
                 $" capturingKey={inputSystemManager.IsCapturingKey}" +
@@ -343,7 +342,7 @@ public class MyJoyStick : ETCJoystick, IScrollHandler
     {
         // Scroll over the joystick is forwarded as a vertical amount instead of being handled by
         // the stick.
-        MyInput.OnMove(eventData.scrollDelta.y);
+        MyInput.updateMapScale(eventData.scrollDelta.y);
     }
 
     protected override void DoCacheResetValues(bool triggerOnUp = true)
@@ -431,12 +430,12 @@ public class MyJoyStick : ETCJoystick, IScrollHandler
         Ray ray = LC_WorldManager.Instance.m_kMainCamera.ScreenPointToRay(touchPosition);//处理点击开始位置
         if (Physics.Raycast(ray, out m_Ray, 100f))
         {
-            if (!HUD_Helper.HUDTryClick(touchPosition))
+            if (!HUDUber.MeshUIManager.Instance.OnClick(touchPosition))
             {
-                CP_ColliderBase collider = CP_ColliderBase.GetColliderHA(m_Ray.collider);
+                CP_ColliderBase collider = CP_ColliderBase.GetColliderScript(m_Ray.collider);
                 if (collider != null)
                 {
-                    MyInput.m_OnClick?.Invoke(m_Ray.point, collider, true, m_Ray.normal);
+                    MyInput.m_okOnMouseTouch?.Invoke(m_Ray.point, collider, true, m_Ray.normal);
                 }
             }
         }

@@ -82,6 +82,10 @@ public enum MyTouchType
     TravelPoint = 4,
     WalkUnitArea = 5,
     /// <summary>
+    /// The player's own character: world picking passes over it.
+    /// </summary>
+    MyOp = 6,
+    /// <summary>
     /// Ground is 999, set well apart from the small values.
     /// </summary>
     Ground = 999,

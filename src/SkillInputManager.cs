@@ -167,12 +167,12 @@ public class SkillInputManager : Singleton<SkillInputManager>
             // Left click ends aiming. It reports "pressed" only when the cursor isn't over UI.
             // Right click always reports false.
             CastSkillButtonState(m_IsPreKey == false);
-            this.SetSkillReleaseState((int)SkillState.NoReleasingSkill);
+            this.SetSkillReleaseState((int)SkillState.Regular);
         }
         else if (Input.GetMouseButtonDown(1))
         {
             CastSkillButtonState(false);
-            this.SetSkillReleaseState((int)SkillState.NoReleasingSkill);
+            this.SetSkillReleaseState((int)SkillState.Regular);
         }
     }
 

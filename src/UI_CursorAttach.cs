@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using HappyEngine.Base;
-using HappyEngine.GFrame;
-using HappyEngine.LogicSystem;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -49,7 +47,7 @@ public class UI_CursorAttach : SingletonMonoBehaviour<UI_CursorAttach>
 
 	private void Update()
 	{
-		if(Singleton<LC_CursorManager>.Instance.m_bIsCursorShow)
+		if(Singleton<LC_CursorManager>.Instance.m_bHidden)
 		{
 			// The node moves even when no animation runs; the early return only skips frame
 			// cycling.

@@ -278,7 +278,7 @@ public class UI_PinchInputSimulator : MonoBehaviour
 
         if (TargetPinch != null)
         {
-            bool isInRange = TargetPinch.Obf_rG(screenPos);
+            bool isInRange = TargetPinch.TouchOnMapCenter(screenPos);
 
             string statusText = isInRange ? "✓ 在范围内" : "✗ 不在范围内";
             Color statusColor = isInRange ? Color.green : Color.gray;

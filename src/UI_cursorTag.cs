@@ -2,10 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using System.CodeDom;
-using HappyEngine.AppFormat;
 using HappyEngine.Base;
-using HappyEngine.GFrame;
-using MapInstanceSystem;
 using UnityEngine.EventSystems;
 using Object = UnityEngine.Object;
 
@@ -22,21 +19,21 @@ public class UI_CursorTag : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 	{
 		// Entering during a left-button drag is ignored, so a drag from elsewhere keeps its
 		// cursor.
-		if (Singleton<SkillInputManager>.Instance.GetSkillID() == 0 && !Input.GetMouseButton(0))
+		if (Singleton<SkillInputManager>.Instance.GetReleasingSkillId() == 0 && !Input.GetMouseButton(0))
 		{
-			if (Singleton<LC_CursorManager>.Instance.curCursorType != HoverCursorType)
+			if (Singleton<LC_CursorManager>.Instance.m_eCursorType != HoverCursorType)
 			{
 				// Remembers the cursor active before hovering, so exit can restore it.
-				m_HoverSource = Singleton<LC_CursorManager>.Instance.curCursorType;
-				Singleton<LC_CursorManager>.Instance.ShowCursor((int) HoverCursorType, true);
+				m_HoverSource = Singleton<LC_CursorManager>.Instance.m_eCursorType;
+				Singleton<LC_CursorManager>.Instance.SetCursorType((int) HoverCursorType, true);
 			}
 			else
 			{
-				Singleton<LC_CursorManager>.Instance.ShowCursor((int) HoverCursorType,false);
+				Singleton<LC_CursorManager>.Instance.SetCursorType((int) HoverCursorType,false);
 			}
 
 			Singleton<LC_CursorManager>.Instance.m_bIsInUIZone = true;
-			MyInput.OnHoverInputChanged?.Invoke(Vector3.zero, null, false, Vector3.up);
+			MyInput.m_okOnMouseTouch?.Invoke(Vector3.zero, null, false, Vector3.up);
 			
 		}
 	}
@@ -45,11 +42,11 @@ public class UI_CursorTag : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 	{
 		// Exit is skipped while the left button is down, so a press that leaves the element keeps
 		// the pressed cursor.
-		if (Singleton<SkillInputManager>.Instance.GetSkillID() == 0 && !Input.GetMouseButton(0) && !m_bIsLBtnDown)
+		if (Singleton<SkillInputManager>.Instance.GetReleasingSkillId() == 0 && !Input.GetMouseButton(0) && !m_bIsLBtnDown)
 		{
 			if (m_HoverSource != HoverCursorType)
 			{
-				Singleton<LC_CursorManager>.Instance.ShowCursor((int) m_HoverSource, true);
+				Singleton<LC_CursorManager>.Instance.SetCursorType((int) m_HoverSource, true);
 				m_HoverSource = enum_CursorType.NormalAble;
 			}
 
@@ -72,9 +69,9 @@ public class UI_CursorTag : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 			return;
 		}
 		m_bIsLBtnDown = true;
-		if (Singleton<SkillInputManager>.Instance.GetSkillID() == 0)
+		if (Singleton<SkillInputManager>.Instance.GetReleasingSkillId() == 0)
 		{
-			Singleton<LC_CursorManager>.Instance.ShowCursor((int) ChangedCursorType, false);
+			Singleton<LC_CursorManager>.Instance.SetCursorType((int) ChangedCursorType, false);
 			Singleton<LC_CursorManager>.Instance.m_bIsInUIZone = true;
 		}
 	}
@@ -86,10 +83,10 @@ public class UI_CursorTag : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 			return;
 		}
 		m_bIsLBtnDown = false;
-		if (Singleton<SkillInputManager>.Instance.GetSkillID() == 0)
+		if (Singleton<SkillInputManager>.Instance.GetReleasingSkillId() == 0)
 		{
 			Singleton<LC_CursorManager>.Instance.m_bIsInUIZone = false;
-			Singleton<LC_CursorManager>.Instance.ShowCursor((int) HoverCursorType,false);
+			Singleton<LC_CursorManager>.Instance.SetCursorType((int) HoverCursorType,false);
 		}
 	}
 
@@ -100,7 +97,7 @@ public class UI_CursorTag : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 		if (Singleton<LC_CursorManager>.Instance.m_bIsInRoadPart
 		    && MyInput.Mo_iMapInstanceType != 3)
 		{
-			Singleton<LC_CursorManager>.Instance.ShowCursor(1, true);
+			Singleton<LC_CursorManager>.Instance.SetCursorType(1, true);
 		}
 	}
 }

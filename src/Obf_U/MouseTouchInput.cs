@@ -15,28 +15,28 @@ namespace Obf_u
 
 		/// <summary>
 		/// With realTouch or remote input this returns the device touch count. Otherwise it returns
-		/// 1 while the left button is held or released this frame, 2 when Obf_gfC() passes and a
+		/// 1 while the left button is held or released this frame, 2 when GetSecondeFingerSimulation() passes and a
 		/// modifier is also involved, and 0 in all other cases.
 		/// </summary>
 		private int GetTouchCount(bool realTouch)
 		{
 			int num = 0;
-			if (realTouch || HedgehogTeam.EasyTouch.EasyTouch.Obf_a.enableRemote)
+			if (realTouch || HedgehogTeam.EasyTouch.EasyTouch.instance.enableRemote)
 			{
 				num = Input.touchCount;
 			}
 			else if (Input.GetMouseButton(0) || Input.GetMouseButtonUp(0))
 			{
 				num = 1;
-				if (HedgehogTeam.EasyTouch.EasyTouch.Obf_gfC())
+				if (HedgehogTeam.EasyTouch.EasyTouch.GetSecondeFingerSimulation())
 				{
-					if (Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(HedgehogTeam.EasyTouch.EasyTouch.Obf_a.twistKey) || Input.GetKey(KeyCode.LeftControl) || Input.GetKey(HedgehogTeam.EasyTouch.EasyTouch.Obf_a.swipeKey))
+					if (Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(HedgehogTeam.EasyTouch.EasyTouch.instance.twistKey) || Input.GetKey(KeyCode.LeftControl) || Input.GetKey(HedgehogTeam.EasyTouch.EasyTouch.instance.swipeKey))
 					{
 						num = 2;
 					}
 					// A modifier released this frame still counts as two touches, so finger 1 can
 					// report Ended on that frame.
-					if (Input.GetKeyUp(KeyCode.LeftAlt) || Input.GetKeyUp(HedgehogTeam.EasyTouch.EasyTouch.Obf_a.twistKey) || Input.GetKeyUp(KeyCode.LeftControl) || Input.GetKeyUp(HedgehogTeam.EasyTouch.EasyTouch.Obf_a.swipeKey))
+					if (Input.GetKeyUp(KeyCode.LeftAlt) || Input.GetKeyUp(HedgehogTeam.EasyTouch.EasyTouch.instance.twistKey) || Input.GetKeyUp(KeyCode.LeftControl) || Input.GetKeyUp(HedgehogTeam.EasyTouch.EasyTouch.instance.swipeKey))
 					{
 						num = 2;
 					}
@@ -67,21 +67,21 @@ namespace Obf_u
 			// movement, while finger 0 may keep going.
 			if (fingerIndex == 1)
 			{
-				if (Input.GetKeyUp(KeyCode.LeftAlt) || Input.GetKeyUp(HedgehogTeam.EasyTouch.EasyTouch.Obf_a.twistKey) || Input.GetKeyUp(KeyCode.LeftControl) || Input.GetKeyUp(HedgehogTeam.EasyTouch.EasyTouch.Obf_a.swipeKey))
+				if (Input.GetKeyUp(KeyCode.LeftAlt) || Input.GetKeyUp(HedgehogTeam.EasyTouch.EasyTouch.instance.twistKey) || Input.GetKeyUp(KeyCode.LeftControl) || Input.GetKeyUp(HedgehogTeam.EasyTouch.EasyTouch.instance.swipeKey))
 				{
-					finger.Obf_VOA = fingerIndex;
-					finger.Obf_xOA = this.secondFingerPosition;
-					finger.Obf_XOA = finger.Obf_xOA - this.secondFingerPosition;
+					finger.fingerIndex = fingerIndex;
+					finger.position = this.secondFingerPosition;
+					finger.deltaPosition = finger.position - this.secondFingerPosition;
 					finger.tapCount = this.tapCount[fingerIndex];
-					finger.Obf_YOA = Time.realtimeSinceStartup - this.lastActionTime[fingerIndex];
+					finger.deltaTime = Time.realtimeSinceStartup - this.lastActionTime[fingerIndex];
 					finger.phase = TouchPhase.Ended;
 					return finger;
 				}
 			}
 			if (Input.GetMouseButton(0))
 			{
-				finger.Obf_VOA = fingerIndex;
-				finger.Obf_xOA = this.GetPointerPosition(fingerIndex);
+				finger.fingerIndex = fingerIndex;
+				finger.position = this.GetPointerPosition(fingerIndex);
 				// A tap series lapses 0.5 s after its first tap. For example, a second press 0.6 s
 				// later counts as tapCount 1 again.
 				if (Time.realtimeSinceStartup - this.tapStartTime[fingerIndex] > 0.5f)
@@ -90,26 +90,26 @@ namespace Obf_u
 				}
 				// Pressing a modifier while the button is held starts finger 1 in the middle of a
 				// drag.
-				if (Input.GetMouseButtonDown(0) || (fingerIndex == 1 && (Input.GetKeyDown(KeyCode.LeftAlt) || Input.GetKeyDown(HedgehogTeam.EasyTouch.EasyTouch.Obf_a.twistKey) || Input.GetKeyDown(KeyCode.LeftControl) || Input.GetKeyDown(HedgehogTeam.EasyTouch.EasyTouch.Obf_a.swipeKey))))
+				if (Input.GetMouseButtonDown(0) || (fingerIndex == 1 && (Input.GetKeyDown(KeyCode.LeftAlt) || Input.GetKeyDown(HedgehogTeam.EasyTouch.EasyTouch.instance.twistKey) || Input.GetKeyDown(KeyCode.LeftControl) || Input.GetKeyDown(HedgehogTeam.EasyTouch.EasyTouch.instance.swipeKey))))
 				{
-					finger.Obf_xOA = this.GetPointerPosition(fingerIndex);
-					finger.Obf_XOA = Vector2.zero;
+					finger.position = this.GetPointerPosition(fingerIndex);
+					finger.deltaPosition = Vector2.zero;
 					this.tapCount[fingerIndex] = this.tapCount[fingerIndex] + 1;
 					finger.tapCount = this.tapCount[fingerIndex];
 					this.startActionTime[fingerIndex] = Time.realtimeSinceStartup;
 					this.lastActionTime[fingerIndex] = this.startActionTime[fingerIndex];
-					finger.Obf_YOA = 0f;
+					finger.deltaTime = 0f;
 					finger.phase = TouchPhase.Began;
 					// Seeding the previous position makes the first Moved delta relative to the
 					// press point.
 					if (fingerIndex == 1)
 					{
-						this.secondFingerPosition = finger.Obf_xOA;
-						this.oldMousePosition[fingerIndex] = finger.Obf_xOA;
+						this.secondFingerPosition = finger.position;
+						this.oldMousePosition[fingerIndex] = finger.position;
 					}
 					else
 					{
-						this.oldMousePosition[fingerIndex] = finger.Obf_xOA;
+						this.oldMousePosition[fingerIndex] = finger.position;
 					}
 					if (this.tapCount[fingerIndex] == 1)
 					{
@@ -117,11 +117,11 @@ namespace Obf_u
 					}
 					return finger;
 				}
-				finger.Obf_XOA = finger.Obf_xOA - this.oldMousePosition[fingerIndex];
+				finger.deltaPosition = finger.position - this.oldMousePosition[fingerIndex];
 				finger.tapCount = this.tapCount[fingerIndex];
-				finger.Obf_YOA = Time.realtimeSinceStartup - this.lastActionTime[fingerIndex];
+				finger.deltaTime = Time.realtimeSinceStartup - this.lastActionTime[fingerIndex];
 				// Movement under one pixel (squared length below 1) is reported as Stationary.
-				if (finger.Obf_XOA.sqrMagnitude < 1f)
+				if (finger.deltaPosition.sqrMagnitude < 1f)
 				{
 					finger.phase = TouchPhase.Stationary;
 				}
@@ -129,7 +129,7 @@ namespace Obf_u
 				{
 					finger.phase = TouchPhase.Moved;
 				}
-				this.oldMousePosition[fingerIndex] = finger.Obf_xOA;
+				this.oldMousePosition[fingerIndex] = finger.position;
 				this.lastActionTime[fingerIndex] = Time.realtimeSinceStartup;
 				return finger;
 			}
@@ -140,13 +140,13 @@ namespace Obf_u
 				{
 					return null;
 				}
-				finger.Obf_VOA = fingerIndex;
-				finger.Obf_xOA = this.GetPointerPosition(fingerIndex);
-				finger.Obf_XOA = finger.Obf_xOA - this.oldMousePosition[fingerIndex];
+				finger.fingerIndex = fingerIndex;
+				finger.position = this.GetPointerPosition(fingerIndex);
+				finger.deltaPosition = finger.position - this.oldMousePosition[fingerIndex];
 				finger.tapCount = this.tapCount[fingerIndex];
-				finger.Obf_YOA = Time.realtimeSinceStartup - this.lastActionTime[fingerIndex];
+				finger.deltaTime = Time.realtimeSinceStartup - this.lastActionTime[fingerIndex];
 				finger.phase = TouchPhase.Ended;
-				this.oldMousePosition[fingerIndex] = finger.Obf_xOA;
+				this.oldMousePosition[fingerIndex] = finger.position;
 				return finger;
 			}
 		}
@@ -158,7 +158,7 @@ namespace Obf_u
 		public Vector2 GetSecondFingerPosition()
 		{
 			Vector2 vector = new Vector2(-1f, -1f);
-			if ((Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(HedgehogTeam.EasyTouch.EasyTouch.Obf_a.twistKey)) && (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(HedgehogTeam.EasyTouch.EasyTouch.Obf_a.swipeKey)))
+			if ((Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(HedgehogTeam.EasyTouch.EasyTouch.instance.twistKey)) && (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(HedgehogTeam.EasyTouch.EasyTouch.instance.swipeKey)))
 			{
 				if (!this.complexActive)
 				{
@@ -170,7 +170,7 @@ namespace Obf_u
 				vector = this.GetComplexPosition();
 				return vector;
 			}
-			if (Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(HedgehogTeam.EasyTouch.EasyTouch.Obf_a.twistKey))
+			if (Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(HedgehogTeam.EasyTouch.EasyTouch.instance.twistKey))
 			{
 				vector = this.GetPinchTwistPosition(false);
 				this.complexActive = false;
@@ -178,7 +178,7 @@ namespace Obf_u
 			}
 			// The swipe group alone reuses the last captured offset, which is zero if none was
 			// ever captured.
-			if (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(HedgehogTeam.EasyTouch.EasyTouch.Obf_a.swipeKey))
+			if (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(HedgehogTeam.EasyTouch.EasyTouch.instance.swipeKey))
 			{
 				vector = this.GetComplexPosition();
 				this.complexActive = false;

@@ -16,13 +16,13 @@ namespace Obf_u
 
 		public void Reset()
 		{
-			this.Obf_VOA = -1;
-			this.Obf_wOA = 0;
-			this.Obf_WOA = Vector2.zero;
-			this.Obf_xOA = Vector2.zero;
-			this.Obf_XOA = Vector2.zero;
-			this.Obf_yOA = 0f;
-			this.Obf_YOA = 0f;
+			this.fingerIndex = -1;
+			this.touchCount = 0;
+			this.startPosition = Vector2.zero;
+			this.position = Vector2.zero;
+			this.deltaPosition = Vector2.zero;
+			this.actionTime = 0f;
+			this.deltaTime = 0f;
 			this.swipe = EasyTouch.SwipeDirection.Other;
 			this.swipeLength = 0f;
 			this.swipeVector = Vector2.zero;
@@ -38,7 +38,7 @@ namespace Obf_u
 		/// </summary>
 		public Vector3 GetTouchToWorldPoint(float depth)
 		{
-			return Camera.main.ScreenToWorldPoint(new Vector3(this.Obf_xOA.x, this.Obf_xOA.y, depth));
+			return Camera.main.ScreenToWorldPoint(new Vector3(this.position.x, this.position.y, depth));
 		}
 
 		/// <summary>
@@ -47,7 +47,7 @@ namespace Obf_u
 		/// </summary>
 		public Vector3 GetTouchToWorldPoint(Vector3 worldPosition)
 		{
-			return Camera.main.ScreenToWorldPoint(new Vector3(this.Obf_xOA.x, this.Obf_xOA.y, Camera.main.transform.InverseTransformPoint(worldPosition).z));
+			return Camera.main.ScreenToWorldPoint(new Vector3(this.position.x, this.position.y, Camera.main.transform.InverseTransformPoint(worldPosition).z));
 		}
 
 		public float GetSwipeOrDragAngle()
@@ -61,12 +61,12 @@ namespace Obf_u
 		{
 			// Equals position divided by screen size. For example, x 960 on a 1920-wide screen
 			// gives 0.5.
-			return new Vector2(100f / (float)Screen.width * this.Obf_xOA.x / 100f, 100f / (float)Screen.height * this.Obf_xOA.y / 100f);
+			return new Vector2(100f / (float)Screen.width * this.position.x / 100f, 100f / (float)Screen.height * this.position.y / 100f);
 		}
 
 		public bool IsOverUIElement()
 		{
-			return EasyTouch.Obf_EEC(this.Obf_VOA);
+			return EasyTouch.IsFingerOverUIElement(this.fingerIndex);
 		}
 
 		public bool IsOverRectTransform(RectTransform rect, Camera camera = null)
@@ -74,19 +74,19 @@ namespace Obf_u
 			if (camera == null)
 			{
 				// A null camera suits screen-space overlay canvases.
-				return RectTransformUtility.RectangleContainsScreenPoint(rect, this.Obf_xOA, null);
+				return RectTransformUtility.RectangleContainsScreenPoint(rect, this.position, null);
 			}
-			return RectTransformUtility.RectangleContainsScreenPoint(rect, this.Obf_xOA, camera);
+			return RectTransformUtility.RectangleContainsScreenPoint(rect, this.position, camera);
 		}
 
 		public GameObject GetCurrentFirstPickedUIElement(bool isTwoFinger = false)
 		{
-			return EasyTouch.Obf_fEC(this.Obf_VOA, isTwoFinger);
+			return EasyTouch.GetCurrentPickedUIElement(this.fingerIndex, isTwoFinger);
 		}
 
 		public GameObject GetCurrentPickedObject(bool isTwoFinger = false)
 		{
-			return EasyTouch.Obf_FEC(this.Obf_VOA, isTwoFinger);
+			return EasyTouch.GetCurrentPickedObject(this.fingerIndex, isTwoFinger);
 		}
 
 		public EasyTouch.SwipeDirection swipe;

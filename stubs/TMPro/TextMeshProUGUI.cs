@@ -3,9 +3,8 @@ using UnityEngine;
 
 namespace TMPro
 {
-    public class TextMeshProUGUI : MonoBehaviour
+    public class TextMeshProUGUI : TMP_Text
     {
-        public string text { get; set; } = "";
         public TMP_FontAsset font { get; set; }
     }
 }

@@ -37,7 +37,7 @@ namespace UnityEngine.InputSystem
             var clone = new InputActionMap(name);
             foreach (InputAction action in m_Actions)
             {
-                InputAction copy = clone.AddAction(action.name, action.type);
+                InputAction copy = clone.AddAction(action.name, action.type, interactions: action.interactions);
                 copy.m_Bindings.AddRange(action.m_Bindings);
             }
             return clone;

@@ -16,7 +16,7 @@ namespace UnityEngine.InputSystem
 
         public static InputAction AddAction(this InputActionMap map, string name, InputActionType type = default, string binding = null, string interactions = null, string processors = null, string groups = null, string expectedControlLayout = null)
         {
-            var action = new InputAction(name, type, binding) { actionMap = map };
+            var action = new InputAction(name, type, binding, interactions) { actionMap = map };
             map.m_Actions.Add(action);
             return action;
         }

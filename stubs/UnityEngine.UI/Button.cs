@@ -10,5 +10,8 @@ namespace UnityEngine.UI
         }
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        // The game's UI build: whether a press on the button also reaches what lies under it.
+        public bool propagateClickEvent { get; set; }
     }
 }

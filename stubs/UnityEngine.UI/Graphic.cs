@@ -16,6 +16,7 @@ namespace UnityEngine.UI
 
         [SerializeField] protected Material m_Material;
         public Color color { get; set; } = Color.white;
+        public bool raycastTarget { get; set; } = true;
 
         public virtual Material defaultMaterial => defaultGraphicMaterial;
         public virtual Material material
@@ -27,6 +28,7 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
         public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
 
+        protected virtual void Awake() { }
         protected virtual void OnEnable() => SetVerticesDirty();
         protected virtual void OnDisable() { }
 

@@ -46,6 +46,7 @@ namespace UnityEngine
 
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
+        public static bool isFocused => true;
         public static bool isEditor => false;
 
         // The player's version; there are no player settings here, so it is the settings' default.

@@ -104,6 +104,10 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position) => ViewportPointToRay(new Vector3(position.x / pixelWidth, position.y / pixelHeight, 0f));
 
+        public enum MonoOrStereoscopicEye { Left, Right, Mono }
+
+        public Ray ScreenPointToRay(Vector3 position, MonoOrStereoscopicEye eye) => ScreenPointToRay(position);
+
         public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
     }
 
@@ -112,11 +116,5 @@ namespace UnityEngine
     {
         public static int width => 1920;
         public static int height => 1080;
-    }
-
-    // No input device is attached, so the pointer stays at the screen's origin.
-    public static class Input
-    {
-        public static Vector3 mousePosition => Vector3.zero;
     }
 }

@@ -5,6 +5,7 @@ namespace UnityEngine
     {
         public int sortingLayerID { get; set; }
         public int sortingOrder { get; set; }
+        public Camera worldCamera { get; set; }
 
         // Raised once a frame after LateUpdate (and by ForceUpdateCanvases): UI graphics rebuild here.
         public delegate void WillRenderCanvases();

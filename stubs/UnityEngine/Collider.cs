@@ -5,6 +5,24 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
 
+        // The box around the shape: along each world axis, the shape's points nearest to points far out.
+        public Bounds bounds
+        {
+            get
+            {
+                const float far = 1e6f;
+                Vector3 c = transform.position, min = Vector3.zero, max = Vector3.zero;
+                for (int axis = 0; axis < 3; axis++)
+                {
+                    Vector3 d = Vector3.zero;
+                    d[axis] = far;
+                    min[axis] = NearestPoint(c - d)[axis];
+                    max[axis] = NearestPoint(c + d)[axis];
+                }
+                return new Bounds((min + max) * 0.5f, max - min);
+            }
+        }
+
         // Distance along a unit-length ray to where it enters the shape; false on a miss or when the ray starts inside.
         internal abstract bool IntersectRay(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal);
 

@@ -89,6 +89,7 @@ namespace UnityEngine
             s_QuitRequested = false;
             HasQuit = false;
             Time.Reset();
+            Input.ResetInputAxes();
         }
 
         static void SendAll(string message)

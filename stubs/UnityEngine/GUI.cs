@@ -9,5 +9,13 @@ namespace UnityEngine
         public static string TextField(Rect position, string text, int maxLength) => text;
 
         public static void Label(Rect position, string text) { }
+
+        public static void Label(Rect position, string text, GUIStyle style) { }
+
+        public static Color color { get; set; } = Color.white;
+
+        public static GUISkin skin { get; } = new GUISkin();
+
+        public static void DrawTexture(Rect position, Texture image) { }
     }
 }

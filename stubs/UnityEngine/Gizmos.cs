@@ -6,5 +6,9 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
 
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
+
+        public static void DrawSphere(Vector3 center, float radius) { }
+
+        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 }

@@ -28,6 +28,8 @@ namespace UnityEngine
             return hitInfo.m_Collider != null;
         }
 
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
+
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) =>
             Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 
@@ -49,6 +51,35 @@ namespace UnityEngine
 
         public static int RaycastNonAlloc(Vector3 origin, Vector3 direction, RaycastHit[] results, float maxDistance, int layerMask) =>
             RaycastNonAlloc(new Ray(origin, direction), results, maxDistance, layerMask);
+
+        // A sphere or a box moved along the ray: each collider it touches, where it first does (the
+        // shape is stepped along the ray by its smallest half size, over at most 10000 units).
+        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
+            Sweep(ray, maxDistance, layerMask, radius, (c, p) => (c.NearestPoint(p) - p).sqrMagnitude <= radius * radius);
+
+        public static RaycastHit[] BoxCastAll(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation, float maxDistance, int layerMask) =>
+            Sweep(new Ray(center, direction), maxDistance, layerMask, Math.Min(halfExtents.x, Math.Min(halfExtents.y, halfExtents.z)), (c, p) => c.OverlapsBox(p, halfExtents, orientation));
+
+        static RaycastHit[] Sweep(Ray ray, float maxDistance, int layerMask, float size, Func<Collider, Vector3, bool> touches)
+        {
+            float length = Math.Min(maxDistance, 10000f), step = Math.Max(Math.Max(size, 0.01f), length / 20000f);
+            var hits = new List<RaycastHit>();
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+            {
+                if (!Accepts(c, layerMask))
+                    continue;
+                for (float t = 0f; t <= length; t += step)
+                {
+                    Vector3 p = ray.origin + ray.direction * t;
+                    if (!touches(c, p))
+                        continue;
+                    Vector3 point = c.NearestPoint(p);
+                    hits.Add(new RaycastHit { m_Collider = c, point = point, normal = (p - point).normalized, distance = t });
+                    break;
+                }
+            }
+            return hits.ToArray();
+        }
 
         // Colliders in layerMask that touch the box, as many as the buffer holds (no collider here is a trigger).
         public static int OverlapBoxNonAlloc(Vector3 center, Vector3 halfExtents, Collider[] results, Quaternion orientation, int layerMask, QueryTriggerInteraction queryTriggerInteraction)

@@ -16,6 +16,21 @@ namespace UnityEngine
             set => sharedMaterials = new[] { value };
         }
         public Bounds bounds { get; set; }
+        bool m_OwnMaterial;
+        // The renderer's own copy of its first material, made on first use.
+        public Material material
+        {
+            get
+            {
+                if (!m_OwnMaterial)
+                {
+                    sharedMaterial = sharedMaterial != null ? new Material(sharedMaterial) : new Material();
+                    m_OwnMaterial = true;
+                }
+                return sharedMaterial;
+            }
+            set => sharedMaterial = value;
+        }
     }
 
     public class Material : Object

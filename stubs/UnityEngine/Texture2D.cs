@@ -52,6 +52,9 @@ namespace UnityEngine
 
         // A 4x4 black texture with zero alpha, as Unity's.
         public static Texture2D blackTexture => s_Black ??= new Texture2D(4, 4);
+        static Texture2D s_White;
+        // Unity's 4x4 white texture (its pixels are not read here).
+        public static Texture2D whiteTexture => s_White ??= new Texture2D(4, 4) { name = "UnityWhite" };
 
         public override Experimental.Rendering.GraphicsFormat graphicsFormat => format switch
         {

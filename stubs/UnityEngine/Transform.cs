@@ -233,6 +233,9 @@ namespace UnityEngine
 
     public static class RectTransformUtility
     {
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) =>
+            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out Vector2 local) && rect.rect.Contains(local);
+
         // The screen point on the rectangle's plane, in its local space: seen through the camera, or
         // straight on (overlay) without one. False when the camera's ray misses the plane.
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
