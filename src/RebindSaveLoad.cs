@@ -9,7 +9,7 @@ public class RebindSaveLoad : MonoBehaviour
     {
         // No separator is added, so the file sits beside persistentDataPath with the name
         // appended, not inside it.
-        jsonPath = Application.persistentDataPath+"KeyMapConfig.json";
+        jsonPath = System.IO.Path.Combine(Application.persistentDataPath, "KeyMapConfig.json");
         if (System.IO.File.Exists(jsonPath))
         {
             var json = System.IO.File.ReadAllText(jsonPath);

@@ -1,5 +1,6 @@
 // Stand-in for the engine's player loop: Awake, OnEnable, Start, FixedUpdate, Update, coroutines,
-// directors, LateUpdate, end of frame, delayed Destroy, and the quit sequence, with a fixed frame time.
+// directors, LateUpdate, end of frame, delayed Destroy, and the quit sequence, with a fixed frame time;
+// before Update, the mouse messages go to the collider under the pointer (seen from Camera.main).
 // EngineLoop.Run(frames) is the one entry that host/ and the tests use to run frames.
 using System;
 using System.Collections;
@@ -16,6 +17,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
         static bool s_InEndOfFrame;
+        static GameObject s_MouseOver, s_MouseDown;
         internal static bool s_QuitRequested;
 
         // Seconds that one frame advances the clock; fixed so that runs repeat.
@@ -50,6 +52,7 @@ namespace UnityEngine
             while (Time.NextFixedStep())
                 SendAll("FixedUpdate");
             Time.EndFixedSteps();
+            SendMouseEvents();
             SendAll("Update");
             ResumeRoutines(false);
             Playables.PlayableDirector.UpdateAll();
@@ -88,8 +91,42 @@ namespace UnityEngine
             s_PendingDestroy.Clear();
             s_QuitRequested = false;
             HasQuit = false;
+            s_MouseOver = s_MouseDown = null;
             Time.Reset();
             Input.ResetInputAxes();
+        }
+
+        // OnMouseEnter/OnMouseExit when the collider under the pointer changes, OnMouseDown on a left
+        // press over one, OnMouseUp to the pressed one on release.
+        static void SendMouseEvents()
+        {
+            Camera cam = Camera.main;
+            GameObject over = cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit) ? hit.collider.gameObject : null;
+            if (over != s_MouseOver)
+            {
+                SendTo(s_MouseOver, "OnMouseExit");
+                SendTo(over, "OnMouseEnter");
+                s_MouseOver = over;
+            }
+            if (Input.GetMouseButtonDown(0) && over != null)
+            {
+                s_MouseDown = over;
+                SendTo(over, "OnMouseDown");
+            }
+            if (Input.GetMouseButtonUp(0) && s_MouseDown != null)
+            {
+                SendTo(s_MouseDown, "OnMouseUp");
+                s_MouseDown = null;
+            }
+        }
+
+        static void SendTo(GameObject go, string message)
+        {
+            if (go == null)
+                return;
+            foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
+                if (b.isActiveAndEnabled)
+                    Send(b, message);
         }
 
         static void SendAll(string message)
