@@ -108,6 +108,10 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position) => ViewportPointToRay(new Vector3(position.x / pixelWidth, position.y / pixelHeight, 0f));
 
+        public enum MonoOrStereoscopicEye { Left, Right, Mono }
+
+        public Ray ScreenPointToRay(Vector3 position, MonoOrStereoscopicEye eye) => ScreenPointToRay(position);
+
         public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
     }
 
@@ -142,16 +146,5 @@ namespace UnityEngine
             Screen.height = height;
             fullScreen = fullscreenMode != FullScreenMode.Windowed;
         }
-    }
-
-    // No input device is attached: the pointer stays at the screen's origin, no key or button is
-    // down and every axis rests at 0.
-    public static class Input
-    {
-        public static Vector3 mousePosition => Vector3.zero;
-        public static float GetAxis(string axisName) => 0f;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static Vector2 mouseScrollDelta => Vector2.zero;
     }
 }

@@ -25,5 +25,12 @@ namespace UnityEngine
         public static void DragWindow() { }
 
         public static void DragWindow(Rect position) { }
+
+        public static void Label(Rect position, string text, GUIStyle style) { }
+
+        public static Color color { get; set; } = Color.white;
+
+
+        public static void DrawTexture(Rect position, Texture image) { }
     }
 }

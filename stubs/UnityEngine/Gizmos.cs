@@ -9,5 +9,9 @@ namespace UnityEngine
 
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
         public static void DrawCube(Vector3 center, Vector3 size) { }
+
+        public static void DrawSphere(Vector3 center, float radius) { }
+
+        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.KeyCode: the keys src names.
+// Stand-in for UnityEngine.KeyCode: the keys src names, with Unity's values.
 namespace UnityEngine
 {
     public enum KeyCode
@@ -13,6 +13,12 @@ namespace UnityEngine
         J = 106,
         K = 107,
         Home = 278,
-        End = 279
+        End = 279,
+        RightShift = 303,
+        LeftShift = 304,
+        RightControl = 305,
+        LeftControl = 306,
+        RightAlt = 307,
+        LeftAlt = 308
     }
 }

@@ -272,6 +272,9 @@ namespace UnityEngine
             return new Vector2(screen.x, screen.y);
         }
 
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) =>
+            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out Vector2 local) && rect.rect.Contains(local);
+
         // The screen point on the rectangle's plane, in its local space: seen through the camera, or
         // straight on (overlay) without one. False when the camera's ray misses the plane.
         // The same point in world space.
