@@ -55,7 +55,7 @@ public class GSLPathFinding
         // been reached.
         int tAHeight = m_Heights[from.x, from.y];
         int tHeight;
-        bool tSuccess = SingletonMonoBehaviour<PF_AStar>.Instance.Obf_rR(tA, tB, tAHeight, out tHeight);
+        bool tSuccess = SingletonMonoBehaviour<PF_AStar>.Instance.GetGridHeightTypeMultilayer(tA, tB, tAHeight, out tHeight);
         if (tSuccess)
         {
             // The landing height is stored so later steps from this cell start at the right
@@ -109,7 +109,7 @@ public class GSLPathFinding
             m_Heights = new int[m_Stride, m_Stride];
         }
 
-        m_Heights[m_Center.x, m_Center.y] = SingletonMonoBehaviour<PF_AStar>.Instance.Obf_wQ(x, y, z);
+        m_Heights[m_Center.x, m_Center.y] = SingletonMonoBehaviour<PF_AStar>.Instance.GetHeightLayer(x, y, z);
 
         // Only the radius-sized block is cleared; cells beyond it up to maxRadius keep old values.
         for (int i = 0; i < m_Size; i++)
@@ -124,11 +124,15 @@ public class GSLPathFinding
 
         m_OpenQueue.Clear();
         // The eight neighbours are seeded here so the center is never revisited; the flood fill
-        // skips only cells already marked 1.
+        // skips only cells already marked 1. With radius 0 they lie outside the grid and are left.
         for (int i = 0; i < Directions.Length; i++)
         {
             var tDir = Directions[i];
             var tNextGrid = tDir + m_Center;
+            if (tNextGrid.x < 0 || tNextGrid.y < 0 || tNextGrid.x >= m_Size || tNextGrid.y >= m_Size)
+            {
+                continue;
+            }
             var tNodeType = TryStep(m_Center, tNextGrid) ? 1 : -1;
             SetNode(tNextGrid, tNodeType);
             if (tNodeType == 1)

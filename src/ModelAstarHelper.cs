@@ -126,13 +126,13 @@ public static class ModelAstarHelper
         // update pair.
         if (a == null)
         {
-            a = PF_AStar.Instance.CreateGridReplacer();
-            PF_AStar.Instance.AddGridReplacer(a, true);
+            a = PF_AStar.Instance.GetUsableGridReplacer();
+            PF_AStar.Instance.AddGridReplacerImp(a, true);
         }
         // Every SetGrid call sits between BeginUpdateReplacer and EndUpdateReplacer on the same
         // replacer.
-        PF_AStar.Instance.BeginUpdateReplacer(a);
-        a.Layer = e;
+        PF_AStar.Instance.RemoveGridReplacerExceptActiveReplacer(a);
+        a.m_iPriority = e;
         Vector3 h = new Vector3(f.CenterX, 0, f.CenterZ);
         Quaternion i = Quaternion.AngleAxis(d, Vector3.up);
         // Each valid node is rotated by d degrees about the Y axis around the mask centre, then
@@ -149,9 +149,9 @@ public static class ModelAstarHelper
             Vector3 r = i * (p - h) + c;
             // Height is multiplied by 10 before it is stored; positions are rounded to the nearest
             // whole grid cell.
-            a.SetGrid(Mathf.RoundToInt(r.x), Mathf.RoundToInt(r.z), o.BWalkAble, (byte)o.GridLevel, (o.Height * 10));
+            a.AddReplacerData(Mathf.RoundToInt(r.x), Mathf.RoundToInt(r.z), o.BWalkAble, (byte)o.GridLevel, (o.Height * 10));
         }
-        PF_AStar.Instance.EndUpdateReplacer(a);
+        PF_AStar.Instance.FillGridReplacerIndexmap(a);
         return a;
     }
     /// <summary>
@@ -160,6 +160,6 @@ public static class ModelAstarHelper
     [LuaExportWhiteList]
     public static void RemoveObstacle(PF_AStar.GridReplacer a)
     {
-        PF_AStar.Instance.RemoveGridReplacer(a, true);
+        PF_AStar.Instance.DoRemoveGridReplacer(a, true);
     }
 }

@@ -1,16 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Phonest.Common.Asset;
 using RoSceneSpace;
-using RoslinShare;
-using RosAffairCommon;
-using RosAffairCommon.AreaModel;
-using RoslinLogic;
-using Phonest.Common.Enhancement;
-using RosMsgData;
-using static SceneEditor.Scene.SceneDataToolKit;
-using SceneEditor;
 using SceneEditor.Scene;
 using System.Linq;
 
@@ -312,7 +303,7 @@ public class SegmentWalkChecker : ISegmentPointChecker
     {
         // The min and max arguments are not used; only the walkable height set through Instance is
         // checked at the point.
-        return !RoSpace.IsBlocked(point.X, walkableHeight, point.Y);
+        return RoSpace.Obf_Uv(point.X, walkableHeight, point.Y);
     }
 
     public void Reset()

@@ -113,7 +113,7 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
 
     public void ShowGridReplacerEffect(PF_AStar.GridReplacer replacer, int skillLevel)
     {
-        SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.CreateSkillEffect(replacer, skillLevel);
+        SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.SetReplacerMatId(replacer, skillLevel);
     }
 
     public void AddGridReplacerImp(PF_AStar.GridReplacer replacer, bool playEffect = true)
@@ -128,7 +128,7 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
             if (replacer.m_bWalkable && playEffect)
             {
                 //播放墙特效
-                SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.PlayAppearEffect(replacer);
+                SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.EnableReplacer(replacer);
             }
         }
         else
@@ -136,7 +136,7 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
             UnityEngine.Debug.LogError("重复添加GridReplacer");
             // On a duplicate add, logs the script-side call stack to find the caller; the replacer
             // is left as it was.
-            using var func = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaFunc<LuaFunction>("debug.traceback");
+            using var func = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetGlobalPath<LuaFunction>("debug.traceback");
             var re = func?.Call();
             UnityEngine.Debug.LogError(re?[0] as string);
         }
@@ -150,7 +150,7 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
         }
         if (playEffect)
         {
-            SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.PlayDisappearEffect(replacer);
+            SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.DisableReplacer(replacer);
         }
         // Unindexes the cells first, while m_kReplacerDatas still holds the keys, because that
         // call clears the data afterwards.
@@ -185,7 +185,7 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
 
         if (replacer.m_bIsReplaced)
         {
-            SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.PlayDisappearEffect(replacer);
+            SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.DisableReplacer(replacer);
         }
     }
 
@@ -198,7 +198,7 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
 
         if (!replacer.m_bIsReplaced)
         {
-            SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.PlayAppearEffect(replacer);
+            SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.EnableReplacer(replacer);
         }
     }
 
@@ -295,7 +295,7 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
             {
                 return;
             }
-            FilePtrInfo filePtrInfo = UT_ResourceLoadManager.Instance.ReadBinFile(path);
+            FilePtrInfo filePtrInfo = UT_ResourceLoadManager.Instance.OpenFilePtr(path);
             if (filePtrInfo == null)
             {
                 UnityEngine.Debug.LogError("TryInitMonsterMap filePtr is null! path:" + path);
@@ -1040,7 +1040,7 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
         m_bEnableTestPoint = false;
         if(!string.IsNullOrEmpty(m_sMapInfoRawName))
         {
-            UT_ResourceLoadManager.Instance.ReleaseBinFile(m_sMapInfoRawName);
+            UT_ResourceLoadManager.Instance.CloseFile(m_sMapInfoRawName);
         }
         m_sMapInfoRawName = null;
         
@@ -1051,7 +1051,7 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
         }
         if(!string.IsNullOrEmpty(m_kWayPointMapName))
         {
-            UT_ResourceLoadManager.Instance.ReleaseBinFile(m_kWayPointMapName);
+            UT_ResourceLoadManager.Instance.CloseFile(m_kWayPointMapName);
         }
         m_kWayPointMapName = null;
         m_kWayPointMap?.Clear();
@@ -1106,10 +1106,10 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
         int outCount;
         var wayList = m_kWayPointMap.GetWayPointInCircleRange(x, y, limit, out heightType, out outCount, true);
         int size = wayList.Count;
-        m_kMonsterWayPointsDataAccess.SetObject(1, size);
+        m_kMonsterWayPointsDataAccess.Obf_OAD(1, size);
         for (int i = 0; i < size; i++)
         {
-            m_kMonsterWayPointsDataAccess.SetObject(i + 2, (int)wayList[i]);
+            m_kMonsterWayPointsDataAccess.Obf_OAD(i + 2, (int)wayList[i]);
         }
         return wayList.Count > 0;
     }
@@ -1149,13 +1149,13 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
         // count, so entry n fills from n*6+2 through n*6+7.
         int stride = 6;
         int baseIndex = gridIndex * stride;
-        m_kReplacerGridArr.SetObject(baseIndex + 2, x);
-        m_kReplacerGridArr.SetObject(baseIndex + 3, z);
+        m_kReplacerGridArr.Obf_OAD(baseIndex + 2, x);
+        m_kReplacerGridArr.Obf_OAD(baseIndex + 3, z);
         // The height is scaled by 10 for the script side.
-        m_kReplacerGridArr.SetObject(baseIndex + 4, normalDataPtr->m_sMeshY * 10);
-        m_kReplacerGridArr.SetObject(baseIndex + 5, layer);
-        m_kReplacerGridArr.SetObject(baseIndex + 6, isEmpty);
-        m_kReplacerGridArr.SetObject(baseIndex + 7, normalDataPtr->m_cObstacleType);
+        m_kReplacerGridArr.Obf_OAD(baseIndex + 4, normalDataPtr->m_sMeshY * 10);
+        m_kReplacerGridArr.Obf_OAD(baseIndex + 5, layer);
+        m_kReplacerGridArr.Obf_OAD(baseIndex + 6, isEmpty);
+        m_kReplacerGridArr.Obf_OAD(baseIndex + 7, normalDataPtr->m_cObstacleType);
     }
 
     private void SetMaskForSDKDynamicArr(int gridIndex, int x, int z, int layer, in GridDynamicData data)
@@ -1164,13 +1164,13 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
         int isEmpty = data.m_bWalkable ? 1 : 0;
         int stride = 6;
         int baseIndex = gridIndex * stride;
-        m_kReplacerGridArr.SetObject(baseIndex + 2, x);
-        m_kReplacerGridArr.SetObject(baseIndex + 3, z);
+        m_kReplacerGridArr.Obf_OAD(baseIndex + 2, x);
+        m_kReplacerGridArr.Obf_OAD(baseIndex + 3, z);
         // The float height is truncated to int before the scaling by 10.
-        m_kReplacerGridArr.SetObject(baseIndex + 4, (int)data.m_fGridBaseMeshHeight * 10);
-        m_kReplacerGridArr.SetObject(baseIndex + 5, layer);
-        m_kReplacerGridArr.SetObject(baseIndex + 6, isEmpty);
-        m_kReplacerGridArr.SetObject(baseIndex + 7, (int)data.m_iObstacleType);
+        m_kReplacerGridArr.Obf_OAD(baseIndex + 4, (int)data.m_fGridBaseMeshHeight * 10);
+        m_kReplacerGridArr.Obf_OAD(baseIndex + 5, layer);
+        m_kReplacerGridArr.Obf_OAD(baseIndex + 6, isEmpty);
+        m_kReplacerGridArr.Obf_OAD(baseIndex + 7, (int)data.m_iObstacleType);
     }
 
     public unsafe void SetGridRangeArr(int startx, int startz, int endx, int endz)
@@ -1205,7 +1205,7 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
                 }
             }
         }
-        m_kReplacerGridArr.SetObject(1, gridIndex);
+        m_kReplacerGridArr.Obf_OAD(1, gridIndex);
     }
     
     public unsafe void SetGridFanArr(int x, int z, float range, Vector3 forward, int angle, int iter, int angleIter)
@@ -1275,7 +1275,7 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
             }
         }
 
-        m_kReplacerGridArr.SetObject(1, gridIndex);
+        m_kReplacerGridArr.Obf_OAD(1, gridIndex);
         m_kSearchRegion.Clear();
     }
 
@@ -1306,8 +1306,8 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
             RefreshBlockDebugInfo();
             RefreshWayPointDebugInfo();
             // Adds rather than resets the timer, so the average rate holds after a long frame.
-            // UpdateFPS must be non-zero.
-            m_fUpdateDynamicInfoTime += 1f / UpdateFPS;
+            // An UpdateFPS of 0 (the default) updates on every call.
+            m_fUpdateDynamicInfoTime += UpdateFPS > 0 ? 1f / UpdateFPS : 0f;
         }
     }
 #region 地形编辑器
@@ -1576,14 +1576,17 @@ public partial class PF_AStar : SingletonMonoBehaviour<PF_AStar>
                     {
                         int key = ToRegionKey(x, z);
                         // Each further unvisited walkable cell starts a new region numbered from 1
-                        // upward.
+                        // upward. The seed is recorded in its region too, so the id is used even
+                        // when the seed stands alone.
                         if (!m_kCantArriveRegionMap.ContainsKey(key))
                         {
                             m_kSearchQueue.Enqueue(key);
-                            if (FloodFillRegion(ref regionId, ref visitCount))
+                            if (regionId > 0)
                             {
-                                regionId++;
+                                m_kCantArriveRegionMap.TryAdd(key, regionId);
                             }
+                            FloodFillRegion(ref regionId, ref visitCount);
+                            regionId++;
                         }
                     }
                 }

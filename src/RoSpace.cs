@@ -87,7 +87,7 @@ public class RoSpace
         }
 
         var stopWatch = System.Diagnostics.Stopwatch.StartNew();
-        FilePtrInfo filePtrInfo = UT_ResourceLoadManager.Obf_a.Obf_mz(path);
+        FilePtrInfo filePtrInfo = UT_ResourceLoadManager.Instance.OpenFilePtr(path);
         if (filePtrInfo == null)
         {
             SpaceLog.Error("[LoadSpaceDirect] filePtr is null! fileName:" + path);
@@ -111,24 +111,24 @@ public class RoSpace
                 FileStreamNI.ReadFile(filePtrInfo.FilePtr, buffer, fileSize);
 
                 byte* src = (byte*)buffer.ToPointer();
-                Obf_I.Obf_ld mapHeadInfo = new Obf_I.Obf_ld();
+                Obf_I.BlockNavMapHead mapHeadInfo = new Obf_I.BlockNavMapHead();
                 int mapHeadInfoBytesReadOut = 0;
-                mapHeadInfo.Obf_FJA(src, ref mapHeadInfoBytesReadOut, false);
+                mapHeadInfo.Serialize(src, ref mapHeadInfoBytesReadOut, false);
                 SpaceLog.Debug(string.Format("[LoadSpaceDirect] MapHeadInfo: {0}", mapHeadInfo));
                 stopWatch.Stop();
                 SpaceLog.Debug(string.Format("[LoadSpaceDirect] Parsed header from {0} in {1} ms", path, stopWatch.ElapsedMilliseconds));
                 stopWatch.Restart();
-                SceneSpaceStatic staticMap = new SceneSpaceStatic(mapHeadInfo.Obf_BeA, mapHeadInfo.Obf_ceA, path);
+                SceneSpaceStatic staticMap = new SceneSpaceStatic(mapHeadInfo.Width, mapHeadInfo.Height, path);
                 // 填充staticMap数据
-                int gridCountWidth = mapHeadInfo.Obf_FeA;
-                int gridSubGridCount = mapHeadInfo.Obf_CeA;
+                int gridCountWidth = mapHeadInfo.BlockCountX;
+                int gridSubGridCount = mapHeadInfo.BlockSize;
                 // After the header, each block stores its ordinary records and then its hinge
                 // records, one block after another. The pointer must move past both arrays in that
                 // order, or every later block is parsed from the wrong offset.
                 byte* ptr = src + mapHeadInfoBytesReadOut;
-                for (int idx = 0 ; idx < mapHeadInfo.Obf_EeA; ++idx)
+                for (int idx = 0 ; idx < mapHeadInfo.BlockCount; ++idx)
                 {
-                    Obf_I.Obf_hd block = mapHeadInfo.Obf_feA[idx];
+                    Obf_I.Obf_hd block = mapHeadInfo.BlockHeads[idx];
                     // Blocks are numbered row by row. With a width of 4 and 16 sub-grids per
                     // block, idx 6 gives block (2,1), whose first cell is at global (32,16).
                     int x = idx % gridCountWidth;
@@ -136,13 +136,13 @@ public class RoSpace
                     int baseX = x * gridSubGridCount;
                     int baseZ = z * gridSubGridCount;
                     // 解析普通数据
-                    Obf_I.Obf_kd* ordinaryData = (Obf_I.Obf_kd*)ptr;
+                    Obf_I.BlockNavGridData* ordinaryData = (Obf_I.BlockNavGridData*)ptr;
                     for (int i = 0; i < block.Obf_sdA; ++i)
                     {
-                        Obf_I.Obf_kd data = ordinaryData[i];
+                        Obf_I.BlockNavGridData data = ordinaryData[i];
                         // Records with a non-positive Obf_C add no height. They are still stepped
                         // over, because the pointer advances by the full Obf_sdA count below.
-                        if (data.Obf_C <= 0)
+                        if (data.HeightCount <= 0)
                             continue;
                         // The position inside the block is also row by row. With 16 sub-grids, i =
                         // 17 gives inner cell (1,1).
@@ -151,24 +151,24 @@ public class RoSpace
                         int globalX = baseX + innerX;
                         int globalZ = baseZ + innerZ;
                         // Heights are stored in hundredths, so a stored 1234 becomes 12.34.
-                        float height = data.Obf_VDA * 0.01f;
-                        staticMap.AddHeight(globalX, globalZ, height, data.Obf_a);
+                        float height = data.MeshY * 0.01f;
+                        staticMap.AddHeight(globalX, globalZ, height, data.Walkable);
                     }
-                    ptr += block.Obf_sdA * sizeof(Obf_I.Obf_kd);
+                    ptr += block.Obf_sdA * sizeof(Obf_I.BlockNavGridData);
 
                     // 解析空中墙数据
-                    Obf_I.Obf_Jd* hingeData = (Obf_I.Obf_Jd*)ptr;
+                    Obf_I.DynamicHeightInfo* hingeData = (Obf_I.DynamicHeightInfo*)ptr;
                     for (int i = 0; i < block.Obf_tdA; ++i)
                     {
                         var data = hingeData[i];
                         // Hinge records carry global cell coordinates, not coordinates relative to
                         // the block.
-                        int globalX = data.Obf_TDA;
-                        int globalZ = data.Obf_uDA;
-                        float height = data.Obf_tDA.Obf_VDA * 0.01f;
-                        staticMap.AddHeight(globalX, globalZ, height, data.Obf_tDA.Obf_a);
+                        int globalX = data.X;
+                        int globalZ = data.Z;
+                        float height = data.GridData.MeshY * 0.01f;
+                        staticMap.AddHeight(globalX, globalZ, height, data.GridData.Walkable);
                     }
-                    ptr += block.Obf_tdA * sizeof(Obf_I.Obf_Jd);
+                    ptr += block.Obf_tdA * sizeof(Obf_I.DynamicHeightInfo);
                 }
                 _sceneSpace = new SceneSpaceDynamic(staticMap);
                 stopWatch.Stop();
@@ -184,7 +184,7 @@ public class RoSpace
         {
             // This runs on every exit path, including the early returns and exceptions, so the
             // file handle from Obf_mz is always paired with Obf_nz.
-            UT_ResourceLoadManager.Obf_a.Obf_nz(path);
+            UT_ResourceLoadManager.Instance.CloseFile(path);
         }
     }
 
@@ -198,14 +198,14 @@ public class RoSpace
     /// <param name="gridZ">格子Z坐标</param>
     /// <param name="result_y">可行走高度</param>
     /// <returns>是否可行走</returns>
-    private static unsafe bool ReadGridWalkHeight(Obf_I.Obf_ld mapHeadInfo, FilePtrInfo filePtrInfo, int mapHeadInfoBytesRead,
+    private static unsafe bool ReadGridWalkHeight(Obf_I.BlockNavMapHead mapHeadInfo, FilePtrInfo filePtrInfo, int mapHeadInfoBytesRead,
             int gridX, int gridZ, out float result_y)
     {
         // Every false return leaves result_y at Obf_aQ.
         result_y = Obf_aQ;
 
-        int gridCountWidth = mapHeadInfo.Obf_FeA;
-        int gridSubGridCount = mapHeadInfo.Obf_CeA;
+        int gridCountWidth = mapHeadInfo.BlockCountX;
+        int gridSubGridCount = mapHeadInfo.BlockSize;
         // The cell is split into a block and a cell inside that block. With 16 sub-grids, gridX 37
         // gives block 2 and inner x 5.
         int gridBlockX = gridX / gridSubGridCount;
@@ -215,15 +215,15 @@ public class RoSpace
         int gridBlockIdx = gridBlockZ * gridCountWidth + gridBlockX;
         // Only the upper bound of the block index is checked here. Callers keep gridX and gridZ
         // inside the map.
-        if (gridBlockIdx >= mapHeadInfo.Obf_EeA)
+        if (gridBlockIdx >= mapHeadInfo.BlockCount)
         {
             return false;
         }
-        var gridBlockInfo = mapHeadInfo.Obf_feA[gridBlockIdx];
+        var gridBlockInfo = mapHeadInfo.BlockHeads[gridBlockIdx];
         int inGridBlockIdx = inGridBlockZ * gridSubGridCount + inGridBlockX;
         // 读取普通数据
-        int ordinaryDataOffset = gridBlockInfo.Obf_RdA + inGridBlockIdx * sizeof(Obf_I.Obf_kd);
-        int ordinaryDataLen = sizeof(Obf_I.Obf_kd);
+        int ordinaryDataOffset = gridBlockInfo.Obf_RdA + inGridBlockIdx * sizeof(Obf_I.BlockNavGridData);
+        int ordinaryDataLen = sizeof(Obf_I.BlockNavGridData);
         IntPtr ordinaryDataBuffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(ordinaryDataLen);
         try
         {
@@ -233,18 +233,18 @@ public class RoSpace
             {
                 return false;
             }
-            Obf_I.Obf_kd ordinaryData = *(Obf_I.Obf_kd*)ordinaryDataBuffer.ToPointer();
+            Obf_I.BlockNavGridData ordinaryData = *(Obf_I.BlockNavGridData*)ordinaryDataBuffer.ToPointer();
             result_y = Obf_aQ;
-            if (ordinaryData.Obf_a)
+            if (ordinaryData.Walkable)
             {
-                result_y = ordinaryData.Obf_VDA * 0.01f;
+                result_y = ordinaryData.MeshY * 0.01f;
             }
 
             // 读取空中墙数据
-            if (ordinaryData.Obf_C > 1 && gridBlockInfo.Obf_tdA > 0)
+            if (ordinaryData.HeightCount > 1 && gridBlockInfo.Obf_tdA > 0)
             {
                 int hingeDataOffset = gridBlockInfo.Obf_SdA;
-                int hingeDataLen = gridBlockInfo.Obf_tdA * sizeof(Obf_I.Obf_Jd);
+                int hingeDataLen = gridBlockInfo.Obf_tdA * sizeof(Obf_I.DynamicHeightInfo);
                 IntPtr hingeDataBuffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(hingeDataLen);
                 try
                 {
@@ -252,19 +252,19 @@ public class RoSpace
                     int hingeBytesRead = FileStreamNI.ReadFile(filePtrInfo.FilePtr, hingeDataBuffer, hingeDataLen);
                     if (hingeBytesRead == hingeDataLen)
                     {
-                        Obf_I.Obf_Jd* hingeData = (Obf_I.Obf_Jd*)hingeDataBuffer.ToPointer();
+                        Obf_I.DynamicHeightInfo* hingeData = (Obf_I.DynamicHeightInfo*)hingeDataBuffer.ToPointer();
                         for (int i = 0; i < gridBlockInfo.Obf_tdA; ++i)
                         {
                             var data = hingeData[i];
-                            int globalX = data.Obf_TDA;
-                            int globalZ = data.Obf_uDA;
+                            int globalX = data.X;
+                            int globalZ = data.Z;
                             // The hinge array covers the whole block, so only records for this
                             // exact cell that are walkable count. The highest of them wins over
                             // the ground height.
                             if (globalX == gridX && globalZ == gridZ &&
-                                data.Obf_tDA.Obf_a)
+                                data.GridData.Walkable)
                             {
-                                float height = data.Obf_tDA.Obf_VDA * 0.01f;
+                                float height = data.GridData.MeshY * 0.01f;
                                 if (height > result_y)
                                 {
                                     result_y = height;
@@ -314,39 +314,39 @@ public class RoSpace
         }
         var stopWatch = System.Diagnostics.Stopwatch.StartNew();
 
-        Obf_Ac runtimeData;
+        WayPointMapRuntimeData runtimeData;
         // 检查是否要加载PF_AStar中一次加载好的路点运行时数据
-        if (!string.IsNullOrEmpty(SingletonMonoBehaviour<PF_AStar>.Instance.Obf_A))
+        if (!string.IsNullOrEmpty(SingletonMonoBehaviour<PF_AStar>.Instance.MapInfoRawName))
         {
-            if (SingletonMonoBehaviour<PF_AStar>.Instance.Obf_A != fileName)
+            if (SingletonMonoBehaviour<PF_AStar>.Instance.MapInfoRawName != fileName)
             {
-                SpaceLog.Error("[LoadWayPoints] WayPointMapDataPath mismatch! PF_AStar WayPointMapDataPath:" + SingletonMonoBehaviour<PF_AStar>.Instance.Obf_A +
+                SpaceLog.Error("[LoadWayPoints] WayPointMapDataPath mismatch! PF_AStar WayPointMapDataPath:" + SingletonMonoBehaviour<PF_AStar>.Instance.MapInfoRawName +
                                ", fileName:" + fileName);
                 return false;
             }
-            if (SingletonMonoBehaviour<PF_AStar>.Instance.Obf_B == null)
+            if (SingletonMonoBehaviour<PF_AStar>.Instance.MapInfo == null)
             {
-                SpaceLog.Error("[LoadWayPoints] PF_AStar WayPointMapRuntimeData is null! WayPointMapDataPath:" + SingletonMonoBehaviour<PF_AStar>.Instance.Obf_A);
+                SpaceLog.Error("[LoadWayPoints] PF_AStar WayPointMapRuntimeData is null! WayPointMapDataPath:" + SingletonMonoBehaviour<PF_AStar>.Instance.MapInfoRawName);
                 return false;
             }
             // 使用从预先加载的地图数据中获取的路点运行时数据
-            runtimeData = SingletonMonoBehaviour<PF_AStar>.Instance.Obf_B;
+            runtimeData = SingletonMonoBehaviour<PF_AStar>.Instance.MapInfo;
         } else {
-            if (!UT_ResourceLoadManager.Obf_a.IsFileExist(fileName))
+            if (!UT_ResourceLoadManager.Instance.IsFileExist(fileName))
             {
                 SpaceLog.Warn("[LoadWayPoints] Waypoint data file does not exist: " + fileName);
                 return false;
             }
-            FilePtrInfo filePtrInfo = UT_ResourceLoadManager.Obf_a.Obf_mz(fileName);
+            FilePtrInfo filePtrInfo = UT_ResourceLoadManager.Instance.OpenFilePtr(fileName);
             if (filePtrInfo == null)
             {
                 SpaceLog.Error("[LoadWayPoints] filePtr is null! path:" + fileName);
                 return false;
             }
-            runtimeData = new Obf_Ac();
-            runtimeData.Obf_waA(filePtrInfo, fileName);
+            runtimeData = new WayPointMapRuntimeData();
+            runtimeData.ReadFromFile(filePtrInfo, fileName);
             // 设置完内容后，释放文件指针
-            UT_ResourceLoadManager.Obf_a.Obf_nz(fileName);
+            UT_ResourceLoadManager.Instance.CloseFile(fileName);
         }
         stopWatch.Stop();
         SpaceLog.Debug(string.Format("[LoadWayPoints] Loaded waypoint data from {0} in {1} ms", fileName, stopWatch.ElapsedMilliseconds));
@@ -412,7 +412,7 @@ public class RoSpace
     /// </summary>
     public static float Obf_UU(Vector3 worldPos, bool flag = true)
     {
-        var pos = worldPos.Obf_pU();
+        var pos = worldPos.ToSpacePosition();
         if (_sceneSpace != null && _sceneSpace.GetNearlyWalkHeight(null, pos, out float height))
         {
             // With flag set, the found height is passed through the smoothed walk position.
@@ -435,7 +435,7 @@ public class RoSpace
     /// </summary>
     public static bool Obf_vU(Vector3 worldPos)
     {
-        var pos = Obf_dB.Obf_pU(worldPos);
+        var pos = CoordinateSpaceExtensions.ToSpacePosition(worldPos);
         if (_sceneSpace != null && _sceneSpace.IsWalkable(null, pos, out float height))
         {
             return true;
@@ -475,7 +475,7 @@ public class RoSpace
         if (_sceneSpace != null)
         {
             SpacePosition out_pos = default;
-            bool reached = _sceneSpace.DirectWalkFromTo(null, src_Pos.Obf_pU(), tar_Pos.Obf_pU(), ref out_pos, 1, false);
+            bool reached = _sceneSpace.DirectWalkFromTo(null, src_Pos.ToSpacePosition(), tar_Pos.ToSpacePosition(), ref out_pos, 1, false);
             x = out_pos.X;
             z = out_pos.Z;
             height = out_pos.Y;
@@ -497,7 +497,7 @@ public class RoSpace
     public static bool Obf_xU(Vector3 src_Pos, Vector3 tar_Pos, int channel)
     {
         if (_sceneSpace != null)
-            return _sceneSpace.CheckInDirectPassFromTo(null, src_Pos.Obf_pU(), tar_Pos.Obf_pU(), channel);
+            return _sceneSpace.CheckInDirectPassFromTo(null, src_Pos.ToSpacePosition(), tar_Pos.ToSpacePosition(), channel);
         return false;
     }
 
@@ -511,7 +511,7 @@ public class RoSpace
             SpacePosition result = default;
             // DirectPassFromTo reports whether the move passed. The result is inverted, so true
             // here means the move was blocked.
-            bool passed = _sceneSpace.DirectPassFromTo(null, src_Pos.Obf_pU(), tar_Pos.Obf_pU(), channel, ref result, true, 0f, false);
+            bool passed = _sceneSpace.DirectPassFromTo(null, src_Pos.ToSpacePosition(), tar_Pos.ToSpacePosition(), channel, ref result, true, 0f, false);
             x = result.X;
             z = result.Z;
             height = result.Y;
@@ -538,7 +538,7 @@ public class RoSpace
         System.Numerics.Vector2 result = default;
         // The callback overwrites height with each walkable hit. When a point is found, the
         // returned y is the height of that same point.
-        bool found = SpaceCommon.SearchAround(rVec_Pos.Obf_pU().Pos2D, hecto, arg_1, 1f, (point) =>
+        bool found = SpaceCommon.SearchAround(rVec_Pos.ToSpacePosition().Pos2D, hecto, arg_1, 1f, (point) =>
         {
             if (_sceneSpace.GetNearlyWalkHeight(null, new SpacePosition(point, height), out float y))
             {
@@ -612,7 +612,7 @@ public class RoSpace
             mapName = mapName.Replace("data.bytes", "_dynamicmapdata.bytes");
         }
 
-        FilePtrInfo filePtrInfo = UT_ResourceLoadManager.Obf_a.Obf_mz(mapName);
+        FilePtrInfo filePtrInfo = UT_ResourceLoadManager.Instance.OpenFilePtr(mapName);
         if (filePtrInfo == null)
         {
             SpaceLog.Error("[SearchMapWalkable] Failed to open file: " + mapName);
@@ -653,9 +653,9 @@ public class RoSpace
                     return false;
                 }
 
-                Obf_I.Obf_ld mapHeadInfo = new Obf_I.Obf_ld();
+                Obf_I.BlockNavMapHead mapHeadInfo = new Obf_I.BlockNavMapHead();
                 int mapHeadInfoActualSize = 0;
-                mapHeadInfo.Obf_FJA((byte*)mapHeadInfoBuffer.ToPointer(), ref mapHeadInfoActualSize, false);
+                mapHeadInfo.Serialize((byte*)mapHeadInfoBuffer.ToPointer(), ref mapHeadInfoActualSize, false);
 
                 // 验证解析是否正确
                 if (mapHeadInfoActualSize != mapHeadInfoSize)
@@ -666,8 +666,8 @@ public class RoSpace
                 SpaceLog.Debug(string.Format("[SearchMapWalkable] MapHeadInfo: {0}", mapHeadInfo));
 
                 // 检查初始位置是否可行走
-                int baseGridX = x < 0 ? 0 : (x >= mapHeadInfo.Obf_BeA ? mapHeadInfo.Obf_BeA - 1 : Mathf.FloorToInt(x));
-                int baseGridZ = z < 0 ? 0 : (z >= mapHeadInfo.Obf_ceA ? mapHeadInfo.Obf_ceA - 1 : Mathf.FloorToInt(z));
+                int baseGridX = x < 0 ? 0 : (x >= mapHeadInfo.Width ? mapHeadInfo.Width - 1 : Mathf.FloorToInt(x));
+                int baseGridZ = z < 0 ? 0 : (z >= mapHeadInfo.Height ? mapHeadInfo.Height - 1 : Mathf.FloorToInt(z));
 
                 // 首先检查初始位置
                 if (ReadGridWalkHeight(mapHeadInfo, filePtrInfo, mapHeadInfoActualSize, baseGridX, baseGridZ, out float initialY))
@@ -697,8 +697,8 @@ public class RoSpace
                                 int gridX = baseGridX + dx;
                                 int gridZ = baseGridZ + dz;
 
-                                if (gridX >= 0 && gridX < mapHeadInfo.Obf_BeA && gridZ >= 0 &&
-                                    gridZ < mapHeadInfo.Obf_ceA)
+                                if (gridX >= 0 && gridX < mapHeadInfo.Width && gridZ >= 0 &&
+                                    gridZ < mapHeadInfo.Height)
                                 {
                                     if (ReadGridWalkHeight(mapHeadInfo, filePtrInfo, mapHeadInfoActualSize, gridX, gridZ, out float y))
                                     {
@@ -725,7 +725,7 @@ public class RoSpace
         }
         finally
         {
-            UT_ResourceLoadManager.Obf_a.Obf_nz(mapName);
+            UT_ResourceLoadManager.Instance.CloseFile(mapName);
         }
     }
 
@@ -744,7 +744,7 @@ public class RoSpace
             mapName = mapName.Replace("data.bytes", "_dynamicmapdata.bytes");
         }
 
-        FilePtrInfo filePtrInfo = UT_ResourceLoadManager.Obf_a.Obf_mz(mapName);
+        FilePtrInfo filePtrInfo = UT_ResourceLoadManager.Instance.OpenFilePtr(mapName);
         if (filePtrInfo == null)
         {
             SpaceLog.Error("[CheckMapWalkable] filePtr is null! fileName:" + mapName);
@@ -782,9 +782,9 @@ public class RoSpace
                     return false;
                 }
 
-                Obf_I.Obf_ld mapHeadInfo = new Obf_I.Obf_ld();
+                Obf_I.BlockNavMapHead mapHeadInfo = new Obf_I.BlockNavMapHead();
                 int mapHeadInfoActualSize = 0;
-                mapHeadInfo.Obf_FJA((byte*)mapHeadInfoBuffer.ToPointer(), ref mapHeadInfoActualSize, false);
+                mapHeadInfo.Serialize((byte*)mapHeadInfoBuffer.ToPointer(), ref mapHeadInfoActualSize, false);
 
                 // 验证解析是否正确
                 if (mapHeadInfoActualSize != mapHeadInfoSize)
@@ -807,7 +807,7 @@ public class RoSpace
         }
         finally
         {
-            UT_ResourceLoadManager.Obf_a.Obf_nz(mapName);
+            UT_ResourceLoadManager.Instance.CloseFile(mapName);
         }
     }
     #endregion
@@ -836,18 +836,18 @@ public class RoSpace
             SpaceLog.Debug(string.Format("[SyncAirWallPoints] Air wall positions already exist for group ID:{0}, overriding with new data.", groupId));
             return;
         }
-        int itemCount = arg.Obf_b;
+        int itemCount = arg.Length;
         // The Lua table is read as 1-based, from 1 to Obf_b. Rows that are missing are skipped.
         for (int i = 1; i <= itemCount; i++)
         {
-            using (var recordData = arg.Obf_ruA<int, XLua.LuaTable>(i))
+            using (var recordData = arg.Get<int, XLua.LuaTable>(i))
             {
                 if (recordData != null)
                 {
                     float x = recordData.Get<float>("x");
                     float y = recordData.Get<float>("y");
                     float z = recordData.Get<float>("z");
-                    list.Add(new Vector3(x, y, z).Obf_pU());
+                    list.Add(new Vector3(x, y, z).ToSpacePosition());
                 }
             }
         }
@@ -915,14 +915,14 @@ public class RoSpace
         if (_airWallEffects.ContainsKey(groupId)) return;
 
         var gridReplacer = new PF_AStar.GridReplacer();
-        gridReplacer.Obf_CM = (ushort)groupId;
+        gridReplacer.m_iUsId = (ushort)groupId;
         foreach (var point in list)
         {
             // In SpacePosition, Y holds the world z coordinate (see the constructor order in
             // Obf_Mv), so this passes grid x and grid z.
-            gridReplacer.Obf_tR((int)point.X, (int)point.Y, false, 0, 0);
+            gridReplacer.AddReplacerData((int)point.X, (int)point.Y, false, 0, 0);
         }
-        SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.Obf_mV(gridReplacer);
+        SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.EnableReplacer(gridReplacer);
         _airWallEffects[groupId] = gridReplacer;
         SpaceLog.Debug(string.Format("[ShowAirWallEffect] Shown air wall effect for group ID:{0}", groupId));
     }
@@ -935,7 +935,7 @@ public class RoSpace
     {
         if (_airWallEffects.TryGetValue(groupId, out var gridReplacer))
         {
-            SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.Obf_MV(gridReplacer);
+            SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.DisableReplacer(gridReplacer);
             _airWallEffects.Remove(groupId);
             SpaceLog.Debug(string.Format("[HideAirWallEffect] Hidden air wall effect for group ID:{0}", groupId));
         }
@@ -950,7 +950,7 @@ public class RoSpace
     {
         if (_airWallEffects.TryGetValue(groupId, out var gridReplacer))
         {
-            SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.Obf_lV(gridReplacer, matId);
+            SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.SetReplacerMatId(gridReplacer, matId);
             SpaceLog.Debug(string.Format("[SetAirWallMatId] Set air wall mat id to {0} for group ID:{1}", matId, groupId));
         }
     }
@@ -967,7 +967,7 @@ public class RoSpace
             // either case.
             foreach (var gridReplacer in _airWallEffects.Values)
             {
-                SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.Obf_MV(gridReplacer);
+                SingletonMonoBehaviour<SceneAirWallEfffectController>.Instance.DisableReplacer(gridReplacer);
             }
         }
         // 清空列表
@@ -978,15 +978,15 @@ public class RoSpace
 
     #region 空地障测试
 
-    static Obf_DB _pathVisualizer = null;
+    static SceneSpaceDebugView _pathVisualizer = null;
     // 空地障可视化
     public static void Obf_Ev()
     {
         if (_sceneSpace == null)
             return;
         if (_pathVisualizer == null)
-            _pathVisualizer = new Obf_DB(_sceneSpace);
-        _pathVisualizer.Obf_DV();
+            _pathVisualizer = new SceneSpaceDebugView(_sceneSpace);
+        _pathVisualizer.Show();
     }
 
     /// <summary>
@@ -994,20 +994,20 @@ public class RoSpace
     /// </summary>
     public static void Obf_fv()
     {
-        _pathVisualizer?.Obf_FV();
+        _pathVisualizer?.Hide();
         _pathVisualizer = null;
     }
 
     static void DrawDebugPath(List<SpacePosition> rawPath, Color color, float height = 10f, float xOffset = 0f, float zOffset = 0f, float dirOffset = 0)
     {
         if (_pathVisualizer == null)
-            _pathVisualizer = new Obf_DB(_sceneSpace);
-        _pathVisualizer.Obf_gV(rawPath, color, height, new Vector3(xOffset, zOffset, dirOffset));
+            _pathVisualizer = new SceneSpaceDebugView(_sceneSpace);
+        _pathVisualizer.MarkPath(rawPath, color, height, new Vector3(xOffset, zOffset, dirOffset));
     }
 
     static void ClearDebugPath()
     {
-        _pathVisualizer?.Obf_hV();
+        _pathVisualizer?.DestroyAll();
         _pathVisualizer = null;
     }
 
@@ -1065,7 +1065,7 @@ public class RoSpace
         groupIdList.Add(groupId);
         rectMask.CreateDynamicData(
             _sceneSpace,
-            centerPos.Obf_pU(),
+            centerPos.ToSpacePosition(),
             faceAngle,
             out var staticPointData,
             out var blockInfo,
@@ -1195,17 +1195,17 @@ public class RoSpace
             _setSharedPath(null);
             return;
         }
-        var from = fromWorldPos.Obf_pU();
+        var from = fromWorldPos.ToSpacePosition();
         SpacePosition to;
         // 找到沿to的方向最大可达点，wayPointAStarFindPath需要保证终点可达
         if (step <= 0)
         {
-            to = toWorldPos.Obf_pU();
+            to = toWorldPos.ToSpacePosition();
         }
         else
         {
             to = from;
-            if (!_sceneSpace.FindMaxReachEnd(null, from, toWorldPos.Obf_pU(), ref to, step))
+            if (!_sceneSpace.FindMaxReachEnd(null, from, toWorldPos.ToSpacePosition(), ref to, step))
             {
                 _setSharedPath(null);
                 return;
@@ -1271,8 +1271,8 @@ public class RoSpace
         {
             return -1;
         }
-        var from = fromWorldPos.Obf_pU();
-        var to = toWorldPos.Obf_pU();
+        var from = fromWorldPos.ToSpacePosition();
+        var to = toWorldPos.ToSpacePosition();
 
         var distance_dir = to - from;
         if (distance_dir.Square2D < 2500)
@@ -1545,7 +1545,7 @@ public class RoSpace
         SpaceLog.Debug("");
 
         // 使用路点寻路（合并与更新测试步骤）
-        var partWayPointPath = _sceneSpace.CreatePathByWayPoints(from_pos.Obf_pU(), to_pos.Obf_pU());
+        var partWayPointPath = _sceneSpace.CreatePathByWayPoints(from_pos.ToSpacePosition(), to_pos.ToSpacePosition());
 
         // 第一次寻路（StartFindPath）
         var stopWatch = System.Diagnostics.Stopwatch.StartNew();
@@ -1571,7 +1571,7 @@ public class RoSpace
             SpaceLog.Debug($"[TestFindPath] 路点数量: {partWayPointPath.WayPoints.Count}");
             for (int i = 0; i < partWayPointPath.WayPoints.Count; i++)
             {
-                var wp = partWayPointPath.WayPoints[i].Obf_PU();
+                var wp = partWayPointPath.WayPoints[i].ToUnityPosition();
                 SpaceLog.Debug($"[TestFindPath]   路点[{i}]: ({wp.x:F2}, {wp.y:F2}, {wp.z:F2})");
             }
             DrawDebugPath(partWayPointPath.WayPoints, Color.red, 15f, 0.2f);
@@ -1587,7 +1587,7 @@ public class RoSpace
             SpaceLog.Debug("[TestFindPath] 前5个路径点:");
             for (int i = 0; i < System.Math.Min(5, partWayPointPath.PartDetailPath.Count); i++)
             {
-                var wp = partWayPointPath.PartDetailPath[i].Obf_PU();
+                var wp = partWayPointPath.PartDetailPath[i].ToUnityPosition();
                 SpaceLog.Debug($"[TestFindPath]   路径点[{i}]: ({wp.x:F2}, {wp.y:F2}, {wp.z:F2})");
             }
             if (partWayPointPath.PartDetailPath.Count > 5)
@@ -1634,7 +1634,7 @@ public class RoSpace
                 break;
             }
 
-            var current_pos = currentPos.Obf_PU();
+            var current_pos = currentPos.ToUnityPosition();
             SpaceLog.Debug($"[TestFindPath] 当前位置: ({current_pos.x:F2}, {current_pos.y:F2}, {current_pos.z:F2})");
 
             // 计时
@@ -1658,7 +1658,7 @@ public class RoSpace
                 SpaceLog.Debug("[TestFindPath] 前5个路径点:");
                 for (int i = 0; i < System.Math.Min(5, partWayPointPath.PartDetailPath.Count); i++)
                 {
-                    var wp = partWayPointPath.PartDetailPath[i].Obf_PU();
+                    var wp = partWayPointPath.PartDetailPath[i].ToUnityPosition();
                     SpaceLog.Debug($"[TestFindPath]   路径点[{i}]: ({wp.x:F2}, {wp.y:F2}, {wp.z:F2})");
                 }
                 DrawDebugPath(partWayPointPath.PartDetailPath, Color.green, 15f);
@@ -1822,10 +1822,10 @@ public class RoSpace
         }
 
         m_FindMostReachableTargetPositions.Clear();
-        int count = worldPosList.Obf_b;
+        int count = worldPosList.Length;
         for (int i = 1; i <= count; ++i)
         {
-            using (var row = worldPosList.Obf_ruA<int, XLua.LuaTable>(i))
+            using (var row = worldPosList.Get<int, XLua.LuaTable>(i))
             {
                 if (row != null)
                 {
@@ -1842,7 +1842,7 @@ public class RoSpace
         try
         {
             // 100 and 1000 are the search limits passed to FindMostReachableTarget.
-            index = _sceneSpace.FindMostReachableTarget(null, worldSrcPos.Obf_pU(), m_FindMostReachableTargetPositions, reachDistance, reachHeightDiff, ref tar_pos, 100, 1000);
+            index = _sceneSpace.FindMostReachableTarget(null, worldSrcPos.ToSpacePosition(), m_FindMostReachableTargetPositions, reachDistance, reachHeightDiff, ref tar_pos, 100, 1000);
         }
         catch (System.Exception e)
         {
@@ -1858,7 +1858,7 @@ public class RoSpace
         if (index < 0)
         {
             List<int> sorted_indices = new(m_FindMostReachableTargetPositions.Count);
-            var src = worldSrcPos.Obf_pU();
+            var src = worldSrcPos.ToSpacePosition();
             for (int i = 0; i < m_FindMostReachableTargetPositions.Count; ++i)
             {
                 sorted_indices.Add(i);
@@ -2133,7 +2133,7 @@ public class RoSpace
     /// <summary>
     /// 基于路点运行时数据创建路点、路点连接和怪物映射
     /// </summary>
-    private static bool _importWayPointsRuntimeData(Obf_Ac runtime_data)
+    private static bool _importWayPointsRuntimeData(WayPointMapRuntimeData runtime_data)
     {
         var stopWatch = System.Diagnostics.Stopwatch.StartNew();
 
@@ -2142,41 +2142,41 @@ public class RoSpace
 
         float height = 0f;
         float heightOther = 0f;
-        foreach (var kvp in runtime_data.Obf_aV)
+        foreach (var kvp in runtime_data.m_kWayPointNodeDict)
         {
             var data = kvp.Value;
-            var intVec2 = new IntVector2(data.Obf_pV, data.Obf_PV);
+            var intVec2 = new IntVector2(data.PosX, data.PosZ);
             // A waypoint with no link list, or with no base-layer height at its cell, is skipped
             // entirely, including its id mapping and monsters.
-            if (data.Obf_rV != null && _sceneSpace.GetBaseLayerHeight(intVec2, ref height, data.Obf_qV))
+            if (data.LinkDataList != null && _sceneSpace.GetBaseLayerHeight(intVec2, ref height, data.Layer))
             {
                 var pos = new SimpleWalkPos(intVec2.X, intVec2.Y, SpaceCommon.HeightToNormalizeValue(height));
 
                 // 添加路点映射到查找表
-                WayPointID2DataMap[(uint)data.Obf_OV] = pos.Data;
+                WayPointID2DataMap[(uint)data.Id] = pos.Data;
                 // Both maps are keyed on the encoded cell and height. Two waypoints at the same
                 // encoded position overwrite each other in WayPointData2IDMap.
-                WayPointData2IDMap[pos.Data] = (uint)data.Obf_OV;
+                WayPointData2IDMap[pos.Data] = (uint)data.Id;
 
                 // 链接其它路点
-                foreach (var link in data.Obf_rV)
+                foreach (var link in data.LinkDataList)
                 {
-                    if (runtime_data.Obf_aV.TryGetValue((uint)link.Obf_yv, out var other))
+                    if (runtime_data.m_kWayPointNodeDict.TryGetValue((uint)link.PointId, out var other))
                     {
-                        var intVec2Other = new IntVector2(other.Obf_pV, other.Obf_PV);
-                        if (_sceneSpace.GetBaseLayerHeight(intVec2Other, ref heightOther, other.Obf_qV))
+                        var intVec2Other = new IntVector2(other.PosX, other.PosZ);
+                        if (_sceneSpace.GetBaseLayerHeight(intVec2Other, ref heightOther, other.Layer))
                         {
                             var otherPos = new SimpleWalkPos(intVec2Other.X, intVec2Other.Y, SpaceCommon.HeightToNormalizeValue(heightOther));
                             // 添加路点连接
-                            _sceneSpace.AddWayPointLink(pos, otherPos, (int)(link.Obf_Yv * 1000));
+                            _sceneSpace.AddWayPointLink(pos, otherPos, (int)(link.Cost * 1000));
                         }
                     }
                 }
 
                 // 添加怪物列表
-                if (data.Obf_QV != null)
+                if (data.MonsterIdDict != null)
                 {
-                    foreach (var (monsterId, _) in data.Obf_QV)
+                    foreach (var (monsterId, _) in data.MonsterIdDict)
                     {
                         _sceneSpace.AddMonsterToWayPoint(monsterId, pos.Data);
                     }
@@ -2372,7 +2372,7 @@ public class RoSpace
         // 开始统计
         var stopWatch = System.Diagnostics.Stopwatch.StartNew();
         
-        SpacePosition centerPos = center.Obf_pU();
+        SpacePosition centerPos = center.ToSpacePosition();
 
         _sceneSpace.BuildRegionData((int)centerPos.X, (int)centerPos.Y, null, 0, 0, 0, 0, bRebuildInFrameStep);
 
@@ -2414,7 +2414,7 @@ public class RoSpace
 
         // 是否成功找到路径
         SpacePosition out_pos = default;
-        var success = _sceneSpace.DirectWalkFromTo(null, src_Pos.Obf_pU(), tar_Pos.Obf_pU(), ref out_pos, 1, false);
+        var success = _sceneSpace.DirectWalkFromTo(null, src_Pos.ToSpacePosition(), tar_Pos.ToSpacePosition(), ref out_pos, 1, false);
         
         x = out_pos.X;
         z = out_pos.Z;
@@ -2466,7 +2466,7 @@ public class RoSpace
         resultHeight = height;
         resultZ = z;
         var center = new System.Numerics.Vector2(x, z);
-        Obf_eB.Obf_IV(center.Y);
+        SegmentWalkChecker.Instance(center.Y);
 
         // Offsets run from 0 to 10 in 0.05 steps, forward and backward alternately. The first
         // check at offset 0 tests the start point itself.

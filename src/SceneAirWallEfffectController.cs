@@ -137,19 +137,19 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
         }
         // The id is stored only for registered replacers; an unregistered one keeps its old id
         // until it is enabled and refreshed.
-        if (!m_kAllGridReplacers.ContainsKey(gridReplacer.m_kUID))
+        if (!m_kAllGridReplacers.ContainsKey(gridReplacer.m_iUsId))
         {
             return;
         }
         SetReplacerMatById(gridReplacer,matId);
-        gridReplacer.m_iCurMatId = matId;
+        gridReplacer.m_iRGID = matId;
     }
 
     public void SetReplacerMatById(GridReplacer gridReplacer, int matId)
     {
-        if (!m_kTmpRepIdAirWallGoMap.TryGetValue(gridReplacer.m_kUID, out var go))
+        if (!m_kTmpRepIdAirWallGoMap.TryGetValue(gridReplacer.m_iUsId, out var go))
         {
-            Debug.LogError(string.Format("SetReplacerMatById go is null! id:{0}", gridReplacer.m_kUID));
+            Debug.LogError(string.Format("SetReplacerMatById go is null! id:{0}", gridReplacer.m_iUsId));
             return;
         }
         if (!go.TryGetComponent<MeshRenderer>(out var meshRenderer))
@@ -180,18 +180,18 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
     /// </summary>
     public void EnableReplacer(GridReplacer gridReplacer)
     {
-        if (m_kAllGridReplacers.ContainsKey(gridReplacer.m_kUID))
+        if (m_kAllGridReplacers.ContainsKey(gridReplacer.m_iUsId))
         {
             return;
         }
-        gridReplacer.m_bEnable = true;
-        m_kAllGridReplacers.Add(gridReplacer.m_kUID, gridReplacer);
+        gridReplacer.m_bIsReplaced = true;
+        m_kAllGridReplacers.Add(gridReplacer.m_iUsId, gridReplacer);
 
         m_kTmpOverlapRepIds.Clear();
         m_kTmpRepBreakIds.Clear();
-        m_kTmpOverlapRepIds.Add(gridReplacer.m_kUID);
+        m_kTmpOverlapRepIds.Add(gridReplacer.m_iUsId);
 
-        foreach (var kvp in gridReplacer.m_kVerticeReplacerInfo)
+        foreach (var kvp in gridReplacer.m_kReplacerDatas)
         {
             if (!m_kTmpVerticeRepIdMap.TryGetValue(kvp.Key, out var repIds))
             {
@@ -199,7 +199,7 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
             }
 
             // The new id is appended last, so the entries before it are the replacers it overlaps.
-            repIds.Add(gridReplacer.m_kUID);
+            repIds.Add(gridReplacer.m_iUsId);
             m_kTmpVerticeRepIdMap[kvp.Key] = repIds;
 
             if (repIds.Length > 1)
@@ -215,7 +215,7 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
         // not queued again, so the walk ends.
         m_kCacheRepIds.Clear();
         m_kCacheRepIds.AddRange(m_kTmpOverlapRepIds);
-        m_kCacheRepIds.Remove(gridReplacer.m_kUID);
+        m_kCacheRepIds.Remove(gridReplacer.m_iUsId);
 
         while(m_kCacheRepIds.Count>0)
         {
@@ -229,7 +229,7 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
                 continue;
             }
 
-                foreach (var kvp in curGridRep.m_kVerticeReplacerInfo)
+                foreach (var kvp in curGridRep.m_kReplacerDatas)
                 {
                     if (!m_kTmpVerticeRepIdMap.TryGetValue(kvp.Key, out var repIds))
                     {
@@ -260,18 +260,18 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
     /// </summary>
     public void DisableReplacer(GridReplacer gridReplacer)
     {
-        if (!m_kAllGridReplacers.ContainsKey(gridReplacer.m_kUID))
+        if (!m_kAllGridReplacers.ContainsKey(gridReplacer.m_iUsId))
         {
             return;
         }
-        gridReplacer.m_bEnable = false;
+        gridReplacer.m_bIsReplaced = false;
         m_kTmpOverlapRepIds.Clear();
         m_kTmpRepBreakIds.Clear();
         // The break id marks the object that held this replacer's wall, so RefreshAirWall can
         // release it.
-        m_kTmpRepBreakIds.Add(gridReplacer.m_kUID);
+        m_kTmpRepBreakIds.Add(gridReplacer.m_iUsId);
 
-        foreach (var kvp in gridReplacer.m_kVerticeReplacerInfo)
+        foreach (var kvp in gridReplacer.m_kReplacerDatas)
         {
             if (!m_kTmpVerticeRepIdMap.TryGetValue(kvp.Key, out var repIds))
             {
@@ -283,7 +283,7 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
                 for (int i = 0; i < repIds.Length; i++)
                 {
                     var curRepId = repIds[i];
-                    if (curRepId != gridReplacer.m_kUID)
+                    if (curRepId != gridReplacer.m_iUsId)
                     {
                         m_kTmpOverlapRepIds.Add(repIds[i]);
                     }
@@ -292,7 +292,7 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
 
             // Drops this id from each vertex before the walk below, so the remaining groups are
             // found without it.
-            repIds.Remove(gridReplacer.m_kUID);
+            repIds.Remove(gridReplacer.m_iUsId);
 
             if (repIds.Length == 0)
             {
@@ -315,7 +315,7 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
             
             if (m_kAllGridReplacers.TryGetValue(curRepId, out var curGridRep))
             {
-                foreach (var kvp in curGridRep.m_kVerticeReplacerInfo)
+                foreach (var kvp in curGridRep.m_kReplacerDatas)
                 {
                     if (!m_kTmpVerticeRepIdMap.TryGetValue(kvp.Key, out var repIds))
                     {
@@ -340,7 +340,7 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
         m_kCacheRepIds.Clear();
         
         // Removed only after the walk, which never touches this replacer again.
-        RemoveGridReplacer(gridReplacer.m_kUID);
+        RemoveGridReplacer(gridReplacer.m_iUsId);
         RefreshAirWall();
     }
     
@@ -448,13 +448,13 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
                 continue;
             }
 
-            if (!overlapMap.ContainsKey(replacer.m_kUID))
+            if (!overlapMap.ContainsKey(replacer.m_iUsId))
             {
                 count++;
-                overlapMap.Add(replacer.m_kUID, count);
+                overlapMap.Add(replacer.m_iUsId, count);
             }
 
-            foreach (var kvp in replacer.m_kVerticeReplacerInfo)
+            foreach (var kvp in replacer.m_kReplacerDatas)
             {
                 if (!m_kTmpVerticeRepIdMap.TryGetValue(kvp.Key, out var repIds))
                 {
@@ -527,7 +527,7 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
         foreach (var kvp  in m_kAllGridReplacers)
         {
             var replacer = kvp.Value;
-            SetReplacerMatById(replacer, replacer.m_iCurMatId);
+            SetReplacerMatById(replacer, replacer.m_iRGID);
         }
     }
     
@@ -563,14 +563,14 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
             return;
         }
 
-        if (!m_kTmpRepIdAirWallGoMap.TryGetValue(firstRep.m_kUID, out var go))
+        if (!m_kTmpRepIdAirWallGoMap.TryGetValue(firstRep.m_iUsId, out var go))
         {
-            Debug.LogError(string.Format("GenMesh go is null! firstRep.id:{0}", firstRep.m_kUID));
+            Debug.LogError(string.Format("GenMesh go is null! firstRep.id:{0}", firstRep.m_iUsId));
             return;
         }
         if (!go.TryGetComponent<MeshFilter>(out var meshFilter))
         {
-            Debug.LogError(string.Format("GenMesh meshFilter is null! rep.id:{0}", firstRep.m_kUID));
+            Debug.LogError(string.Format("GenMesh meshFilter is null! rep.id:{0}", firstRep.m_iUsId));
             return;
         }
 
@@ -581,7 +581,7 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
         m_kTmpOwnerVertices.Clear();
         foreach (var rep in curGroupReps)
         {
-            foreach (var i in rep.m_kVerticeReplacerInfo.Keys)
+            foreach (var i in rep.m_kReplacerDatas.Keys)
             {
                 if (!m_kTmpOwnerVertices.Contains(i))
                 {
@@ -598,25 +598,25 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
         // the edge (4,5)-(4,6).
         foreach (var v in m_kTmpOwnerVertices)
         {
-            var verticle = PF_AStar.DecodeKey(v);
+            var verticle = PF_AStar.Index2Coord(v);
             var vX = verticle.Item1;
             var vZ = verticle.Item2;
-            if (!m_kTmpOwnerVertices.Contains(PF_AStar.GenKey(vX + 1, vZ)))
+            if (!m_kTmpOwnerVertices.Contains(PF_AStar.Coord2Index(vX + 1, vZ)))
             {
                 m_kOwnerRepEdges.Add(new Vector2Int(vX+1, vZ));
                 m_kOwnerRepEdges.Add(new Vector2Int(vX+1, vZ+1));
             }            
-            if (!m_kTmpOwnerVertices.Contains(PF_AStar.GenKey(vX - 1, vZ)))
+            if (!m_kTmpOwnerVertices.Contains(PF_AStar.Coord2Index(vX - 1, vZ)))
             {
                 m_kOwnerRepEdges.Add(new Vector2Int(vX, vZ));
                 m_kOwnerRepEdges.Add(new Vector2Int(vX, vZ+1));
             }            
-            if (!m_kTmpOwnerVertices.Contains(PF_AStar.GenKey(vX, vZ + 1)))
+            if (!m_kTmpOwnerVertices.Contains(PF_AStar.Coord2Index(vX, vZ + 1)))
             {
                 m_kOwnerRepEdges.Add(new Vector2Int(vX, vZ+1));
                 m_kOwnerRepEdges.Add(new Vector2Int(vX+1, vZ+1));
             }
-            if (!m_kTmpOwnerVertices.Contains(PF_AStar.GenKey(vX, vZ - 1)))
+            if (!m_kTmpOwnerVertices.Contains(PF_AStar.Coord2Index(vX, vZ - 1)))
             {
                 m_kOwnerRepEdges.Add(new Vector2Int(vX, vZ));
                 m_kOwnerRepEdges.Add(new Vector2Int(vX+1, vZ));
@@ -632,25 +632,25 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
         // height, or 0 when none is found.
         foreach (var ve in m_kOwnerRepEdges)
         {
-            if (RoSpace.Instance)
+            if (RoSpace.Obf_a)
             {
-                if (!RoSpace.CheckHasHeight(ve.x,ve.y))
+                if (!RoSpace.Obf_VU(ve.x,ve.y))
                 {
                     continue;
                 }
 
-                tmpHeight = RoSpace.GetTerrainHeight(ve.x, ve.y);
+                tmpHeight = RoSpace.Obf_wU(ve.x, ve.y);
                 break;
             }
 
             if (PF_AStar.Instance != null)
             {
-                if (!PF_AStar.Instance.IsInBound(new Vector3(ve.x, 0, ve.y)))
+                if (PF_AStar.Instance.IsValidPos(ve.x, ve.y))
                 {
                     continue;
                 }
 
-                tmpHeight = PF_AStar.GetHeight(ve.x,0,ve.y);
+                tmpHeight = PF_AStar.GetLocationMeshHeight(ve.x, 0, ve.y);
                 break;
             }
         }

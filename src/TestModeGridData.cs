@@ -10,7 +10,7 @@ public class TestModeGridData : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {        
-        testModelId = ModelAstarHelper.LoadScene("mgd_siege_ladder.bytes");   
+        testModelId = ModelAstarHelper.LoadAndGetId("mgd_siege_ladder.bytes");   
     }
 
     // Update is called once per frame

@@ -13,13 +13,69 @@ public static class WayPointConvert
     private static StringBuilder s_kBuilder = new();
     private static StringBuilder s_kMapBuilder = new();
 
-    public static byte[] Serialize(WayPointMap mapData)
+    /// <summary>
+    /// Writes the runtime file that WayPointMapRuntimeData.ReadFromFile reads: width, height, the
+    /// cell count and one ground waypoint per cell (cells in MKMapGridRefs order, x * height + z),
+    /// the higher layers as (gridLayerKey, waypoint) pairs, then the waypoint count and the nodes.
+    /// </summary>
+    public static unsafe byte[] Serialize(WayPointMap mapData)
     {
-        return null;
+        var keyHelper = new WayPointMapRuntimeData();
+        var ints = new List<int> { (int)mapData.MIWidth, (int)mapData.MIHeight, mapData.MKMapGridRefs.Count };
+        var layers = new List<int>();
+        for (int i = 0; i < mapData.MKMapGridRefs.Count; i++)
+        {
+            GridLayerData gridData = mapData.MKMapGridRefs[i];
+            ints.Add(gridData.MIWayPointRef);
+            foreach (LayerData layerData in gridData.LayerDatas)
+            {
+                layers.Add(keyHelper.BuildGridLayerKey(i / (int)mapData.MIHeight, i % (int)mapData.MIHeight, layerData.MILayerIndex));
+                layers.Add(layerData.MIWayPointRef);
+            }
+        }
+        ints.Add(layers.Count / 2);
+        ints.AddRange(layers);
+        ints.Add(mapData.MKMonsterPoints.Count);
+        var nodes = new List<WayPointNodeInfo>();
+        int nodeBytes = 0;
+        foreach (var pair in mapData.MKMonsterPoints)
+        {
+            var node = new WayPointNodeInfo();
+            node.InitFromMonsterPoint(pair.Value, ref nodeBytes);
+            nodes.Add(node);
+        }
+        byte[] bytes = new byte[ints.Count * 4 + nodeBytes];
+        Buffer.BlockCopy(ints.ToArray(), 0, bytes, 0, ints.Count * 4);
+        fixed (byte* start = bytes)
+        {
+            byte* ptr = start + ints.Count * 4;
+            foreach (WayPointNodeInfo node in nodes)
+            {
+                int size = 0;
+                node.Serialize(ptr, ref size, true);
+                ptr += size;
+            }
+        }
+        return bytes;
     }
     
-    public static void Deserialize(IntPtr handle, Dictionary<uint, Obf_cc> outValue)
+    /// <summary>
+    /// Reads the waypoint part of a runtime file at handle (the count, then the nodes) into outValue;
+    /// a repeated id keeps the first node.
+    /// </summary>
+    public static unsafe void Deserialize(IntPtr handle, Dictionary<uint, WayPointNodeInfo> outValue)
     {
+        int* data = (int*)handle.ToPointer();
+        int count = data[0];
+        byte* ptr = (byte*)(data + 1);
+        for (int i = 0; i < count; i++)
+        {
+            int size = 0;
+            var node = new WayPointNodeInfo();
+            node.Serialize(ptr, ref size, false);
+            ptr += size;
+            outValue.TryAdd(node.Id, node);
+        }
     }
 
     public static string MonsterPointToString(MonsterPoint point)

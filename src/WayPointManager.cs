@@ -29,7 +29,7 @@ public partial class WayPointMapRuntimeData
 {
     // 存储所有路点信息的字典
     // Key: 路点唯一ID (WayPointInfo.Id), Value: 路点节点信息
-    public Dictionary<uint, Obf_cc> m_kWayPointNodeDict = new();
+    public Dictionary<uint, WayPointNodeInfo> m_kWayPointNodeDict = new();
     /// <summary>
     /// Upper bounds used by BuildGridLayerKey: 2048 for x and z, 256 for layer.
     /// </summary>
@@ -124,7 +124,7 @@ public partial class WayPointMapRuntimeData
             return;
         
         // Only the path is used to close; the handle reference is just cleared.
-        UT_ResourceLoadManager.Obf_a.Obf_nz(m_strFilePath);
+        UT_ResourceLoadManager.Instance.CloseFile(m_strFilePath);
         m_kGridDataFilePtr = null;
     }
     public unsafe void ReadFromFile(FilePtrInfo filePtrInfo, string filePath)
@@ -159,7 +159,7 @@ public partial class WayPointMapRuntimeData
             IntPtr tempReadBuffer = SingletonMonoBehaviour<MemoryBufferFactory>.Instance.AllocateBlock(leftSizeBytes, MemoryTag.WayPoint);
             if (tempReadBuffer == IntPtr.Zero)
             {
-                UnityEngine.Debug.LogError($"WayPointMapRuntimeData ReadFromFile tempReadBuffer is null! allocSize:{leftSizeBytes}, sceneName:{SingletonMonoBehaviour<PF_AStar>.Instance.Obf_a}");
+                UnityEngine.Debug.LogError($"WayPointMapRuntimeData ReadFromFile tempReadBuffer is null! allocSize:{leftSizeBytes}, sceneName:{SingletonMonoBehaviour<PF_AStar>.Instance.MapName}");
                 return;
             }
 
@@ -205,17 +205,17 @@ public partial class WayPointMapRuntimeData
             for (int i = 0; i < wayPointCount; i++)
             {
                 int size = 0;
-                Obf_cc node = HObjectPool<Obf_cc>.Pop();
-                node.Obf_HAA(wayPointData + offset, ref size, false);
+                WayPointNodeInfo node = HObjectPool<WayPointNodeInfo>.Pop();
+                node.Serialize(wayPointData + offset, ref size, false);
                 offset += size;
-                if (m_kWayPointNodeDict.ContainsKey(node.Obf_OV))
+                if (m_kWayPointNodeDict.ContainsKey(node.Id))
                 {
-                    UnityEngine.Debug.LogError($"WayPointNodeDict添加重复的key! id:{node.Obf_OV}, i:{i}, wayPointNode:{node}");
+                    UnityEngine.Debug.LogError($"WayPointNodeDict添加重复的key! id:{node.Id}, i:{i}, wayPointNode:{node}");
                     // The node popped for a duplicate id is not added to the dictionary, so
                     // Release does not push it back to the pool.
                     continue;
                 }
-                m_kWayPointNodeDict.Add(node.Obf_OV, node);
+                m_kWayPointNodeDict.Add(node.Id, node);
             }
 
             SingletonMonoBehaviour<MemoryBufferFactory>.Instance.FreeBlock(tempReadBuffer);
@@ -260,7 +260,7 @@ public partial class WayPointMapRuntimeData
         {
             // Nodes go back to the pool before the dictionary is cleared; nothing may keep using
             // them after Release.
-            HObjectPool<Obf_cc>.Push(pair.Value);
+            HObjectPool<WayPointNodeInfo>.Push(pair.Value);
         }
         m_kWayPointNodeDict?.Clear();
         CloseGridDataFile();
@@ -391,19 +391,19 @@ public partial class WayPointMapRuntimeData
             return m_kPath;
         }
         
-        if (!m_kWayPointNodeDict.TryGetValue((uint)start, out Obf_cc startNode))
+        if (!m_kWayPointNodeDict.TryGetValue((uint)start, out WayPointNodeInfo startNode))
         {
             GS_Debug.LogError($"FindNearestWayRefPath: 起点路点不存在 start:{start}");
             return m_kPath;
         }
-        if (!m_kWayPointNodeDict.TryGetValue((uint)end, out Obf_cc endNode))
+        if (!m_kWayPointNodeDict.TryGetValue((uint)end, out WayPointNodeInfo endNode))
         {
             GS_Debug.LogError($"FindNearestWayRefPath: 终点路点不存在 end:{end}");
             return m_kPath;
         }
         
-        float destinationX = endNode.Obf_pV;
-        float destinationZ = endNode.Obf_PV;
+        float destinationX = endNode.PosX;
+        float destinationZ = endNode.PosZ;
     
         int currentNodeId = start;
         m_kPath.Add(currentNodeId);
@@ -415,14 +415,14 @@ public partial class WayPointMapRuntimeData
         while (currentNodeId != end && steps < maxSteps)
         {
             steps++;
-            if (!m_kWayPointNodeDict.TryGetValue((uint)currentNodeId, out Obf_cc currentNode))
+            if (!m_kWayPointNodeDict.TryGetValue((uint)currentNodeId, out WayPointNodeInfo currentNode))
             {
                 GS_Debug.LogError($"FindNearestWayRefPath: 当前路点不存在 current:{currentNodeId}");
                 break;
             }
             
-            float currentX = currentNode.Obf_pV;
-            float currentZ = currentNode.Obf_PV;
+            float currentX = currentNode.PosX;
+            float currentZ = currentNode.PosZ;
             float destDirX = destinationX - currentX;
             float destDirZ = destinationZ - currentZ;
             float destDirMagnitude = Mathf.Sqrt(destDirX * destDirX + destDirZ * destDirZ);
@@ -435,7 +435,7 @@ public partial class WayPointMapRuntimeData
     
             m_kCandidates.Clear();
             bool directToEnd = false;
-            foreach (WayPointLink link in currentNode.Obf_rV)
+            foreach (WayPointLink link in currentNode.LinkDataList)
             {
                 // A direct link to the end is taken whatever its cost or angle.
                 if (link.PointId == end)
@@ -454,7 +454,7 @@ public partial class WayPointMapRuntimeData
             
             if (!directToEnd)
             {
-                foreach (WayPointLink link in currentNode.Obf_rV)
+                foreach (WayPointLink link in currentNode.LinkDataList)
                 {
                     int candidateId = link.PointId;
                     if (m_kVisited.Contains(candidateId))
@@ -465,11 +465,11 @@ public partial class WayPointMapRuntimeData
                     if (link.Cost > pathWidth)
                         continue;
                     
-                    if (!m_kWayPointNodeDict.TryGetValue((uint)candidateId, out Obf_cc candidateNode))
+                    if (!m_kWayPointNodeDict.TryGetValue((uint)candidateId, out WayPointNodeInfo candidateNode))
                         continue;
                     
-                    float candidateX = candidateNode.Obf_pV;
-                    float candidateZ = candidateNode.Obf_PV;
+                    float candidateX = candidateNode.PosX;
+                    float candidateZ = candidateNode.PosZ;
                     float dirX = candidateX - currentX;
                     float dirZ = candidateZ - currentZ;
                     
@@ -505,7 +505,7 @@ public partial class WayPointMapRuntimeData
                 float relaxedSectorDegree = sectorDegree * 0.5f;
                 float relaxedPathWith = pathWidth * 1.5f;
             
-                foreach (WayPointLink link in currentNode.Obf_rV)
+                foreach (WayPointLink link in currentNode.LinkDataList)
                 {
                     int candidateId = link.PointId;
                     if (m_kVisited.Contains(candidateId))
@@ -514,11 +514,11 @@ public partial class WayPointMapRuntimeData
                     if (link.Cost > relaxedPathWith) 
                         continue;
                     
-                    if (!m_kWayPointNodeDict.TryGetValue((uint)candidateId, out Obf_cc candidateNode))
+                    if (!m_kWayPointNodeDict.TryGetValue((uint)candidateId, out WayPointNodeInfo candidateNode))
                         continue;
                     
-                    float candidateX = candidateNode.Obf_pV;
-                    float candidateZ = candidateNode.Obf_PV;
+                    float candidateX = candidateNode.PosX;
+                    float candidateZ = candidateNode.PosZ;
                     float dirX = candidateX - currentX;
                     float dirZ = candidateZ - currentZ;
                     
@@ -552,7 +552,7 @@ public partial class WayPointMapRuntimeData
                     relaxedSectorDegree = -0.5f;
                     relaxedPathWith = pathWidth * 2f;
             
-                    foreach (WayPointLink link in currentNode.Obf_rV)
+                    foreach (WayPointLink link in currentNode.LinkDataList)
                     {
                         int candidateId = link.PointId;
                         if (m_kVisited.Contains(candidateId))
@@ -561,11 +561,11 @@ public partial class WayPointMapRuntimeData
                         if (link.Cost > relaxedPathWith) 
                             continue;
                         
-                        if (!m_kWayPointNodeDict.TryGetValue((uint)candidateId, out Obf_cc candidateNode))
+                        if (!m_kWayPointNodeDict.TryGetValue((uint)candidateId, out WayPointNodeInfo candidateNode))
                             continue;
                         
-                        float candidateX = candidateNode.Obf_pV;
-                        float candidateZ = candidateNode.Obf_PV;
+                        float candidateX = candidateNode.PosX;
+                        float candidateZ = candidateNode.PosZ;
                         float dirX = candidateX - currentX;
                         float dirZ = candidateZ - currentZ;
                         
@@ -595,7 +595,7 @@ public partial class WayPointMapRuntimeData
                 
                 if (m_kCandidates.Count == 0)
                 {
-                    GS_Debug.LogError($"FindNearestWayRefPath: 经过两次放宽仍无法找到候选路点 current:{currentNodeId}, end:{end}, steps:{steps}, linkCount:{currentNode.Obf_rV.Count}");
+                    GS_Debug.LogError($"FindNearestWayRefPath: 经过两次放宽仍无法找到候选路点 current:{currentNodeId}, end:{end}, steps:{steps}, linkCount:{currentNode.LinkDataList.Count}");
                     GS_Debug.LogError($"FindNearestWayRefPath: 提前使用Dijkstra后备方案");
                     // 尝试 Dijkstra 后备方案：基于图的最短路径（以真实距离 floatValue 为权重）
                     List<int> dijkstraFallback = Obf_bAA(start, end);
@@ -677,11 +677,11 @@ public partial class WayPointMapRuntimeData
     {
         x = 0;
         z = 0;
-        if (m_kWayPointNodeDict.TryGetValue((uint)pointId, out Obf_cc node))
+        if (m_kWayPointNodeDict.TryGetValue((uint)pointId, out WayPointNodeInfo node))
         {
             UnityEngine.Debug.Log("way point info "+node.ToString());
-            x = node.Obf_pV;
-            z = node.Obf_PV;
+            x = node.PosX;
+            z = node.PosZ;
         }
     }
 

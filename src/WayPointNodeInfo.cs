@@ -17,7 +17,7 @@ public class WayPointNodeInfo : IPool, IDisposable
     // 怪物 ID -> 路点引用
     public Dictionary<int, int> MonsterIdDict;
     // 连接列表
-    public List<WayPointLinkData> LinkDataList;
+    public List<WayPointLink> LinkDataList;
 
     private static StringBuilder s_stringBuilder = new StringBuilder();
 
@@ -34,9 +34,9 @@ public class WayPointNodeInfo : IPool, IDisposable
         MonsterIdDict?.Clear();
         if (LinkDataList != null)
         {
-            foreach (WayPointLinkData link in LinkDataList)
+            foreach (WayPointLink link in LinkDataList)
             {
-                HObjectPool<WayPointLinkData>.Push(link);
+                HObjectPool<WayPointLink>.Push(link);
             }
             LinkDataList.Clear();
             LinkDataList = null;
@@ -58,8 +58,8 @@ public class WayPointNodeInfo : IPool, IDisposable
         {
             for (int i = 0; i < LinkDataList.Count; i++)
             {
-                WayPointLinkData link = LinkDataList[i];
-                s_stringBuilder.AppendLine(string.Format("\t Cost:{0}, target:{1}", link.Cost, link.Target));
+                WayPointLink link = LinkDataList[i];
+                s_stringBuilder.AppendLine(string.Format("\t Cost:{0}, target:{1}", link.Cost, link.PointId));
             }
         }
         s_stringBuilder.AppendLine("MonsterIdDict:");
@@ -117,11 +117,11 @@ public class WayPointNodeInfo : IPool, IDisposable
             }
         }
 
-        LinkDataList = new List<WayPointLinkData>(point.MKLinks.Count);
+        LinkDataList = new List<WayPointLink>(point.MKLinks.Count);
         intCount++;
         foreach (MonsterPointLink pointLink in point.MKLinks)
         {
-            WayPointLinkData link = new WayPointLinkData { Target = (int)pointLink.MITarget, Cost = pointLink.MFCost };
+            WayPointLink link = new WayPointLink { PointId = (int)pointLink.MITarget, Cost = pointLink.MFCost };
             LinkDataList.Add(link);
             intCount += 2;
         }
@@ -159,9 +159,9 @@ public class WayPointNodeInfo : IPool, IDisposable
             data[offset++] = LinkDataList == null ? 0 : LinkDataList.Count;
             if (LinkDataList != null)
             {
-                foreach (WayPointLinkData link in LinkDataList)
+                foreach (WayPointLink link in LinkDataList)
                 {
-                    data[offset++] = link.Target;
+                    data[offset++] = link.PointId;
                     // Cost is truncated to an integer on write, so a fractional cost such as 2.7
                     // reads back as 2.
                     data[offset++] = (int)link.Cost;
@@ -201,11 +201,11 @@ public class WayPointNodeInfo : IPool, IDisposable
             int linkCount = data[offset++];
             if (linkCount > 0)
             {
-                LinkDataList = new List<WayPointLinkData>(linkCount);
+                LinkDataList = new List<WayPointLink>(linkCount);
                 for (int i = 0; i < linkCount; i++)
                 {
-                    WayPointLinkData link = HObjectPool<WayPointLinkData>.Pop();
-                    link.Target = data[offset++];
+                    WayPointLink link = HObjectPool<WayPointLink>.Pop();
+                    link.PointId = data[offset++];
                     link.Cost = data[offset++];
                     LinkDataList.Add(link);
                 }

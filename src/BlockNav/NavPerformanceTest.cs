@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using BlockNav;
 using HappyEngine.Base;
-using HappyEngine.ShawnLib;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using TMPro;
@@ -83,8 +82,8 @@ namespace BlockNav
                 
                 Vector3 tempPos = StartTrans.position;
                 // Each frame passes the start x and z and then the frame time.
-                SingletonMonoBehaviour<PF_AStar>.Instance.Obf_Zr(tempPos.x, tempPos.z);
-                SingletonMonoBehaviour<PF_AStar>.Instance.Obf_aR(Time.deltaTime);
+                SingletonMonoBehaviour<PF_AStar>.Instance.ResetServerIndexCenterPos(tempPos.x, tempPos.z);
+                SingletonMonoBehaviour<PF_AStar>.Instance.UpdateDynamicInfo(Time.deltaTime);
             }
         }
 
@@ -98,8 +97,8 @@ namespace BlockNav
         public void OnLoadClick()
         {
             // Loads by the same names that CopyMapFiles copied into DynamicMapConst.ResRootPath.
-            SingletonMonoBehaviour<PF_AStar>.Instance.Obf_eR(DynamicMapDataFileName, isLoadAll);
-            SingletonMonoBehaviour<PF_AStar>.Instance.Obf_ER(WayPointMapName);
+            SingletonMonoBehaviour<PF_AStar>.Instance.InitSceneMapInfo(DynamicMapDataFileName, isLoadAll);
+            SingletonMonoBehaviour<PF_AStar>.Instance.TryInitMonsterMap(WayPointMapName);
             
             //老的
             if (IsUesOld)
@@ -115,7 +114,7 @@ namespace BlockNav
 
         public void OnStopNavClick()
         {
-            SingletonMonoBehaviour<PF_AStar>.Instance.Obf_fR();
+            SingletonMonoBehaviour<PF_AStar>.Instance.UninitData();
         }
 
         #endregion

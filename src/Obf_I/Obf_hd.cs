@@ -11,6 +11,12 @@ namespace Obf_I
     {
         public int Obf_RdA;
         public int Obf_sdA;
+
+        /// <summary>
+        /// Where the block's other-height entries start in the file: right after its cells.
+        /// </summary>
+        public unsafe int Obf_SdA => Obf_RdA + Obf_sdA * sizeof(BlockNavGridData);
+
         public int Obf_tdA;
 
         /// <summary>

@@ -11,6 +11,7 @@ namespace HappyEngine.Base
         Unknown,
         Common,
         MapData,
+        WayPoint,
     }
 
     public class MemoryBufferFactory : SingletonMonoBehaviour<MemoryBufferFactory>

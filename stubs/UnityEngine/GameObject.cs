@@ -155,6 +155,21 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             EngineLoop.Objects.FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
 
+        // A new object with a mesh filter, a renderer and the shape's collider (a mesh is not built).
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var go = new GameObject(type.ToString());
+            go.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+            go.AddComponent<MeshRenderer>();
+            if (type == PrimitiveType.Sphere)
+                go.AddComponent<SphereCollider>();
+            else if (type == PrimitiveType.Capsule || type == PrimitiveType.Cylinder)
+                go.AddComponent<CapsuleCollider>();
+            else if (type == PrimitiveType.Cube)
+                go.AddComponent<BoxCollider>();
+            return go;
+        }
+
         // An active object by name, or by a path of names ("Root/Child") from a root object.
         public static GameObject Find(string name)
         {

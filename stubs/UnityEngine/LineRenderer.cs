@@ -12,5 +12,12 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
+        public Vector3 GetPosition(int index) => m_Positions[index];
+
+        public bool useWorldSpace { get; set; } = true;
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
     }
 }

@@ -55,6 +55,7 @@ namespace UnityEngine
         public void SetVertices(List<Vector3> inVertices) => m_Vertices = inVertices.ToArray();
         public void SetVertices(NativeArray<Vector3> inVertices, int start, int length) => m_Vertices = Slice(inVertices, start, length);
         public void SetUVs(int channel, List<Vector4> uvs) => m_UVs[channel] = uvs.ToArray();
+        public void SetUVs(int channel, List<Vector2> uvs) => m_UVs[channel] = uvs.ConvertAll(uv => new Vector4(uv.x, uv.y, 0f, 0f)).ToArray();
         public void SetColors(List<Color> inColors) => m_Colors = inColors.ToArray();
         public void SetUVs(int channel, NativeArray<Vector4> uvs, int start, int length) => m_UVs[channel] = Slice(uvs, start, length);
         public void SetColors(NativeArray<Color> inColors, int start, int length) => m_Colors = Slice(inColors, start, length);
@@ -112,5 +113,8 @@ namespace UnityEngine
         public void MarkDynamic() => isDynamic = true;
 
         public void MarkModified() { }
+
+        // Nothing is sent to a GPU; the arrays stay readable.
+        public void UploadMeshData(bool markNoLongerReadable) { }
     }
 }

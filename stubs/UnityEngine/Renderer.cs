@@ -16,6 +16,8 @@ namespace UnityEngine
             set => sharedMaterials = new[] { value };
         }
         public Bounds bounds { get; set; }
+        // The renderer's first material (not copied, as nothing is drawn).
+        public Material material { get => sharedMaterial; set => sharedMaterial = value; }
     }
 
     public class Material : Object
@@ -37,6 +39,12 @@ namespace UnityEngine
         public Vector2 mainTextureScale { get; set; } = Vector2.one;
         public Vector2 mainTextureOffset { get; set; }
         public void SetColor(string name, Color value) => m_Values[Shader.PropertyToID(name)] = value;
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public int renderQueue { get; set; } = -1;
+        readonly HashSet<string> m_Keywords = new HashSet<string>();
+        public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);
+        public bool IsKeywordEnabled(string keyword) => m_Keywords.Contains(keyword);
+        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public Color GetColor(string name) => m_Values.TryGetValue(Shader.PropertyToID(name), out object v) && v is Color c ? c : default;
 
         public void SetTexture(int nameID, Texture value) => m_Values[nameID] = value;

@@ -26,9 +26,16 @@ namespace XLua
         Stateless = 0
     }
 
+    // The fork's per-member switch: No leaves the member out of hotfixing.
+    public enum HotfixFlagInValue
+    {
+        No = 0
+    }
+
     [AttributeUsage(AttributeTargets.All)]
     public class HotfixAttribute : Attribute
     {
+        public HotfixFlagInValue Flag { get; set; }
         public HotfixAttribute() { }
         public HotfixAttribute(HotfixFlag flag) { }
         // LC_WorldManager passes XLua's GenFlag, which the scripts declare themselves.

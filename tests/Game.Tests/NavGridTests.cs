@@ -163,5 +163,215 @@ namespace Game.Tests
             Assert.Same(request, again);
             Assert.Empty(again.m_kPath);
         }
+        // A 6x6 map (blocks of 2) written as the scene's "_dynamicmapdata.bytes": walkable inside
+        // the outer row and column except a wall along x = 2; ground at 1.0, cell (3, 3) also at 5.0.
+        static bool WallAt2(int x, int z) => Inner(x, z) && x != 2;
+
+        PF_AStar LoadAStar()
+        {
+            Directory.CreateDirectory(Application.streamingAssetsPath);
+            File.WriteAllBytes(Path.Combine(Application.streamingAssetsPath, "town_dynamicmapdata.bytes"), MapFile(6, 6, 2, WallAt2));
+            var aStar = new GameObject("PF_AStar").AddComponent<PF_AStar>();
+            aStar.InitSceneMapInfo("towndata.bytes", true);
+            return aStar;
+        }
+
+        static XLua.LuaEnv LuaWithArray(int size)
+        {
+            var env = new XLua.LuaEnv();
+            LuaArrAccessAPI.Register(env.L);
+            env.DoString($"arr = {{}} for i = 1, {size} do arr[i] = 0 end acc = CS.LuaArrAccessAPI.Get() lua_safe_pin_bind(arr, acc)");
+            return env;
+        }
+
+        // NAV-2: the scene map loads through InitSceneMapInfo; heights, layers, moves and rays.
+        [Fact]
+        public void AStarAnswersHeightsLayersAndMoves()
+        {
+            PF_AStar aStar = LoadAStar();
+            Assert.Equal("town_dynamicmapdata.bytes", aStar.MapName);
+            Assert.Equal(new Vector2(6, 6), aStar.GetMapSizeData());
+            Assert.True(aStar.IsCanMove(3.5f, 1f, 1.5f));
+            Assert.False(aStar.IsCanMove(2.5f, 1f, 1.5f));
+            Assert.Equal(0, aStar.GetHeightLayer(3.5f, 1f, 3.5f));
+            Assert.Equal(1, aStar.GetHeightLayer(3.5f, 5f, 3.5f));
+            Assert.Equal(1f, PF_AStar.CheckRayLine(4.5f, 1f, 1.5f), 3);
+            Assert.Equal(5f, PF_AStar.GetLocationMeshHeight(3.5f, 4.8f, 3.5f), 3);
+            Assert.True(PF_AStar.CheckRayLine(3.5f, 1.5f, 0, 5.5f, 4.5f, 0));
+            Assert.False(PF_AStar.CheckRayLine(1.5f, 1.5f, 0, 4.5f, 1.5f, 0));
+            Assert.True(aStar.FindNearestWalkableGrid(new Vector3(2.5f, 1f, 2.5f), 0, 1, out float hx, out float hy, out float hz));
+            Assert.Equal((1.5f, 1f), (hx, hy));
+            UnityEngine.Object.DestroyImmediate(aStar.gameObject);
+        }
+
+        // NAV-2: replacers stack by priority, the winner decides the cell; the flood fill labels the
+        // region cut off by the wall.
+        [Fact]
+        public void AStarReplacersAndUnreachableRegions()
+        {
+            PF_AStar aStar = LoadAStar();
+            var low = aStar.GetUsableGridReplacer();
+            low.m_iPriority = 1;
+            low.AddReplacerData(2, 2, false, 0, 100);
+            var high = aStar.GetUsableGridReplacer();
+            high.m_iPriority = 2;
+            high.AddReplacerData(2, 2, true, 3, 100);
+            aStar.AddGridReplacerImp(high, false);
+            aStar.AddGridReplacerImp(low, false);
+            Assert.Same(high, aStar.FindReplacerGrid(2, 2));
+            Assert.True(aStar.CheckServerNavigateAccessCurrentPoint(2, 2, 0, true));
+            aStar.DoRemoveGridReplacer(high, true);
+            Assert.Same(low, aStar.FindReplacerGrid(2, 2));
+            Assert.False(aStar.CheckServerNavigateAccessCurrentPoint(2, 2, 0, true));
+            aStar.DoRemoveGridReplacer(low, true);
+
+            aStar.MarkCantArriveRegion(4, 4);
+            Assert.Equal(1, aStar.GetCantArriveRegionId(1, 3));
+            Assert.Equal(0, aStar.GetCantArriveRegionId(4, 4));
+            Assert.True(aStar.IsCanMoveImp(1, 1, 1, 5));
+            Assert.False(aStar.IsCanMoveImp(1, 1, 4, 4));
+            UnityEngine.Object.DestroyImmediate(aStar.gameObject);
+        }
+
+        // NAV-2 from Lua: the grid records of a cell go into a Lua shared array (one per layer).
+        [Fact]
+        public void AStarFillsLuaGridArray()
+        {
+            PF_AStar aStar = LoadAStar();
+            using var env = LuaWithArray(16);
+            env.Global.Set("astar", aStar);
+            env.DoString(@"astar:SetGridMapArr(acc)
+                astar:SetGridRangeArr(3, 3, 3, 3)
+                layer = astar:GetHeightLayer(3.5, 5, 3.5)");
+            var arr = env.Global.Get<XLua.LuaTable>("arr");
+            var values = new List<int>();
+            for (int i = 1; i <= 13; i++)
+                values.Add(arr.Get<int, int>(i));
+            Assert.Equal(new[] { 2, 3, 3, 1000, 0, 1, 0, 3, 3, 5000, 1, 1, 0 }, values);
+            Assert.Equal(1, env.Global.Get<int>("layer"));
+            UnityEngine.Object.DestroyImmediate(aStar.gameObject);
+        }
+
+        // NAV-3: the flood fill marks the cells reached by single steps; radius 0 stays in its grid.
+        [Fact]
+        public void FloodFillMarksReachableCellsInLuaArray()
+        {
+            PF_AStar aStar = LoadAStar();
+            using var env = LuaWithArray(25);
+            var fill = new GSLPathFinding();
+            fill.SetNodeArray(env.Global.Get<LuaArrAccess>("acc"));
+            fill.Build(1, 2, 1.5f, 1f, 2.5f);
+            var arr = env.Global.Get<XLua.LuaTable>("arr");
+            // Stride 5: row z holds local cells 0..2; x 0 is off the map, x 2 the wall.
+            for (int z = 0; z < 3; z++)
+                Assert.Equal(new[] { -1, 1, -1 }, new[] { arr.Get<int, int>(5 * z + 1), arr.Get<int, int>(5 * z + 2), arr.Get<int, int>(5 * z + 3) });
+            fill.Build(0, 2, 4.5f, 1f, 4.5f);
+            Assert.Equal(1, arr.Get<int, int>(1));
+            UnityEngine.Object.DestroyImmediate(aStar.gameObject);
+        }
+
+        // NAV-5: a surface mask loads once by name and its nodes, turned about the mask centre, are
+        // stamped into a replacer at the given layer.
+        [Fact]
+        public void MaskLoadsAndStampsObstacle()
+        {
+            PF_AStar aStar = LoadAStar();
+            var mask = new MapProto.SurfaceMaskData { XLength = 3, ZLength = 1, CenterX = 1, CenterZ = 0 };
+            mask.NodeDatas.Add(new MapProto.MaskNodeData { X = 1, Z = 0, BHeightValid = true, BWalkAble = true, Height = 20 });
+            mask.NodeDatas.Add(new MapProto.MaskNodeData { X = 2, Z = 0, BHeightValid = true, BWalkAble = false, GridLevel = 2, Height = 30 });
+            mask.NodeDatas.Add(new MapProto.MaskNodeData { X = 0, Z = 0, BHeightValid = false });
+            File.WriteAllBytes(Path.Combine(Application.streamingAssetsPath, "ladder.bytes"), Google.Protobuf.MessageExtensions.ToByteArray(mask));
+            ModelAstarHelper.Clear();
+            int id = ModelAstarHelper.LoadAndGetId("ladder.bytes");
+            Assert.True(id > 0);
+            Assert.Equal(id, ModelAstarHelper.LoadAndGetId("ladder.bytes"));
+            Assert.Equal(-1, ModelAstarHelper.LoadAndGetId("missing.bytes"));
+            PF_AStar.GridReplacer replacer = ModelAstarHelper.AddObstacle(null, id, new Vector3(3, 0, 3), 90, 2);
+            Assert.Equal(2, replacer.m_iPriority);
+            Assert.Equal(new[] { PF_AStar.Coord2Index(3, 3), PF_AStar.Coord2Index(3, 2) }, new List<int>(replacer.m_kReplacerDatas.Keys).ToArray());
+            Assert.Same(replacer, aStar.FindReplacerGrid(3, 2));
+            Assert.False(aStar.CheckServerNavigateAccessCurrentPoint(3, 2, 0, true));
+            Assert.Equal(300f, replacer.m_kReplacerDatas[PF_AStar.Coord2Index(3, 2)].m_fHeight);
+            ModelAstarHelper.RemoveObstacle(replacer);
+            Assert.Null(aStar.FindReplacerGrid(3, 2));
+            UnityEngine.Object.DestroyImmediate(aStar.gameObject);
+        }
+
+        // NAV-6: replacers sharing a cell are merged into one wall mesh: a 10-high quad per outer edge.
+        [Fact]
+        public void AirWallsMergeSharedReplacers()
+        {
+            PF_AStar aStar = LoadAStar();
+            var walls = new GameObject("walls").AddComponent<SceneAirWallEfffectController>();
+            EngineLoop.Run(1);
+            var a = aStar.GetUsableGridReplacer();
+            a.AddReplacerData(3, 1, false, 0, 0);
+            a.AddReplacerData(4, 1, false, 0, 0);
+            var b = aStar.GetUsableGridReplacer();
+            b.AddReplacerData(4, 1, false, 0, 0);
+            b.AddReplacerData(5, 1, false, 0, 0);
+            walls.EnableReplacer(a);
+            Assert.Equal(new[] { 24 }, WallVertexCounts(walls));
+            walls.EnableReplacer(b);
+            Assert.Equal(new[] { 32 }, WallVertexCounts(walls));
+            Mesh mesh = walls.GetComponentsInChildren<MeshFilter>()[0].sharedMesh;
+            Assert.Equal((1f, 11f), (mesh.vertices[0].y, mesh.vertices[1].y));
+            walls.DisableReplacer(b);
+            Assert.Equal(new[] { 24 }, WallVertexCounts(walls));
+            Assert.True(a.m_bIsReplaced);
+            Assert.False(b.m_bIsReplaced);
+            UnityEngine.Object.DestroyImmediate(aStar.gameObject);
+        }
+
+        static int[] WallVertexCounts(SceneAirWallEfffectController walls)
+        {
+            var counts = new List<int>();
+            foreach (MeshFilter filter in walls.GetComponentsInChildren<MeshFilter>())
+                if (filter.gameObject.activeSelf)
+                    counts.Add(filter.sharedMesh.vertexCount);
+            return counts.ToArray();
+        }
+
+        // NAV-7: the performance harness loads the map from its buttons and walks its start toward
+        // the target until the wall stops it; the grid harness loads its mask at start.
+        [Fact]
+        public void PerformanceHarnessLoadsAndWalks()
+        {
+            PF_AStar aStar = LoadAStar();
+            aStar.UninitData();
+            var go = new GameObject("harness");
+            go.SetActive(false);
+            var test = go.AddComponent<BlockNav.NavPerformanceTest>();
+            test.TestBtn = new GameObject("t").AddComponent<UnityEngine.UI.Button>();
+            test.LoadBtn = new GameObject("l").AddComponent<UnityEngine.UI.Button>();
+            test.StartNavBtn = new GameObject("s").AddComponent<UnityEngine.UI.Button>();
+            test.StopNavBtn = new GameObject("p").AddComponent<UnityEngine.UI.Button>();
+            test.StartTrans = new GameObject("start").transform;
+            test.StartTrans.position = new Vector3(5.5f, 1f, 1.5f);
+            test.TargetTrans = new GameObject("target").transform;
+            test.TargetTrans.position = new Vector3(0.5f, 1f, 1.5f);
+            test.PointGo = new GameObject("point");
+            test.DynamicMapDataFileName = "town_dynamicmapdata";
+            test.isLoadAll = false;
+            test.MoveSpeed = 5f;
+            go.SetActive(true);
+            EngineLoop.Run(1);
+            test.LoadBtn.onClick.Invoke();
+            Assert.Equal("town_dynamicmapdata.bytes", aStar.MapName);
+            test.StartNavBtn.onClick.Invoke();
+            EngineLoop.Run(60);
+            Assert.Equal(3, (int)test.StartTrans.position.x);
+            Assert.Equal(1f, test.StartTrans.position.y, 3);
+            test.StopNavBtn.onClick.Invoke();
+            Assert.Null(aStar.MapName);
+
+            File.WriteAllBytes(Path.Combine(Application.streamingAssetsPath, "mgd_siege_ladder.bytes"),
+                Google.Protobuf.MessageExtensions.ToByteArray(new MapProto.SurfaceMaskData { XLength = 1, ZLength = 1 }));
+            ModelAstarHelper.Clear();
+            new GameObject("grid").AddComponent<TestModeGridData>();
+            EngineLoop.Run(1);
+            Assert.True(ModelAstarHelper.ResourceIdMap.ContainsKey("mgd_siege_ladder.bytes"));
+            UnityEngine.Object.DestroyImmediate(aStar.gameObject);
+        }
     }
 }
