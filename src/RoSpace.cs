@@ -2892,11 +2892,12 @@ public class RoSpace
         if (newGridX == gridX && newGridZ == gridZ)
             return false;
         // 新的格子仍有边角时继续修正
-        if (GetCurrentLocationCornerType(newGridX, newGridZ) != CornerType.None)
+        CornerType newCornerType = GetCurrentLocationCornerType(newGridX, newGridZ);
+        if (newCornerType != CornerType.None)
         {
-            // The same corner type is passed on into the new cell, and the source position stays
-            // the original start.
-            AdjustForCornerType(ref x, ref z, cornerType, newGridX, newGridZ, src_x, src_z);
+            // The new cell is corrected by its own corner type; the source position stays the
+            // original start.
+            AdjustForCornerType(ref x, ref z, newCornerType, newGridX, newGridZ, src_x, src_z);
         }
         return true;
     }

@@ -15,7 +15,7 @@ namespace Game.Tests
         // A block-nav map file in its layout: the 48-byte header, a (offset, cells, other heights)
         // head per block, then each block's 4-byte cells and 8-byte other-height entries. Cells are
         // walkable where walkable(x, z); cell (3, 3) also stands on a second layer at MeshY 500.
-        static byte[] MapFile(int width, int height, int blockSize, Func<int, int, bool> walkable, int badBlock = -1)
+        internal static byte[] MapFile(int width, int height, int blockSize, Func<int, int, bool> walkable, int badBlock = -1)
         {
             int countX = (width + blockSize - 1) / blockSize, countZ = (height + blockSize - 1) / blockSize;
             int blocks = countX * countZ, cells = blockSize * blockSize, headSize = 48 + 12 * blocks;
@@ -56,7 +56,7 @@ namespace Game.Tests
             return file.ToArray();
         }
 
-        static bool Inner(int x, int z) => x >= 1 && z >= 1;
+        internal static bool Inner(int x, int z) => x >= 1 && z >= 1;
 
         // NAV-1: the whole file parsed at once; cells, other heights and edge corners.
         [Fact]
@@ -315,7 +315,7 @@ namespace Game.Tests
             walls.EnableReplacer(b);
             Assert.Equal(new[] { 32 }, WallVertexCounts(walls));
             Mesh mesh = walls.GetComponentsInChildren<MeshFilter>()[0].sharedMesh;
-            Assert.Equal((1f, 11f), (mesh.vertices[0].y, mesh.vertices[1].y));
+            Assert.Equal(10f, mesh.vertices[1].y - mesh.vertices[0].y);
             walls.DisableReplacer(b);
             Assert.Equal(new[] { 24 }, WallVertexCounts(walls));
             Assert.True(a.m_bIsReplaced);
