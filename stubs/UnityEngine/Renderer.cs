@@ -82,6 +82,9 @@ namespace UnityEngine
         public void DisableKeyword(string keyword) => m_Keywords.Remove(keyword);
         public bool IsKeywordEnabled(string keyword) => m_Keywords.Contains(keyword);
         public void SetColor(string name, Color value) => m_Values[Shader.PropertyToID(name)] = value;
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public int renderQueue { get; set; } = -1;
+        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public Color GetColor(string name) => m_Values.TryGetValue(Shader.PropertyToID(name), out object v) && v is Color c ? c : default;
 
         public void SetTexture(int nameID, Texture value) => m_Values[nameID] = value;

@@ -35,11 +35,11 @@ namespace XLua
     [AttributeUsage(AttributeTargets.All)]
     public class HotfixAttribute : Attribute
     {
+        public HotfixFlagInValue Flag { get; set; }
         public HotfixAttribute() { }
         public HotfixAttribute(HotfixFlag flag) { }
         // LC_WorldManager passes XLua's GenFlag, which the scripts declare themselves.
         public HotfixAttribute(object flag) { }
-        public HotfixFlagInValue Flag { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Method)]

@@ -1,16 +1,8 @@
-// Stand-in for UnityEngine.Rendering.CommandBuffer and the blend/cull enums: draw calls are recorded in order; nothing is rendered.
+// Stand-in for UnityEngine.Rendering.CommandBuffer and the cull enum: draw calls are recorded in order; nothing is rendered.
 using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
-    public enum BlendMode
-    {
-        Zero = 0,
-        One = 1,
-        SrcAlpha = 5,
-        OneMinusSrcAlpha = 10
-    }
-
     public enum CullMode
     {
         Off = 0,
