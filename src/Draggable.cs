@@ -5,5 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Draggable : MonoBehaviour
 {
+	public enum DragMode { }
+
 	public Camera m_kUICamera;
 }

@@ -6,6 +6,8 @@ using HappyEngine.Base;
 /// </summary>
 public class HttpNetworkManager : SingletonMonoBehaviour<HttpNetworkManager>
 {
+    public enum RequestType { }
+
     /// <summary>
     /// Signs in with a web token. No login service answers in this build, so the sign-in is refused:
     /// the callback gets (false, null, 0) and the player stays logged out.

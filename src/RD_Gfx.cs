@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class RD_Gfx : MonoBehaviour
 {
+    public enum GfxState { }
+
     private Transform m_kCachedTransform;
 
     /// <summary>

@@ -10,6 +10,8 @@ using UnityEngine;
 /// </summary>
 public class UT_PrefabPoolManager : SingletonMonoBehaviour<UT_PrefabPoolManager>
 {
+    public enum PrefabType { }
+
     public RD_GfxAssetConfig rdGfxConfig;
 
     public enum PoolState

@@ -770,7 +770,7 @@ namespace XLua
             XLua.LuaDLL.Lua.lua_settop(L, errFunc - 1);
         }
 
-        public void __Gen_Delegate_Imp64(Obf_u.Obf_tg p0)
+        public void __Gen_Delegate_Imp64(Obf_u.TouchGesture p0)
         {
             System.IntPtr L = luaEnv.L;
             int errFunc = XLua.LuaDLL.Lua.pcall_prepare(L, errorFuncRef, luaReference);
@@ -1357,26 +1357,26 @@ namespace XLua
                 return new System.Action<bool, string>(__Gen_Delegate_Imp63);
             }
 
-            // These four delegate types all take one argument of type Obf_u.Obf_tg and share
-            // Imp64.
-            if (type == typeof(HedgehogTeam.EasyTouch.EasyTouch.Obf_Bg))
+            // These four EasyTouch gesture handler types all take one Obf_u.TouchGesture and share
+            // Imp64. EasyTouch's events are all Action<TouchGesture>, so the first branch serves them.
+            if (type == typeof(System.Action<Obf_u.TouchGesture>))
             {
-                return new HedgehogTeam.EasyTouch.EasyTouch.Obf_Bg(__Gen_Delegate_Imp64);
+                return new System.Action<Obf_u.TouchGesture>(__Gen_Delegate_Imp64);
             }
 
-            if (type == typeof(HedgehogTeam.EasyTouch.EasyTouch.Obf_Cg))
+            if (type == typeof(System.Action<Obf_u.TouchGesture>))
             {
-                return new HedgehogTeam.EasyTouch.EasyTouch.Obf_Cg(__Gen_Delegate_Imp64);
+                return new System.Action<Obf_u.TouchGesture>(__Gen_Delegate_Imp64);
             }
 
-            if (type == typeof(HedgehogTeam.EasyTouch.EasyTouch.Obf_Dg))
+            if (type == typeof(System.Action<Obf_u.TouchGesture>))
             {
-                return new HedgehogTeam.EasyTouch.EasyTouch.Obf_Dg(__Gen_Delegate_Imp64);
+                return new System.Action<Obf_u.TouchGesture>(__Gen_Delegate_Imp64);
             }
 
-            if (type == typeof(HedgehogTeam.EasyTouch.EasyTouch.Obf_eg))
+            if (type == typeof(System.Action<Obf_u.TouchGesture>))
             {
-                return new HedgehogTeam.EasyTouch.EasyTouch.Obf_eg(__Gen_Delegate_Imp64);
+                return new System.Action<Obf_u.TouchGesture>(__Gen_Delegate_Imp64);
             }
 
             if (type == typeof(System.Func<UnityEngine.Vector2, UnityEngine.Camera, bool>))

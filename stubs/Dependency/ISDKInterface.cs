@@ -6,7 +6,7 @@ namespace Dependency.SDK
     public interface ISDKInterface
     {
         public delegate void BatteryStateCallback(float level, bool charging);
-        public delegate void GetBindChannelCallback(string info);
+        public delegate void GetBindChannelCallback(MetaAccountBindChannels channels);
 
         public class LoginCallbackInfo
         {
@@ -35,6 +35,11 @@ namespace Dependency.SDK
         }
 
         public class MetaAccount
+        {
+        }
+
+        // The channels an account is bound to; handed to GetBindChannelCallback.
+        public class MetaAccountBindChannels
         {
         }
 

@@ -4,6 +4,12 @@ using UnityEngine;
 
 public abstract class ETCBase : MonoBehaviour
 {
+    public enum ControlType { }
+    public enum RectAnchor { }
+    public enum DPadAxis { }
+    public enum CameraMode { }
+    public enum CameraTargetMode { }
+
     protected bool _activated = true;
     protected bool _visible = true;
     protected RectTransform cachedRectTransform;

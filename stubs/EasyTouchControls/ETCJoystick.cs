@@ -8,6 +8,7 @@ using UnityEngine.EventSystems;
 
 public class ETCJoystick : ETCBase, IPointerEnterHandler, IPointerDownHandler, IPointerUpHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
+    public enum RadiusBase { }
     public enum JoystickArea { UserDefined, FullScreen, Left, Right, Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight }
     public enum JoystickType { Dynamic, Static }
     public enum InputType { NullInput, InputTouch, InputKey }

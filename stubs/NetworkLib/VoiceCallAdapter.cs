@@ -9,6 +9,8 @@ namespace NetworkLib
     // file. Each ends with its callback on the next per-frame update (Obf_ZyC), code 0 and the path.
     public class VoiceCallAdapter
     {
+        public enum ReturnCode { }
+
         public event Action<int, string> RecordFinished;
         public event Action<int, string> PlayFinished;
 

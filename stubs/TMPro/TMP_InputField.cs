@@ -9,6 +9,11 @@ namespace TMPro
 {
     public class TMP_InputField : MonoBehaviour
     {
+        public enum ContentType { }
+        public enum InputType { }
+        public enum CharacterValidation { }
+        public enum LineType { }
+
         public class OnChangeEvent : UnityEvent<string> { }
 
         public static event Action<bool> onFocusChanged;

@@ -3,6 +3,7 @@ namespace UnityEngine.UI
 {
     public class CanvasScaler : MonoBehaviour
     {
+        public enum Unit { }
         public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
         public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
 

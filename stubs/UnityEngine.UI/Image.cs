@@ -3,6 +3,14 @@ namespace UnityEngine.UI
 {
     public class Image : MonoBehaviour
     {
+        public enum Type { }
+        public enum FillMethod { }
+        public enum OriginHorizontal { }
+        public enum OriginVertical { }
+        public enum Origin90 { }
+        public enum Origin180 { }
+        public enum Origin360 { }
+
         public Sprite sprite { get; set; }
 
         // The game's build of UI adds a hook told which atlas an Image draws from; no sprite here

@@ -3,6 +3,9 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : MonoBehaviour
     {
+        public enum MovementType { }
+        public enum ScrollbarVisibility { }
+
         public RectTransform content { get; set; }
         public RectTransform viewport { get; set; }
         public Scrollbar horizontalScrollbar { get; set; }

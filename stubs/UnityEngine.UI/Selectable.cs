@@ -5,6 +5,8 @@ namespace UnityEngine.UI
 {
     public class Selectable : UIBehaviour
     {
+        public enum Transition { }
+
         public bool interactable { get; set; } = true;
 
         public virtual bool IsInteractable() => interactable;

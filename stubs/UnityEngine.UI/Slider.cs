@@ -3,6 +3,8 @@ namespace UnityEngine.UI
 {
     public class Slider : Selectable
     {
+        public enum Direction { }
+
         float m_Value;
 
         public float minValue { get; set; } = 0f;

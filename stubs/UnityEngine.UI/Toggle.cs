@@ -5,6 +5,8 @@ namespace UnityEngine.UI
 {
     public class Toggle : MonoBehaviour
     {
+        public enum ToggleTransition { }
+
         public class ToggleEvent : UnityEvent<bool> { }
 
         bool m_IsOn = true;

@@ -4,6 +4,10 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
+        public enum GateFitMode { }
+        public enum FieldOfViewAxis { }
+        public enum StereoscopicEye { }
+
         public float fieldOfView { get; set; } = 60f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;

@@ -39,6 +39,8 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
+        public enum EXRFlags { }
+
         static Texture2D s_Black;
 
         public TextureFormat format { get; }

@@ -194,6 +194,7 @@ namespace UnityEngine
     // beyond them and the pivot place it; the transform's local position follows anchoredPosition.
     public class RectTransform : Transform
     {
+        public enum Edge { }
         public enum Axis { Horizontal = 0, Vertical = 1 }
 
         // Sets the size along one axis, keeping the anchors: the size delta takes up what the anchors do not span.

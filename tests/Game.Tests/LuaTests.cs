@@ -119,6 +119,49 @@ namespace Game.Tests
             Assert.True(scanner.CircularRefCount > 0);
         }
 
+        // LUA-8
+        [Fact]
+        public void LuaFunctionCastToDelegateCallsBackThroughTheWrap()
+        {
+            m_Env.DoString(@"
+                function sum(a, b) return a + b end
+                function entry(name, i) seen = name .. i return { name = name, index = i } end
+                function moved(v) movedY = v.y end");
+            var sum = m_Env.Global.Get<LuaFunction>("sum").Cast<Func<double, double, double>>();
+            Assert.IsType<DelegateBridge_Wrap>(sum.Target);
+            Assert.Equal("__Gen_Delegate_Imp25", sum.Method.Name);
+            Assert.Equal(5.5, sum(2, 3.5));
+            LuaTable row = m_Env.Global.Get<LA_LuaBridge.GetConfigEntryDelegate>("entry")("Item", 3);
+            Assert.Equal("Item", row.Get<string>("name"));
+            Assert.Equal(3, row.Get<int>("index"));
+            Assert.Equal("Item3", m_Env.Global.Get<string>("seen"));
+            var moved = m_Env.Global.Get<Action<Vector3>>("moved");
+            Assert.Equal("__Gen_Delegate_Imp29", moved.Method.Name);
+            moved(new Vector3(1, 2, 3));
+            Assert.Equal(2.0, m_Env.Global.Get<double>("movedY"));
+        }
+
+        // LUA-9
+        [Fact]
+        public void LuaIndexesTypedArraysThroughTheAccessor()
+        {
+            var points = new[] { new Vector3(1, 2, 3), Vector3.zero };
+            var clicks = new[] { ClickEvent.ClickEventType.Click, ClickEvent.ClickEventType.Up };
+            m_Env.Global.Set("points", points);
+            m_Env.Global.Set("clicks", clicks);
+            m_Env.DoString("local p = points[0] y = p.y points[1] = p up = clicks[1] clicks[0] = 4");
+            Assert.Equal(2.0, m_Env.Global.Get<double>("y"));
+            Assert.Equal(new Vector3(1, 2, 3), points[1]);
+            Assert.Equal(3, m_Env.Global.Get<int>("up"));
+            Assert.Equal(ClickEvent.ClickEventType.LHeldDown, clicks[0]);
+            IntPtr L = m_Env.L;
+            int top = XLua.LuaDLL.Lua.lua_gettop(L);
+            Assert.True(ScriptBridge.ArrayValueAccessor.TryArrayGet(typeof(Vector3[]), L, m_Env.translator, points, 1));
+            Assert.Equal(top + 1, XLua.LuaDLL.Lua.lua_gettop(L));
+            Assert.False(ScriptBridge.ArrayValueAccessor.TryArrayGet(typeof(int[]), L, m_Env.translator, new[] { 1 }, 0));
+            XLua.LuaDLL.Lua.lua_settop(L, top);
+        }
+
         // LUA-11
         [Fact]
         public void BridgeDelegatesSetByLuaAnswerCSharp()

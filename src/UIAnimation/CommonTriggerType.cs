@@ -1,0 +1,10 @@
+namespace UIAnimation
+{
+    /// <summary>
+    /// Which common animation a UI element plays when triggered.
+    /// </summary>
+    public enum CommonTriggerType
+    {
+        AllMoveHome,
+    }
+}
