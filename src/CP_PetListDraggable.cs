@@ -1,5 +1,4 @@
 using System;
-using DragonCar;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -107,10 +106,10 @@ public class CP_PetListDraggable : UIBehaviour, IBeginDragHandler, IDragHandler,
 
         if (m_UICamera == null)
         {
-            Canvas temp_Canvas = GetComponentInParent<Canvas>();
-            if (temp_Canvas != null)
+            Canvas temp_UICanvas = GetComponentInParent<Canvas>();
+            if (temp_UICanvas != null)
             {
-                m_UICamera = temp_Canvas.worldCamera;
+                m_UICamera = temp_UICanvas.worldCamera;
             }
         }
 

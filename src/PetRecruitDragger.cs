@@ -1,11 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.LongPress;
 using UnityEngine.EventSystems;
 using UIAnimation;
 using System;
 
-using LuaInterface;
 using XLua;
 
 // 宠物笼子抽卡按钮

@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DG.Tweening;
-using GalaxyLib;
-using GPUTerrain;
 using HappyEngine.Base;
 using Cinemachine;
-using SceneForShowModel;
-using Era;
 using Google.Protobuf;
 using Google.Protobuf.Collections;
 using UnityEngine;
@@ -15,7 +10,6 @@ using UnityEngine.UI;
 using XLua;
 using UnityEngine.EventSystems;
 using TMPro;
-using UIAnimation.Event;
 using UnityEngine.Events;
 using UnityEngine.Rendering.Universal;
 

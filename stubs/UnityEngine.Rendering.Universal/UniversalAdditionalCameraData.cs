@@ -1,4 +1,4 @@
-// Stand-in for URP's per-camera data and renderer (UniversalAdditionalCameraData, ScriptableRenderer, ScriptableRendererFeature): the renderer lists the features added to it; nothing is rendered.
+// Stand-in for URP's per-camera data and renderer (UniversalAdditionalCameraData with its render type and camera stack, ScriptableRenderer, ScriptableRendererFeature): the renderer lists the features added to it; nothing is rendered.
 using System.Collections.Generic;
 
 namespace UnityEngine.Rendering.Universal
@@ -18,5 +18,8 @@ namespace UnityEngine.Rendering.Universal
     public class UniversalAdditionalCameraData : MonoBehaviour
     {
         public ScriptableRenderer scriptableRenderer { get; } = new ScriptableRenderer();
+        public CameraRenderType renderType { get; set; } = CameraRenderType.Base;
+        // The overlay cameras drawn on top of this base camera.
+        public List<Camera> cameraStack { get; } = new List<Camera>();
     }
 }

@@ -5,6 +5,11 @@ namespace UnityEngine.UI
     {
         public Sprite sprite { get; set; }
 
+        // The project's build of UI: the colourfulness effect, switched on per element, and its amount.
+        public bool m_IsOpenColorFulness;
+        float m_ColorFulness = 1f;
+        public void SetColorFulness(float colorful) => m_ColorFulness = colorful;
+
         // The game's build of UI adds a hook told which atlas an Image draws from; no sprite here
         // comes from an atlas, so it is kept and never called.
         static event System.Action<U2D.SpriteAtlas, Image> s_AtlasRegistered;

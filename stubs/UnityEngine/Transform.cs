@@ -263,6 +263,27 @@ namespace UnityEngine
 
     public static class RectTransformUtility
     {
+        // The box around the corners of child and its active RectTransforms, in root's local space.
+        public static Bounds CalculateRelativeRectTransformBounds(Transform root, Transform child)
+        {
+            RectTransform[] rects = child.GetComponentsInChildren<RectTransform>(false);
+            if (rects.Length == 0)
+                return new Bounds(Vector3.zero, Vector3.zero);
+            Vector3 lo = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), hi = -lo;
+            var corners = new Vector3[4];
+            foreach (RectTransform r in rects)
+            {
+                r.GetWorldCorners(corners);
+                foreach (Vector3 c in corners)
+                {
+                    Vector3 p = root.InverseTransformPoint(c);
+                    lo = Vector3.Min(lo, p);
+                    hi = Vector3.Max(hi, p);
+                }
+            }
+            return new Bounds((lo + hi) * 0.5f, hi - lo);
+        }
+
         // Seen through the camera, or straight on (overlay) without one.
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
         {

@@ -257,6 +257,166 @@ namespace Game.Tests
             Assert.False(view.activeSelf);
         }
 
+        // UI-2
+        [Fact]
+        public void PetListCopyFollowsTheDragAndRecruitDraggerDraws()
+        {
+            var canvas = new GameObject("canvas", typeof(RectTransform)).AddComponent<Canvas>();
+            var list = Node<RectTransform>("list", canvas.transform, new Vector2(300, 300));
+            var item = Node<CP_PetListDraggable>("item", list, new Vector2(50, 50));
+            item.m_UnDragArea = Node<RectTransform>("area", canvas.transform, new Vector2(100, 100));
+            var calls = new List<string>();
+            item.m_LuaOnBeginDrag = () => calls.Add("begin");
+            item.m_LuaOnDrag = () => calls.Add("drag");
+            item.m_LuaOnEndDrag = () => calls.Add("end");
+            EngineLoop.Run(1);
+            // A press outside the no-drag area spawns the copy on the next frame, on the canvas.
+            Input.mousePosition = new Vector3(500, 500, 0);
+            item.OnPointerDown(new PointerEventData { position = new Vector2(500, 500) });
+            EngineLoop.Run(1);
+            var copy = canvas.transform.Find("item(Clone)");
+            Assert.NotNull(copy);
+            Assert.Null(copy.GetComponent<CP_PetListDraggable>());
+            item.OnDrag(new PointerEventData { position = new Vector2(520, 480) });
+            item.OnPointerUp(new PointerEventData());
+            EngineLoop.Run(1);
+            Assert.Equal(new[] { "begin", "drag", "end" }, calls);
+            Assert.Null(canvas.transform.Find("item(Clone)"));
+            Assert.Same(list, item.transform.parent);
+
+            var dragger = new GameObject("dragger").AddComponent<PetRecruitDragger>();
+            dragger.animator = dragger.gameObject.AddComponent<Animator>();
+            dragger.controlRotation = new GameObject("arrow").AddComponent<UIAnimatorRotation>();
+            float percent = -1f;
+            int finished = 0, invalid = 0;
+            dragger._dragAction = p => percent = p;
+            dragger._finishAction = () => finished++;
+            dragger._InValidDragAction = () => invalid++;
+            dragger.Reset(0.3f, 360, "Drag");
+            dragger.OnBeginDrag(new PointerEventData());
+            dragger.OnDrag(new PointerEventData { delta = new Vector2(-270, 0) });
+            dragger.OnEndDrag(new PointerEventData());
+            // A flick under the minimum time is rejected.
+            Assert.Equal(1, invalid);
+            dragger.OnBeginDrag(new PointerEventData());
+            dragger.OnDrag(new PointerEventData { delta = new Vector2(-270, 0) });
+            EngineLoop.Run(15);
+            dragger.OnEndDrag(new PointerEventData());
+            Near(0.75f, percent);
+            Assert.Equal(1, finished);
+            Assert.False(dragger.animator.enabled);
+            Near(-47f + 94f * 0.75f, dragger.controlRotation.InitialRotation_Angle.z);
+        }
+
+        // UI-3 (loop list player, preview entries, rotation animator)
+        [Fact]
+        public void LoopListPlayerAndRotationAnimator()
+        {
+            var go = new GameObject("loop");
+            var loop = go.AddComponent<LoopList>();
+            var player = go.AddComponent<LoopListAnimPlayer>();
+            IUIAnimatorElement element = player;
+            element.PlayAnim();
+            Assert.Same(loop, player.Loop);
+            Assert.True(loop.m_bPlaying);
+            Assert.Equal(CommonTriggerType.AllMoveHome, loop.m_eTriggerType);
+            element.FinishAnim();
+            Assert.False(loop.m_bPlaying);
+            Assert.Equal(1f, element.AnimLength);
+            var preview = go.AddComponent<UIAnimationPreview>();
+            preview.previewItems.Add(new UIAnimationPreviewItem { commonTrigger = go.AddComponent<UIAnimationCommonTrigger>(), delay = 0.5f });
+            Assert.True(preview.previewItems[0].resetOnPlay);
+
+            var rotation = new GameObject("arrow").AddComponent<UIAnimatorRotation>();
+            rotation.TargetRotation_Angle = new Vector3(0, 0, 90);
+            Assert.True(rotation.Play(true));
+            EngineLoop.Run(15);
+            Near(45f, rotation.transform.localEulerAngles.z, 4f);
+            EngineLoop.Run(20);
+            Near(90f, rotation.transform.localEulerAngles.z);
+        }
+
+        // UI-8 (UI_Utils)
+        [Fact]
+        public void UiUtilsVisibilityColourfulnessLinksAndCameras()
+        {
+            var scroll = new GameObject("scroll", typeof(RectTransform)).AddComponent<ScrollRect>();
+            scroll.viewport = Node<RectTransform>("viewport", scroll.transform, new Vector2(100, 100));
+            var cell = Node<RectTransform>("cell", scroll.viewport, new Vector2(20, 20));
+            Assert.True(UI_Utils.IsFullyVisibleInScrollRect(cell, scroll.transform));
+            cell.localPosition = new Vector3(45, 0, 0);
+            Assert.False(UI_Utils.IsFullyVisibleInScrollRect(cell, scroll.transform));
+            Assert.True(UI_Utils.IsFullyVisibleInScrollRect(cell, scroll.transform, 6f));
+            var bounds = UI_Utils.CalculateRelativeBounds(scroll.viewport, cell);
+            Assert.Equal(new Vector3(45, 0, 0), bounds.center);
+            Assert.Equal(new Vector3(20, 20, 0), bounds.size);
+
+            var root = new GameObject("root");
+            var image = Node<Image>("image", root.transform, Vector2.one);
+            var raw = Node<RawImage>("raw", root.transform, Vector2.one);
+            var text = Node<TMPro.TextMeshProUGUI>("text", image.transform, Vector2.one);
+            float Amount(object c) => (float)c.GetType().GetField("m_ColorFulness", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
+            UI_Utils.SetColorfulnessEnabled(root, true);
+            raw.m_IsOpenColorFulness = false;
+            UI_Utils.SetColorfulness(root, 0.25f);
+            Assert.True(image.m_IsOpenColorFulness && text.m_IsOpenColorFulness);
+            Assert.Equal(0.25f, Amount(image));
+            Assert.Equal(0.25f, Amount(text));
+            Assert.Equal(1f, Amount(raw));
+
+            var links = new List<string>();
+            UnityEngine.Events.UnityAction<float, float, string, string> onLink = (x, y, id, tag) => links.Add($"{x},{y},{id},{tag}");
+            UI_Utils.AddLinkRightClickListener(text, onLink);
+            text.onLinkRightClick.Invoke(3, 4, "ugc1", "link");
+            UI_Utils.RemoveLinkRightClickListener(text, onLink);
+            text.onLinkRightClick.Invoke(5, 6, "ugc2", "link");
+            Assert.Equal(new[] { "3,4,ugc1,link" }, links);
+
+            var main = new GameObject("main").AddComponent<UnityEngine.Rendering.Universal.UniversalAdditionalCameraData>();
+            var ui = new GameObject("ui").AddComponent<Camera>();
+            var uiData = ui.gameObject.AddComponent<UnityEngine.Rendering.Universal.UniversalAdditionalCameraData>();
+            uiData.renderType = UnityEngine.Rendering.Universal.CameraRenderType.Overlay;
+            main.cameraStack.Add(ui);
+            UI_Utils.ResetCameraStack(main.transform, ui);
+            Assert.Equal(UnityEngine.Rendering.Universal.CameraRenderType.Base, uiData.renderType);
+            Assert.Empty(main.cameraStack);
+
+            UI_Utils.SetDepthNearByToonPipeline(false);
+            Assert.False(RD_LightDepthManager.Instance.m_bDepthNearByToonPipeline);
+            UI_Utils.SetDepthNearByToonPipeline(true);
+            Assert.True(RD_LightDepthManager.Instance.m_bDepthNearByToonPipeline);
+        }
+
+        // UI-9
+        [Fact]
+        public void FancyScrollViewSamplesKeepTheSelectionInBounds()
+        {
+            var view = new GameObject("tabs").AddComponent<UnityEngine.UI.Extensions.Examples.FancyScrollViewExample02.ScrollView>();
+            var scroller = view.gameObject.AddComponent<Scroller>();
+            Set(view, "scroller", scroller);
+            view.UpdateData(Enumerable.Range(0, 5).Select(i => new TabSampleData.ItemData("Tab " + i)).ToList());
+            var seen = new List<int>();
+            view.OnSelectionChanged(seen.Add);
+            view.SelectPrevCell();
+            view.SelectNextCell();
+            view.SelectCell(4);
+            view.SelectNextCell();
+            view.SelectCell(-1);
+            EngineLoop.Run(15);
+            // Out-of-range and repeated indices are ignored; the scroll eases to the last one.
+            Assert.Equal(new[] { 0, 4 }, seen);
+            Near(4f, (float)view.GetType().GetField("currentPosition", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view));
+
+            var sample = new GameObject("sample").AddComponent<UnityEngine.UI.Extensions.Examples.FancyScrollViewExample01.Example01>();
+            var list = sample.gameObject.AddComponent<UnityEngine.UI.Extensions.Examples.FancyScrollViewExample01.ScrollView>();
+            Set(list, "scroller", sample.gameObject.AddComponent<Scroller>());
+            Set(sample, "scrollView", list);
+            EngineLoop.Run(1);
+            var items = (IList<AdvSampleData.ItemData>)list.GetType().GetProperty("ItemsSource", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list);
+            Assert.Equal(20, items.Count);
+            Assert.Equal("Cell 19", items[19].Message);
+        }
+
         // UI-10
         [Fact]
         public void BezierLineAndMover()

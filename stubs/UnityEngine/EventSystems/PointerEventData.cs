@@ -13,6 +13,8 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
         public Vector2 scrollDelta { get; set; }
+        public Vector2 delta { get; set; }
+        public GameObject pointerEnter { get; set; }
         public int pointerId { get; set; } = -1;
         public InputButton button { get; set; }
         public bool eligibleForClick { get; set; }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events.UnityEvent and UnityEvent<T0>: listeners added and removed, called in order by Invoke.
+// Stand-in for UnityEngine.Events.UnityEvent, UnityEvent<T0> and UnityEvent<T0, T1, T2, T3>: listeners added and removed, called in order by Invoke.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -6,6 +6,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     public class UnityEvent<T0>
     {
@@ -19,6 +20,21 @@ namespace UnityEngine.Events
         {
             foreach (UnityAction<T0> call in m_Listeners.ToArray())
                 call(arg0);
+        }
+    }
+
+    public class UnityEvent<T0, T1, T2, T3>
+    {
+        readonly List<UnityAction<T0, T1, T2, T3>> m_Listeners = new List<UnityAction<T0, T1, T2, T3>>();
+
+        public void AddListener(UnityAction<T0, T1, T2, T3> call) => m_Listeners.Add(call);
+        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => m_Listeners.Remove(call);
+        public void RemoveAllListeners() => m_Listeners.Clear();
+
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
+        {
+            foreach (UnityAction<T0, T1, T2, T3> call in m_Listeners.ToArray())
+                call(arg0, arg1, arg2, arg3);
         }
     }
 
