@@ -1,7 +1,7 @@
 namespace UIAnimation
 {
     /// <summary>
-    /// Which common animation a UI element plays when triggered.
+    /// The common animations a trigger plays on a node; AllMoveHome moves every item back home.
     /// </summary>
     public enum CommonTriggerType
     {
