@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using HappyEngine.Base;
 
 /// <summary>
@@ -12,7 +13,29 @@ public class AudioManager : Singleton<AudioManager>
     {
         if (string.IsNullOrEmpty(eventName))
             return 0;
-        return AkSoundEngine.PostEvent(eventName, null);
+        uint playingId = AkSoundEngine.PostEvent(eventName, null);
+        if (playingId != 0)
+        {
+            if (!m_kPlaying.TryGetValue(eventName, out var ids))
+                m_kPlaying[eventName] = ids = new List<uint>();
+            ids.Add(playingId);
+        }
+        return playingId;
+    }
+
+    // The playing ids of the events posted by name, so that StopEvent can stop them.
+    private readonly Dictionary<string, List<uint>> m_kPlaying = new Dictionary<string, List<uint>>();
+
+    /// <summary>
+    /// Stops every sound that PostEvent started under this event name.
+    /// </summary>
+    public void StopEvent(string eventName)
+    {
+        if (eventName == null || !m_kPlaying.TryGetValue(eventName, out var ids))
+            return;
+        m_kPlaying.Remove(eventName);
+        foreach (uint id in ids)
+            AkSoundEngine.StopPlayingID(id);
     }
 
     /// <summary>

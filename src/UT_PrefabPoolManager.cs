@@ -28,6 +28,8 @@ public class UT_PrefabPoolManager : SingletonMonoBehaviour<UT_PrefabPoolManager>
         public string m_kName;
         public PoolState m_eState;
         public Action<long> m_kCallback;
+        public Transform m_kParent;
+        public bool m_bWorldPositionStays;
     }
 
     // The released objects' ids by prefab name, first released first handed out again.
@@ -65,6 +67,21 @@ public class UT_PrefabPoolManager : SingletonMonoBehaviour<UT_PrefabPoolManager>
         return newId;
     }
 
+    /// <summary>
+    /// As above, and the object is put under parent (keeping its world position when worldPositionStays) when it is
+    /// handed out.
+    /// </summary>
+    public long AllocAsyncToID(int poolType, string name, Action<long> callback, Transform parent, bool worldPositionStays)
+    {
+        long id = AllocAsyncToID(poolType, name, callback);
+        if (m_kAllGameObjects.TryGetValue(id, out var item))
+        {
+            item.m_kParent = parent;
+            item.m_bWorldPositionStays = worldPositionStays;
+        }
+        return id;
+    }
+
     public long AllocAsyncToGameObj(int poolType, string name)
     {
         return AllocAsyncToID(poolType, name, null);
@@ -92,6 +109,7 @@ public class UT_PrefabPoolManager : SingletonMonoBehaviour<UT_PrefabPoolManager>
         if (!m_kAllGameObjects.TryGetValue(id, out var item))
             return;
         item.m_kCallback = null;
+        item.m_kParent = null;
         if (bDestroy && item.m_eState != PoolState.Loading)
         {
             Drop(id);
@@ -129,6 +147,9 @@ public class UT_PrefabPoolManager : SingletonMonoBehaviour<UT_PrefabPoolManager>
     {
         var callback = item.m_kCallback;
         item.m_kCallback = null;
+        if (item.m_kParent != null && CoreSetting.m_kResourceLoader.GetIDObject(id) is GameObject go)
+            go.transform.SetParent(item.m_kParent, item.m_bWorldPositionStays);
+        item.m_kParent = null;
         callback?.Invoke(id);
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for the engine's player loop: Awake, OnEnable, Start, FixedUpdate, Update, coroutines,
-// directors, LateUpdate, before-render, end of frame, delayed Destroy, and the quit sequence, with a fixed frame time;
+// directors, Spine skeleton graphics, LateUpdate, before-render, end of frame, delayed Destroy, and the quit sequence, with a fixed frame time;
 // before Update, the mouse messages go to the collider under the pointer (seen from Camera.main).
 // EngineLoop.Run(frames) is the one entry that host/ and the tests use to run frames.
 using System;
@@ -56,6 +56,7 @@ namespace UnityEngine
             SendAll("Update");
             ResumeRoutines(false);
             Playables.PlayableDirector.UpdateAll();
+            Spine.Unity.SkeletonGraphic.UpdateAll();
             SendAll("LateUpdate");
             Canvas.ForceUpdateCanvases();
             Application.RaiseBeforeRender();

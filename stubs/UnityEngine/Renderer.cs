@@ -73,6 +73,16 @@ namespace UnityEngine
             m_Keywords.UnionWith(source.m_Keywords);
         }
 
+        // Takes over the source's property values and keywords; the shader stays.
+        public void CopyPropertiesFromMaterial(Material source)
+        {
+            m_Values.Clear();
+            foreach (var pair in source.m_Values)
+                m_Values[pair.Key] = pair.Value;
+            m_Keywords.Clear();
+            m_Keywords.UnionWith(source.m_Keywords);
+        }
+
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureScale { get; set; } = Vector2.one;
