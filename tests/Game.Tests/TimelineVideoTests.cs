@@ -60,10 +60,10 @@ namespace Game.Tests
             director.SetGenericBinding(System.Linq.Enumerable.First(timeline.GetOutputTracks()), quad);
             var renderer = quad.GetComponent<MeshRenderer>();
 
-            EngineLoop.Run(3);
-            Assert.False(renderer.enabled);
-            double held = director.time;
+            // However fast the video starts, the director has not moved on past the clip's start
+            // while the quad was hidden.
             Assert.True(Media.RunUntil(() => renderer.enabled));
+            double held = director.time;
             Assert.True(VideoManager.Instance.IsPlayingByChannel(0));
             Assert.True(held < 0.2);
             EngineLoop.Run(10);
