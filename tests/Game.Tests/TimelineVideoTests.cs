@@ -60,8 +60,9 @@ namespace Game.Tests
             director.SetGenericBinding(System.Linq.Enumerable.First(timeline.GetOutputTracks()), quad);
             var renderer = quad.GetComponent<MeshRenderer>();
 
-            // However fast the video starts, the director has not moved on past the clip's start
-            // while the quad was hidden.
+            // The first frame enters the clip and hides the quad; however fast the video then starts,
+            // the director has not moved on past the clip's start while the quad was hidden.
+            EngineLoop.Run(1);
             Assert.True(Media.RunUntil(() => renderer.enabled));
             double held = director.time;
             Assert.True(VideoManager.Instance.IsPlayingByChannel(0));
