@@ -4,10 +4,7 @@ using System;
 using System.Collections.Generic;
 using HappyEngine.Base;
 using HappyEngine.HLAsset;
-using HappyEngine.QualitySystem;
-using HappyEngine.QualitySystem.Runtime;
 using System.Diagnostics;
-using RapidJson;
 using System.Reflection.Emit;
 
 /// <summary>
@@ -228,7 +225,7 @@ public class GameMain : MonoBehaviour
     {
         if (m_handleApplicationLowMemory == null)
         {
-            LuaEnv _luaEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD();
+            LuaEnv _luaEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv();
             if (_luaEnv == null)
             {
                 return;

@@ -3,7 +3,6 @@ using XLua;
 using System;
 using HappyEngine.Runtime.NewRuntimeSystem;
 using HappyEngine.Base;
-using HappyEngine.GameSD.Runtime.TimeMachine.View;
 using HappyEngine.HLAsset;
 using HappyEngine;
 using HappyEngine.MuliThreadJobWork;

@@ -14,6 +14,10 @@ public abstract class GlobalEventArgBase
     public virtual void Init<T, T2>(T arg1, T2 arg2)
     {
     }
+
+    public virtual void Init<T>(T arg1)
+    {
+    }
 }
 
 /// <summary>

@@ -247,7 +247,7 @@ public partial class LA_LuaManager : SingletonMonoBehaviour<LA_LuaManager>
         m_luaEnv = null;
     }
 
-    private void Update()
+    public void Update()
     {
         if (null == m_luaEnv)
             return;

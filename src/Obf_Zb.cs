@@ -20,7 +20,7 @@ using Script.CSharp.SDK;
 
 public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
 {
-    private Obf_o _updateInvoker;
+    private LA_XLuaUpdate _updateInvoker;
     protected Action<bool> _onApplicationPauseDelegate;
     protected Action<bool> _onApplicationFocusDelegate;
     private bool _isTheWholeGameReady;
@@ -178,7 +178,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         if (_isQuitDoubleCheckEnabled)
         {
             _isFocePassingCerification = false;
-            LA_LuaManager.Instance.Obf_LD("GameMain", "OnApplicationQuitDoubleCheck", true, true);
+            LA_LuaManager.Instance.DoLuaFunc("GameMain", "OnApplicationQuitDoubleCheck", true, true);
             return false;
         }
         else
@@ -250,7 +250,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
             RD_RenderSetting.m_kMainCamera = LC_WorldManager.Instance.m_kMainCamera;
             RD_RenderSetting.m_kGfxNode = LC_WorldManager.Instance.m_kGfxNode;
             RD_RenderSetting.GetMainCamerTr = () => LC_WorldManager.Instance.m_kMainCameraTr;
-            RD_RenderSetting.GetPlayerTr = LC_WorldManager.Instance.Obf_hq;
+            RD_RenderSetting.GetPlayerTr = LC_WorldManager.Instance.GetPlayerInFocus;
             Obf_TB.Obf_gU = LC_WorldManager.Instance.m_kMainCamera;
         }
 
@@ -262,7 +262,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         RD_RenderSetting.m_kResourceLoder = UT_ResourceLoadManager.Obf_a;
 
         RD_RenderSetting.PostEffectRequestEventID = 4;
-        RD_RenderSetting.GetBattleAnimCurveByIdx = UT_Utils.Obf_baA;
+        RD_RenderSetting.GetBattleAnimCurveByIdx = UT_Utils.GetBattleCurveByIndex;
 
         RD_RenderSetting.GetStateIndexMappingName = _getStateIndexMappingName;
     }
@@ -318,7 +318,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // 使用lua层获得堆栈信息
         GS_Debug.LogExternal = (logType, log) =>
         {
-            string script = LA_LuaManager.Instance.Obf_PD();
+            string script = LA_LuaManager.Instance.GetEnvInfo();
             GS_Debug.LogFormatLua(logType, false, "Lua:{0}\n{1}", log, script);
         };
     }
@@ -369,7 +369,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         AppConst.LogLoad = true;
         // The restart table is read before _unregisterLuaInterface, while the old controller is
         // still reachable, and is then handed to the new Lua state.
-        XLua.ObjectTranslator restartTable = LA_LuaManager.Instance.Obf_jD()?.translator;
+        XLua.ObjectTranslator restartTable = LA_LuaManager.Instance.GetLuaEnv()?.translator;
         _unregisterLuaInterface();
         GS_Debug.ClearLog();
         // Resource handles are disposed before UnloadUnusedAssets so that the assets they held can
@@ -384,12 +384,12 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     // 卸载之前注册的lua接口
     private void _unregisterLuaInterface()
     {
-        LA_LuaManager.Instance.Obf_LD("GameMain", "OnDestroy", true, true);
+        LA_LuaManager.Instance.DoLuaFunc("GameMain", "OnDestroy", true, true);
         // Clearing the cached Lua delegates makes focus and pause re-fetch them from the Lua state
         // that is set up next.
         _onApplicationFocusDelegate = null;
         _onApplicationPauseDelegate = null;
-        LA_LuaManager.Instance.Obf_QD(true);
+        LA_LuaManager.Instance.UnInit(true);
     }
 
     // 接口实现: InitDownloadManager
@@ -439,7 +439,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         }
         SingletonMonoBehaviour<RD_ShaderManager>.Instance.Init();
 
-        LC_WorldManager.Instance.Obf_Gq();
+        LC_WorldManager.Instance.Init();
         InputSystemManager.Instance.Initialize();
         UT_PrefabPoolManager.Instance.Init();
 
@@ -500,19 +500,19 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     private void _initModuleLua(bool isTestScene, bool loadFinalScript = true, XLua.ObjectTranslator restartTable = null)
     {
         // 初始化Lua层
-        LA_LuaManager.Instance.Obf_iD(loadFinalScript, restartTable);
+        LA_LuaManager.Instance.Init(loadFinalScript, restartTable);
         // The invoker is fetched after Lua initialisation. It drives the Lua update, late-update
         // and fixed-update calls in the tick methods.
-        _updateInvoker = LA_LuaManager.Instance.Obf_ID();
+        _updateInvoker = LA_LuaManager.Instance.GetXLuaUpdate();
 
         // 入口文件
-        LA_LuaManager.Instance.Obf_MD("launch");
+        LA_LuaManager.Instance.DoRequire("launch");
 
         // 启动Lua逻辑
-        LA_LuaManager.Instance.Obf_LD("Launch", "Init", true, true, isTestScene ? (object)true : null);
+        LA_LuaManager.Instance.DoLuaFunc("Launch", "Init", true, true, isTestScene ? (object)true : null);
 
         // 设置资源版本号
-        LA_LuaManager.Instance.Obf_jD().Global.Set<string, string>("ResVersion", Singleton<VersionManager>.Instance.GetResVersion());
+        LA_LuaManager.Instance.GetLuaEnv().Global.Set<string, string>("ResVersion", Singleton<VersionManager>.Instance.GetResVersion());
 
         // 设置热更dll版本号
         HotFixManager.Init();
@@ -521,7 +521,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         Singleton<DORBENO.DORBENOManager>.Instance.Obf_QCA();
 
         // 启动循环定时器等待战斗逻辑
-        LA_LuaManager.Instance.Obf_rD();
+        LA_LuaManager.Instance.Update();
 
         string[] commandLineArgs = Environment.GetCommandLineArgs();
         // Every argument is logged. Any exception ends the scan without stopping startup.
@@ -536,9 +536,9 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
                 {
                     GS_Debug.LogFormat(LogType.Warning, true, "ro3ml mode is enabled");
                     Application.targetFrameRate = 30;
-                    using (XLua.LuaTable luaTable = LA_LuaManager.Instance.Obf_nD(0, 1))
+                    using (XLua.LuaTable luaTable = LA_LuaManager.Instance.CreateArrayTable(0, 1))
                     {
-                        LA_LuaManager.Instance.Obf_LD("gmglobalmock", "SetQualityLevel", false, true, luaTable);
+                        LA_LuaManager.Instance.DoLuaFunc("gmglobalmock", "SetQualityLevel", false, true, luaTable);
                     }
                 }
                 else if (x.Contains("customacc"))
@@ -548,7 +548,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
                     string account = x.Split('=')[1]?.Trim();
                     if (!string.IsNullOrEmpty(account))
                     {
-                        LA_LuaManager.Instance.Obf_jD().Global.Set<string, string>("CustomAcc", account);
+                        LA_LuaManager.Instance.GetLuaEnv().Global.Set<string, string>("CustomAcc", account);
                         GS_Debug.LogFormat(LogType.Warning, true, "ro3ml mode acc is {0}", account);
                     }
                 }
@@ -563,7 +563,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     // 方法: _changeLanguage (private)
     private void _changeLanguage()
     {
-        LanguageMain.Obf_bO(_updateLanguage);
+        LanguageMain.SetLanguageCB(_updateLanguage);
     }
 
     // 方法: _loadGfxLodConfig (private)
@@ -620,9 +620,9 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // Analysis disable once MethodHasAsyncOverload
         Singleton<SkillInputManager>.Instance.Obf_ao();
         NW_CBBNetworkManager.Instance.Obf_Xbd();
-        _updateInvoker.Obf_ie();
+        _updateInvoker.Update();
         Singleton<HLQS.QS_ProfilerRecord>.Instance.Update();
-        UT_ResourceLoadManager.Obf_zY();
+        UT_ResourceLoadManager.RunProcessObjectCallBack();
         UT_PrefabPoolManager.Instance.UpdateLogic();
         AudioManager.Update();  // 声音系统多线程改造
         Obf_pB.Obf_ay();
@@ -688,7 +688,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // Exceptions in one step are logged so the finally block still runs.
         try
         {
-            _updateInvoker.Obf_Ie();
+            _updateInvoker.LateUpdate();
             Obf_CB.Obf_a.Obf_Zu();
             // The Cinemachine brain is updated by hand at this point so the camera moves before
             // animators and HUD are ticked.
@@ -701,7 +701,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
             Singleton<RD_GfxManager>.Instance.LateUpdate();
             SceneStaticModelManager.Instance.Tick();
             LC_CursorManager.Instance.Obf_ip();
-            _updateInvoker.Obf_Je();
+            _updateInvoker.FinalUpdate();
         }
         catch (System.Exception ex)
         {
@@ -740,7 +740,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         {
             return;
         }
-        _updateInvoker.Obf_je();
+        _updateInvoker.FixedUpdate();
     }
 
     // 接口实现: ModuleOnGUISetting
@@ -786,7 +786,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         DynamicAtlasManager.Instance.Uninit();
         CaptureBlurManager.Instance.Release();
         Singleton<HappyEngine.Runtime.NewRuntimeSystem.NewResourceManager>.Instance.Uninit();
-        LanguageMain.Obf_BO();
+        LanguageMain.UnSetLanguageCb();
         GlobalEventManager.UnInit();
         Singleton<Obf_Ib>.Instance.Uninit();
         Singleton<HappyEngine.Runtime.Resource.PreLoadBundleManager>.Instance.Uninit();
@@ -828,7 +828,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // returns early, and EasyTouch is not told about the focus change.
         if (_onApplicationFocusDelegate is null)
         {
-            XLua.LuaEnv mainController = LA_LuaManager.Instance.Obf_jD();
+            XLua.LuaEnv mainController = LA_LuaManager.Instance.GetLuaEnv();
             if (mainController is null)
                 return;
             _onApplicationFocusDelegate = mainController.Global.Get<Action<bool>>("OnApplicationFocus");
@@ -852,7 +852,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // dropped.
         if (_onApplicationPauseDelegate is null)
         {
-            XLua.LuaEnv mainController = LA_LuaManager.Instance.Obf_jD();
+            XLua.LuaEnv mainController = LA_LuaManager.Instance.GetLuaEnv();
             if (mainController is null)
                 return;
             _onApplicationPauseDelegate = mainController.Global.Get<Action<bool>>("OnApplicationPause");
@@ -880,7 +880,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
 
     private void _getStateIndexMappingName(List<string> identify, List<string> mapping, List<string> bind, List<string> textureIdentify, List<string> spritesIdentify)
     {
-        XLua.LuaEnv controllerLuaTable = LA_LuaManager.Instance.Obf_jD();
+        XLua.LuaEnv controllerLuaTable = LA_LuaManager.Instance.GetLuaEnv();
         // Without a Lua controller, the five lists are left untouched.
         if (controllerLuaTable != null)
         {
@@ -919,13 +919,13 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     // 方法: _updateLanguage (private)
     private void _updateLanguage()
     {
-        Singleton<HappyEngine.Runtime.NewRuntimeSystem.AssetMetaMapper>.Instance.SetCurrentLanguage(LanguageMain.Obf_cO());
-        Singleton<AudioManager>.Instance?.SetLanguage(LanguageMain.Obf_cO());
+        Singleton<HappyEngine.Runtime.NewRuntimeSystem.AssetMetaMapper>.Instance.SetCurrentLanguage(LanguageMain.GetCurLanguage());
+        Singleton<AudioManager>.Instance?.SetLanguage(LanguageMain.GetCurLanguage());
         // The Lua language callback is cached after its first lookup. Asset and audio language are
         // set even when no Lua controller exists yet.
         if (_languageFunc is null)
         {
-            XLua.LuaEnv mainController = LA_LuaManager.Instance.Obf_jD();
+            XLua.LuaEnv mainController = LA_LuaManager.Instance.GetLuaEnv();
             if (mainController is null)
                 return;
             _languageFunc = mainController.Global.Get<Action>("OnChangeLanguage");

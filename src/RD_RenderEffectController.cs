@@ -31,6 +31,30 @@ public class RD_RenderEffectController : MonoBehaviour
         Instance = this;
     }
 
+    // The radial blur asked for last: its centre, strength over time, peak strength and length.
+    public Vector3 radialBlurCenter;
+    public AnimationCurve radialBlurCurve;
+    public float radialBlurStrength;
+    public float radialBlurDuration;
+    // Post-process areas that triggers have switched on.
+    public readonly System.Collections.Generic.HashSet<int> activePostAreas = new System.Collections.Generic.HashSet<int>();
+
+    public void SetRadialBlurParams(Vector3 center, AnimationCurve curve, float strength, float duration)
+    {
+        radialBlurCenter = center;
+        radialBlurCurve = curve;
+        radialBlurStrength = strength;
+        radialBlurDuration = duration;
+    }
+
+    public void SetPostAreaTrigger(int areaId, bool enabled)
+    {
+        if (enabled)
+            activePostAreas.Add(areaId);
+        else
+            activePostAreas.Remove(areaId);
+    }
+
     private void OnDestroy()
     {
         if (Instance == this)

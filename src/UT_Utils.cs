@@ -10,7 +10,6 @@ using HappyEngine.Runtime.Resource.JobManagerSystem;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.InputSystem.UI;
 using UnityEngine.InputSystem;
 using HappyEngine.Runtime.NewRuntimeSystem;
 using System.Security.Cryptography;

@@ -71,6 +71,6 @@ namespace HLQS
 
         // Bytes the managed heap holds; the Lua heap in KB is not measured here.
         public long TotalUsedMemory() => System.GC.GetTotalMemory(false);
-        public float LuaMemory() => 0f;
+        public System.Func<float> LuaMemory = () => 0f;
     }
 }

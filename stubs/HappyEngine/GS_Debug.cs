@@ -51,6 +51,7 @@ namespace HappyEngine
         public static Action<LogType, string> LogExternal = (type, message) => LogFormat(type, false, message);
 
         public static void LogError(string message) => Debug.LogError(message);
+        public static void LogError(string format, params object[] args) => Debug.LogError(args.Length > 0 ? string.Format(format, args) : format);
 
         public static void LogException(Exception exception) => Debug.LogException(exception);
 

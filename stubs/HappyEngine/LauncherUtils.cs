@@ -16,5 +16,16 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
         public bool PCLoadMode { get; private set; }
 
         public void SetPCLoadMode() => PCLoadMode = true;
+
+        // The multiverse (asset variant set) that names resolve in; true when it changed.
+        public string Multiverse { get; private set; } = "";
+
+        public bool SwitchMultiverse(string name)
+        {
+            if (Multiverse == name)
+                return false;
+            Multiverse = name;
+            return true;
+        }
     }
 }

@@ -15,4 +15,13 @@ namespace UnityEngine.InputSystem
         internal bool Matches(string normalizedPath) => normalizedPath == (device.name + "/" + name).ToLowerInvariant()
             || normalizedPath == (device.GetType().Name + "/" + name).ToLowerInvariant();
     }
+
+    public abstract class InputControl<TValue> : InputControl where TValue : struct
+    {
+        protected InputControl(string name) : base(name) { }
+
+        public TValue value { get; internal set; }
+
+        public TValue ReadValue() => value;
+    }
 }

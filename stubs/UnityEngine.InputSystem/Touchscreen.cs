@@ -23,6 +23,9 @@ namespace UnityEngine.InputSystem
 
         public IReadOnlyList<TouchControl> touches => m_Touches;
 
+        // The primary touch's movement since the last frame; nothing moves it here.
+        public Vector2Control delta { get; } = new Vector2Control("delta");
+
         internal override void MakeCurrent() => current = this;
 
         internal override void OnRemoved()

@@ -4,5 +4,10 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed { get; set; } = 1f;
+
+        // The state asked for last; nothing blends, so it is the current state at once.
+        public string currentStateName { get; private set; }
+
+        public void CrossFade(string stateName, float normalizedTransitionDuration) => currentStateName = stateName;
     }
 }

@@ -15,6 +15,7 @@ namespace UnityEngine
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
 
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
+        public Component GetComponent(string type) => gameObject.GetComponent(type);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();

@@ -91,6 +91,15 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
+        // By the type's name, as the engine looks up a script by its class name.
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in m_Components)
+                if (c.GetType().Name == type)
+                    return c;
+            return null;
+        }
+
         public bool TryGetComponent<T>(out T component)
         {
             component = GetComponent<T>();

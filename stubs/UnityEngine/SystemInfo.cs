@@ -1,6 +1,17 @@
 // Stand-in for UnityEngine.SystemInfo and Rendering.CopyTextureSupport (the graphics card comes from settings): the stand-in's Graphics.CopyTexture copies between any textures; depth runs the OpenGL way (not reversed).
 namespace UnityEngine.Rendering
 {
+    public enum GraphicsDeviceType
+    {
+        Direct3D11 = 2,
+        Null = 4,
+        OpenGLES3 = 11,
+        Metal = 16,
+        OpenGLCore = 17,
+        Direct3D12 = 18,
+        Vulkan = 21
+    }
+
     [System.Flags]
     public enum CopyTextureSupport
     {
@@ -14,6 +25,14 @@ namespace UnityEngine.Rendering
 
 namespace UnityEngine
 {
+    public enum DeviceType
+    {
+        Unknown,
+        Handheld,
+        Console,
+        Desktop
+    }
+
     public static class SystemInfo
     {
         public static string deviceName => System.Environment.MachineName;
@@ -29,6 +48,15 @@ namespace UnityEngine
         public static string graphicsDeviceVendor => Setting("GAME_GPU_VENDOR") ?? "";
         public static int graphicsMemorySize => int.TryParse(Setting("GAME_GPU_MEMORY_MB"), out int mb) ? mb : 0;
         public static int processorCount => System.Environment.ProcessorCount;
+        public static string deviceUniqueIdentifier => Setting("GAME_DEVICE_ID") ?? "n/a";
+        public static string deviceModel => System.Runtime.InteropServices.RuntimeInformation.OSArchitecture + " PC";
+        public static Rendering.GraphicsDeviceType graphicsDeviceType => Rendering.GraphicsDeviceType.Null;
+        public static string graphicsDeviceVersion => "NULL 1.0 [1.0]";
+        public static int maxTextureSize => 16384;
+        public static string processorType => System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString();
+        public static int processorFrequency => 0;
+        public static string operatingSystem => System.Runtime.InteropServices.RuntimeInformation.OSDescription;
+        public static DeviceType deviceType => DeviceType.Desktop;
         public static int systemMemorySize => (int)(System.GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
 
         // Nothing is drawn, so every format the code asks about is taken as usable.

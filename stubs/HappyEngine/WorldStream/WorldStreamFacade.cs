@@ -72,6 +72,21 @@ namespace HappyEngine.WorldStream.WorldStreamTool
         // No world streams, so an update has nothing to load.
         public void LateUpdate(bool force) { }
     }
+
+    public enum LogLevel
+    {
+        Debug,
+        Info,
+        Warning,
+        Error
+    }
+
+    // The streaming log's switches; nothing streams here, so nothing is logged through them.
+    public static class StreamingLog
+    {
+        public static bool IsEnableLog;
+        public static LogLevel MinLogLevel = LogLevel.Error;
+    }
 }
 
 namespace HappyEngine.WorldStream.WorldStreamTool.Refactor

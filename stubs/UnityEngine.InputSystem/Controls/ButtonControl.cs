@@ -33,6 +33,11 @@ namespace UnityEngine.InputSystem.Controls
         public Key keyCode { get; }
     }
 
+    public class Vector2Control : InputControl<Vector2>
+    {
+        public Vector2Control(string name) : base(name) { }
+    }
+
     public class TouchControl : InputControl
     {
         public TouchControl(string name) : base(name) { }
