@@ -22,4 +22,22 @@ public class AudioManager : Singleton<AudioManager>
     {
         return AkSoundEngine.PostEvent(eventId, emitter != null ? emitter.gameObject : null);
     }
+
+    /// <summary>
+    /// The listener's camera.
+    /// </summary>
+    public static UnityEngine.Camera m_kMainCamera;
+
+    /// <summary>
+    /// Language of the voice banks.
+    /// </summary>
+    public string m_kLanguage;
+
+    public void SetLanguage(string language)
+    {
+        m_kLanguage = language;
+    }
+
+    // The sound engine renders on its own; there is no per-frame work for the front.
+    public static void Update() { }
 }

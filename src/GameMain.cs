@@ -96,7 +96,7 @@ public class GameMain : MonoBehaviour
         this.m_bSaveLog = true;
 
         // The KCP flag is overwritten from LA_Utils, so the inspector value has no effect.
-        this.m_bEnableKCP = LA_Utils.Obf_D;
+        this.m_bEnableKCP = LA_Utils.UseKcp;
 
         // The settings must be passed before the update delegates are fetched, because the manager
         // builds them from these values.
@@ -108,7 +108,7 @@ public class GameMain : MonoBehaviour
         
         this.m_FixedUpdateAction = this.m_ModuleManager.ModuleFixedUpdateSetting();
 
-        DOTSPathResolver.EnableDOTS = LA_Utils.Obf_G;
+        DOTSPathResolver.EnableDOTS = LA_Utils.EnableDots;
 
         // Event types must be mapped before Start registers the GameStart handler.
         RegisterEventTypes();

@@ -34,9 +34,9 @@ public class GamePlayerEditorCompment : MonoBehaviour
     {
         // int.Parse throws on empty or non-numeric input. The using block releases the Lua table
         // after the message is sent.
-        using (LuaTable obj = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_nD(int.Parse(m_kCSP_SkillIDValue.text),0,0,0,0))
+        using (LuaTable obj = SingletonMonoBehaviour<LA_LuaManager>.Instance.CreateArrayTable(int.Parse(m_kCSP_SkillIDValue.text),0,0,0,0))
         {
-            SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_LD("GameMain", "SendMessage", true, true, "USE_SKILL_REQ", obj);
+            SingletonMonoBehaviour<LA_LuaManager>.Instance.DoLuaFunc("GameMain", "SendMessage", true, true, "USE_SKILL_REQ", obj);
         }
     }
 }

@@ -46,21 +46,21 @@ public class GamePlayerEditorLauncher : MonoBehaviour
 
     public void ChangeSkill()
     {
-        SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_LD("GameMain", "ChangeSkill", true, true, this.m_iSkillId, this.m_iSkillLv, this.m_iSkillSlot);
+        SingletonMonoBehaviour<LA_LuaManager>.Instance.DoLuaFunc("GameMain", "ChangeSkill", true, true, this.m_iSkillId, this.m_iSkillLv, this.m_iSkillSlot);
     }
 
     public void ChangeModel()
     {
-        SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_LD("GameMain", "ChangeModel", true, true, this.m_iUnitId);
+        SingletonMonoBehaviour<LA_LuaManager>.Instance.DoLuaFunc("GameMain", "ChangeModel", true, true, this.m_iUnitId);
     }
 
     public void ReloadSkillData()
     {
         // Both config files are reloaded before Lua is told, so ReloadSkillData sees the new
         // tables.
-        LA_LuaLoader.Obf_fD("Lua_Config_SkillData.lua");
-        LA_LuaLoader.Obf_fD("Lua_Config_EffectData.lua");
-        SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_LD("GameMain", "ReloadSkillData", true, true, new object[0]);
+        LA_LuaLoader.RemoveCache("Lua_Config_SkillData.lua");
+        LA_LuaLoader.RemoveCache("Lua_Config_EffectData.lua");
+        SingletonMonoBehaviour<LA_LuaManager>.Instance.DoLuaFunc("GameMain", "ReloadSkillData", true, true, new object[0]);
     }
 
 
@@ -108,9 +108,9 @@ public class GamePlayerEditorLauncher : MonoBehaviour
         // parity.
         if (test % 2 == 0)
         {
-            UT_ResourceLoadManager.Obf_zY();
+            UT_ResourceLoadManager.RunProcessObjectCallBack();
             SingletonMonoBehaviour<UT_PrefabPoolManager>.Instance.UpdateLogic();
-            SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_Lq();
+            SingletonMonoBehaviour<LC_WorldManager>.Instance.UnLoadUnNeedRes();
             MapObjMgr.singleton.Obf_nh(Time.deltaTime);
         }
     }
@@ -137,7 +137,7 @@ public class GamePlayerEditorLauncher : MonoBehaviour
         this.LogSystemInfo();
         
         // Managers are initialised before Lua starts, because Lua scripts call into them.
-        SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_Gq();
+        SingletonMonoBehaviour<LC_WorldManager>.Instance.Init();
         
         SingletonMonoBehaviour<UT_PrefabPoolManager>.Instance.Init();
         
@@ -145,11 +145,11 @@ public class GamePlayerEditorLauncher : MonoBehaviour
         
         SingletonMonoBehaviour<HttpNetworkManager>.Instance.Init();
 
-        SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_iD(true, null);
+        SingletonMonoBehaviour<LA_LuaManager>.Instance.Init(true, null);
         
-        SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_MD("Lua_GamePlayerEditorLauncher");
+        SingletonMonoBehaviour<LA_LuaManager>.Instance.DoRequire("Lua_GamePlayerEditorLauncher");
 
-        SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_ID();
+        SingletonMonoBehaviour<LA_LuaManager>.Instance.GetXLuaUpdate();
         // Set before EnterGame, because EnterGame returns early while this flag is false.
         this.isAlreadyStartLuaUpdate = true;
         if(m_bAutoPlayEditor == true)
@@ -174,7 +174,7 @@ public class GamePlayerEditorLauncher : MonoBehaviour
     {
         if (m_handleApplicationPause == null)
         {
-            LuaEnv _luaEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD();
+            LuaEnv _luaEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv();
             if (_luaEnv == null)
             {
                 return;
@@ -193,7 +193,7 @@ public class GamePlayerEditorLauncher : MonoBehaviour
     {
         if(m_handleApplicationFocus == null)
         {
-            LuaEnv _luaEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD();
+            LuaEnv _luaEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv();
             if (_luaEnv == null)
             {
                 return;
@@ -234,8 +234,8 @@ public class GamePlayerEditorLauncher : MonoBehaviour
         this.m_handleApplicationPause = null;
         this.m_handleApplicationFocus = null;
         // Lua is told to shut down before the Lua manager is torn down, while Lua can still run.
-        SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_LD("GameMain", "OnDestroy", true, true, new object[0]);
-        SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_QD(true);
+        SingletonMonoBehaviour<LA_LuaManager>.Instance.DoLuaFunc("GameMain", "OnDestroy", true, true, new object[0]);
+        SingletonMonoBehaviour<LA_LuaManager>.Instance.UnInit(true);
         GS_Debug.UnregisterLogMessageReceive();
 
         System.GC.Collect();
@@ -260,11 +260,11 @@ public class GamePlayerEditorLauncher : MonoBehaviour
         }
         if (this.m_bTestScence)
         {
-            SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_LD("GameMain", "Init", true, true, true, userName, platform, roleType, sceneName, birthPoint.x, birthPoint.y, birthPoint.z, this.m_iBigAreaId);
+            SingletonMonoBehaviour<LA_LuaManager>.Instance.DoLuaFunc("GameMain", "Init", true, true, true, userName, platform, roleType, sceneName, birthPoint.x, birthPoint.y, birthPoint.z, this.m_iBigAreaId);
         }
         else
         {
-            SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_LD("GameMain", "Init", true, true, false, userName, platform, roleType, sceneName, birthPoint.x, birthPoint.y, birthPoint.z, this.m_iBigAreaId);
+            SingletonMonoBehaviour<LA_LuaManager>.Instance.DoLuaFunc("GameMain", "Init", true, true, false, userName, platform, roleType, sceneName, birthPoint.x, birthPoint.y, birthPoint.z, this.m_iBigAreaId);
         }
         SingletonMonoBehaviour<GMManager>.Instance.InitState(this.m_bGameManager);
     }

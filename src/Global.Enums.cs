@@ -24,6 +24,15 @@ public enum GlobalEventType
 
     ChangeQuality,
 
+    // The game-flow events share these ids with the ones above; their argument classes fix them
+    // (ReLoginEventArg 1, ReturnMainEventArg 2, ChgSelGameEventArg 3, Obf_PA 5, Obf_QA 6, Obf_qA 7).
+    ReLogin = 1,
+    ReturnMain = 2,
+    ChgSelGame = 3,
+    GameStart = 5,
+    GoLaunch = 6,
+    ReturnMMO = 7,
+
     /// <summary>
     /// Max stays last so it equals the number of events before it.
     /// </summary>

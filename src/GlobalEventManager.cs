@@ -51,6 +51,16 @@ public static class GlobalEventManager
         s_reuseArgs.Clear();
     }
 
+    /// <summary>
+    /// Drops every handler and argument kind when the program ends.
+    /// </summary>
+    public static void UnInit()
+    {
+        s_handlers.Clear();
+        s_argTypes.Clear();
+        s_reuseArgs.Clear();
+    }
+
     public static void SetTypeMapping(Dictionary<int, Type> mapping)
     {
         foreach (var pair in mapping)

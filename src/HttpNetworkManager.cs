@@ -14,4 +14,18 @@ public class HttpNetworkManager : SingletonMonoBehaviour<HttpNetworkManager>
     {
         callback?.Invoke(false, null, 0);
     }
+
+    // Whether requests resolve their host through HTTP DNS, and the senders that do so.
+    public bool m_bUseHttpDns;
+    public System.Func<string, System.Net.Http.HttpRequestMessage, System.Threading.CancellationToken, System.Threading.Tasks.Task<System.Net.Http.HttpResponseMessage>> m_kGetTask;
+    public System.Func<string, System.Net.Http.HttpRequestMessage, System.Threading.CancellationToken, System.Threading.Tasks.Task<System.Net.Http.HttpResponseMessage>> m_kPostTask;
+
+    public void Obf_ccd(bool useHttpDns,
+        System.Func<string, System.Net.Http.HttpRequestMessage, System.Threading.CancellationToken, System.Threading.Tasks.Task<System.Net.Http.HttpResponseMessage>> getTask,
+        System.Func<string, System.Net.Http.HttpRequestMessage, System.Threading.CancellationToken, System.Threading.Tasks.Task<System.Net.Http.HttpResponseMessage>> postTask)
+    {
+        m_bUseHttpDns = useHttpDns;
+        m_kGetTask = getTask;
+        m_kPostTask = postTask;
+    }
 }

@@ -50,4 +50,25 @@ public class NW_CBBNetworkManager : SingletonMonoBehaviour<NW_CBBNetworkManager>
     {
         return m_kUdpIpPort;
     }
+
+    // The connection's settings, given at start: logging, KCP, redundant sends and whether the
+    // device has a network.
+    public bool m_bShowLog;
+    public bool m_bUseKcp;
+    public bool m_bRedundancy;
+    public bool m_bNetReachable;
+
+    public void Obf_Qbd(bool showLog, bool useKcp, bool redundancy, bool netReachable)
+    {
+        m_bShowLog = showLog;
+        m_bUseKcp = useKcp;
+        m_bRedundancy = redundancy;
+        m_bNetReachable = netReachable;
+    }
+
+    // Per frame: hands received messages on; with no connection open there are none.
+    public void Obf_Xbd()
+    {
+        m_iPendingMsgCount = 0;
+    }
 }

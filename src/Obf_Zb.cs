@@ -16,6 +16,7 @@ using RD_AnimationManager = OldRenderSystem.RD_AnimationManager;
 using System.Threading;
 using GameUtils;
 using Script.CSharp.SDK;
+using IxdeVio.Base;
 
 
 public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
@@ -109,7 +110,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         Singleton<Obf_Jb>.Instance.Init();
 
         // 不修改UI的原有接口而把数字本地化的接口分发到Lua之前需要一个同步的处理
-        UIGraphicSwitch.Translate = LanguageMain.Obf_gO;
+        UIGraphicSwitch.Translate = LanguageMain.GetText;
 
         // Removing before adding keeps a single subscription when the settings are initialised
         // more than once.
@@ -226,9 +227,9 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // after it move down one position.
         buffer.Add("");
         // The loop reads indices 1..count. A count of zero adds only the leading empty entry.
-        for (int i = 1; i <= luaTable.Obf_b; ++i)
+        for (int i = 1; i <= luaTable.Length; ++i)
         {
-            string luaValue = luaTable.Obf_ruA<int, string>(i);
+            string luaValue = luaTable.Get<int, string>(i);
             if (!(luaValue is null))
             {
                 string indexValue = luaValue;
@@ -259,7 +260,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
             RD_RenderSetting.DeallocByID = UT_PrefabPoolManager.Instance.DeallocByID;
         }
 
-        RD_RenderSetting.m_kResourceLoder = UT_ResourceLoadManager.Obf_a;
+        RD_RenderSetting.m_kResourceLoder = UT_ResourceLoadManager.Instance;
 
         RD_RenderSetting.PostEffectRequestEventID = 4;
         RD_RenderSetting.GetBattleAnimCurveByIdx = UT_Utils.GetBattleCurveByIndex;
@@ -270,7 +271,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     // 方法: _initModuleCore (private)
     private void _initModuleCore()
     {
-        CoreSetting.m_kResourceLoader = UT_ResourceLoadManager.Obf_a;
+        CoreSetting.m_kResourceLoader = UT_ResourceLoadManager.Instance;
         if (LC_WorldManager.Instance)
         {
             CoreSetting.m_kPoolNode = LC_WorldManager.Instance.m_kPoolNode;
@@ -327,8 +328,8 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     private void _setRawImageDelegates()
     {
         RawImage.LoadUObjectAsyncDelegate =
-            (path, action) => UT_ResourceUtils.Obf_hZ(path, HappyEngine.HLAsset.LoadType.UnityAssetBundle, action, HappyEngine.HLAsset.LoadGroupTag.RuntimeDefault);
-        RawImage.UnloadUObjectDelegate = UT_ResourceUtils.Obf_iZ;
+            (path, action) => UT_ResourceUtils.LoadObject(path, HappyEngine.HLAsset.LoadType.UnityAssetBundle, action, HappyEngine.HLAsset.LoadGroupTag.RuntimeDefault);
+        RawImage.UnloadUObjectDelegate = UT_ResourceUtils.UnloadObject;
         RawImage.RegisterQualityChangeDelegate = OnChangeQualityLevel => GlobalEventManager.RegisterEvent(7, OnChangeQualityLevel, false);
         // The value received is cast to IEventHandler and removed from event 7, the same event
         // that RegisterQualityChangeDelegate subscribes to.
@@ -350,6 +351,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     // 接口实现: InitSDK
     public void InitSDK(GameObject gameObject)
     {
+        CrashSightHelper.Init();
     }
 
     // 接口实现: InitManager
@@ -450,11 +452,11 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
             new HappyEngine.HLAsset.Loader("Record").BeginRecord(false);
         }
 
-        HttpNetworkManager.Instance.Obf_ccd(HappyEngine.Runtime.NewRuntimeSystem.LauncherConfig.UseHttpDns, HttpDnsUtil.Obf_bBA, HttpDnsUtil.Obf_BBA);
+        HttpNetworkManager.Instance.Obf_ccd(HappyEngine.Runtime.NewRuntimeSystem.LauncherConfig.UseHttpDns, HttpDnsUtil.OnHttpDnsGetTask, HttpDnsUtil.OnHttpDnsPostTask);
 
         DORBENO.VersionNoticeUtil.InitNoticeUtilFromCsharp(Singleton<DORBENO.DORBENOManager>.Instance.Obf_TCA, Singleton<DORBENO.DORBENOManager>.Instance.Obf_VCA);
 
-        NW_CBBNetworkManager.Instance.Obf_Qbd(GS_Debug.ShowLog, GS_Debug.ShowKcpConnect, GS_Debug.OnRedundancy, Singleton<MetaSDKUtil>.Instance.Obf_cfA());
+        NW_CBBNetworkManager.Instance.Obf_Qbd(GS_Debug.ShowLog, GS_Debug.ShowKcpConnect, GS_Debug.OnRedundancy, Singleton<MetaSDKUtil>.Instance.IsNetReachable());
         Singleton<Obf_Ib>.Instance.Init();
         Singleton<HappyEngine.Runtime.NewRuntimeSystem.NewResourceManager>.Instance.AsyncLoadAsset("dualkawaseblur.mat", handle =>
         {
@@ -472,9 +474,9 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         }, HappyEngine.HLAsset.LoadGroupTag.RuntimeDefault);
         DynamicAtlasManager.Instance.Obf_bhA();
         Singleton<RD_GfxManager>.Instance.Init();
-        Singleton<Obf_EB>.Instance.Init();
+        Singleton<SceneParticleManager>.Instance.Init();
         Singleton<AudioManager>.Instance.Init();
-        Singleton<LC_CursorManager>.Instance.Obf_hp();
+        Singleton<LC_CursorManager>.Instance.Init();
         Singleton<SceneStaticModelManager>.Instance.Init();
 
         GMManager.Instance.InitState(_isCommandThisTime);
@@ -618,7 +620,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     private void _updateEveryFrame()
     {
         // Analysis disable once MethodHasAsyncOverload
-        Singleton<SkillInputManager>.Instance.Obf_ao();
+        Singleton<SkillInputManager>.Instance.Update();
         NW_CBBNetworkManager.Instance.Obf_Xbd();
         _updateInvoker.Update();
         Singleton<HLQS.QS_ProfilerRecord>.Instance.Update();
@@ -626,7 +628,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         UT_PrefabPoolManager.Instance.UpdateLogic();
         AudioManager.Update();  // 声音系统多线程改造
         Obf_pB.Obf_ay();
-        PF_AStar.Obf_EQ(Time.deltaTime);
+        PF_AStar.SetUpdateDynamicInfoFPS(Time.deltaTime);
         DORBENO.VersionNoticeUtil.Update();
 
         Singleton<ResolutionManager>.Instance.RefreshScreenData();
@@ -639,11 +641,11 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     {
         // 逻辑层相关管理器
         // Analysis disable once MethodHasAsyncOverload
-        LC_WorldManager.Instance.Obf_Lq();
+        LC_WorldManager.Instance.UnLoadUnNeedRes();
         MSingleton<MapObjMgr>.singleton.Obf_nh(Time.deltaTime);
     
         Singleton<RD_GfxManager>.Instance.Update();
-        Singleton<Obf_EB>.Instance.Obf_YV();
+        Singleton<SceneParticleManager>.Instance.Tick();
         NetworkLib.NW_ChatNetworkManager.Instance.Obf_kXC();
     }
 
@@ -689,7 +691,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         try
         {
             _updateInvoker.LateUpdate();
-            Obf_CB.Obf_a.Obf_Zu();
+            SmoothUpdateManager.Instance.Tick();
             // The Cinemachine brain is updated by hand at this point so the camera moves before
             // animators and HUD are ticked.
             LC_WorldManager.Instance.m_kCinemachineBrain.ManualUpdate();
@@ -697,10 +699,10 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
             HUDUber.MeshUIManager.Instance.UpdateJob();
             RD_Utils.LateUpdate();
             RD_Utils.PostTickAnimators(Time.deltaTime);
-            LC_HUDDisplayMgrProxy.Instance.Obf_Rp();
+            LC_HUDDisplayMgrProxy.Instance.OnLateUpdate();
             Singleton<RD_GfxManager>.Instance.LateUpdate();
             SceneStaticModelManager.Instance.Tick();
-            LC_CursorManager.Instance.Obf_ip();
+            LC_CursorManager.Instance.Update();
             _updateInvoker.FinalUpdate();
         }
         catch (System.Exception ex)
@@ -719,13 +721,13 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     private void _lateUpdateEveryTwoFrames()
     {
         MSingleton<MapObjMgr>.singleton.Obf_Nh();
-        LC_CamOcclusionManager.Instance.Obf_SO();
+        LC_CamOcclusionManager.Instance.DoUpdate();
     }
 
     private void _lateUpdateEveryThreeFrames()
     {
         HappyEngine.Base.SingletonMonoBehaviour<HUDUber.MeshUINodePool>.Instance.LateUpdateEveryThreeFrame();
-        Singleton<MetaSDKUtil>.Instance.Obf_OfA();
+        Singleton<MetaSDKUtil>.Instance.Update();
     }
 
     // 接口实现: ModuleFixedUpdateSetting
@@ -775,14 +777,14 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         GS_Debug.LogFormat(LogType.Warning, true, "UnInit: 开始删除");
         // 基础组件
         Singleton<MetaSDKUtil>.Instance.Uninit();
-        WS_WorldStreamProxy.Obf_gbA();
+        WS_WorldStreamProxy.DisableLevelStreaming();
         DOTS_DotsAnimationProxy.OnLuaRelease();
         _clearRawImageDelegates();
         SingletonMonoBehaviour<RD_ShaderManager>.Instance.Uninit();
         Script.CSharp.Utility.HotFixManager.Release();
         RD_Utils.UnInit();
         Singleton<AudioManager>.Instance.Uninit();
-        LC_WorldManager.Instance.Obf_mq();
+        LC_WorldManager.Instance.UnLoadModel();
         DynamicAtlasManager.Instance.Uninit();
         CaptureBlurManager.Instance.Release();
         Singleton<HappyEngine.Runtime.NewRuntimeSystem.NewResourceManager>.Instance.Uninit();
@@ -796,7 +798,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         Singleton<VersionManager>.Instance.Uninit();
 
         // 删除相关组件引用
-        LC_CursorManager.Instance.Obf_Kp();
+        LC_CursorManager.Instance.RestoreCursor();
 
         // 依赖上述组件初始化相关
         SceneStaticModelManager.Instance.Uninit();

@@ -15,4 +15,17 @@ public class RD_GfxLodManager : Singleton<RD_GfxLodManager>
     {
         m_kPlayerTransform = player;
     }
+
+    public RD_GfxLodConfig m_kConfig;
+    public RD_GfxLodOverrideTable m_kOverrideConfig;
+
+    public void SetConfig(RD_GfxLodConfig config)
+    {
+        m_kConfig = config;
+    }
+
+    public void SetOverrideConfig(RD_GfxLodOverrideTable config)
+    {
+        m_kOverrideConfig = config;
+    }
 }

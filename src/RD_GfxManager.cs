@@ -38,6 +38,22 @@ public class RD_GfxManager : Singleton<RD_GfxManager>
         if (gfx != null)
             Object.Destroy(gfx.gameObject);
     }
+
+    // Per frame: effects whose object was destroyed elsewhere leave the registry.
+    public void Update()
+    {
+        m_lDeadIds.Clear();
+        foreach (var pair in m_kGfxs)
+            if (pair.Value == null)
+                m_lDeadIds.Add(pair.Key);
+        foreach (long id in m_lDeadIds)
+            m_kGfxs.Remove(id);
+    }
+
+    private readonly List<long> m_lDeadIds = new List<long>();
+
+    // Nothing is drawn, so effects have no late work.
+    public void LateUpdate() { }
 }
 
 /// <summary>

@@ -61,6 +61,23 @@ public static class RD_Utils
     {
         s_kUnitInfos.Remove(uuid);
     }
+
+    // The render layer's frame around the hand-ticked animators: the stand-in's animators have no
+    // pose to advance and nothing is drawn, so these steps have no work.
+    public static void TickAnimators(float deltaTime) { }
+
+    public static void LateUpdate() { }
+
+    public static void PostTickAnimators(float deltaTime) { }
+
+    /// <summary>
+    /// Forgets the units and the HUD sprite names when the program ends.
+    /// </summary>
+    public static void UnInit()
+    {
+        s_kUnitInfos.Clear();
+        m_kHudSpriteIndexMappingName.Clear();
+    }
 }
 
 /// <summary>

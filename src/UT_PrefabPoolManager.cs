@@ -151,6 +151,17 @@ public class UT_PrefabPoolManager : SingletonMonoBehaviour<UT_PrefabPoolManager>
             Call(id, item);
         }
     }
+
+    /// <summary>
+    /// At the end of the program every object the pool holds is unloaded and the pool is emptied.
+    /// </summary>
+    public void UnInit()
+    {
+        foreach (long id in new List<long>(m_kAllGameObjects.Keys))
+            Drop(id);
+        m_kPooledGameObjectMap.Clear();
+        m_kWaitingIds.Clear();
+    }
 }
 
 /// <summary>

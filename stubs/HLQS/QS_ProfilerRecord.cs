@@ -72,5 +72,11 @@ namespace HLQS
         // Bytes the managed heap holds; the Lua heap in KB is not measured here.
         public long TotalUsedMemory() => System.GC.GetTotalMemory(false);
         public System.Func<float> LuaMemory = () => 0f;
+
+        // Per frame: the frame rate is read from the engine loop, so there is nothing to sample.
+        public void Update() { }
+
+        // Drops the records when the program ends.
+        public void Clear() => m_Records.Clear();
     }
 }

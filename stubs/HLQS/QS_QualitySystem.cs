@@ -18,6 +18,9 @@ namespace HLQS
         public int DriverDetailLevel { get; set; } = 3;
         public int GetDriverDetialLevel() => DriverDetailLevel;
 
+        // Per frame: no device load is measured here, so the level never moves.
+        public void Update() { }
+
         public T GetQSType<T>(QS_ModuleType type) where T : class, new()
         {
             if (!m_Modules.TryGetValue(type, out object module))

@@ -27,6 +27,19 @@ namespace HappyEngine
         // Assets are read through the resource manager's folder, not Unity's Resources.
         public static bool UseResources { get; private set; }
 
+        // Whether Lua is read from local source files rather than packed assets.
+        public static bool UseLocalCode { get; private set; }
+
+        // Logging of resource loads.
+        public static bool LogResEnable { get; set; }
+        public static bool LogLoad { get; set; }
+
+        public static void Init(bool useLocalCode, bool useResources)
+        {
+            UseLocalCode = useLocalCode;
+            UseResources = useResources;
+        }
+
         // Where downloaded notice files are kept.
         public static string NoticeDataDir => Path.Combine(Application.persistentDataPath, "Notice");
     }

@@ -39,6 +39,27 @@ namespace HappyEngine
             return found;
         }
 
+        // The logger's switches, set by the program at start.
+        public static bool DebugModel;
+        public static bool ShowLog;
+        public static bool ShowKcpConnect;
+        public static bool OnRedundancy;
+        public static bool SaveLogToLocal;
+        public static string LocalLogDir;
+
+        // Keeps the lines logged from now on (as InitLogging does), until unregistered.
+        public static void RegisterLogMessageReceive()
+        {
+            Application.logMessageReceived -= Keep;
+            Application.logMessageReceived += Keep;
+        }
+
+        public static void UnregisterLogMessageReceive() => Application.logMessageReceived -= Keep;
+
+        public static void ClearLog() => s_Lines.Clear();
+
+        static void Keep(string text, string stackTrace, LogType type) => s_Lines.Add((type, text));
+
         public static void WriteAllLog() => Debug.Log("GS_Debug: no log file is kept");
 
         public static void OpenFile() => Debug.Log("GS_Debug: no log file to open");

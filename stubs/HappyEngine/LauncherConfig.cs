@@ -20,6 +20,9 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
 
         // The zone (channel) the build serves: none.
         public static string ZoneName => string.Empty;
+        public static string ChannelName => string.Empty;
+        public static bool UseHttpDns => false;
+        public static bool EnableLocalLuaHotfix => false;
 
         // HttpDNS settings of the build: none, so no region key and every option off.
         public static string HttpDnsRegionKey => string.Empty;

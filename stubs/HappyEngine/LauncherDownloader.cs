@@ -39,5 +39,8 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
         public void SetUserId(string userId) => UserId = userId;
 
         public void SetDeviceId(string deviceId) => DeviceId = deviceId;
+
+        // No CDN is configured here.
+        public string[] GetCdnUrls() => new string[0];
     }
 }

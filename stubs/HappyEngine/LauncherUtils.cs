@@ -17,6 +17,11 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
 
         public void SetPCLoadMode() => PCLoadMode = true;
 
+        // The language whose localised assets names resolve to.
+        public string CurrentLanguage { get; private set; }
+
+        public void SetCurrentLanguage(string language) => CurrentLanguage = language;
+
         // The multiverse (asset variant set) that names resolve in; true when it changed.
         public string Multiverse { get; private set; } = "";
 

@@ -7,6 +7,16 @@ namespace HappyEngine.LuaHotfix
     {
         // Raised with a hotfix package's bytes when one arrives.
         public static event Action<byte[]> ApplyHotfix;
+
+        // Where hotfixes would come from; none arrives here, so nothing is fetched.
+        public static string ZoneName { get; private set; }
+        public static string[] CdnUrls { get; private set; }
+
+        public static void Init(string zoneName, string channelName, bool useHttpDns, string[] cdnUrls, bool enableLocalHotfix)
+        {
+            ZoneName = zoneName;
+            CdnUrls = cdnUrls;
+        }
     }
 }
 

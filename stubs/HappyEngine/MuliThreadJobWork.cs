@@ -14,6 +14,10 @@ namespace HappyEngine.MuliThreadJobWork
         public void Init(int workerCount, int maxWorkerCount) { }
 
         public void AddJob(JobWriteThread job) => m_Jobs.Add(job);
+        public void AddJob(JobWriteThread job, bool longRunning) => m_Jobs.Add(job);
+
+        // Where the jobs report their errors.
+        public static System.Action<string> DebugError;
 
         // Hands the jobs' finished work to the main thread; none has any here.
         public void Update() { }

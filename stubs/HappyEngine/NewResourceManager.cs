@@ -108,15 +108,18 @@ namespace HappyEngine.Runtime.NewRuntimeSystem
 
         public bool IsInited { get; private set; }
 
-        // Told the result of Init.
+        // Told the result of the next Init.
         public Action<bool> OnInitRetCallback { get; set; }
 
-        // Nothing to patch or mount here: the folder is read as it is.
+        // Nothing to patch or mount here: the folder is read as it is. The callback is told once:
+        // a later Init (the game's own, after the Launcher's) tells whoever set it anew.
         public override bool Init()
         {
             IsInited = true;
             Debug.Log($"NewResourceManager: up, resources from {Root}");
-            OnInitRetCallback?.Invoke(true);
+            Action<bool> callback = OnInitRetCallback;
+            OnInitRetCallback = null;
+            callback?.Invoke(true);
             return true;
         }
 

@@ -5,5 +5,8 @@ namespace HappyEngine.Runtime.Resource
     {
         // The engine's splash screen is not shown here, so there is nothing to turn off.
         public void DisableSplashScreen() { }
+
+        // No bundles were preloaded, so none is released.
+        public void Uninit() { }
     }
 }

@@ -7,5 +7,8 @@ namespace HappyEngine.Runtime.Resource
     public class ResHandlerPool
     {
         public void RecycleProvider(long handleId) => NewResourceManager.Instance.DisposeHandle(handleId);
+
+        // The pool keeps no handles of its own; the resource manager disposes those it made.
+        public void DisposeAllHandler() { }
     }
 }

@@ -5,5 +5,13 @@ namespace UnityEngine.UI
     {
         public Texture texture { get; set; }
         public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+
+        // The program's hooks for images that load their own texture: load by name (returns the load's
+        // id), unload by id, and subscribe/unsubscribe to quality changes.
+        public static System.Func<string, System.Action<Object>, long> LoadUObjectAsyncDelegate;
+        public static System.Action<long> UnloadUObjectDelegate;
+        public static System.Func<System.Action<object>, object> RegisterQualityChangeDelegate;
+        public static System.Action<object> UnregisterEventQualityDelegate;
+        public static System.Action<RawImage, Texture> ExtensionsSetTextureDelegate;
     }
 }

@@ -63,6 +63,7 @@ namespace UnityEngine
 
         // The frame rate asked for; the loop's frames take a fixed time whatever it is.
         public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
 
         // The loop quits after the current frame unless a wantsToQuit handler says no.
         public static void Quit() => EngineLoop.s_QuitRequested = true;

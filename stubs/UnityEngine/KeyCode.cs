@@ -12,6 +12,7 @@ namespace UnityEngine
         Equals = 61,
         J = 106,
         K = 107,
+        N = 110,
         Home = 278,
         End = 279,
         RightShift = 303,

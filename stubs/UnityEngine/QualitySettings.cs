@@ -5,5 +5,8 @@ namespace UnityEngine
     {
         public static Rendering.RenderPipelineAsset renderPipeline { get; set; }
         public static int vSyncCount { get; set; } = 1;
+
+        // One quality level, the first.
+        public static int GetQualityLevel() => 0;
     }
 }

@@ -163,6 +163,16 @@ namespace HedgehogTeam.EasyTouch
 		static TouchFinger Finger(int fingerIndex) =>
 			instance != null && fingerIndex >= 0 && fingerIndex < instance.m_Fingers.Length ? instance.m_Fingers[fingerIndex] : null;
 
+		// Focus changes from the program: losing focus lets go of every finger, so no touch stays
+		// down while the window is away.
+		public static void Obf_IEC(bool hasFocus)
+		{
+			if (hasFocus || instance == null)
+				return;
+			for (int i = 0; i < instance.m_Fingers.Length; i++)
+				instance.m_Fingers[i] = null;
+		}
+
 		public static bool IsFingerActive(int fingerIndex) => Finger(fingerIndex) != null;
 
 		public static int GetTouchCount()

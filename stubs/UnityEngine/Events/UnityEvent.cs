@@ -28,6 +28,7 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => m_Listeners.Add(call);
         public void RemoveListener(UnityAction call) => m_Listeners.Remove(call);
+        public void RemoveAllListeners() => m_Listeners.Clear();
 
         public void Invoke()
         {
