@@ -78,6 +78,7 @@ namespace UnityEngine
         }
 
         internal static void RaiseQuitting() => quitting?.Invoke();
+        internal static void RaiseLowMemory() => lowMemory?.Invoke();
         internal static void RaiseBeforeRender() => onBeforeRender?.Invoke();
         internal static void RaiseLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
     }

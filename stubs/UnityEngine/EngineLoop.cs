@@ -80,6 +80,9 @@ namespace UnityEngine
                     go.DestroyNow();
         }
 
+        // The device reports that memory runs low (Application.lowMemory).
+        public static void LowMemory() => Application.RaiseLowMemory();
+
         // Clears every object and the clock, so that each test starts from an empty scene.
         public static void Reset()
         {

@@ -93,7 +93,9 @@ return function(f) return function(...) return check(f(...)) end end, traceback,
             SetRegistry(WrapKey);
             LuaAPI.lua_rawgeti(L, LuaIndexes.LUA_REGISTRYINDEX, LuaIndexes.LUA_RIDX_GLOBALS);
             m_Global = new LuaTable(LuaAPI.luaL_ref(L, LuaIndexes.LUA_REGISTRYINDEX), this);
-            this.translator = translator ?? new ObjectTranslator(this);
+            // A translator handed over from an earlier (restarted) environment indexes objects of that
+            // state only, so this state gets its own.
+            this.translator = new ObjectTranslator(this);
             ObjectTranslatorPool.Instance.Add(L, this.translator);
             this.translator.OpenLibs(L);
             InstallSearcher();
