@@ -4,10 +4,7 @@ using System;
 using System.Collections.Generic;
 using HappyEngine.Base;
 using HappyEngine.HLAsset;
-using HappyEngine.QualitySystem;
-using HappyEngine.QualitySystem.Runtime;
 using System.Diagnostics;
-using RapidJson;
 using System.Reflection.Emit;
 
 /// <summary>
@@ -99,7 +96,7 @@ public class GameMain : MonoBehaviour
         this.m_bSaveLog = true;
 
         // The KCP flag is overwritten from LA_Utils, so the inspector value has no effect.
-        this.m_bEnableKCP = LA_Utils.Obf_D;
+        this.m_bEnableKCP = LA_Utils.UseKcp;
 
         // The settings must be passed before the update delegates are fetched, because the manager
         // builds them from these values.
@@ -111,7 +108,7 @@ public class GameMain : MonoBehaviour
         
         this.m_FixedUpdateAction = this.m_ModuleManager.ModuleFixedUpdateSetting();
 
-        DOTSPathResolver.EnableDOTS = LA_Utils.Obf_G;
+        DOTSPathResolver.EnableDOTS = LA_Utils.EnableDots;
 
         // Event types must be mapped before Start registers the GameStart handler.
         RegisterEventTypes();
@@ -228,7 +225,7 @@ public class GameMain : MonoBehaviour
     {
         if (m_handleApplicationLowMemory == null)
         {
-            LuaEnv _luaEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD();
+            LuaEnv _luaEnv = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv();
             if (_luaEnv == null)
             {
                 return;

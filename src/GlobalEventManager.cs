@@ -14,6 +14,10 @@ public abstract class GlobalEventArgBase
     public virtual void Init<T, T2>(T arg1, T2 arg2)
     {
     }
+
+    public virtual void Init<T>(T arg1)
+    {
+    }
 }
 
 /// <summary>
@@ -44,6 +48,16 @@ public static class GlobalEventManager
     {
         s_handlers = new Dictionary<int, List<Handler>>(capacity);
         s_argTypes = new Dictionary<int, Type>(capacity);
+        s_reuseArgs.Clear();
+    }
+
+    /// <summary>
+    /// Drops every handler and argument kind when the program ends.
+    /// </summary>
+    public static void UnInit()
+    {
+        s_handlers.Clear();
+        s_argTypes.Clear();
         s_reuseArgs.Clear();
     }
 

@@ -16,11 +16,12 @@ using RD_AnimationManager = OldRenderSystem.RD_AnimationManager;
 using System.Threading;
 using GameUtils;
 using Script.CSharp.SDK;
+using IxdeVio.Base;
 
 
 public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
 {
-    private Obf_o _updateInvoker;
+    private LA_XLuaUpdate _updateInvoker;
     protected Action<bool> _onApplicationPauseDelegate;
     protected Action<bool> _onApplicationFocusDelegate;
     private bool _isTheWholeGameReady;
@@ -109,7 +110,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         Singleton<Obf_Jb>.Instance.Init();
 
         // 不修改UI的原有接口而把数字本地化的接口分发到Lua之前需要一个同步的处理
-        UIGraphicSwitch.Translate = LanguageMain.Obf_gO;
+        UIGraphicSwitch.Translate = LanguageMain.GetText;
 
         // Removing before adding keeps a single subscription when the settings are initialised
         // more than once.
@@ -178,7 +179,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         if (_isQuitDoubleCheckEnabled)
         {
             _isFocePassingCerification = false;
-            LA_LuaManager.Instance.Obf_LD("GameMain", "OnApplicationQuitDoubleCheck", true, true);
+            LA_LuaManager.Instance.DoLuaFunc("GameMain", "OnApplicationQuitDoubleCheck", true, true);
             return false;
         }
         else
@@ -226,9 +227,9 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // after it move down one position.
         buffer.Add("");
         // The loop reads indices 1..count. A count of zero adds only the leading empty entry.
-        for (int i = 1; i <= luaTable.Obf_b; ++i)
+        for (int i = 1; i <= luaTable.Length; ++i)
         {
-            string luaValue = luaTable.Obf_ruA<int, string>(i);
+            string luaValue = luaTable.Get<int, string>(i);
             if (!(luaValue is null))
             {
                 string indexValue = luaValue;
@@ -250,7 +251,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
             RD_RenderSetting.m_kMainCamera = LC_WorldManager.Instance.m_kMainCamera;
             RD_RenderSetting.m_kGfxNode = LC_WorldManager.Instance.m_kGfxNode;
             RD_RenderSetting.GetMainCamerTr = () => LC_WorldManager.Instance.m_kMainCameraTr;
-            RD_RenderSetting.GetPlayerTr = LC_WorldManager.Instance.Obf_hq;
+            RD_RenderSetting.GetPlayerTr = LC_WorldManager.Instance.GetPlayerInFocus;
             Obf_TB.Obf_gU = LC_WorldManager.Instance.m_kMainCamera;
         }
 
@@ -259,10 +260,10 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
             RD_RenderSetting.DeallocByID = UT_PrefabPoolManager.Instance.DeallocByID;
         }
 
-        RD_RenderSetting.m_kResourceLoder = UT_ResourceLoadManager.Obf_a;
+        RD_RenderSetting.m_kResourceLoder = UT_ResourceLoadManager.Instance;
 
         RD_RenderSetting.PostEffectRequestEventID = 4;
-        RD_RenderSetting.GetBattleAnimCurveByIdx = UT_Utils.Obf_baA;
+        RD_RenderSetting.GetBattleAnimCurveByIdx = UT_Utils.GetBattleCurveByIndex;
 
         RD_RenderSetting.GetStateIndexMappingName = _getStateIndexMappingName;
     }
@@ -270,7 +271,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     // 方法: _initModuleCore (private)
     private void _initModuleCore()
     {
-        CoreSetting.m_kResourceLoader = UT_ResourceLoadManager.Obf_a;
+        CoreSetting.m_kResourceLoader = UT_ResourceLoadManager.Instance;
         if (LC_WorldManager.Instance)
         {
             CoreSetting.m_kPoolNode = LC_WorldManager.Instance.m_kPoolNode;
@@ -318,7 +319,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // 使用lua层获得堆栈信息
         GS_Debug.LogExternal = (logType, log) =>
         {
-            string script = LA_LuaManager.Instance.Obf_PD();
+            string script = LA_LuaManager.Instance.GetEnvInfo();
             GS_Debug.LogFormatLua(logType, false, "Lua:{0}\n{1}", log, script);
         };
     }
@@ -327,8 +328,8 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     private void _setRawImageDelegates()
     {
         RawImage.LoadUObjectAsyncDelegate =
-            (path, action) => UT_ResourceUtils.Obf_hZ(path, HappyEngine.HLAsset.LoadType.UnityAssetBundle, action, HappyEngine.HLAsset.LoadGroupTag.RuntimeDefault);
-        RawImage.UnloadUObjectDelegate = UT_ResourceUtils.Obf_iZ;
+            (path, action) => UT_ResourceUtils.LoadObject(path, HappyEngine.HLAsset.LoadType.UnityAssetBundle, action, HappyEngine.HLAsset.LoadGroupTag.RuntimeDefault);
+        RawImage.UnloadUObjectDelegate = UT_ResourceUtils.UnloadObject;
         RawImage.RegisterQualityChangeDelegate = OnChangeQualityLevel => GlobalEventManager.RegisterEvent(7, OnChangeQualityLevel, false);
         // The value received is cast to IEventHandler and removed from event 7, the same event
         // that RegisterQualityChangeDelegate subscribes to.
@@ -350,6 +351,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     // 接口实现: InitSDK
     public void InitSDK(GameObject gameObject)
     {
+        CrashSightHelper.Init();
     }
 
     // 接口实现: InitManager
@@ -369,7 +371,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         AppConst.LogLoad = true;
         // The restart table is read before _unregisterLuaInterface, while the old controller is
         // still reachable, and is then handed to the new Lua state.
-        XLua.ObjectTranslator restartTable = LA_LuaManager.Instance.Obf_jD()?.translator;
+        XLua.ObjectTranslator restartTable = LA_LuaManager.Instance.GetLuaEnv()?.translator;
         _unregisterLuaInterface();
         GS_Debug.ClearLog();
         // Resource handles are disposed before UnloadUnusedAssets so that the assets they held can
@@ -384,12 +386,12 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     // 卸载之前注册的lua接口
     private void _unregisterLuaInterface()
     {
-        LA_LuaManager.Instance.Obf_LD("GameMain", "OnDestroy", true, true);
+        LA_LuaManager.Instance.DoLuaFunc("GameMain", "OnDestroy", true, true);
         // Clearing the cached Lua delegates makes focus and pause re-fetch them from the Lua state
         // that is set up next.
         _onApplicationFocusDelegate = null;
         _onApplicationPauseDelegate = null;
-        LA_LuaManager.Instance.Obf_QD(true);
+        LA_LuaManager.Instance.UnInit(true);
     }
 
     // 接口实现: InitDownloadManager
@@ -439,7 +441,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         }
         SingletonMonoBehaviour<RD_ShaderManager>.Instance.Init();
 
-        LC_WorldManager.Instance.Obf_Gq();
+        LC_WorldManager.Instance.Init();
         InputSystemManager.Instance.Initialize();
         UT_PrefabPoolManager.Instance.Init();
 
@@ -450,11 +452,11 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
             new HappyEngine.HLAsset.Loader("Record").BeginRecord(false);
         }
 
-        HttpNetworkManager.Instance.Obf_ccd(HappyEngine.Runtime.NewRuntimeSystem.LauncherConfig.UseHttpDns, HttpDnsUtil.Obf_bBA, HttpDnsUtil.Obf_BBA);
+        HttpNetworkManager.Instance.Obf_ccd(HappyEngine.Runtime.NewRuntimeSystem.LauncherConfig.UseHttpDns, HttpDnsUtil.OnHttpDnsGetTask, HttpDnsUtil.OnHttpDnsPostTask);
 
         DORBENO.VersionNoticeUtil.InitNoticeUtilFromCsharp(Singleton<DORBENO.DORBENOManager>.Instance.Obf_TCA, Singleton<DORBENO.DORBENOManager>.Instance.Obf_VCA);
 
-        NW_CBBNetworkManager.Instance.Obf_Qbd(GS_Debug.ShowLog, GS_Debug.ShowKcpConnect, GS_Debug.OnRedundancy, Singleton<MetaSDKUtil>.Instance.Obf_cfA());
+        NW_CBBNetworkManager.Instance.Obf_Qbd(GS_Debug.ShowLog, GS_Debug.ShowKcpConnect, GS_Debug.OnRedundancy, Singleton<MetaSDKUtil>.Instance.IsNetReachable());
         Singleton<Obf_Ib>.Instance.Init();
         Singleton<HappyEngine.Runtime.NewRuntimeSystem.NewResourceManager>.Instance.AsyncLoadAsset("dualkawaseblur.mat", handle =>
         {
@@ -472,9 +474,9 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         }, HappyEngine.HLAsset.LoadGroupTag.RuntimeDefault);
         DynamicAtlasManager.Instance.Obf_bhA();
         Singleton<RD_GfxManager>.Instance.Init();
-        Singleton<Obf_EB>.Instance.Init();
+        Singleton<SceneParticleManager>.Instance.Init();
         Singleton<AudioManager>.Instance.Init();
-        Singleton<LC_CursorManager>.Instance.Obf_hp();
+        Singleton<LC_CursorManager>.Instance.Init();
         Singleton<SceneStaticModelManager>.Instance.Init();
 
         GMManager.Instance.InitState(_isCommandThisTime);
@@ -500,19 +502,19 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     private void _initModuleLua(bool isTestScene, bool loadFinalScript = true, XLua.ObjectTranslator restartTable = null)
     {
         // 初始化Lua层
-        LA_LuaManager.Instance.Obf_iD(loadFinalScript, restartTable);
+        LA_LuaManager.Instance.Init(loadFinalScript, restartTable);
         // The invoker is fetched after Lua initialisation. It drives the Lua update, late-update
         // and fixed-update calls in the tick methods.
-        _updateInvoker = LA_LuaManager.Instance.Obf_ID();
+        _updateInvoker = LA_LuaManager.Instance.GetXLuaUpdate();
 
         // 入口文件
-        LA_LuaManager.Instance.Obf_MD("launch");
+        LA_LuaManager.Instance.DoRequire("launch");
 
         // 启动Lua逻辑
-        LA_LuaManager.Instance.Obf_LD("Launch", "Init", true, true, isTestScene ? (object)true : null);
+        LA_LuaManager.Instance.DoLuaFunc("Launch", "Init", true, true, isTestScene ? (object)true : null);
 
         // 设置资源版本号
-        LA_LuaManager.Instance.Obf_jD().Global.Set<string, string>("ResVersion", Singleton<VersionManager>.Instance.GetResVersion());
+        LA_LuaManager.Instance.GetLuaEnv().Global.Set<string, string>("ResVersion", Singleton<VersionManager>.Instance.GetResVersion());
 
         // 设置热更dll版本号
         HotFixManager.Init();
@@ -521,7 +523,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         Singleton<DORBENO.DORBENOManager>.Instance.Obf_QCA();
 
         // 启动循环定时器等待战斗逻辑
-        LA_LuaManager.Instance.Obf_rD();
+        LA_LuaManager.Instance.Update();
 
         string[] commandLineArgs = Environment.GetCommandLineArgs();
         // Every argument is logged. Any exception ends the scan without stopping startup.
@@ -536,9 +538,9 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
                 {
                     GS_Debug.LogFormat(LogType.Warning, true, "ro3ml mode is enabled");
                     Application.targetFrameRate = 30;
-                    using (XLua.LuaTable luaTable = LA_LuaManager.Instance.Obf_nD(0, 1))
+                    using (XLua.LuaTable luaTable = LA_LuaManager.Instance.CreateArrayTable(0, 1))
                     {
-                        LA_LuaManager.Instance.Obf_LD("gmglobalmock", "SetQualityLevel", false, true, luaTable);
+                        LA_LuaManager.Instance.DoLuaFunc("gmglobalmock", "SetQualityLevel", false, true, luaTable);
                     }
                 }
                 else if (x.Contains("customacc"))
@@ -548,7 +550,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
                     string account = x.Split('=')[1]?.Trim();
                     if (!string.IsNullOrEmpty(account))
                     {
-                        LA_LuaManager.Instance.Obf_jD().Global.Set<string, string>("CustomAcc", account);
+                        LA_LuaManager.Instance.GetLuaEnv().Global.Set<string, string>("CustomAcc", account);
                         GS_Debug.LogFormat(LogType.Warning, true, "ro3ml mode acc is {0}", account);
                     }
                 }
@@ -563,7 +565,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     // 方法: _changeLanguage (private)
     private void _changeLanguage()
     {
-        LanguageMain.Obf_bO(_updateLanguage);
+        LanguageMain.SetLanguageCB(_updateLanguage);
     }
 
     // 方法: _loadGfxLodConfig (private)
@@ -618,15 +620,15 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     private void _updateEveryFrame()
     {
         // Analysis disable once MethodHasAsyncOverload
-        Singleton<SkillInputManager>.Instance.Obf_ao();
+        Singleton<SkillInputManager>.Instance.Update();
         NW_CBBNetworkManager.Instance.Obf_Xbd();
-        _updateInvoker.Obf_ie();
+        _updateInvoker.Update();
         Singleton<HLQS.QS_ProfilerRecord>.Instance.Update();
-        UT_ResourceLoadManager.Obf_zY();
+        UT_ResourceLoadManager.RunProcessObjectCallBack();
         UT_PrefabPoolManager.Instance.UpdateLogic();
         AudioManager.Update();  // 声音系统多线程改造
         Obf_pB.Obf_ay();
-        PF_AStar.Obf_EQ(Time.deltaTime);
+        PF_AStar.SetUpdateDynamicInfoFPS(Time.deltaTime);
         DORBENO.VersionNoticeUtil.Update();
 
         Singleton<ResolutionManager>.Instance.RefreshScreenData();
@@ -639,11 +641,11 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     {
         // 逻辑层相关管理器
         // Analysis disable once MethodHasAsyncOverload
-        LC_WorldManager.Instance.Obf_Lq();
+        LC_WorldManager.Instance.UnLoadUnNeedRes();
         MSingleton<MapObjMgr>.singleton.Obf_nh(Time.deltaTime);
     
         Singleton<RD_GfxManager>.Instance.Update();
-        Singleton<Obf_EB>.Instance.Obf_YV();
+        Singleton<SceneParticleManager>.Instance.Tick();
         NetworkLib.NW_ChatNetworkManager.Instance.Obf_kXC();
     }
 
@@ -688,8 +690,8 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // Exceptions in one step are logged so the finally block still runs.
         try
         {
-            _updateInvoker.Obf_Ie();
-            Obf_CB.Obf_a.Obf_Zu();
+            _updateInvoker.LateUpdate();
+            SmoothUpdateManager.Instance.Tick();
             // The Cinemachine brain is updated by hand at this point so the camera moves before
             // animators and HUD are ticked.
             LC_WorldManager.Instance.m_kCinemachineBrain.ManualUpdate();
@@ -697,11 +699,11 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
             HUDUber.MeshUIManager.Instance.UpdateJob();
             RD_Utils.LateUpdate();
             RD_Utils.PostTickAnimators(Time.deltaTime);
-            LC_HUDDisplayMgrProxy.Instance.Obf_Rp();
+            LC_HUDDisplayMgrProxy.Instance.OnLateUpdate();
             Singleton<RD_GfxManager>.Instance.LateUpdate();
             SceneStaticModelManager.Instance.Tick();
-            LC_CursorManager.Instance.Obf_ip();
-            _updateInvoker.Obf_Je();
+            LC_CursorManager.Instance.Update();
+            _updateInvoker.FinalUpdate();
         }
         catch (System.Exception ex)
         {
@@ -719,13 +721,13 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     private void _lateUpdateEveryTwoFrames()
     {
         MSingleton<MapObjMgr>.singleton.Obf_Nh();
-        LC_CamOcclusionManager.Instance.Obf_SO();
+        LC_CamOcclusionManager.Instance.DoUpdate();
     }
 
     private void _lateUpdateEveryThreeFrames()
     {
         HappyEngine.Base.SingletonMonoBehaviour<HUDUber.MeshUINodePool>.Instance.LateUpdateEveryThreeFrame();
-        Singleton<MetaSDKUtil>.Instance.Obf_OfA();
+        Singleton<MetaSDKUtil>.Instance.Update();
     }
 
     // 接口实现: ModuleFixedUpdateSetting
@@ -740,7 +742,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         {
             return;
         }
-        _updateInvoker.Obf_je();
+        _updateInvoker.FixedUpdate();
     }
 
     // 接口实现: ModuleOnGUISetting
@@ -775,18 +777,18 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         GS_Debug.LogFormat(LogType.Warning, true, "UnInit: 开始删除");
         // 基础组件
         Singleton<MetaSDKUtil>.Instance.Uninit();
-        WS_WorldStreamProxy.Obf_gbA();
+        WS_WorldStreamProxy.DisableLevelStreaming();
         DOTS_DotsAnimationProxy.OnLuaRelease();
         _clearRawImageDelegates();
         SingletonMonoBehaviour<RD_ShaderManager>.Instance.Uninit();
         Script.CSharp.Utility.HotFixManager.Release();
         RD_Utils.UnInit();
         Singleton<AudioManager>.Instance.Uninit();
-        LC_WorldManager.Instance.Obf_mq();
+        LC_WorldManager.Instance.UnLoadModel();
         DynamicAtlasManager.Instance.Uninit();
         CaptureBlurManager.Instance.Release();
         Singleton<HappyEngine.Runtime.NewRuntimeSystem.NewResourceManager>.Instance.Uninit();
-        LanguageMain.Obf_BO();
+        LanguageMain.UnSetLanguageCb();
         GlobalEventManager.UnInit();
         Singleton<Obf_Ib>.Instance.Uninit();
         Singleton<HappyEngine.Runtime.Resource.PreLoadBundleManager>.Instance.Uninit();
@@ -796,7 +798,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         Singleton<VersionManager>.Instance.Uninit();
 
         // 删除相关组件引用
-        LC_CursorManager.Instance.Obf_Kp();
+        LC_CursorManager.Instance.RestoreCursor();
 
         // 依赖上述组件初始化相关
         SceneStaticModelManager.Instance.Uninit();
@@ -828,7 +830,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // returns early, and EasyTouch is not told about the focus change.
         if (_onApplicationFocusDelegate is null)
         {
-            XLua.LuaEnv mainController = LA_LuaManager.Instance.Obf_jD();
+            XLua.LuaEnv mainController = LA_LuaManager.Instance.GetLuaEnv();
             if (mainController is null)
                 return;
             _onApplicationFocusDelegate = mainController.Global.Get<Action<bool>>("OnApplicationFocus");
@@ -852,7 +854,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
         // dropped.
         if (_onApplicationPauseDelegate is null)
         {
-            XLua.LuaEnv mainController = LA_LuaManager.Instance.Obf_jD();
+            XLua.LuaEnv mainController = LA_LuaManager.Instance.GetLuaEnv();
             if (mainController is null)
                 return;
             _onApplicationPauseDelegate = mainController.Global.Get<Action<bool>>("OnApplicationPause");
@@ -880,7 +882,7 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
 
     private void _getStateIndexMappingName(List<string> identify, List<string> mapping, List<string> bind, List<string> textureIdentify, List<string> spritesIdentify)
     {
-        XLua.LuaEnv controllerLuaTable = LA_LuaManager.Instance.Obf_jD();
+        XLua.LuaEnv controllerLuaTable = LA_LuaManager.Instance.GetLuaEnv();
         // Without a Lua controller, the five lists are left untouched.
         if (controllerLuaTable != null)
         {
@@ -919,13 +921,13 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     // 方法: _updateLanguage (private)
     private void _updateLanguage()
     {
-        Singleton<HappyEngine.Runtime.NewRuntimeSystem.AssetMetaMapper>.Instance.SetCurrentLanguage(LanguageMain.Obf_cO());
-        Singleton<AudioManager>.Instance?.SetLanguage(LanguageMain.Obf_cO());
+        Singleton<HappyEngine.Runtime.NewRuntimeSystem.AssetMetaMapper>.Instance.SetCurrentLanguage(LanguageMain.GetCurLanguage());
+        Singleton<AudioManager>.Instance?.SetLanguage(LanguageMain.GetCurLanguage());
         // The Lua language callback is cached after its first lookup. Asset and audio language are
         // set even when no Lua controller exists yet.
         if (_languageFunc is null)
         {
-            XLua.LuaEnv mainController = LA_LuaManager.Instance.Obf_jD();
+            XLua.LuaEnv mainController = LA_LuaManager.Instance.GetLuaEnv();
             if (mainController is null)
                 return;
             _languageFunc = mainController.Global.Get<Action>("OnChangeLanguage");

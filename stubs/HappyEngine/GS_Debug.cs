@@ -39,6 +39,27 @@ namespace HappyEngine
             return found;
         }
 
+        // The logger's switches, set by the program at start.
+        public static bool DebugModel;
+        public static bool ShowLog;
+        public static bool ShowKcpConnect;
+        public static bool OnRedundancy;
+        public static bool SaveLogToLocal;
+        public static string LocalLogDir;
+
+        // Keeps the lines logged from now on (as InitLogging does), until unregistered.
+        public static void RegisterLogMessageReceive()
+        {
+            Application.logMessageReceived -= Keep;
+            Application.logMessageReceived += Keep;
+        }
+
+        public static void UnregisterLogMessageReceive() => Application.logMessageReceived -= Keep;
+
+        public static void ClearLog() => s_Lines.Clear();
+
+        static void Keep(string text, string stackTrace, LogType type) => s_Lines.Add((type, text));
+
         public static void WriteAllLog() => Debug.Log("GS_Debug: no log file is kept");
 
         public static void OpenFile() => Debug.Log("GS_Debug: no log file to open");
@@ -51,6 +72,7 @@ namespace HappyEngine
         public static Action<LogType, string> LogExternal = (type, message) => LogFormat(type, false, message);
 
         public static void LogError(string message) => Debug.LogError(message);
+        public static void LogError(string format, params object[] args) => Debug.LogError(args.Length > 0 ? string.Format(format, args) : format);
 
         public static void LogException(Exception exception) => Debug.LogException(exception);
 

@@ -10,5 +10,13 @@ namespace UnityEngine.UI
         public bool m_IsOpenColorFulness;
         float m_ColorFulness = 1f;
         public void SetColorFulness(float colorful) => m_ColorFulness = colorful;
+
+        // The program's hooks for images that load their own texture: load by name (returns the load's
+        // id), unload by id, and subscribe/unsubscribe to quality changes.
+        public static System.Func<string, System.Action<Object>, long> LoadUObjectAsyncDelegate;
+        public static System.Action<long> UnloadUObjectDelegate;
+        public static System.Func<System.Action<object>, object> RegisterQualityChangeDelegate;
+        public static System.Action<object> UnregisterEventQualityDelegate;
+        public static System.Action<RawImage, Texture> ExtensionsSetTextureDelegate;
     }
 }

@@ -10,5 +10,10 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => m_Parameters[name] = value;
         public void SetFloat(string name, float value) => m_Parameters[name] = value;
+
+        // The state asked for last; nothing blends, so it is the current state at once.
+        public string currentStateName { get; private set; }
+
+        public void CrossFade(string stateName, float normalizedTransitionDuration) => currentStateName = stateName;
     }
 }
