@@ -170,7 +170,7 @@ public class CP_SceneProfilerTools : MonoBehaviour
     {
         Singleton<NewResourceManager>.Instance.Init();
 
-        SingletonMonoBehaviour<LC_WorldManager>.Instance.Obf_Gq();
+        SingletonMonoBehaviour<LC_WorldManager>.Instance.Init();
 
         SingletonMonoBehaviour<InputSystemManager>.Instance.Initialize();
 
@@ -179,7 +179,7 @@ public class CP_SceneProfilerTools : MonoBehaviour
 
     private void LinkCoreSettingRef()
     {
-        CoreSetting.m_kResourceLoader = UT_ResourceLoadManager.Obf_a;
+        CoreSetting.m_kResourceLoader = UT_ResourceLoadManager.Instance;
         if (SingletonMonoBehaviour<LC_WorldManager>.Instance)
         {
             CoreSetting.m_kPoolNode = SingletonMonoBehaviour<LC_WorldManager>.Instance.m_kPoolNode;
@@ -205,7 +205,7 @@ public class CP_SceneProfilerTools : MonoBehaviour
         // what was there.
         if (nCurSceneLoadID != -1)
         {
-            UT_ResourceLoadManager.Obf_a.UnLoadUObjectByID(nCurSceneLoadID);
+            UT_ResourceLoadManager.Instance.UnLoadUObjectByID(nCurSceneLoadID);
             nCurSceneLoadID = -1;
         }
 
@@ -217,7 +217,7 @@ public class CP_SceneProfilerTools : MonoBehaviour
 
         curScene = a;
         Debug.LogError("SceneTest StartLoadScene " + a);
-        nCurSceneLoadID = UT_ResourceLoadManager.Obf_a.LoadUObjectAsync(a + ".unity", (obj) =>
+        nCurSceneLoadID = UT_ResourceLoadManager.Instance.LoadUObjectAsync(a + ".unity", (obj) =>
         {
             Debug.LogError("SceneTest EndLoadScene " + a + " " + obj.ToString());
         });
@@ -535,7 +535,7 @@ public class CP_SceneProfilerTools : MonoBehaviour
         // is dropped and the lookup is tried again next time.
         if (_applicationOnPause is null)
         {
-            XLua.LuaEnv ob = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD();
+            XLua.LuaEnv ob = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv();
             if (ob == null)
             {
                 return;
@@ -552,7 +552,7 @@ public class CP_SceneProfilerTools : MonoBehaviour
     {
         if (_applicationOnFocus is null)
         {
-            XLua.LuaEnv ob = SingletonMonoBehaviour<LA_LuaManager>.Instance.Obf_jD();
+            XLua.LuaEnv ob = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv();
             if (ob == null)
             {
                 return;

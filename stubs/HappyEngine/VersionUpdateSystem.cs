@@ -29,3 +29,15 @@ namespace HappyEngine.VersionUpdateSystem
         public static event Action<object> OnInitLoadProgress;
     }
 }
+
+namespace HappyEngine.Runtime.NewRuntimeSystem
+{
+    // The launcher's update runner and the coroutine host it runs on; no update runs here.
+    public class VersionUpdateSystem
+    {
+    }
+
+    public class CoroutineHandler
+    {
+    }
+}

@@ -17,6 +17,11 @@ namespace TMPro
 
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 
+        public class SubmitEvent : UnityEvent<string> { }
+
+        // Raised with the text when editing ends (a call to onEndEdit.Invoke here).
+        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+
         public string text
         {
             get => m_Text;
@@ -36,6 +41,7 @@ namespace TMPro
         {
             var copy = (TMP_InputField)base.CloneObject();
             copy.onValueChanged = new OnChangeEvent();
+            copy.onEndEdit = new SubmitEvent();
             return copy;
         }
     }

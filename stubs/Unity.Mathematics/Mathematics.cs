@@ -50,6 +50,8 @@ namespace Unity.Mathematics
     {
         public static int clamp(int x, int a, int b) => System.Math.Max(a, System.Math.Min(b, x));
 
+        public static float ceil(float x) => (float)System.Math.Ceiling(x);
+
         public static float4 mul(float4x4 a, float4 b) => a.c0 * b.x + a.c1 * b.y + a.c2 * b.z + a.c3 * b.w;
     }
 }

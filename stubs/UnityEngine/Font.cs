@@ -3,5 +3,7 @@ namespace UnityEngine
 {
     public class Font : Object
     {
+        // Raised when a dynamic font's glyph texture is rebuilt; nothing is rasterised here, so never.
+        public static event System.Action<Font> textureRebuilt;
     }
 }

@@ -63,6 +63,14 @@ function GameMain.OnDestroy() end
             // for belong to the scene that Reset then clears.
             foreach (GameMain main in UnityEngine.Object.FindObjectsOfType<GameMain>())
                 UnityEngine.Object.DestroyImmediate(main.gameObject);
+            // Nor does its Lua state.
+            SingletonMonoBehaviour<LA_LuaManager>.Instance.UnInit(true);
+            // Lua objects of the torn-down state are finalised now rather than during the next test.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            // The occlusion manager, first made by this test's frames, read its layers from this
+            // test's (empty) layer settings; the next test makes its own.
+            typeof(Singleton<LC_CamOcclusionManager>).GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             // The resolution manager sizes the window; the next test gets the screen it had.
             Screen.SetResolution(m_ScreenSize.x, m_ScreenSize.y, m_FullScreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
             // The module manager's quit guard must not outlive the test.

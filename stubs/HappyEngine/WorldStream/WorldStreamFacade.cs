@@ -93,6 +93,15 @@ namespace HappyEngine.WorldStream.WorldStreamTool.Refactor
 {
     public class LevelStreaming : MonoBehaviour
     {
+        // The streamed world's extent, and the scene's own data with its bounds, as the scene's
+        // inspector sets them.
+        public Bounds WorldBounds;
+        public LevelStreamingCustomData customData = new LevelStreamingCustomData();
+    }
+
+    public class LevelStreamingCustomData
+    {
+        public Bounds SceneBounds;
     }
 
     public static class LevelStreamingSector

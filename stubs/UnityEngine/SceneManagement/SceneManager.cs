@@ -50,6 +50,20 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => new Scene { m_Name = s_ActiveScene };
 
+        public static event UnityAction<Scene, Scene> activeSceneChanged;
+
+        // A loaded scene becomes the active one; false for a scene that is not loaded.
+        public static bool SetActiveScene(Scene scene)
+        {
+            if (!s_Loaded.Contains(scene.m_Name))
+                return false;
+            Scene previous = GetActiveScene();
+            s_ActiveScene = scene.m_Name;
+            if (previous.m_Name != scene.m_Name)
+                activeSceneChanged?.Invoke(previous, scene);
+            return true;
+        }
+
         // Only a root object moves; it leaves DontDestroyOnLoad for that scene.
         public static void MoveGameObjectToScene(GameObject go, Scene scene)
         {
