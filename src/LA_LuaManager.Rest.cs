@@ -39,4 +39,12 @@ public partial class LA_LuaManager
     {
         GetXLuaUpdate()?.Update();
     }
+
+    // The texture asset the Lua manager keeps; nothing is cached until one is set.
+    private RD_Texture2DAsset m_cachedResource;
+
+    public RD_Texture2DAsset GetCachedResource()
+    {
+        return m_cachedResource;
+    }
 }

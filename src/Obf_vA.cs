@@ -51,7 +51,7 @@ public class Obf_vA : UIWidgetBase
         var gameObject = _getComponent<RectTransform>("m_ImgBg").gameObject;
         // Toggles only the background, so the close button stays on screen as a handle that shows
         // and hides the menu.
-        UT_Utils.Obf_SZ(gameObject, !gameObject.activeSelf);
+        UT_Utils.SetActive(gameObject, !gameObject.activeSelf);
     }
 
     public Obf_vA Obf_Dm(Transform parent = null)

@@ -1,14 +1,14 @@
 using UnityEngine;
 public class UiAnimInit : MonoBehaviour {
     /// <summary>
-    /// Calls UT_Utils.Obf_daA with true while enabled and false once disabled.
+    /// Calls UT_Utils.SetDebugEnabled with true while enabled and false once disabled.
     /// </summary>
     private void OnEnable()
     {
-        UT_Utils.Obf_daA(true);
+        UT_Utils.SetDebugEnabled(true);
     }
     private void OnDisable()
     {
-        UT_Utils.Obf_daA(false);
+        UT_Utils.SetDebugEnabled(false);
     }
 }

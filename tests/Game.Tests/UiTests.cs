@@ -445,5 +445,22 @@ namespace Game.Tests
             EngineLoop.Run(1);
             Assert.Equal(points[2].position, follower.transform.position);
         }
+
+        // UI-10: TestUpdateAnchorPos asks Lua to refresh anchors once more than 0.2 s has passed.
+        [Fact]
+        public void AnchorPositionsRefreshThroughLuaEveryFifthOfASecond()
+        {
+            var lua = SingletonMonoBehaviour<LA_LuaManager>.Instance;
+            lua.Init();
+            Directory.CreateDirectory(Application.streamingAssetsPath);
+            File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "gmglobalmock.lua"),
+                "local M = {} function M.UpdateAnchorPos() anchorTicks = (anchorTicks or 0) + 1 end return M");
+            new GameObject("anchors").AddComponent<TestUpdateAnchorPos>();
+            EngineLoop.Run(5);
+            Assert.Equal(0, lua.GetLuaEnv().Global.Get<int>("anchorTicks"));
+            EngineLoop.Run(3);
+            Assert.Equal(1, lua.GetLuaEnv().Global.Get<int>("anchorTicks"));
+            lua.UnInit(true);
+        }
     }
 }
