@@ -4,9 +4,11 @@ using System.Globalization;
 using System.IO;
 using System.Runtime.InteropServices;
 using EasyGM;
+using Fenlevo.RegularGM;
 using HappyEngine;
 using HappyEngine.Base;
 using HappyEngine.HLAsset;
+using HappyEngine.Runtime.Resource.JobManagerSystem;
 using MonoMemoryAnalyzer;
 using Obf_Q;
 using UnityEngine;
@@ -328,7 +330,7 @@ public class GMCallback
 			return;
 		}
 		string uid = (string)args[0];
-		UT_Utils.Obf_MaA(uid);
+		UT_Utils.SwitchMultiverse(uid);
 	}
 
 	[LuaExportWhiteList]

@@ -176,6 +176,19 @@ public class UT_PrefabPoolManager : SingletonMonoBehaviour<UT_PrefabPoolManager>
     }
 
     /// <summary>
+    /// Unloads every object waiting in the pool; objects in use stay. With bCollect the freed memory is collected at once.
+    /// </summary>
+    public void ClearPoolGameObject(bool bCollect)
+    {
+        foreach (var pooled in m_kPooledGameObjectMap.Values)
+            foreach (long id in pooled)
+                Drop(id);
+        m_kPooledGameObjectMap.Clear();
+        if (bCollect)
+            GC.Collect();
+    }
+
+    /// <summary>
     /// At the end of the program every object the pool holds is unloaded and the pool is emptied.
     /// </summary>
     public void UnInit()

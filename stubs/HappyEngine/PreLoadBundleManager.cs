@@ -8,5 +8,8 @@ namespace HappyEngine.Runtime.Resource
 
         // No bundles were preloaded, so none is released.
         public void Uninit() { }
+
+        // No shader variants are compiled here, so warming them up finishes at once.
+        public void WarmUpShader() { }
     }
 }

@@ -21,5 +21,9 @@ namespace UnityEngine.Rendering.Universal
         public CameraRenderType renderType { get; set; } = CameraRenderType.Base;
         // The overlay cameras drawn on top of this base camera.
         public List<Camera> cameraStack { get; } = new List<Camera>();
+        // Index into the pipeline asset's renderer list; -1 is the asset's default renderer.
+        public int rendererIndex { get; private set; } = -1;
+
+        public void SetRenderer(int index) => rendererIndex = index;
     }
 }

@@ -68,6 +68,9 @@ namespace UnityEngine
         // The loop quits after the current frame unless a wantsToQuit handler says no.
         public static void Quit() => EngineLoop.s_QuitRequested = true;
 
+        // Ends the process at once, as a crash would; nothing is saved and no handler runs.
+        public static void ForceCrash(int mode) => Environment.FailFast("Application.ForceCrash(" + mode + ")");
+
         internal static bool AllowQuit()
         {
             if (wantsToQuit != null)
