@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using EasyGM;
+using HappyEngine.Base;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class EasyGmTests : EngineTest
+    {
+        readonly List<string> m_Logs = new List<string>();
+
+        public EasyGmTests()
+        {
+            Application.logMessageReceived += OnLog;
+        }
+
+        public override void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            base.Dispose();
+        }
+
+        void OnLog(string condition, string stackTrace, LogType type) => m_Logs.Add(condition);
+
+        static object Call(object target, string method, params object[] args) =>
+            target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+
+        static T Field<T>(object target, string name) =>
+            (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+
+        // GM-1: GMCallback's switch makes the tool; at Start GMRegistry registers the GM types, the tool groups their
+        // [GMCommand] methods by class, a search narrows them, and a command runs with its values converted.
+        [Fact]
+        public void ToolCollectsFiltersAndRunsCommands()
+        {
+            GMCallback.Obf_Kl(true);
+            EngineLoop.Run(1);
+            var tool = GameObject.Find("EasyGMTool").GetComponent<EasyGMTool>();
+            var groups = Field<List<GMCategoryInfo>>(tool, "allGroups");
+            Assert.Equal(new[] { "EasyGMTool", "GMCallback" }, groups.Select(g => g.CategoryName).Take(2).ToArray());
+            Assert.Contains(groups[1].Commands, c => c.Name == "内存-全部");
+
+            typeof(EasyGMTool).GetField("searchText", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tool, "selection");
+            Call(tool, "FilterCommands");
+            GMCommandInfo command = Field<List<GMCategoryInfo>>(tool, "filteredGroups").Single().Commands.Single();
+            Assert.Equal("物品选择示例", command.Name);
+
+            command.ParamValues[0] = "2";
+            Call(tool, "ExecuteCommand", command);
+            Assert.Contains("物品ID: 3003", m_Logs);
+            command.ParamValues[0] = "two";
+            Call(tool, "ExecuteCommand", command);
+            Assert.Contains(m_Logs, l => l.StartsWith("执行GM命令 EasyGMTool.物品选择示例 失败"));
+
+            GMCallback.Obf_Kl(false);
+            Assert.False(tool.enabled);
+        }
+
+        // GM-2: the Lua call command parses its argument texts, width settings persist with their defaults, and the
+        // version string joins cl_version with Lua's proto version.
+        [Fact]
+        public void CallbacksCallLuaKeepWidthsAndReportTheVersion()
+        {
+            var lua = SingletonMonoBehaviour<LA_LuaManager>.Instance;
+            lua.Init();
+            lua.DoString("__ProtoVersion = '42' function kinds(a, b, c) return type(a) .. type(b) .. type(c) .. tostring(c) end");
+            GMCallback.Obf_pl(new object[] { "", "kinds", null, "", null, "", "true", "'true'", "2.5" });
+            Assert.Contains("[LuaCallTest][1] booleanstringnumber2.5", m_Logs);
+
+            Assert.Equal(3840, GMCallback.Obf_hl());
+            GMCallback.Obf_Fl(1920);
+            Assert.Equal(1920, GMCallback.Obf_hl());
+
+            Directory.CreateDirectory(Path.Combine(Application.dataPath, "Resources"));
+            File.WriteAllText(Path.Combine(Application.dataPath, "Resources", "cl_version.txt"), "1.2.3");
+            Assert.Equal("1.2.3;protoVersion:42", GMCallback.Obf_lK());
+            lua.UnInit(true);
+        }
+    }
+}
