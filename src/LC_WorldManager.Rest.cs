@@ -10,4 +10,16 @@ public partial class LC_WorldManager
     {
         return m_bInWar;
     }
+
+    /// <summary>
+    /// Keeps the battle UI (such as cast-range displays) shown outside a battle, for the GM effect
+    /// preview; Lua reads it.
+    /// </summary>
+    [LuaExportWhiteList]
+    public bool m_bForceShowBattleUI = false;
+
+    public void ForceShowBattleUI(bool bForce)
+    {
+        m_bForceShowBattleUI = bForce;
+    }
 }

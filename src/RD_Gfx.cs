@@ -20,6 +20,11 @@ public class RD_Gfx : MonoBehaviour
         gameObject.SetActive(active);
     }
 
+    public void Deactive()
+    {
+        Active(false);
+    }
+
     public Transform GetCachedTransform()
     {
         if (m_kCachedTransform == null)

@@ -40,6 +40,14 @@ public static class RD_Utils
         return slotId;
     }
 
+    /// <summary>
+    /// The local player's transform: the player the world keeps in focus.
+    /// </summary>
+    public static Transform GetLocalPlayerTrans()
+    {
+        return SingletonMonoBehaviour<LC_WorldManager>.Instance.GetPlayerInFocus();
+    }
+
     static readonly Dictionary<long, UnitInfo> s_kUnitInfos = new Dictionary<long, UnitInfo>();
 
     /// <summary>

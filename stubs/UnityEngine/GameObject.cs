@@ -169,7 +169,8 @@ namespace UnityEngine
         {
             var go = new GameObject(type.ToString());
             go.AddComponent<MeshFilter>().sharedMesh = new Mesh();
-            go.AddComponent<MeshRenderer>();
+            // As in the engine, a primitive is drawn with the default lit material.
+            go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "Default-Material" };
             if (type == PrimitiveType.Sphere)
                 go.AddComponent<SphereCollider>();
             else if (type == PrimitiveType.Capsule || type == PrimitiveType.Cylinder)

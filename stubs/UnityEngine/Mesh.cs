@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Mesh: stores the vertex, uv, colour and index arrays it is given; nothing is drawn.
+// Stand-in for UnityEngine.Mesh: stores the vertex, normal, uv, colour and index arrays it is given; nothing is drawn.
 using System.Collections.Generic;
 using Unity.Collections;
 
@@ -34,6 +34,24 @@ namespace UnityEngine
         public Color[] colors => (Color[])m_Colors.Clone();
         public int[] triangles { get => (int[])m_Indices.Clone(); set => m_Indices = (int[])value.Clone(); }
         public MeshTopology topology { get; private set; }
+        public Vector3[] normals { get; set; } = new Vector3[0];
+
+        // Each vertex gets the normalised sum of the face normals of the triangles that use it.
+        public void RecalculateNormals()
+        {
+            var n = new Vector3[m_Vertices.Length];
+            for (int i = 0; i + 2 < m_Indices.Length; i += 3)
+            {
+                Vector3 a = m_Vertices[m_Indices[i]], b = m_Vertices[m_Indices[i + 1]], c = m_Vertices[m_Indices[i + 2]];
+                Vector3 face = Vector3.Cross(b - a, c - a);
+                n[m_Indices[i]] += face;
+                n[m_Indices[i + 1]] += face;
+                n[m_Indices[i + 2]] += face;
+            }
+            for (int i = 0; i < n.Length; i++)
+                n[i] = n[i].normalized;
+            normals = n;
+        }
         public Bounds bounds { get; set; }
         public Vector2[] uv
         {
@@ -64,6 +82,7 @@ namespace UnityEngine
             m_Vertices = new Vector3[0];
             m_Colors = new Color[0];
             m_Indices = new int[0];
+            normals = new Vector3[0];
             m_UVs.Clear();
             m_SubMeshStarts = new[] { 0 };
         }

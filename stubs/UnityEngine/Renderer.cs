@@ -108,6 +108,7 @@ namespace UnityEngine
         public Vector4 GetVector(string name) => m_Values.TryGetValue(Shader.PropertyToID(name), out object v) && v is Vector4 x ? x : default;
         // No shader source is read, so a material has the properties that were set on it.
         public bool HasProperty(int nameID) => m_Values.ContainsKey(nameID);
+        public bool HasProperty(string name) => HasProperty(Shader.PropertyToID(name));
         public void SetFloat(int nameID, float value) => m_Values[nameID] = value;
         public float GetFloat(int nameID) => m_Values.TryGetValue(nameID, out object v) && v is float f ? f : 0f;
         // Integers are kept as floats, as the engine does.

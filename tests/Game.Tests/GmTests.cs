@@ -191,5 +191,71 @@ namespace Game.Tests
             List<float> ys = Shown(list).Where(i => i.gameObject.activeSelf).Select(i => -i.rectTransform.anchoredPosition.y).ToList();
             Assert.Equal(Enumerable.Range(11, 8).Select(i => 5f + i * 30f), ys);
         }
+
+        // GM-5 (TextListItem as the template): each entry is as high as its text's wrapped lines (a 300-wide text of size 20 holds 30
+        // characters a line, lines 20 high), and a cell shows its entry's text.
+        [Fact]
+        public void TextItemsTakeTheHeightOfTheirWrappedText()
+        {
+            var root = new GameObject("list root");
+            root.AddComponent<RectTransform>();
+            DynamicScrollList list = ScrollList(Node(root, "Scroll View"));
+            GameObject cell = Node(root, "Scroll View/Viewport/Content/TextItem");
+            cell.SetActive(false);
+            var item = cell.AddComponent<TextListItem>();
+            item.text = Node(cell, "Text").AddComponent<Text>();
+            item.text.rectTransform.sizeDelta = new Vector2(300, 20);
+            item.text.fontSize = 20;
+            list.m_ItemTemplate = item;
+            EngineLoop.Run(1);
+            list.Obf_qbD(new object[] { "short", new string('x', 45), "a\nb\nc" });
+            EngineLoop.Run(1);
+            Assert.Equal(5 + 20 + 10 + 40 + 10 + 60 + 5, list.m_ScrollView.content.rect.height);
+            List<TextListItem> shown = list.m_ScrollView.content.GetComponentsInChildren<TextListItem>().Where(i => i != item).ToList();
+            Assert.Equal(new[] { 20f, 40f, 60f }, shown.Select(i => i.rectTransform.rect.height));
+            Assert.Equal("a\nb\nc", shown[2].text.text);
+        }
+
+        // GM-4 (GMDebugShape): a marker is a pillar standing from the ground up to the point with a sphere on top; a poly node box is
+        // moved out of view two seconds after it was last set, and setting it again brings it back.
+        [Fact]
+        public void DebugShapesMarkPointsAndPolyNodesExpire()
+        {
+            var shapes = new GameObject("GMDebugShape").AddComponent<GMDebugShape>();
+            shapes.AddDebugSphereAndCube(1, 4, 2);
+            Transform[] marker = shapes.transform.Cast<Transform>().ToArray();
+            Assert.Equal(new Vector3(1, 2, 2), marker.Single(t => t.GetComponent<BoxCollider>() != null).position);
+            Assert.Equal(4f, marker.Single(t => t.GetComponent<BoxCollider>() != null).localScale.y);
+            Assert.Equal(new Vector3(1, 4, 2), marker.Single(t => t.GetComponent<SphereCollider>() != null).position);
+
+            shapes.AddDebugPolyNodes(3, 0, 3, 0, 1, 1, 1);
+            Transform box = shapes.transform.Cast<Transform>().Except(marker).Single();
+            EngineLoop.Run(30);
+            Assert.Equal(new Vector3(3, 0, 3), box.position);
+            EngineLoop.Run(31);
+            Assert.Equal(new Vector3(9999f, 9999f, 9999f), box.position);
+            shapes.SetDebugPolyNodesPos(0, 5, 0, 5, 0, 1, 1, 1);
+            EngineLoop.Run(30);
+            Assert.Equal(new Vector3(5, 0, 5), box.position);
+            shapes.ClearDebugSphereAndCube();
+            shapes.ClearDebugPolyNodes();
+            EngineLoop.Run(1);
+            Assert.Equal(0, shapes.transform.childCount);
+        }
+
+        // GM-4 (GMFxTestPanel): hiding the panel puts away the effect it played and stops forcing the battle UI on.
+        [Fact]
+        public void FxTestPanelHideStopsTheEffectAndBattleUI()
+        {
+            LC_WorldManager world = SingletonMonoBehaviour<LC_WorldManager>.Instance;
+            world.ForceShowBattleUI(true);
+            RD_Gfx fx = new GameObject("fx").AddComponent<RD_Gfx>();
+            GMFxTestPanel.ShowPanel();
+            GMFxTestPanel.mCurPlayFxRes = fx;
+            GMFxTestPanel.HidePanel();
+            Assert.False(fx.gameObject.activeSelf);
+            Assert.Null(GMFxTestPanel.mCurPlayFxRes);
+            Assert.False(world.m_bForceShowBattleUI);
+        }
     }
 }
