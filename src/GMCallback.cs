@@ -297,8 +297,8 @@ public class GMCallback
 	[LuaExportWhiteList]
 	public static void Obf_tK(object[] args)
 	{
-		// Reads args[1] although only a non-empty array is checked, so a one-element array throws.
-		if (args.Length != 0)
+		// The switch's value is the second argument.
+		if (args.Length > 1)
 		{
 			GlobalDownRateLimiter.CloseNetLimit = Convert.ToBoolean(args[1]);
 		}

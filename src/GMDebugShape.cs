@@ -267,10 +267,9 @@ public class GMDebugShape : SingletonMonoBehaviour<GMDebugShape>
     public void AddFan(float posx, float posy, float posz, float radius, float yaw, float angle)
     {
         GameObject fan = GameObject.CreatePrimitive(PrimitiveType.Quad);
-        // CreatePrimitive(Quad) already adds a MeshFilter and MeshRenderer, so these AddComponent
-        // calls return null. The filter and renderer used below are then null.
-        MeshFilter meshFilter = fan.AddComponent<MeshFilter>();
-        MeshRenderer meshRenderer = fan.AddComponent<MeshRenderer>();
+        // CreatePrimitive(Quad) already holds a MeshFilter and MeshRenderer; the fan mesh replaces the quad's.
+        MeshFilter meshFilter = fan.GetComponent<MeshFilter>();
+        MeshRenderer meshRenderer = fan.GetComponent<MeshRenderer>();
         
         Mesh mesh = new Mesh();
         meshFilter.mesh = mesh;

@@ -41,7 +41,7 @@ namespace Game.Tests
             EngineLoop.Run(1);
             var tool = GameObject.Find("EasyGMTool").GetComponent<EasyGMTool>();
             var groups = Field<List<GMCategoryInfo>>(tool, "allGroups");
-            Assert.Equal(new[] { "EasyGMTool", "GMCallback" }, groups.Select(g => g.CategoryName).Take(2).ToArray());
+            Assert.Equal(new[] { "EasyGMTool", "GMCallback", "GMManager" }, groups.Select(g => g.CategoryName).ToArray());
             Assert.Contains(groups[1].Commands, c => c.Name == "内存-全部");
 
             typeof(EasyGMTool).GetField("searchText", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tool, "selection");
@@ -60,7 +60,7 @@ namespace Game.Tests
             Assert.False(tool.enabled);
         }
 
-        // GM-2: the Lua call command parses its argument texts, width settings persist with their defaults, and the
+        // GM-2: the Lua call command parses its argument texts, the net limit switch reads its second argument, width settings persist with their defaults, and the
         // version string joins cl_version with Lua's proto version.
         [Fact]
         public void CallbacksCallLuaKeepWidthsAndReportTheVersion()
@@ -70,6 +70,12 @@ namespace Game.Tests
             lua.DoString("__ProtoVersion = '42' function kinds(a, b, c) return type(a) .. type(b) .. type(c) .. tostring(c) end");
             GMCallback.Obf_pl(new object[] { "", "kinds", null, "", null, "", "true", "'true'", "2.5" });
             Assert.Contains("[LuaCallTest][1] booleanstringnumber2.5", m_Logs);
+
+            GMCallback.Obf_tK(new object[] { "net", true });
+            Assert.True(HappyEngine.Runtime.Resource.JobManagerSystem.GlobalDownRateLimiter.CloseNetLimit);
+            GMCallback.Obf_tK(new object[] { false });
+            Assert.Contains("CloseNetLimit obj is null", m_Logs);
+            HappyEngine.Runtime.Resource.JobManagerSystem.GlobalDownRateLimiter.CloseNetLimit = false;
 
             Assert.Equal(3840, GMCallback.Obf_hl());
             GMCallback.Obf_Fl(1920);

@@ -241,6 +241,12 @@ namespace Game.Tests
             shapes.ClearDebugPolyNodes();
             EngineLoop.Run(1);
             Assert.Equal(0, shapes.transform.childCount);
+
+            shapes.AddFan(0, 0, 0, 2, 0, 90);
+            Mesh fan = shapes.transform.GetChild(0).GetComponent<MeshFilter>().mesh;
+            Assert.Equal(22, fan.vertices.Length);
+            Assert.Equal(60, fan.triangles.Length);
+            Assert.Equal(2f, fan.vertices[21].z, 4);
         }
 
         // GM-4 (GMFxTestPanel): hiding the panel puts away the effect it played and stops forcing the battle UI on.
