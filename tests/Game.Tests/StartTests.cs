@@ -166,6 +166,7 @@ function GameMain.OnDestroy() end
             public void OnRemovedFromManager() { }
         }
 
+        // ST-3
         [Fact]
         public void EditorLauncherCallsLuaWithItsSkill()
         {
@@ -179,6 +180,7 @@ function GameMain.OnDestroy() end
             Assert.Equal(723, LuaNumber("skill"));
         }
 
+        // ST-4
         [Fact]
         public void WorldManagerKeepsFocusAndInputBlock()
         {
