@@ -12,10 +12,8 @@ public partial class LC_WorldManager
     }
 
     /// <summary>
-    /// Keeps the battle UI (such as cast-range displays) shown outside a battle, for the GM effect
-    /// preview; Lua reads it.
+    /// Keeps the battle UI shown outside a battle, for the GM effect preview.
     /// </summary>
-    [LuaExportWhiteList]
     public bool m_bForceShowBattleUI = false;
 
     public void ForceShowBattleUI(bool bForce)

@@ -12,7 +12,7 @@ public class TL_Manager
 
     uint m_uLastExecutedId;
     // Execution id -> (asset name, resource id of the loaded timeline asset).
-    public readonly Dictionary<uint, (string name, long resId)> m_kExecuted = new Dictionary<uint, (string, long)>();
+    readonly Dictionary<uint, (string name, long resId)> m_kExecuted = new Dictionary<uint, (string, long)>();
 
     /// <summary>A fresh execution id; ids start at 1 and are never handed out twice.</summary>
     public uint Obf_IX() => ++m_uLastExecutedId;

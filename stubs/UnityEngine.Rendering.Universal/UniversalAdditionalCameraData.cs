@@ -22,8 +22,8 @@ namespace UnityEngine.Rendering.Universal
         // The overlay cameras drawn on top of this base camera.
         public List<Camera> cameraStack { get; } = new List<Camera>();
         // Index into the pipeline asset's renderer list; -1 is the asset's default renderer.
-        public int rendererIndex { get; private set; } = -1;
+        int m_RendererIndex = -1;
 
-        public void SetRenderer(int index) => rendererIndex = index;
+        public void SetRenderer(int index) => m_RendererIndex = index;
     }
 }

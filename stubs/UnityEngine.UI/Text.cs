@@ -6,11 +6,10 @@ namespace UnityEngine.UI
         public string text { get; set; } = "";
         public Color color { get; set; } = Color.white;
         public int fontSize { get; set; } = 14;
-        public float lineSpacing { get; set; } = 1f;
         public RectTransform rectTransform => transform as RectTransform;
         public TextGenerator cachedTextGeneratorForLayout { get; } = new TextGenerator();
 
         public TextGenerationSettings GetGenerationSettings(Vector2 extents) =>
-            new TextGenerationSettings { generationExtents = extents, fontSize = fontSize, lineSpacing = lineSpacing };
+            new TextGenerationSettings { generationExtents = extents, fontSize = fontSize, lineSpacing = 1f };
     }
 }

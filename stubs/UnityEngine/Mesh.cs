@@ -34,7 +34,7 @@ namespace UnityEngine
         public Color[] colors => (Color[])m_Colors.Clone();
         public int[] triangles { get => (int[])m_Indices.Clone(); set => m_Indices = (int[])value.Clone(); }
         public MeshTopology topology { get; private set; }
-        public Vector3[] normals { get; set; } = new Vector3[0];
+        Vector3[] m_Normals = new Vector3[0];
 
         // Each vertex gets the normalised sum of the face normals of the triangles that use it.
         public void RecalculateNormals()
@@ -50,7 +50,7 @@ namespace UnityEngine
             }
             for (int i = 0; i < n.Length; i++)
                 n[i] = n[i].normalized;
-            normals = n;
+            m_Normals = n;
         }
         public Bounds bounds { get; set; }
         public Vector2[] uv
@@ -82,7 +82,7 @@ namespace UnityEngine
             m_Vertices = new Vector3[0];
             m_Colors = new Color[0];
             m_Indices = new int[0];
-            normals = new Vector3[0];
+            m_Normals = new Vector3[0];
             m_UVs.Clear();
             m_SubMeshStarts = new[] { 0 };
         }
