@@ -8,8 +8,6 @@ namespace Cinemachine
         [System.Serializable]
         public struct CustomBlend
         {
-            public string m_From;
-            public string m_To;
             public CinemachineBlendDefinition m_Blend;
         }
 

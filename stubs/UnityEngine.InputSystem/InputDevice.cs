@@ -9,7 +9,6 @@ namespace UnityEngine.InputSystem
         internal readonly List<InputControl> m_Controls = new List<InputControl>();
 
         public string name { get; internal set; }
-        public IReadOnlyList<InputControl> allControls => m_Controls;
 
         protected T Add<T>(T control) where T : InputControl
         {

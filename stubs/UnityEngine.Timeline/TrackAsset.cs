@@ -14,8 +14,6 @@ namespace UnityEngine.Timeline
 
         public virtual Playable CreateTrackMixer(PlayableGraph graph, GameObject go, int inputCount) => Playable.Create(graph, inputCount);
 
-        public IEnumerable<TimelineClip> GetClips() => m_Clips.ToArray();
-
         // A new clip starts where the track ends and lasts its asset's duration, or 5 s when that is unbounded.
         public TimelineClip CreateClip<T>() where T : PlayableAsset
         {

@@ -12,9 +12,6 @@ namespace UnityEngine.UI
         readonly List<Vector4> m_Uv1s = new List<Vector4>();
         readonly List<int> m_Indices = new List<int>();
 
-        public int currentVertCount => m_Positions.Count;
-        public int currentIndexCount => m_Indices.Count;
-
         public void Clear()
         {
             m_Positions.Clear();

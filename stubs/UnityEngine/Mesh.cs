@@ -168,13 +168,6 @@ namespace UnityEngine
 
         public int subMeshCount => m_SubMeshStarts.Length;
 
-        public int[] GetIndices(int submesh)
-        {
-            int start = m_SubMeshStarts[submesh];
-            int end = submesh + 1 < m_SubMeshStarts.Length ? m_SubMeshStarts[submesh + 1] : m_Indices.Length;
-            return m_Indices[start..end];
-        }
-
         public void MarkDynamic() => isDynamic = true;
 
         public void MarkModified() { }

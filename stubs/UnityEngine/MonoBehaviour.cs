@@ -105,7 +105,6 @@ namespace UnityEngine
         public virtual bool isDone => m_IsDone;
         public float progress => m_IsDone ? 1f : 0f;
         public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
 
         public event Action<AsyncOperation> completed
         {

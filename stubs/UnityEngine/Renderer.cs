@@ -101,7 +101,6 @@ namespace UnityEngine
         public Texture GetTexture(int nameID) => m_Values.TryGetValue(nameID, out object v) ? v as Texture : null;
         public void SetMatrix(int nameID, Matrix4x4 value) => m_Values[nameID] = value;
         public void SetColorArray(int nameID, Color[] values) => m_Values[nameID] = (Color[])values.Clone();
-        public Color[] GetColorArray(int nameID) => m_Values.TryGetValue(nameID, out object v) ? v as Color[] : null;
         public void SetFloatArray(int nameID, float[] values) => m_Values[nameID] = (float[])values.Clone();
         public float[] GetFloatArray(int nameID) => m_Values.TryGetValue(nameID, out object v) ? v as float[] : null;
         public void SetVector(string name, Vector4 value) => m_Values[Shader.PropertyToID(name)] = value;

@@ -54,16 +54,6 @@ namespace UnityEngine
                 EngineLoop.OnHierarchyActiveChanged(gameObject, !wasActive);
         }
 
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-                if (t == parent)
-                    return true;
-            return false;
-        }
-
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null)
@@ -73,7 +63,6 @@ namespace UnityEngine
         }
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         // A child by name, or by a path of names ("a/b"), below this transform; inactive ones too.
         public Transform Find(string n)

@@ -74,8 +74,6 @@ namespace XLua.LuaDLL
         public static int xlua_tointeger(IntPtr L, int idx) => (int)lua_tointegerx(L, idx, IntPtr.Zero);
         public static long lua_toint64(IntPtr L, int idx) => lua_tointegerx(L, idx, IntPtr.Zero);
         public static bool lua_istable(IntPtr L, int idx) => lua_type(L, idx) == LuaTypes.LUA_TTABLE;
-        public static bool lua_isfunction(IntPtr L, int idx) => lua_type(L, idx) == LuaTypes.LUA_TFUNCTION;
-        public static bool lua_isnil(IntPtr L, int idx) => lua_type(L, idx) == LuaTypes.LUA_TNIL;
 
         public static void lua_pushstring(IntPtr L, string s)
         {

@@ -21,8 +21,6 @@ namespace UnityEngine.EventSystems
 
         public GameObject currentSelectedGameObject { get; private set; }
 
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-
         // Whether UI is under the pointer (Input.mousePosition).
         public bool IsPointerOverGameObject()
         {

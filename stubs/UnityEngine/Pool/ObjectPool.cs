@@ -31,7 +31,6 @@ namespace UnityEngine.Pool
 
         public int CountAll { get; private set; }
         public int CountInactive => m_Stack.Count;
-        public int CountActive => CountAll - CountInactive;
 
         public T Get()
         {
