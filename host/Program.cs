@@ -2,11 +2,11 @@
 // inspector values on it) and runs the engine loop. Once the Launcher has loaded GameMain.unity,
 // it creates what that scene holds: the GameMain object with its inspector settings (an
 // AssetLoadingSetting with an item for this platform, the flags as shipped), the world manager
-// with its nodes and main camera, and the splash node.
-// It runs the frames asked (first argument, 120 by default) and quits, which runs
-// OnApplicationQuit, OnDisable and OnDestroy. Resources are read from
-// Application.streamingAssetsPath under GAME_DATA_ROOT; the files shipped in host/StreamingAssets
-// (the GameMain scene and the Lua entry) are installed there when missing.
+// with its nodes and main camera, and the splash node. It runs the frames asked (first argument,
+// 120 by default) and quits as closing the window does (Application.Quit: the wantsToQuit
+// handlers, then OnApplicationQuit, OnDisable and OnDestroy). Resources are read from
+// Application.streamingAssetsPath under GAME_DATA_ROOT; the files shipped in
+// host/StreamingAssets (the GameMain scene and the Lua entry) are installed there when missing.
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -68,6 +68,8 @@ var launcher = new GameObject("Launcher");
 launcher.AddComponent<Launcher>();
 EngineLoop.Run(frames);
 Debug.Log($"host: GameMain {(GameMain.Instance != null ? "running" : "not loaded")} after {Time.frameCount} frames; quitting");
-EngineLoop.Quit();
+// Quits as closing the window does: the wantsToQuit handlers run at the end of one more frame.
+Application.Quit();
+EngineLoop.Run(1);
 Debug.Log($"host: ran {Time.frameCount} frames and quit");
 return 0;

@@ -64,7 +64,7 @@ public partial class LA_LuaComponent : MonoBehaviour
 
         // The class is looked up by the configured short path; an empty or wrong path ends here
         // with a null instance.
-        var tClass = LA_Utils.GetFirstTable(SingletonMonoBehaviour<LA_LuaManager>.Instance.DoRequire(m_kLuaFileShortPath));
+        var tClass = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaClass(m_kLuaFileShortPath);
         if (tClass == null)
         {
             LuaLogger("Lua Component fail,lua file:" + m_kLuaFileShortPath + "  game object:" + name);

@@ -47,4 +47,22 @@ public partial class LA_LuaManager
     {
         return m_cachedResource;
     }
+
+    /// <summary>
+    /// The class table that the script at the path returns; null, with a log line, when the script
+    /// cannot be required or returns no table.
+    /// </summary>
+    public XLua.LuaTable GetLuaClass(string path)
+    {
+        try
+        {
+            object[] ret = DoRequire(path);
+            return ret != null && ret.Length > 0 ? ret[0] as XLua.LuaTable : null;
+        }
+        catch (XLua.LuaException e)
+        {
+            HappyEngine.GS_Debug.LogError("GetLuaClass " + path + ": " + e.Message);
+            return null;
+        }
+    }
 }

@@ -6,11 +6,12 @@ using UnityEngine;
 public static class LuaExtension
 {
 		/// <summary>
-		/// Runs the script text in the environment and returns its results.
+		/// This overload only logs the script text and returns null; it never runs any code.
 		/// </summary>
 		public static object[] DoString(this XLua.LuaEnv pLua, string kScriptText, string kChunkName = "chunk", XLua.LuaTable kScriptEnv = null)
 		{
-			return pLua.DoString(kScriptText, kChunkName, kScriptEnv);
+            GS_Debug.LogError("DoString在非Editor下已禁用：" + kScriptText);
+			return null;
 		}
 
 		/// <summary>

@@ -53,7 +53,7 @@ namespace Obf_I
         /// </summary>
         public static DynamicMapData ParseFromFile(string fileName, bool loadAllBlocks)
         {
-            var filePtrInfo = new FilePtrInfo(FileStreamNI.OpenFile(fileName, 0), 0, 0);
+            var filePtrInfo = new FilePtrInfo(FileStreamNI.OpenFile(fileName, 0), 0, (int)new System.IO.FileInfo(fileName).Length);
             return ParseFromFilePtr(fileName, filePtrInfo, loadAllBlocks);
         }
 

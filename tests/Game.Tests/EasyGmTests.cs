@@ -60,14 +60,18 @@ namespace Game.Tests
             Assert.False(tool.enabled);
         }
 
-        // GM-2: the Lua call command parses its argument texts, the net limit switch reads its second argument, width settings persist with their defaults, and the
-        // version string joins cl_version with Lua's proto version.
+        // GM-2: the Lua call command parses its argument texts, the Lua code command is refused outside the Editor, the net limit switch reads its second argument,
+        // width settings persist with their defaults, and the version string joins cl_version with Lua's proto version.
         [Fact]
         public void CallbacksCallLuaKeepWidthsAndReportTheVersion()
         {
             var lua = SingletonMonoBehaviour<LA_LuaManager>.Instance;
             lua.Init();
-            lua.DoString("__ProtoVersion = '42' function kinds(a, b, c) return type(a) .. type(b) .. type(c) .. tostring(c) end");
+            lua.GetLuaEnv().DoString("__ProtoVersion = '42' function kinds(a, b, c) return type(a) .. type(b) .. type(c) .. tostring(c) end");
+            // ExecuteLuaCode runs nothing outside the Editor.
+            GMCallback.Obf_WK(new object[] { "refused = 1" });
+            Assert.Contains("DoString在非Editor下已禁用：refused = 1", m_Logs);
+            Assert.Null(lua.GetGlobalString("refused"));
             GMCallback.Obf_pl(new object[] { "", "kinds", null, "", null, "", "true", "'true'", "2.5" });
             Assert.Contains("[LuaCallTest][1] booleanstringnumber2.5", m_Logs);
 

@@ -90,7 +90,7 @@ namespace Game.Tests
 
             var lua = SingletonMonoBehaviour<LA_LuaManager>.Instance;
             lua.Init();
-            lua.DoString(@"
+            lua.GetLuaEnv().DoString(@"
                 calls = 0
                 Texts = { [101] = 'Start' }
                 Language = {}
@@ -111,7 +111,7 @@ namespace Game.Tests
             trans.CtrlByProgram = false;
             trans.SetKey("101");
             Assert.Equal("Start", label.text);
-            lua.DoString("Texts[101] = 'Begin' Language.clear()");
+            lua.GetLuaEnv().DoString("Texts[101] = 'Begin' Language.clear()");
             GlobalEventManager.DispatchEvent(GlobalEvents.LanguageChanged);
             Assert.Equal("Begin", label.text);
             lua.UnInit(true);

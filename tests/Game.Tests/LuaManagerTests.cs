@@ -39,7 +39,7 @@ namespace Game.Tests
             Assert.Equal(12, m_Manager.DoLuaFunc("Shop", "buy", true, true, 4)[0]);
             Assert.Equal(10, m_Manager.CallLuaFunction(module, "twice", 5)[0]);
             Assert.Null(m_Manager.CallLuaFunction(module, "missing"));
-            m_Manager.DoString("name = 'hero' cfg = { a = { b = 7 } } function add(a, b) return a + b end");
+            m_Manager.GetLuaEnv().DoString("name = 'hero' cfg = { a = { b = 7 } } function add(a, b) return a + b end");
             Assert.Equal("hero", m_Manager.GetGlobalString("name"));
             Assert.Equal(7, m_Manager.GetGlobalPath<int>("cfg.a.b"));
             Assert.Equal(5, m_Manager.DoGlobalLuaFunc("add", 2, 3)[0]);
@@ -94,6 +94,16 @@ namespace Game.Tests
             Assert.Same(go, self.Get<GameObject>("gameObject"));
             Assert.Null(self.Get<object>("title"));
             Assert.Same(component, LA_Utils.FindSceneLuaComponent(SceneManager.GetActiveScene()));
+
+            // A path with no script fails the component instead of throwing.
+            string failed = null;
+            Application.LogCallback onLog = (text, stack, type) => { if (text.StartsWith("Lua Component fail,lua file:ui.none")) failed = text; };
+            Application.logMessageReceived += onLog;
+            var missing = new GameObject("missing").AddComponent<LA_LuaComponent>();
+            missing.m_kLuaFileShortPath = "ui.none";
+            Assert.Null(missing.InitLua());
+            Application.logMessageReceived -= onLog;
+            Assert.NotNull(failed);
         }
 
         // LUA-11 (LA_Utils)

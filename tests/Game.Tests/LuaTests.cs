@@ -38,9 +38,12 @@ namespace Game.Tests
 
         // LUA-2
         [Fact]
-        public void ExtensionRunsCodeAndWalksPaths()
+        public void ExtensionRefusesCodeAndWalksPaths()
         {
-            LuaExtension.DoString(m_Env, "a = { b = { c = 5 } } function twice(x) return x * 2 end");
+            // Outside the Editor the extension's DoString runs nothing.
+            Assert.Null(LuaExtension.DoString(m_Env, "a = 1"));
+            Assert.Null(m_Env.Global.Get<object>("a"));
+            m_Env.DoString("a = { b = { c = 5 } } function twice(x) return x * 2 end");
             Assert.Equal(5, LuaExtension.SafeGet<int>(m_Env, "a.b.c"));
             Assert.Equal(0, LuaExtension.SafeGet<int>(m_Env, "a.x.c"));
             Assert.Null(LuaExtension.SafeGet<LuaTable>(m_Env, "a.b.c"));

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using HappyEngine;
 using HappyEngine.Base;
-using HappyEngine.Runtime.NewRuntimeSystem;
 using Obf_I;
 using UnityEngine;
 using Xunit;
@@ -65,8 +63,7 @@ namespace Game.Tests
             string path = Path.Combine(Root, "map.bytes");
             byte[] bytes = MapFile(6, 6, 2, Inner);
             File.WriteAllBytes(path, bytes);
-            var info = new FilePtrInfo(FileStreamNI.OpenFile(path, 0), 0, bytes.Length);
-            DynamicMapData map = DynamicMapData.ParseFromFilePtr(path, info, true);
+            DynamicMapData map = DynamicMapData.ParseFromFile(path, true);
             Assert.Equal(9, map.MapBlockDict.Count);
             Assert.Equal(3, map.MapHeadInfo.BlockCountX);
             Assert.False(map.GetGridMapData(0, 3)->Walkable);
@@ -77,7 +74,6 @@ namespace Game.Tests
             Assert.Equal(5, map.GetGridMapData(1, 3)->CornerType);
             Assert.Equal(0, map.GetGridMapData(2, 2)->CornerType);
             map.Destroy();
-            FileStreamNI.CloseFile(info.FilePtr);
         }
 
         // NAV-1: streaming loads the 3x3 ring around the focus a block a frame and evicts the rest;

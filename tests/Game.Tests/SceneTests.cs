@@ -9,6 +9,7 @@ using HappyEngine.WorldStream.WorldStreamTool;
 using Script.CSharp.Scene.Lightingmap;
 using UnityEngine;
 using UnityEngine.Rendering;
+using UnityEngine.SceneManagement;
 using UnityEngine.Rendering.Universal;
 using XLua;
 using Xunit;
@@ -297,14 +298,56 @@ namespace Game.Tests
             Screen.SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
         }
 
+        // SC-10: the scene list in StreamingAssets names one scene; the tool loads it and sweeps the camera target along
+        // its one lane (x = 20, the ground being 40 by 20), the resource manager ticked as the Launcher ticks it.
+        [Fact]
+        public void ProfilerToolLoadsTheListedSceneAndSweepsIt()
+        {
+            Directory.CreateDirectory(Application.streamingAssetsPath);
+            File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "UwaTestScene.txt"), "SC_Test");
+            File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "sc_test.unity"), "");
+            var resources = HappyEngine.Runtime.NewRuntimeSystem.NewResourceManager.Instance;
+            resources.Init();
+            new GameObject("Ground").AddComponent<MeshRenderer>().bounds = new Bounds(new Vector3(20, 0, 10), new Vector3(40, 0, 20));
+            var go = new GameObject("SceneProfiler");
+            go.SetActive(false);
+            var tool = go.AddComponent<CP_SceneProfilerTools>();
+            tool.m_kMapName = go.AddComponent<TMPro.TMP_InputField>();
+            tool.m_camera = go.AddComponent<UnityEngine.Camera>();
+            tool.m_kTarget = new GameObject("Target").transform;
+            new GameObject("VCam").AddComponent<Cinemachine.CinemachineVirtualCamera>().transform.SetParent(tool.m_kTarget);
+            typeof(CP_SceneProfilerTools).GetField("resVer", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(tool, go.AddComponent<TMPro.TextMeshProUGUI>());
+            go.SetActive(true);
+
+            var logs = new List<string>();
+            Application.LogCallback onLog = (text, stack, type) => logs.Add(text);
+            Application.logMessageReceived += onLog;
+            float laneX = 0;
+            for (int i = 0; i < 400 && !logs.Contains("Scene test end sc_test"); i++)
+            {
+                EngineLoop.Run(1);
+                resources.Update(Time.deltaTime);
+                if (logs.Contains("SceneName: sc_test, ProfilerTime: 2"))
+                    laneX = tool.m_kTarget.position.x;
+            }
+            Application.logMessageReceived -= onLog;
+            // The scene's load callback stays queued, as nothing here drains it; it goes with the load.
+            UT_ResourceLoadManager.Instance.UnLoadUObjectByID((long)typeof(CP_SceneProfilerTools).GetField("nCurSceneLoadID", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tool));
+            Assert.Contains("UwaTest Message: Loaded UwaTestScene.txt Success: SC_Test", logs);
+            Assert.Contains("Scene test end sc_test", logs);
+            Assert.Equal("sc_test", SceneManager.GetActiveScene().name);
+            Assert.Equal(20, laneX);
+        }
+
         // SC-10
         [Fact]
         public void GpuTierOfAKnownCardIsReadFromTheDatabase()
         {
             string resources = Directory.CreateDirectory(Path.Combine(Application.dataPath, "Resources")).FullName;
             File.WriteAllText(Path.Combine(resources, "PCGPUInfoData.json"),
-                "{\"PCGPUInfo\": [{\"Vendor\": \"NVIDIA\", \"Pattern\": \"RTX\", \"Tier\": 2, \"VramMb\": 8192}," +
-                " {\"Vendor\": \"NVIDIA\", \"Pattern\": \"RTX 3060\", \"Tier\": 3, \"VramMb\": 12288}]}");
+                "{\"PCGPUInfo\": [{\"Vendor\": \"NVIDIA\", \"Pattern\": \"RTX\", \"Tier\": 2, \"VRAM_MB\": 8192}," +
+                " {\"Vendor\": \"NVIDIA\", \"Pattern\": \"RTX 3060\", \"Tier\": 3, \"VRAM_MB\": 12288}]}");
             Environment.SetEnvironmentVariable("GAME_GPU_NAME", "NVIDIA GeForce RTX 3060");
             Environment.SetEnvironmentVariable("GAME_GPU_MEMORY_MB", "12288");
             try
@@ -313,6 +356,16 @@ namespace Game.Tests
                 // The machine's own memory and cores may cap the card's tier 3 at 2.
                 int expected = SystemInfo.systemMemorySize >= 8192 && SystemInfo.processorCount >= 4 ? 3 : 2;
                 Assert.Equal(expected, PCGpuTierDetector.GetTier());
+
+                // Less than half the card's memory lowers the database tier by one.
+                string downgrade = null;
+                Application.LogCallback onLog = (text, stack, type) => { if (text.StartsWith("[PCGpuTierDetector] VRAM validation")) downgrade = text; };
+                Application.logMessageReceived += onLog;
+                Environment.SetEnvironmentVariable("GAME_GPU_MEMORY_MB", "4096");
+                PCGpuTierDetector.ResetCache();
+                Assert.Equal(2, PCGpuTierDetector.GetTier());
+                Application.logMessageReceived -= onLog;
+                Assert.EndsWith("downgrade tier 3->2", downgrade);
             }
             finally
             {

@@ -59,7 +59,7 @@ namespace Game.Tests
             lua.Init();
             try
             {
-                lua.DoString("GameLogic = {} function GameLogic.LoginCallBack(info) loginOk = info.Success loginId = info.OpenId end " +
+                lua.GetLuaEnv().DoString("GameLogic = {} function GameLogic.LoginCallBack(info) loginOk = info.Success loginId = info.OpenId end " +
                              "function GameLogic.BindAccountCallback(info) bindOk = info.Success end function GameLogic.LogoutCallBack(ok) logout = ok end");
                 var sdk = new MetaSDKUtil();
                 bool? inited = null;

@@ -129,7 +129,7 @@ function GameMain.OnDestroy() end
             StartGameMain();
             EngineLoop.LowMemory();
             Assert.Equal(0, LuaNumber("lowMemory"));
-            SingletonMonoBehaviour<LA_LuaManager>.Instance.DoString("function OnApplicationLowMemory() lowMemory = lowMemory + 1 end");
+            SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv().DoString("function OnApplicationLowMemory() lowMemory = lowMemory + 1 end");
             EngineLoop.LowMemory();
             EngineLoop.LowMemory();
             Assert.Equal(2, LuaNumber("lowMemory"));

@@ -446,20 +446,26 @@ namespace Game.Tests
             Assert.Equal(points[2].position, follower.transform.position);
         }
 
-        // UI-10: TestUpdateAnchorPos asks Lua to refresh anchors once more than 0.2 s has passed.
+        // UI-10: TestUpdateAnchorPos asks Lua to refresh anchors once more than 0.2 s has passed; outside the Editor the
+        // manager's DoString refuses the code, so nothing runs and the refusal is logged.
         [Fact]
-        public void AnchorPositionsRefreshThroughLuaEveryFifthOfASecond()
+        public void AnchorRefreshEveryFifthOfASecondIsRefusedOutsideTheEditor()
         {
             var lua = SingletonMonoBehaviour<LA_LuaManager>.Instance;
             lua.Init();
             Directory.CreateDirectory(Application.streamingAssetsPath);
             File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "gmglobalmock.lua"),
                 "local M = {} function M.UpdateAnchorPos() anchorTicks = (anchorTicks or 0) + 1 end return M");
+            int refused = 0;
+            Application.LogCallback onLog = (text, stack, type) => { if (text.StartsWith("DoString在非Editor下已禁用：")) refused++; };
+            Application.logMessageReceived += onLog;
             new GameObject("anchors").AddComponent<TestUpdateAnchorPos>();
             EngineLoop.Run(5);
-            Assert.Equal(0, lua.GetLuaEnv().Global.Get<int>("anchorTicks"));
+            Assert.Equal(0, refused);
             EngineLoop.Run(3);
-            Assert.Equal(1, lua.GetLuaEnv().Global.Get<int>("anchorTicks"));
+            Application.logMessageReceived -= onLog;
+            Assert.Equal(1, refused);
+            Assert.Equal(0, lua.GetLuaEnv().Global.Get<int>("anchorTicks"));
             lua.UnInit(true);
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Networking.UnityWebRequest: a real HTTP GET (HttpClient, no proxy) or a read of a file:// address; the request is done once the answer or its failure is in, and its operation completes on the first frame that looks at it after that.
+// Stand-in for UnityEngine.Networking.UnityWebRequest: a real HTTP GET (HttpClient, no proxy) or a read of a file:// address or a rooted path; the request is done once the answer or its failure is in, and its operation completes on the first frame that looks at it after that.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -52,10 +52,12 @@ namespace UnityEngine.Networking
             {
                 if (timeout > 0)
                     m_Cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
-                if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+                // A rooted path is a local file too, as the engine takes it.
+                bool rooted = System.IO.Path.IsPathRooted(url);
+                if (rooted || url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
                 {
                     // Extra slashes after the scheme (file:////tmp/a) are taken as one, as Unity does.
-                    string path = "/" + Uri.UnescapeDataString(url.Substring("file://".Length)).TrimStart('/');
+                    string path = rooted ? url : "/" + Uri.UnescapeDataString(url.Substring("file://".Length)).TrimStart('/');
                     if (!System.IO.File.Exists(path))
                     {
                         error = "Cannot connect to destination host";
