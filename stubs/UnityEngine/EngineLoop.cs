@@ -148,7 +148,7 @@ namespace UnityEngine
             Type type = target.GetType();
             if (!s_Messages.TryGetValue((type, message), out MethodInfo method))
             {
-                for (Type t = type; method == null && t != null && t.Assembly != typeof(EngineLoop).Assembly; t = t.BaseType)
+                for (Type t = type; method == null && t != null; t = t.BaseType)
                     method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 s_Messages[(type, message)] = method;
             }

@@ -339,6 +339,21 @@ namespace Game.Tests
             Assert.Equal(new[] { 12 }, clicked);
         }
 
+        [Fact] // IN-11: the package's own joystick awakes like any component, so its renamed axis is bound to the direct-action object.
+        public void PlainJoystickAxisDrivesTheDirectActionTransform()
+        {
+            Inactive<ETCJoystick>(new GameObject("Pan", typeof(RectTransform)), j =>
+            {
+                j.axisX = new ETCAxis("PanX");
+                j.axisY = new ETCAxis("PanY");
+            });
+            var target = new GameObject("Target");
+            Inactive<ETCSetDirectActionTransform>(target, d => d.axisName1 = "PanX");
+            EngineLoop.Run(1);
+            Assert.Same(target.transform, ETCInput.GetAxis("PanX").directTransform);
+            Assert.Null(ETCInput.GetAxis("PanY").directTransform);
+        }
+
         [Fact] // IN-11
         public void MousePressesReachTheRecorderWithTheUIOrWorldObjectUnderThem()
         {
