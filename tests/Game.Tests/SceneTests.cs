@@ -324,16 +324,22 @@ namespace Game.Tests
             Application.LogCallback onLog = (text, stack, type) => logs.Add(text);
             Application.logMessageReceived += onLog;
             float laneX = 0;
-            for (int i = 0; i < 400 && !logs.Contains("Scene test end sc_test"); i++)
+            // The scene list is read off the main thread, so frames run until the sweep ends, at
+            // most 10 s of real time.
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!logs.Contains("Scene test end sc_test") && clock.Elapsed.TotalSeconds < 10)
             {
                 EngineLoop.Run(1);
                 resources.Update(Time.deltaTime);
                 if (logs.Contains("SceneName: sc_test, ProfilerTime: 2"))
                     laneX = tool.m_kTarget.position.x;
+                System.Threading.Thread.Sleep(1);
             }
             Application.logMessageReceived -= onLog;
-            // The scene's load callback stays queued, as nothing here drains it; it goes with the load.
+            // Nothing in the tool drains the scene's load callback: the unload drops it, and one
+            // drain takes its id off the static queue so that the next test starts clean.
             UT_ResourceLoadManager.Instance.UnLoadUObjectByID((long)typeof(CP_SceneProfilerTools).GetField("nCurSceneLoadID", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tool));
+            UT_ResourceLoadManager.RunProcessObjectCallBack();
             Assert.Contains("UwaTest Message: Loaded UwaTestScene.txt Success: SC_Test", logs);
             Assert.Contains("Scene test end sc_test", logs);
             Assert.Equal("sc_test", SceneManager.GetActiveScene().name);
