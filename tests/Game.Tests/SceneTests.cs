@@ -325,16 +325,14 @@ namespace Game.Tests
             Application.logMessageReceived += onLog;
             float laneX = 0;
             // The scene list is read off the main thread, so frames run until the sweep ends, at
-            // most 10 s of real time.
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!logs.Contains("Scene test end sc_test") && clock.Elapsed.TotalSeconds < 10)
+            // most 10 s of real time; each frame also ticks the resource manager, as the Launcher does.
+            Media.RunUntil(() =>
             {
-                EngineLoop.Run(1);
                 resources.Update(Time.deltaTime);
                 if (logs.Contains("SceneName: sc_test, ProfilerTime: 2"))
                     laneX = tool.m_kTarget.position.x;
-                System.Threading.Thread.Sleep(1);
-            }
+                return logs.Contains("Scene test end sc_test");
+            }, 10);
             Application.logMessageReceived -= onLog;
             // Nothing in the tool drains the scene's load callback: the unload drops it, and one
             // drain takes its id off the static queue so that the next test starts clean.
