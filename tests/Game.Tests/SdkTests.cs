@@ -39,18 +39,6 @@ namespace Game.Tests
 
         void OnLog(string condition, string stackTrace, LogType type) => m_Logs.Enqueue(condition);
 
-        // Runs frames (each with an optional tick) until done, at most 10 s of real time.
-        static void RunUntil(Func<bool> done, Action tick = null)
-        {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!done() && clock.Elapsed.TotalSeconds < 10)
-            {
-                tick?.Invoke();
-                EngineLoop.Run(1);
-                Thread.Sleep(1);
-            }
-        }
-
         // SDK-1
         [Fact]
         public void MetaSdkUtilIsNotLoggedInAndKeepsFilesThroughTheNativeLibrary()
@@ -193,7 +181,7 @@ namespace Game.Tests
             VersionNoticeUtil.ShowNoticeDetail(notice, n => detailed = n, (n, usage) => arrived.Add(usage), n => finished = n);
             Assert.Same(notice, detailed);
             Assert.Equal("Hello <b>world</b> & all\n", notice.GetContent());
-            RunUntil(() => finished != null, VersionNoticeUtil.Update);
+            Media.RunUntil(() => { VersionNoticeUtil.Update(); return finished != null; }, 10);
             Assert.Same(notice, finished);
             Assert.Equal(new[] { 10001, 20001 }, arrived.OrderBy(u => u));
             Assert.True(notice.GetBytesRes(10001, out byte[] tabBytes));
@@ -327,7 +315,7 @@ namespace Game.Tests
 
                 // A hotfix asked for by the GM server is refused, which ends the client's loop.
                 SendFrame(stream, 7, "3");
-                RunUntil(() => m_Logs.Any(l => l.StartsWith("receive error") && l.Contains("Hotfix rejected")));
+                Media.RunUntil(() => m_Logs.Any(l => l.StartsWith("receive error") && l.Contains("Hotfix rejected")), 10);
                 Assert.Contains(m_Logs, l => l.StartsWith("receive error") && l.Contains("Hotfix rejected"));
                 EngineLoop.Quit();
                 Assert.Equal((6, "close"), ReadFrame(stream));
@@ -348,7 +336,7 @@ namespace Game.Tests
             {
                 SingletonMonoBehaviour<UT_ConnectGm>.Instance.Initialize();
                 (await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(5))).Close();
-                RunUntil(() => m_Logs.Contains("Connection lost"));
+                Media.RunUntil(() => m_Logs.Contains("Connection lost"), 10);
                 Assert.Contains("Connection lost", m_Logs);
             }
             finally
