@@ -105,9 +105,9 @@ public partial class AndroidMediaPlayerAdapter : MonoBehaviour, IMediaPlayerAdap
             return;
         }
 
-        // Events are rebound only when the component changes, so calling this twice with the same
-        // target does not add listeners twice.
-        if (Android_Player != androidPlayer)
+        // Events are rebound only when the component changes or a mode switch removed them, so
+        // calling this twice with the same target does not add listeners twice.
+        if (Android_Player != androidPlayer || m_eDisplayMode != DisplayMode.AndroidUi)
         {
             UnbindAndroidPlaybackEvents();
             BindAndroidPlaybackEvents(androidPlayer);
@@ -141,7 +141,7 @@ public partial class AndroidMediaPlayerAdapter : MonoBehaviour, IMediaPlayerAdap
             return;
         }
 
-        if (Mesh_Player != meshPlayer)
+        if (Mesh_Player != meshPlayer || m_eDisplayMode != DisplayMode.Mesh)
         {
             UnbindMeshPlaybackEvents();
             BindMeshPlaybackEvents(meshPlayer);
