@@ -90,9 +90,9 @@ public class AutoSmoothPosition : MonoBehaviour, ISmoothUpdatable
         {
             return;
         }
-        // The eased duration is the sum of both smooth times. Only the second position triple is
+        // The eased duration is the position smooth time. Only the position triple is
         // used.
-        SetPosition(x, y, z, positionSmoothTime + rotationSmoothTime);
+        SetPosition(posX, posY, posZ, positionSmoothTime);
     }
 
     [LuaExportWhiteList]

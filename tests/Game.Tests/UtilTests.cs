@@ -131,7 +131,7 @@ namespace Game.Tests
             Assert.Equal(new Vector3(4, 2, 0), go.transform.position);
             smooth.SmoothSetTransform(9, 9, 9, 0, 0, 5, 0.1f, 0.1f);
             Frames(10);
-            Assert.Equal(new Vector3(0, 0, 5), go.transform.position);
+            Assert.Equal(new Vector3(9, 9, 9), go.transform.position);
 
             var track = new SmoothPositionTrack();
             track.Start(new Vector3(0, 0, 5), new Vector3(0, 0, 8), 0.3f, 0.1f);
