@@ -35,11 +35,13 @@ public class CP_BezierMove : MonoBehaviour
     void Update()
     {
         // With time at 0 this yields infinity and completes at once. After finishing, the callback
-        // fires again on every later frame.
+        // fires once per move.
         float elapsedPercent = (Time.realtimeSinceStartup - startTime) / time;
         if (elapsedPercent > 1.0f)
         {
-            onMoveComplete?.Invoke();
+            System.Action callback = onMoveComplete;
+            onMoveComplete = null;
+            callback?.Invoke();
             return;
         }
 
