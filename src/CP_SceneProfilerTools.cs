@@ -213,7 +213,10 @@ public class CP_SceneProfilerTools : MonoBehaviour
         // SceneManager_sceneLoaded match whatever case the list uses.
         a = a.Trim().ToLower();
         if (a.IsNullOrEmpty())
+        {
+            bLoadingScene = false;
             return;
+        }
 
         curScene = a;
         Debug.LogError("SceneTest StartLoadScene " + a);
@@ -281,9 +284,9 @@ public class CP_SceneProfilerTools : MonoBehaviour
                             maxBounds.x = max.x;
                         }
 
-                        if (min.z > maxBounds.y)
+                        if (max.z > maxBounds.y)
                         {
-                            maxBounds.y = min.z;
+                            maxBounds.y = max.z;
                         }
                     }
 
@@ -393,6 +396,7 @@ public class CP_SceneProfilerTools : MonoBehaviour
     {
         m_kMapCamera = m_kTarget.GetComponentInChildren<Cinemachine.CinemachineVirtualCamera>();
         m_kMapCamera.m_Lens.FieldOfView = 25;
+        m_kCineTransposer = m_kMapCamera.GetCinemachineComponent<Cinemachine.CinemachineFramingTransposer>();
         // Places the virtual camera 55 units back along the target's local Z axis. The target is
         // pitched 60° down, so the view looks down at the ground.
         m_kMapCamera.transform.localPosition = new Vector3(0, 0, -55);
@@ -460,6 +464,7 @@ public class CP_SceneProfilerTools : MonoBehaviour
 
             if (nRetryCount > 0)
             {
+                bLoadingScene = true;
                 SetRenderDistance(nRetryRenderDistance);
                 CameraTest(curScene);
                 nRetryCount--;
