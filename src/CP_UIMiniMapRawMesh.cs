@@ -202,6 +202,7 @@ public class CP_UIMiniMapRawMesh : MaskableGraphic
             _mapTexMaterial = _mapTexView != null ? _mapTexView.GetMaterial() : null;
 
             SetMaterialDirty();
+            SetVerticesDirty();
         }
     }
 }
