@@ -23,7 +23,8 @@ namespace CustomFormatIO
             nint buffer = SingletonMonoBehaviour<MemoryBufferFactory>.Instance.AllocateBlock(length, MemoryTag.Unknown);
             try
             {
-                ReadToBuffer(fileHandlePtr, buffer, offset, length);
+                if (ReadToBuffer(fileHandlePtr, buffer, offset, length) != length)
+                    throw new System.IO.IOException($"Incomplete file read at offset {offset}");
                 return Marshal.ReadByte(buffer);
             }
             finally
@@ -37,7 +38,8 @@ namespace CustomFormatIO
             nint buffer = SingletonMonoBehaviour<MemoryBufferFactory>.Instance.AllocateBlock(length, MemoryTag.Unknown);
             try
             {
-                ReadToBuffer(fileHandlePtr, buffer, offset, length);
+                if (ReadToBuffer(fileHandlePtr, buffer, offset, length) != length)
+                    throw new System.IO.IOException($"Incomplete file read at offset {offset}");
                 // Marshal.ReadInt32 uses the platform's byte order, so the file's integers are
                 // read as stored on a little-endian device.
                 return Marshal.ReadInt32(buffer);
@@ -51,7 +53,7 @@ namespace CustomFormatIO
         {
         }
         
-        private void ReadToBuffer(nint fileHandlePtr, nint bufferPtr, int offset, int length)
+        private int ReadToBuffer(nint fileHandlePtr, nint bufferPtr, int offset, int length)
         {
             // Seek and read are separate calls on a shared handle, so concurrent reads on the same
             // handle can interleave and land at the wrong offset.
@@ -64,6 +66,7 @@ namespace CustomFormatIO
             {
                 Debug.LogWarning($"读取文件数据不完整: 期望 {length} 字节，实际读取 {readBytes} 字节");
             }
+            return readBytes;
         }
     }
 }
