@@ -340,6 +340,10 @@ namespace EasyGM
         /// </summary>
         void FilterCommands()
         {
+            GMCategoryInfo prevGroup = selectedGroupIndex >= 0 && selectedGroupIndex < filteredGroups.Count ? filteredGroups[selectedGroupIndex] : null;
+            string prevGroupName = prevGroup?.CategoryName;
+            GMCommandInfo prevCommand = prevGroup != null && selectedCommandIndex >= 0 && selectedCommandIndex < prevGroup.Commands.Count ? prevGroup.Commands[selectedCommandIndex] : null;
+
             if (string.IsNullOrEmpty(searchText)) {
                 filteredGroups = new List<GMCategoryInfo>(allGroups);
             }
@@ -364,6 +368,11 @@ namespace EasyGM
                         });
                     }
                 }
+            }
+
+            if (prevGroupName != null) {
+                selectedGroupIndex = filteredGroups.FindIndex(g => g.CategoryName == prevGroupName);
+                selectedCommandIndex = prevCommand != null && selectedGroupIndex >= 0 ? filteredGroups[selectedGroupIndex].Commands.IndexOf(prevCommand) : -1;
             }
 
             if (filteredGroups.Count == 0) {
