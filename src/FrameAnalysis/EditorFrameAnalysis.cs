@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Text;
@@ -170,7 +171,11 @@ namespace FrameAnalysis {
 					}
 				}
 				else {
-					dataValue = strLine.Split(',');
+					string nextLine;
+					while(strLine.Split('"').Length % 2 == 0 && (nextLine = reader.ReadLine()) != null) {
+						strLine += "\n" + nextLine;
+					}
+					dataValue = SplitCsvLine(strLine);
 					DataRow dataRow = dt.NewRow();
 					// Only the first columns fields of a line are read. Extra fields are dropped,
 					// and a shorter line throws IndexOutOfRangeException.
@@ -194,6 +199,41 @@ namespace FrameAnalysis {
 			reader.Dispose();
 			fs.Dispose();
 			return dt;
+		}
+
+		private static string[] SplitCsvLine(string line) {
+			List<string> fields = new List<string>();
+			StringBuilder sb = new StringBuilder();
+			bool inQuotes = false;
+			for(int i = 0; i < line.Length; i++) {
+				char c = line[i];
+				if(inQuotes) {
+					if(c == '"') {
+						if(i + 1 < line.Length && line[i + 1] == '"') {
+							sb.Append('"');
+							i++;
+						}
+						else {
+							inQuotes = false;
+						}
+					}
+					else {
+						sb.Append(c);
+					}
+				}
+				else if(c == '"') {
+					inQuotes = true;
+				}
+				else if(c == ',') {
+					fields.Add(sb.ToString());
+					sb.Length = 0;
+				}
+				else {
+					sb.Append(c);
+				}
+			}
+			fields.Add(sb.ToString());
+			return fields.ToArray();
 		}
 	}
 
