@@ -65,6 +65,9 @@ namespace Game.Collider
         
         private float m_fMaxForce = 100f;
         
+        // Number of objects that currently have dynamic simulation enabled.
+        private static int s_iDynamicSimulationCount = 0;
+        
         /// <summary>
         /// 碰撞冲量
         /// </summary>
@@ -124,6 +127,14 @@ namespace Game.Collider
         }
         protected override void Start()
         {
+        }
+
+        private void OnDestroy()
+        {
+            if (m_bEnableRay)
+            {
+                s_iDynamicSimulationCount--;
+            }
         }
 
         #region 射线碰撞
@@ -443,6 +454,7 @@ namespace Game.Collider
         
         public void SetDynamicSimulationActive(bool isActive)
         {
+            bool wasActive = m_bEnableRay;
             m_bEnableRay = isActive;
             
             // All contact state is dropped on every toggle, so stale normals never carry over.
@@ -459,6 +471,10 @@ namespace Game.Collider
                 }
                 // This sets Unity's global physics mode, so the change affects every rigidbody in
                 // the scene, not just this object.
+                if (!wasActive)
+                {
+                    s_iDynamicSimulationCount++;
+                }
                 Physics.simulationMode = SimulationMode.FixedUpdate;
                 Rigidbody rb = null;
                 if (!transform.TryGetComponent(out rb))
@@ -475,7 +491,14 @@ namespace Game.Collider
             }
             else
             {
-                Physics.simulationMode = SimulationMode.Script;
+                if (wasActive)
+                {
+                    s_iDynamicSimulationCount--;
+                }
+                if (s_iDynamicSimulationCount <= 0)
+                {
+                    Physics.simulationMode = SimulationMode.Script;
+                }
 
                 // Destroy takes effect at the end of the frame, so the rigidbody remains for the
                 // rest of this frame.
