@@ -43,10 +43,11 @@ public static class GitCheckResIn
                 return false;
             }
 
-            // Stdout is read to the end before stderr. If git fills the stderr pipe while stdout
-            // is still open, both sides can block.
+            // Stderr is read in the background while stdout is read to the end, so neither pipe
+            // can fill and block the other.
+            var errTask = process.StandardError.ReadToEndAsync();
             string stroutput = process.StandardOutput.ReadToEnd();
-            string strErr = process.StandardError.ReadToEnd();
+            string strErr = errTask.Result;
             process.WaitForExit();
             if (process.ExitCode == 0)
             {
@@ -67,8 +68,9 @@ public static class GitCheckResIn
                     // This second start is outside the try, so a start failure here throws to the
                     // caller instead of returning false.
                     process2.Start();
+                    errTask = process2.StandardError.ReadToEndAsync();
                     stroutput = process2.StandardOutput.ReadToEnd();
-                    strErr = process2.StandardError.ReadToEnd();
+                    strErr = errTask.Result;
                     process2.WaitForExit();
                     if (process2.ExitCode == 0)
                     {
