@@ -225,9 +225,14 @@ namespace HUDUber
         public unsafe void OnDraw()
         {
             if (m_iPanelDataCnt <= 0 && m_iDrawDataCnt <= 0)
+            {
+                // No jobs are scheduled, but FinishDraw still clears the mesh.
+                m_kJobHandle = default(JobHandle);
+                m_iSpriteCnt = 0;
+                m_bStartJob = true;
                 return;
-            // This flag makes FinishDraw wait for the jobs. With nothing to draw it stays false,
-            // and FinishDraw then leaves the mesh untouched.
+            }
+            // This flag makes FinishDraw wait for the jobs and then rebuild the mesh.
             m_bStartJob = true;
             
             //排序依赖
