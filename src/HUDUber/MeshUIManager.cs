@@ -248,6 +248,7 @@ namespace HUDUber
                 return;
             }
             
+            m_iInitGeneration = ++s_iInitGeneration;
             Graphic.Init();
             // Id space matches the job manager's panel capacity, so every id can index its arrays.
             m_kMeshUIGroupList = new MeshUIGroup[MeshUIJobManager.MaxPanelCount];
@@ -279,9 +280,18 @@ namespace HUDUber
             m_kScaleMap.Clear();
         }
 
+        /// <summary>
+        /// Counts Init calls across instances; an instance owns the static native buffers only
+        /// while its own generation is the latest.
+        /// </summary>
+        private static volatile int s_iInitGeneration = 0;
+        private int m_iInitGeneration = -1;
+
         ~MeshUIManager()
         {
-            // The finalizer releases the static native buffers again in case UnInit never ran.
+            // The finalizer releases the static native buffers again in case UnInit never ran,
+            // unless a later instance has initialized and is using them.
+            if (m_iInitGeneration != s_iInitGeneration) return;
             VertexHelper.ReleaseStaticNativeDatas();
         }
 
