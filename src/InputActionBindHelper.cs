@@ -129,6 +129,10 @@ public class InputActionBindHelper : MonoBehaviour
         {
             PressUp();
         }
+        else if (ctx.interaction == null)
+        {
+            PressUp();
+        }
 
         callstart = false;
     }
