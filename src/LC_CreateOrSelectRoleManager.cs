@@ -156,6 +156,7 @@ public class LC_CreateOrSelectRoleManager : MonoBehaviour
         // Only the first director found in the children is used. Nothing is waited on when there
         // is none, and the callback is then never called.
         _mPlayableDirector = rGameObject.GetComponentInChildren<PlayableDirector>();
+        isWaitTimeLineEnd = false;
         if (_mPlayableDirector != null)
         {
             _mPlayableDirector.time = 0;
