@@ -142,7 +142,7 @@ public class LC_Parabola : MonoBehaviour
         lineRenderer.positionCount = segmentCount;
 
         // Point i is at time i*timeStep, so the last point lands one step before maxFlightTime and
-        // is then moved onto endPos.
+        // is then moved onto endPos, or onto the arc at maxFlightTime when the line is cut short.
         float timeStep = maxFlightTime / segmentCount;
 
         for (int i = 0; i < segmentCount; i++)
@@ -159,7 +159,14 @@ public class LC_Parabola : MonoBehaviour
         //最后一个点加上修正的endPos
         if (segmentCount > 0)
         {
-            lineRenderer.SetPosition(segmentCount - 1, endPos);
+            Vector3 lastPos = endPos;
+            if (maxFlightTime < totalFlightTime && !Mathf.Approximately(maxFlightTime, totalFlightTime))
+            {
+                Vector3 lastHorizontalOffset = horizontalVelocity * maxFlightTime;
+                float lastVerticalOffset = verticalVelocity * maxFlightTime + 0.5f * gravity * maxFlightTime * maxFlightTime;
+                lastPos = startPos + new Vector3(lastHorizontalOffset.x, lastVerticalOffset, lastHorizontalOffset.z);
+            }
+            lineRenderer.SetPosition(segmentCount - 1, lastPos);
         }
     }
 
