@@ -130,7 +130,7 @@ public class LC_TerritoryCellCollider : MonoBehaviour
             {
                 // Each cell tints its own copy, so colour calls on one cell leave the others
                 // unchanged.
-                m_kDikuaiMaterial = new Material(m_kDikuaiRenderer.material);
+                m_kDikuaiMaterial = new Material(m_kDikuaiRenderer.sharedMaterial);
                 m_kDikuaiRenderer.material = m_kDikuaiMaterial;
                 m_kLastColor = m_kDikuaiMaterial.GetColor("_BaseColor");
             }
@@ -150,6 +150,18 @@ public class LC_TerritoryCellCollider : MonoBehaviour
     /// </summary>
     private void Start()
     {
+    }
+
+    /// <summary>
+    /// OnDestroy 方法 - 销毁格子独立的材质副本
+    /// </summary>
+    private void OnDestroy()
+    {
+        if (m_kDikuaiMaterial != null)
+        {
+            Destroy(m_kDikuaiMaterial);
+            m_kDikuaiMaterial = null;
+        }
     }
     
     /// <summary>
