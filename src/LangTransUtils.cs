@@ -27,8 +27,9 @@ public sealed class LangTransUtils_Image : MonoBehaviour
     private void OnEnable()
     {
         // Registered only while enabled, so a language change that happens while disabled is
-        // picked up only by Awake.
+        // picked up when the object is enabled again.
         m_OnLanguageChangedCb = GlobalEventManager.RegisterEvent(GlobalEvents.LanguageChanged, OnLanguageChanged);
+        OnLanguageChanged(null);
     }
     private void OnDisable()
     {
@@ -80,6 +81,7 @@ public sealed class LangTransUtils_RawImage : MonoBehaviour
     private void OnEnable()
     {
         m_OnLanguageChangedCb = GlobalEventManager.RegisterEvent(GlobalEvents.LanguageChanged, OnLanguageChanged);
+        OnLanguageChanged(null);
     }
     private void OnDisable()
     {
