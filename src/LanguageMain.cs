@@ -132,7 +132,10 @@ public class LanguageMain
         // If TryParse fails, out is reset to default(SystemLanguage), not Hindi.
         SystemLanguage currentLanguage = SystemLanguage.Hindi;
         Enum.TryParse(curLanguage, true, out currentLanguage);
-        return k_LanguageTypes[(int)currentLanguage];
+        int index = (int)currentLanguage;
+        if (index < 0 || index >= k_LanguageTypes.Length)
+            index = (int)SystemLanguage.Unknown;
+        return k_LanguageTypes[index];
     }
 
 
