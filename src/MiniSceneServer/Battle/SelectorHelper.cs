@@ -188,10 +188,8 @@ namespace MiniSceneServer.Battle
             Direction direction, bool supportCorner)
         {
             // Here width and height are half-extents around fromPos, so width 2 and height 3
-            // accept a 5 x 7 box. Circle, and Rect with an odd Direction value, use the same box
-            // test.
-            if (selectorType == SelectorType.Quad || selectorType == SelectorType.Circle
-                || (selectorType == SelectorType.Rect && (int)direction % 2 != 0))
+            // accept a 5 x 7 box. Circle uses the same box test.
+            if (selectorType == SelectorType.Quad || selectorType == SelectorType.Circle)
             {
                 if (Math.Abs(x - fromPos.mX) <= width && Math.Abs(y - fromPos.mY) <= height)
                 {
