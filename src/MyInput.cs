@@ -622,7 +622,7 @@ public partial class MyInput : EasyTouch
             !m_isBO &&
             LC_CursorManager.Instance.m_bCanMouseOp)
         {
-            if (!m_bIsHoverTarget)
+            if (!m_bIsHoverTarget && !m_isStartDrag)
             {
                 // A button release ends any drag unless the pointer is over a target.
                 if (Input.GetMouseButtonUp(0) || 
