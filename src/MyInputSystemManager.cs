@@ -93,8 +93,8 @@ public class MyInputSystemManager : SingletonMonoBehaviour<MyInputSystemManager>
     private void InitInputActionDic()
     {
         // Keys are binding paths; composite part paths are joined into one key, for example two
-        // part paths give their two paths concatenated. Dictionary.Add throws if two bindings
-        // yield the same key.
+        // part paths give their two paths concatenated. A later binding that yields the same key
+        // replaces the earlier one.
         if (RoInputActionAsset == null) return;
         foreach (var map in RoInputActionAsset.actionMaps)
         {
@@ -108,13 +108,13 @@ public class MyInputSystemManager : SingletonMonoBehaviour<MyInputSystemManager>
                     //处理非一维复合键绑定
                     if (!BindItem.isPartOfComposite && AccumulativeHotKey != string.Empty)
                     {
-                        _allHotKeyToAssetPath.Add(AccumulativeHotKey, CurrentActionBindInfo);
+                        _allHotKeyToAssetPath[AccumulativeHotKey] = CurrentActionBindInfo;
                         AccumulativeHotKey = string.Empty;
                     }
                     if (!BindItem.isComposite && !BindItem.isPartOfComposite)
                     {
                         AccumulativeHotKey = BindItem.path;
-                        _allHotKeyToAssetPath.Add(AccumulativeHotKey, CurrentActionBindInfo);
+                        _allHotKeyToAssetPath[AccumulativeHotKey] = CurrentActionBindInfo;
                         AccumulativeHotKey = string.Empty;
                     }
                     if (BindItem.isComposite)
@@ -130,7 +130,7 @@ public class MyInputSystemManager : SingletonMonoBehaviour<MyInputSystemManager>
                 // Stores the last composite when the action ends on its parts.
                 if (AccumulativeHotKey != string.Empty)
                 {
-                    _allHotKeyToAssetPath.Add(AccumulativeHotKey, CurrentActionBindInfo);
+                    _allHotKeyToAssetPath[AccumulativeHotKey] = CurrentActionBindInfo;
                     AccumulativeHotKey = string.Empty;
                 }
             }
