@@ -69,6 +69,8 @@ namespace Obf_I
                     Debug.LogError($"AllocateBlock NormalGridIndexArrPtr Error! size:{normalGridIndexArrSize}");
                     return;
                 }
+                for (var i = 0; i < BlockHead.Obf_sdA; i++)
+                    NormalGridIndexArrPtr[i] = DynamicMapConst.InvalidAllocIndex;
                 
                 int otherHeightGridIndexArrSize = BlockHead.Obf_tdA * sizeof(Obf_Gd);
                 OtherHeightGridIndexArrPtr = (uint*)SingletonMonoBehaviour<MemoryBufferFactory>.Instance.AllocateBlock(otherHeightGridIndexArrSize, MemoryTag.Common).ToPointer();
@@ -77,6 +79,8 @@ namespace Obf_I
                     Debug.LogError($"AllocateBlock OtherHeightGridIndexArrPtr Error! size:{otherHeightGridIndexArrSize}");
                     return;
                 }
+                for (var i = 0; i < BlockHead.Obf_tdA; i++)
+                    OtherHeightGridIndexArrPtr[i] = DynamicMapConst.InvalidAllocIndex;
             }
             outOffsetIndex = normalGridDataSize + otherHeightDataSize;
         }
