@@ -88,12 +88,12 @@ namespace Obf_I {
         }
 
         /// <summary>
-        /// Values with a quotient by 65535 above 10 are rejected with -1; others are scaled down by
-        /// 10.
+        /// Values whose quotient by 10 exceeds short.MaxValue are rejected with -1; others are scaled
+        /// down by 10.
         /// </summary>
         public static short ConvertOriginalMeshY(int originalMeshY)
         {
-            if (originalMeshY / 65535 > 10)
+            if (originalMeshY / 10 > short.MaxValue)
             {
                 Debug.LogError(string.Format("MeshY is too big! originalMeshY:{0}", originalMeshY));
                 return -1;
@@ -108,7 +108,7 @@ namespace Obf_I {
         /// </summary>
         public static short ConvertMeshY(float posY)
         {
-            if (posY > 3.2767E+06f || posY < -3.2768E+06f)
+            if (posY > 327.67f || posY < -327.68f)
             {
                 GS_Debug.LogError(string.Format("ConvertMeshY Invalid posY ! posY:{0}", posY));
                 return -32768;
