@@ -60,6 +60,7 @@ namespace Obf_eA
             }
             var loadType = ToLoadType(type);
             var newBase = new Obf_ki(path);
+            bool answerFromCallback = false;
             // Counters are plain static ints updated without locking, so they are only meaningful
             // when loads are started and completed on one thread.
             AssetLoadRequestCount++; //加载次数 统计
@@ -73,12 +74,13 @@ namespace Obf_eA
                     // loaded flag is set on the wrapper here rather than read back from the
                     // handle.
                     newBase.Obf_B = true;
-                    callback?.Invoke(newBase);
+                    if (answerFromCallback)
+                        callback?.Invoke(newBase);
                 }).HandleId;
-            // Covers a load that completed synchronously inside AsyncLoadAsset; in that case the
-            // callback may fire both here and from the lambda, so callers must tolerate a second
-            // invocation.
-            if (newBase.Obf_b)
+            // A load that completed synchronously inside AsyncLoadAsset is answered here, once the
+            // handle id is set; any other load is answered by the lambda when it completes.
+            answerFromCallback = !newBase.Obf_B && !newBase.Obf_b;
+            if (!answerFromCallback)
             {
                 newBase.Obf_B = true;
                 callback?.Invoke(newBase);
