@@ -155,7 +155,7 @@ public class Obf_sA : UIWidgetBase
         {
             for (var i = 0; i < astepCount; i++)
             {
-                dynList.Obf_QbD(list[list.Count - 1 - i]);
+                dynList.Obf_QbD(list[list.Count - astepCount + i]);
             }
         }
     }
