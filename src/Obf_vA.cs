@@ -83,11 +83,13 @@ public class Obf_vA : UIWidgetBase
     public void Obf_Em(string innerRootSy, UnityAction callBack)
     {
         // Labels are unique keys; a repeat registration is ignored. The check runs before the
-        // asynchronous load, so two quick calls with the same label can both pass it.
+        // asynchronous load, so two quick calls with the same label can both pass it; it is
+        // repeated when the load completes.
         if (entries.ContainsKey(innerRootSy)) return;
         Obf_rA go = new Obf_rA();
         go.Init(() =>
         {
+            if (entries.ContainsKey(innerRootSy)) return;
             Obf_rA item = go.Obf_WbD<Obf_rA>(null, false);
             AddToRow(item.Obf_xi, item.Obf_VbD());
             item.Obf_NL(innerRootSy, callBack);
@@ -101,6 +103,7 @@ public class Obf_vA : UIWidgetBase
         Obf_Bb go = new Obf_Bb();
         go.Init(() =>
         {
+            if (entries.ContainsKey(innerRootSy)) return;
             Obf_Bb item = go.Obf_WbD<Obf_Bb>(null, false);
             item.Obf_kM(callBack, innerRootSy, valueTypes);
             AddToRow(item.Obf_xi, item.Obf_VbD());
