@@ -36,9 +36,9 @@ public class PathNode
 
 	public override int GetHashCode()
 	{
-		// Hash includes F, so it changes whenever costs change; nodes at different positions can
-		// collide.
-		return X + Z + F;
+		// Hash depends only on position, so it stays stable while costs change; nodes at different
+		// positions can collide.
+		return X + Z;
 	}
 
 	public override string ToString()
