@@ -656,7 +656,7 @@ public class PendantFollowDriver : ISmoothUpdatable
         {
             float distance = UnityEngine.Vector3.Distance(_startPosition, _endPosition);
             UnityEngine.Vector3 outward = (_midPosition - _startPosition).normalized;
-            _midPosition += outward * (distance / halfCos);
+            _midPosition = _startPosition + outward * (distance / halfCos);
         }
         else
         {
