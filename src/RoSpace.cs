@@ -1037,7 +1037,13 @@ public class RoSpace
         else
         {
             // 上下文底下是传入的GroupId
+            var requestSpace = _sceneSpace;
             LoadDynamicRectMask(filePath, (loadedMask) => {
+                if (_sceneSpace != requestSpace)
+                {
+                    SpaceLog.Warn("[AddDynamicMask] Scene space changed before mask loaded: " + filePath);
+                    return;
+                }
                 if (loadedMask == null)
                 {
                     SpaceLog.Error("[AddDynamicMask] Failed to load dynamic rect mask: " + filePath);
