@@ -144,11 +144,11 @@ namespace Script.CSharp.Utility
             m_lastDeltaBytes = deltaBytes;
             
             ulong curMaxBpsBytes = GlobalDownRateLimiter.Instance.GetLimitBps();
-            // The first clamp brings a 20 MB limit down to at most 10 MB even when raising.
+            // The first clamp caps a raise at 10 MB, but never lowers a limit already above it.
             if (speedInBytes >= curMaxBpsBytes * IncreaseThreshold)
             {
                 ulong valueNew = curMaxBpsBytes + (ulong)m_reserveBytes;
-                valueNew = (ulong)Mathf.Clamp(valueNew, m_adjustmentBytes, m_maxWithoutAdjustmentBytes);
+                valueNew = (ulong)Mathf.Clamp(valueNew, m_adjustmentBytes, Mathf.Max(m_maxWithoutAdjustmentBytes, curMaxBpsBytes));
                 GlobalDownRateLimiter.Instance.SetLimitBps(valueNew);
             }
             
