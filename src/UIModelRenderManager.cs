@@ -1628,7 +1628,8 @@ public class UIModelRenderManager : SingletonMonoBehaviour<UIModelRenderManager>
         foreach (var kvp in m_kModelToNodeMap)
         {
             Transform kModel = kvp.Key;
-            m_kModelActiveStates[kModel] = kModel.gameObject.activeSelf;
+            if (!m_kModelActiveStates.ContainsKey(kModel))
+                m_kModelActiveStates[kModel] = kModel.gameObject.activeSelf;
         }
         
         foreach (var kvp in m_kModelActiveStates)
