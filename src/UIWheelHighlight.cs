@@ -127,10 +127,11 @@ public class UIWheelHighlight : MonoBehaviour
     private void Awake()
     {
         m_graphic = GetComponent<Graphic>();
-        // Reading Graphic.material once here caches the material every later SetFloat writes to;
-        // if the graphic's material is swapped afterwards, this component keeps writing to the old
-        // one.
-        m_runtimeMaterial = m_graphic.material;
+        // A private copy of Graphic.material is made once here and caches the material every later
+        // SetFloat writes to; if the graphic's material is swapped afterwards, this component keeps
+        // writing to the old one.
+        m_runtimeMaterial = new Material(m_graphic.material);
+        m_graphic.material = m_runtimeMaterial;
 
         UpdateSegmentCount();
     }
@@ -139,6 +140,15 @@ public class UIWheelHighlight : MonoBehaviour
     {
         UpdateHighlightAnimation();
         UpdateFlowEffect();
+    }
+
+    private void OnDestroy()
+    {
+        if (m_runtimeMaterial != null)
+        {
+            Destroy(m_runtimeMaterial);
+            m_runtimeMaterial = null;
+        }
     }
 
     /// <summary>
