@@ -57,7 +57,20 @@ public class UI_Live2d : MonoBehaviour
             return;
         }
         fProcessBeginTime = UT_TimeManager.Instance.GetProcessTime();
+        if (iHandleId > 0)
+        {
+            RD_RenderSetting.DeallocByID((int)RenderType.Live2DRender, iHandleId, false);
+        }
         iHandleId = iViewId;
         bRuningTimer = true;
+    }
+
+    private void OnDestroy()
+    {
+        if (iHandleId > 0)
+        {
+            RD_RenderSetting.DeallocByID((int)RenderType.Live2DRender, iHandleId, false);
+            iHandleId = -1;
+        }
     }
 }
