@@ -113,7 +113,7 @@ public class UT_Utils
         int num = path.LastIndexOf('.');
         if (num < 0)
         {
-            return "";
+            return path;
         }
         return path.Remove(num);
     }
