@@ -206,10 +206,11 @@ public class WS_WorldStreamProxy
             public static int CreateFixedView(float xx, float yy, float zz)
             {
                 var view = WorldStreamFacade.Instance.CreateView(false);
-                // All fixed views read this single shared field. A later CreateFixedView call
-                // moves every fixed view created earlier.
+                // Each fixed view keeps its own position. The shared field holds the most recent
+                // one for GetFixedViewPosition.
                 fixedViewPosition.Set(xx, yy, zz);
-                view.ViewPositionFunc = GetFixedViewPosition;
+                var position = new Vector3(xx, yy, zz);
+                view.ViewPositionFunc = () => position;
                 return WorldStreamFacade.Instance.AllViews.IndexOf(view);
             }
 
