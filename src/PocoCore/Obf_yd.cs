@@ -20,6 +20,7 @@ namespace PocoCore
                 return ret;
             }
             List<T> value = freeItems.Pop();
+            value.Clear();
             usedItems.Add(value);
             return value;
         }
@@ -39,6 +40,7 @@ namespace PocoCore
                 return ret;
             }
             List<T> value = freeItems.Pop();
+            value.Clear();
             usedItems.Add(value);
             return value;
         }
