@@ -303,6 +303,14 @@ namespace Game.Tests
             Assert.False(mover.TryGetDirection(1, 0, 1, out float x, out float z));
             Assert.Equal((1f, 0f), (x, z));
 
+            // Physics keeps stepping until the last object with dynamic simulation turns it off.
+            var other = new GameObject("other").AddComponent<CP_ObjectCollider>();
+            other.SetDynamicSimulationActive(true);
+            other.SetDynamicSimulationActive(false);
+            Assert.Equal(SimulationMode.FixedUpdate, Physics.simulationMode);
+            mover.SetDynamicSimulationActive(false);
+            Assert.Equal(SimulationMode.Script, Physics.simulationMode);
+
             // The shadow manager numbers the objects that show a role shadow.
             Set(mover, "m_bUseRoleShadow", true);
             mover.OnSimpleObjectShow();

@@ -29,6 +29,9 @@ namespace Game.Tests
         static object Call(object target, string method, params object[] args) =>
             target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
 
+        static void Set(object target, string name, object value) =>
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+
         static T Field<T>(object target, string name) =>
             (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 
@@ -44,7 +47,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "EasyGMTool", "GMCallback", "GMManager" }, groups.Select(g => g.CategoryName).ToArray());
             Assert.Contains(groups[1].Commands, c => c.Name == "内存-全部");
 
-            typeof(EasyGMTool).GetField("searchText", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tool, "selection");
+            Set(tool, "searchText", "selection");
             Call(tool, "FilterCommands");
             GMCommandInfo command = Field<List<GMCategoryInfo>>(tool, "filteredGroups").Single().Commands.Single();
             Assert.Equal("物品选择示例", command.Name);
@@ -55,6 +58,16 @@ namespace Game.Tests
             command.ParamValues[0] = "two";
             Call(tool, "ExecuteCommand", command);
             Assert.Contains(m_Logs, l => l.StartsWith("执行GM命令 EasyGMTool.物品选择示例 失败"));
+
+            // A search that drops the groups before the chosen one keeps that command selected.
+            Set(tool, "searchText", "");
+            Call(tool, "FilterCommands");
+            Set(tool, "selectedGroupIndex", 1);
+            Set(tool, "selectedCommandIndex", 0);
+            GMCommandInfo chosen = groups[1].Commands[0];
+            Set(tool, "searchText", chosen.Name);
+            Call(tool, "FilterCommands");
+            Assert.Same(chosen, Field<List<GMCategoryInfo>>(tool, "filteredGroups")[Field<int>(tool, "selectedGroupIndex")].Commands[Field<int>(tool, "selectedCommandIndex")]);
 
             GMCallback.Obf_Kl(false);
             Assert.False(tool.enabled);

@@ -152,6 +152,9 @@ namespace Game.Tests
             var asset = ScriptableObject.CreateInstance<InputActionAsset>();
             InputActionMap map = asset.AddActionMap("UI");
             map.AddAction("Confirm", InputActionType.Button, "<Keyboard>/enter", "press(behavior=1)");
+            // The same key on a second action, then a binding without an interaction.
+            map.AddAction("Submit", InputActionType.Button, "<Keyboard>/enter");
+            map.AddAction("Back", InputActionType.Button, "<Keyboard>/escape");
             Inactive<MyInputSystemManager>(new GameObject("MyInputSystemManager"), m => Set(m, "RoInputActionAsset", asset));
             Assert.Equal(new[] { "UI" }, MyInputSystemManager.Instance.GetActionMaps());
             var events = new List<ClickEvent.ClickEventType>();
@@ -163,6 +166,18 @@ namespace Game.Tests
             EngineLoop.Run(1);
             Key(keyboard, UnityEngine.InputSystem.Key.Enter, false);
             Assert.Equal(new[] { ClickEvent.ClickEventType.Down, ClickEvent.ClickEventType.Click, ClickEvent.ClickEventType.Up }, events);
+            Assert.True(MyInputSystemManager.Instance.Exists("<Keyboard>/escape"));
+
+            // A binding without an interaction sends Down on press and Up on release.
+            events.Clear();
+            var back = new GameObject("Back");
+            back.AddComponent<ClickEvent>().m_OnEvent = (type, data) => events.Add(type);
+            Inactive<InputActionBindHelper>(back, h => Set(h, "selectedActionIndex", 2));
+            EngineLoop.Run(1);
+            Key(keyboard, UnityEngine.InputSystem.Key.Escape, true);
+            EngineLoop.Run(1);
+            Key(keyboard, UnityEngine.InputSystem.Key.Escape, false);
+            Assert.Equal(new[] { ClickEvent.ClickEventType.Down, ClickEvent.ClickEventType.Up }, events);
 
             Directory.CreateDirectory(Application.persistentDataPath);
             string id = asset.actionMaps[0].actions[0].bindings[0].id.ToString();

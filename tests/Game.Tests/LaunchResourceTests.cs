@@ -84,6 +84,8 @@ namespace Game.Tests
             {
                 Assert.Equal(0x12345678, reader.ReadInt(file, 4));
                 Assert.Equal(3, reader.ReadByte(file, 2));
+                // A read past the end of the file is refused, not filled with stale bytes.
+                Assert.Throws<IOException>(() => reader.ReadInt(file, 6));
                 IntPtr buffer = Marshal.AllocHGlobal(2);
                 reader.ReadBytes(file, 1, buffer, 2);
                 Assert.Equal(new byte[] { 2, 3 }, Bytes(new HappyEngine.Base.UnmanagedDataView { pointer = buffer, length = 2 }));

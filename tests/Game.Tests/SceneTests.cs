@@ -247,6 +247,12 @@ namespace Game.Tests
             WS_WorldStreamProxy.CustomViewPositionFunc = () => new Vector3(5, 0, 5);
             Assert.Equal(new Vector3(5, 0, 5), WS_WorldStreamProxy.GetViewPosition());
             WS_WorldStreamProxy.CustomViewPositionFunc = null;
+            // Each fixed view keeps the position that it was created at.
+            int first = WS_WorldStreamProxy.CreateFixedView(1, 0, 1);
+            int second = WS_WorldStreamProxy.CreateFixedView(9, 0, 9);
+            Assert.Equal(new Vector3(1, 0, 1), WorldStreamFacade.Instance.GetViewByIndex(first).GetViewPosition());
+            WS_WorldStreamProxy.DestroyView(second);
+            WS_WorldStreamProxy.DestroyView(first);
             WS_WorldStreamProxy.DestroyView(view);
             WS_WorldStreamProxy.ClearViewRangeStack();
         }

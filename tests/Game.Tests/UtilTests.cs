@@ -33,12 +33,14 @@ namespace Game.Tests
             table.Columns.Add("count");
             table.Rows.Add("b", "2");
             table.Rows.Add("a", "1");
+            table.Rows.Add("c, \"d\"", "3");
             string csv = Path.Combine(Root, "csv", "t.csv");
             CsvUtility.SaveCsv(table, csv);
             DataTable loaded = CsvUtility.LoadCsv(csv);
             Assert.Equal(new[] { "name", "count" }, new[] { loaded.Columns[0].ColumnName, loaded.Columns[1].ColumnName });
             Assert.Equal("a", loaded.DefaultView[0]["name"]);
             Assert.Equal("2", loaded.Rows[0]["count"]);
+            Assert.Equal(("c, \"d\"", "3"), (loaded.Rows[2]["name"], loaded.Rows[2]["count"]));
 
             string data = Path.Combine(Root, "r.data");
             Assert.True(FileIO.WriteData(data, new Sample { Id = 7, Name = "seven" }));

@@ -134,6 +134,16 @@ namespace Game.Tests
             Assert.True(adapter.IsPlaying());
             adapter.StopMedia();
             Assert.True(Media.RunUntil(() => ends == 2));
+
+            // An Android view, the mesh, then the same view again: the view's events still arrive.
+            Transform view = new GameObject("view").AddComponent<MediaPlayerAndroid>().transform;
+            adapter.SetDisplayTarget(view);
+            adapter.SetDisplayTargetToMesh(GameObject.Find("quad").transform);
+            adapter.SetDisplayTarget(view);
+            adapter.OpenMedia("cg/a.mp4", true, false, PlayerPathType.RelativeToStreamingAssetsFolder);
+            Assert.True(Media.RunUntil(() => starts == 2));
+            adapter.StopMedia();
+            Assert.True(Media.RunUntil(() => ends == 3));
         }
 
         // VID-3: the full-screen player fades in from 0 and calls its end action once.
