@@ -123,7 +123,7 @@ namespace Obf_k {
         private static Byte[]
         ConcatPooled(Byte[] first, Byte[] second)
         {
-            var result = Obf_y.Obf_jd.Obf_qf(first.Length + second.Length);
+            var result = System.Buffers.ArrayPool<Byte>.Shared.Rent(first.Length + second.Length);
 
             Buffer.BlockCopy(first, 0, result, 0, first.Length);
             Buffer.BlockCopy(second, 0, result, first.Length, second.Length);

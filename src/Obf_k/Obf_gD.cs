@@ -608,7 +608,7 @@ namespace Obf_k {
             // caller's own array, or one array sent to every client, is not the pool's.
             if (pooled)
             {
-                Obf_y.Obf_jd.Obf_Qf(datagram);
+                System.Buffers.ArrayPool<byte>.Shared.Return(datagram);
             }
         }
         #endregion
