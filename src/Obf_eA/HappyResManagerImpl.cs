@@ -59,30 +59,30 @@ namespace Obf_eA
                 Debug.LogWarning("Path my invalid");
             }
             var loadType = ToLoadType(type);
-            var newBase = new Obf_ki(path);
+            var newBase = new HappyResHandle(path);
             bool answerFromCallback = false;
             // Counters are plain static ints updated without locking, so they are only meaningful
             // when loads are started and completed on one thread.
             AssetLoadRequestCount++; //加载次数 统计
             // The key is the lower-cased file name only, so "Fonts/Data.BIN" and "data.bin"
             // resolve to the same asset.
-            newBase.Obf_A = Singleton<NewResourceManager>.Instance.AsyncLoadAsset(Path.GetFileName(path).ToLower(),
+            newBase.HandleId = Singleton<NewResourceManager>.Instance.AsyncLoadAsset(Path.GetFileName(path).ToLower(),
                 loadType, (res) =>
                 {
                     AssetLoadSuccessCount++; //加载成功次数 统计
                     // The completion callback can run before the handle field is assigned, so the
                     // loaded flag is set on the wrapper here rather than read back from the
                     // handle.
-                    newBase.Obf_B = true;
+                    newBase.Loaded = true;
                     if (answerFromCallback)
                         callback?.Invoke(newBase);
                 }).HandleId;
             // A load that completed synchronously inside AsyncLoadAsset is answered here, once the
             // handle id is set; any other load is answered by the lambda when it completes.
-            answerFromCallback = !newBase.Obf_B && !newBase.Obf_b;
+            answerFromCallback = !newBase.Loaded && !newBase.IsDone;
             if (!answerFromCallback)
             {
-                newBase.Obf_B = true;
+                newBase.Loaded = true;
                 callback?.Invoke(newBase);
             }
 
@@ -93,18 +93,18 @@ namespace Obf_eA
         {
             // The requested type is ignored here; every load through this path uses TempAssetData.
             var loadType = HappyEngine.HLAsset.LoadType.TempAssetData;
-            var newBase = new Obf_ki(path);
-            newBase.Obf_A = Singleton<NewResourceManager>.Instance.AsyncLoadAsset(Path.GetFileName(path).ToLower(), loadType,
+            var newBase = new HappyResHandle(path);
+            newBase.HandleId = Singleton<NewResourceManager>.Instance.AsyncLoadAsset(Path.GetFileName(path).ToLower(), loadType,
                 (res) =>
                 {
-                    newBase.Obf_B = true;
+                    newBase.Loaded = true;
                     // The flag is true when completion came through the resource manager's
                     // callback and false when it was detected right after the request.
                     callback?.Invoke(newBase, true);
                 }).HandleId;
-            if (newBase.Obf_b)
+            if (newBase.IsDone)
             {
-                newBase.Obf_B = true;
+                newBase.Loaded = true;
                 callback?.Invoke(newBase, false);
             }
 
@@ -155,7 +155,7 @@ namespace Obf_eA
 
         public IHappyResLoader CreateLoader(string name)
         {
-            return new Obf_Ki(name);
+            return new HappyResLoader(name);
         }
     }
 }

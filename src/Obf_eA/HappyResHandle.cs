@@ -9,44 +9,44 @@ namespace Obf_eA
     /// A load started by HappyResManagerImpl: the asked path, the resource manager's handle id and
     /// whether the load has called back.
     /// </summary>
-    public class Obf_ki : IHappyResHandle
+    public class HappyResHandle : IHappyResHandle
     {
-        public string Obf_a;
-        public long Obf_A;
-        public bool Obf_B;
+        public string Path;
+        public long HandleId;
+        public bool Loaded;
 
-        public Obf_ki(string path)
+        public HappyResHandle(string path)
         {
-            Obf_a = path;
+            Path = path;
         }
 
         /// <summary>
         /// Whether the resource manager's load has completed, read back from its handle.
         /// </summary>
-        public bool Obf_b => Singleton<NewResourceManager>.Instance.GetHandle(Obf_A)?.IsDone ?? false;
+        public bool IsDone => Singleton<NewResourceManager>.Instance.GetHandle(HandleId)?.IsDone ?? false;
 
         public MMapPtr GetMMapPtr()
         {
-            var handle = Singleton<NewResourceManager>.Instance.GetHandle(Obf_A);
+            var handle = Singleton<NewResourceManager>.Instance.GetHandle(HandleId);
             return handle != null ? handle.GetMMapPtr() : default;
         }
 
         public void Dispose()
         {
-            Singleton<NewResourceManager>.Instance.DisposeHandle(Obf_A);
+            Singleton<NewResourceManager>.Instance.DisposeHandle(HandleId);
         }
     }
 
     /// <summary>
     /// A loader for one named resource.
     /// </summary>
-    public class Obf_Ki : IHappyResLoader
+    public class HappyResLoader : IHappyResLoader
     {
-        public string Obf_a;
+        public string Name;
 
-        public Obf_Ki(string name)
+        public HappyResLoader(string name)
         {
-            Obf_a = name;
+            Name = name;
         }
     }
 }
