@@ -128,7 +128,7 @@ public class RoSpace
                 byte* ptr = src + mapHeadInfoBytesReadOut;
                 for (int idx = 0 ; idx < mapHeadInfo.BlockCount; ++idx)
                 {
-                    Obf_I.Obf_hd block = mapHeadInfo.BlockHeads[idx];
+                    Obf_I.BlockHeadInfo block = mapHeadInfo.BlockHeads[idx];
                     // Blocks are numbered row by row. With a width of 4 and 16 sub-grids per
                     // block, idx 6 gives block (2,1), whose first cell is at global (32,16).
                     int x = idx % gridCountWidth;
@@ -137,11 +137,11 @@ public class RoSpace
                     int baseZ = z * gridSubGridCount;
                     // 解析普通数据
                     Obf_I.BlockNavGridData* ordinaryData = (Obf_I.BlockNavGridData*)ptr;
-                    for (int i = 0; i < block.Obf_sdA; ++i)
+                    for (int i = 0; i < block.NormalGridCount; ++i)
                     {
                         Obf_I.BlockNavGridData data = ordinaryData[i];
                         // Records with a non-positive Obf_C add no height. They are still stepped
-                        // over, because the pointer advances by the full Obf_sdA count below.
+                        // over, because the pointer advances by the full NormalGridCount count below.
                         if (data.HeightCount <= 0)
                             continue;
                         // The position inside the block is also row by row. With 16 sub-grids, i =
@@ -154,11 +154,11 @@ public class RoSpace
                         float height = data.MeshY * 0.01f;
                         staticMap.AddHeight(globalX, globalZ, height, data.Walkable);
                     }
-                    ptr += block.Obf_sdA * sizeof(Obf_I.BlockNavGridData);
+                    ptr += block.NormalGridCount * sizeof(Obf_I.BlockNavGridData);
 
                     // 解析空中墙数据
                     Obf_I.DynamicHeightInfo* hingeData = (Obf_I.DynamicHeightInfo*)ptr;
-                    for (int i = 0; i < block.Obf_tdA; ++i)
+                    for (int i = 0; i < block.OtherHeightCount; ++i)
                     {
                         var data = hingeData[i];
                         // Hinge records carry global cell coordinates, not coordinates relative to
@@ -168,7 +168,7 @@ public class RoSpace
                         float height = data.GridData.MeshY * 0.01f;
                         staticMap.AddHeight(globalX, globalZ, height, data.GridData.Walkable);
                     }
-                    ptr += block.Obf_tdA * sizeof(Obf_I.DynamicHeightInfo);
+                    ptr += block.OtherHeightCount * sizeof(Obf_I.DynamicHeightInfo);
                 }
                 _sceneSpace = new SceneSpaceDynamic(staticMap);
                 stopWatch.Stop();
@@ -222,7 +222,7 @@ public class RoSpace
         var gridBlockInfo = mapHeadInfo.BlockHeads[gridBlockIdx];
         int inGridBlockIdx = inGridBlockZ * gridSubGridCount + inGridBlockX;
         // 读取普通数据
-        int ordinaryDataOffset = gridBlockInfo.Obf_RdA + inGridBlockIdx * sizeof(Obf_I.BlockNavGridData);
+        int ordinaryDataOffset = gridBlockInfo.DataOffset + inGridBlockIdx * sizeof(Obf_I.BlockNavGridData);
         int ordinaryDataLen = sizeof(Obf_I.BlockNavGridData);
         IntPtr ordinaryDataBuffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(ordinaryDataLen);
         try
@@ -241,10 +241,10 @@ public class RoSpace
             }
 
             // 读取空中墙数据
-            if (ordinaryData.HeightCount > 1 && gridBlockInfo.Obf_tdA > 0)
+            if (ordinaryData.HeightCount > 1 && gridBlockInfo.OtherHeightCount > 0)
             {
-                int hingeDataOffset = gridBlockInfo.Obf_SdA;
-                int hingeDataLen = gridBlockInfo.Obf_tdA * sizeof(Obf_I.DynamicHeightInfo);
+                int hingeDataOffset = gridBlockInfo.OtherHeightDataOffset;
+                int hingeDataLen = gridBlockInfo.OtherHeightCount * sizeof(Obf_I.DynamicHeightInfo);
                 IntPtr hingeDataBuffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(hingeDataLen);
                 try
                 {
@@ -253,7 +253,7 @@ public class RoSpace
                     if (hingeBytesRead == hingeDataLen)
                     {
                         Obf_I.DynamicHeightInfo* hingeData = (Obf_I.DynamicHeightInfo*)hingeDataBuffer.ToPointer();
-                        for (int i = 0; i < gridBlockInfo.Obf_tdA; ++i)
+                        for (int i = 0; i < gridBlockInfo.OtherHeightCount; ++i)
                         {
                             var data = hingeData[i];
                             int globalX = data.X;

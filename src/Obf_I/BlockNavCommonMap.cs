@@ -14,7 +14,7 @@ namespace Obf_I
     public class BlockNavCommonMap : IPool, IDisposable
     {
         public GridAllocator IndexPool;
-        public Obf_hd BlockHead;
+        public BlockHeadInfo BlockHead;
 
         public unsafe BlockNavGridData* NormalGridDataPtr;
         public unsafe DynamicHeightInfo* OtherHeightDataPtr;
@@ -23,17 +23,17 @@ namespace Obf_I
         public unsafe uint* OtherHeightGridIndexArrPtr;
         
         /// <summary>
-        /// The raw layout is Obf_sdA cells followed by Obf_tdA DynamicHeightInfo entries. On save the caller's
+        /// The raw layout is NormalGridCount cells followed by OtherHeightCount DynamicHeightInfo entries. On save the caller's
         /// buffer must hold both. On load both are copied into new blocks. For example, 900 cells
         /// take 3600 bytes before the other-height entries begin.
         /// </summary>
         public unsafe void Serialize(byte* intPtr, ref int outOffsetIndex, bool isSave)
         {
             BlockNavGridData* normalGridDataPtr = (BlockNavGridData*)intPtr;
-            DynamicHeightInfo* otherHeightDataPtr = (DynamicHeightInfo*)(intPtr + (sizeof(BlockNavGridData) * BlockHead.Obf_sdA));
+            DynamicHeightInfo* otherHeightDataPtr = (DynamicHeightInfo*)(intPtr + (sizeof(BlockNavGridData) * BlockHead.NormalGridCount));
             
-            int normalGridDataSize = sizeof(BlockNavGridData) * BlockHead.Obf_sdA;
-            int otherHeightDataSize = sizeof(DynamicHeightInfo) * BlockHead.Obf_tdA;
+            int normalGridDataSize = sizeof(BlockNavGridData) * BlockHead.NormalGridCount;
+            int otherHeightDataSize = sizeof(DynamicHeightInfo) * BlockHead.OtherHeightCount;
 
             if (isSave)
             {
@@ -62,24 +62,24 @@ namespace Obf_I
                 Buffer.MemoryCopy(intPtr + normalGridDataSize, OtherHeightDataPtr, otherHeightDataSize, otherHeightDataSize);
                 
                 //初始化 NormalGridIndexArrPtr、OtherHeightGridIndexArrPtr
-                int normalGridIndexArrSize = BlockHead.Obf_sdA * sizeof(Obf_Gd);
+                int normalGridIndexArrSize = BlockHead.NormalGridCount * sizeof(GridIndexSlot);
                 NormalGridIndexArrPtr = (uint*)SingletonMonoBehaviour<MemoryBufferFactory>.Instance.AllocateBlock(normalGridIndexArrSize, MemoryTag.Common).ToPointer();
                 if (NormalGridIndexArrPtr == null)
                 {
                     Debug.LogError($"AllocateBlock NormalGridIndexArrPtr Error! size:{normalGridIndexArrSize}");
                     return;
                 }
-                for (var i = 0; i < BlockHead.Obf_sdA; i++)
+                for (var i = 0; i < BlockHead.NormalGridCount; i++)
                     NormalGridIndexArrPtr[i] = DynamicMapConst.InvalidAllocIndex;
                 
-                int otherHeightGridIndexArrSize = BlockHead.Obf_tdA * sizeof(Obf_Gd);
+                int otherHeightGridIndexArrSize = BlockHead.OtherHeightCount * sizeof(GridIndexSlot);
                 OtherHeightGridIndexArrPtr = (uint*)SingletonMonoBehaviour<MemoryBufferFactory>.Instance.AllocateBlock(otherHeightGridIndexArrSize, MemoryTag.Common).ToPointer();
                 if (OtherHeightGridIndexArrPtr == null)
                 {
                     Debug.LogError($"AllocateBlock OtherHeightGridIndexArrPtr Error! size:{otherHeightGridIndexArrSize}");
                     return;
                 }
-                for (var i = 0; i < BlockHead.Obf_tdA; i++)
+                for (var i = 0; i < BlockHead.OtherHeightCount; i++)
                     OtherHeightGridIndexArrPtr[i] = DynamicMapConst.InvalidAllocIndex;
             }
             outOffsetIndex = normalGridDataSize + otherHeightDataSize;
@@ -105,7 +105,7 @@ namespace Obf_I
             // itself is freed, so an index is never returned twice.
             if (NormalGridIndexArrPtr != null)
             {
-                int length = this.BlockHead.Obf_sdA;
+                int length = this.BlockHead.NormalGridCount;
                 for (var index = 0; index < length; index++)
                 {
                     var offset = NormalGridIndexArrPtr[index];
@@ -123,7 +123,7 @@ namespace Obf_I
 
             if (OtherHeightGridIndexArrPtr != null)
             {
-                int length = this.BlockHead.Obf_tdA;
+                int length = this.BlockHead.OtherHeightCount;
                 for (var index = 0; index < length; index++)
                 {
                     var offset = OtherHeightGridIndexArrPtr[index];
@@ -175,7 +175,7 @@ namespace Obf_I
         
         public unsafe BlockNavGridData* GetNormalGridData(int offsetIndex)
         {
-            if (offsetIndex < 0 || offsetIndex >= BlockHead.Obf_sdA)
+            if (offsetIndex < 0 || offsetIndex >= BlockHead.NormalGridCount)
             {
                 Debug.LogError($"Invalid offsetIndex Error! offsetIndex:{offsetIndex}");
                 return null;
@@ -196,7 +196,7 @@ namespace Obf_I
                 return false;
 
             // The scan is capped both by the entries left after the match and by DynamicMapConst.MaxColorCount.
-            int availableCount = Math.Min(BlockHead.Obf_tdA - (int)(firstData - OtherHeightDataPtr), (int)DynamicMapConst.MaxColorCount);
+            int availableCount = Math.Min(BlockHead.OtherHeightCount - (int)(firstData - OtherHeightDataPtr), (int)DynamicMapConst.MaxColorCount);
             int nearestDataIndex = -1;
             int nearestDistanceMeshY = Int16.MaxValue;
             for (int i = 0; i < availableCount; i++)
@@ -233,13 +233,13 @@ namespace Obf_I
         /// </summary>
         public unsafe DynamicHeightInfo* FindOtherHeightData(int x, int z, int heightLayer, bool isIgnoreHeight = false)
         {
-            if (BlockHead.Obf_tdA <= 0)
+            if (BlockHead.OtherHeightCount <= 0)
                 return null;
 
             bool isFind = false;
 
             int left = 0;
-            int right = BlockHead.Obf_tdA - 1;
+            int right = BlockHead.OtherHeightCount - 1;
             int mid = -1; // 初始化 mid 变量
 
             while (left <= right)
@@ -281,9 +281,9 @@ namespace Obf_I
 
         public unsafe uint* GetNormalGridIndexPtr(int offsetIndex)
         {
-            if (offsetIndex < 0 || offsetIndex >= BlockHead.Obf_sdA)
+            if (offsetIndex < 0 || offsetIndex >= BlockHead.NormalGridCount)
             {
-                Debug.LogError($"Invalid offsetIndex! offsetIndex:{offsetIndex}, normalDataCount:{BlockHead.Obf_sdA}");
+                Debug.LogError($"Invalid offsetIndex! offsetIndex:{offsetIndex}, normalDataCount:{BlockHead.NormalGridCount}");
                 return null;
             }
             
@@ -292,9 +292,9 @@ namespace Obf_I
 
         public unsafe uint* GetOtherHeightGridIndexPtr(int offset)
         {
-            if (offset < 0 || offset >= BlockHead.Obf_tdA)
+            if (offset < 0 || offset >= BlockHead.OtherHeightCount)
             {
-                Debug.LogError($"Invalid offset! offset:{offset}, maxCount:{this.BlockHead.Obf_tdA}");
+                Debug.LogError($"Invalid offset! offset:{offset}, maxCount:{this.BlockHead.OtherHeightCount}");
                 return null;
             }
             
@@ -310,7 +310,7 @@ namespace Obf_I
             var findOffset = (int)(findPtr - OtherHeightDataPtr);
             // Converts the found pointer back to an index into the index array. The range check
             // guards against a pointer outside the entries.
-            if (findOffset < 0 || findOffset >= BlockHead.Obf_tdA)
+            if (findOffset < 0 || findOffset >= BlockHead.OtherHeightCount)
             {
                 Debug.LogError($"Invalid offset! offset:{findOffset}, x:{x}, z:{z}," +
                                $" height:{heightLayer}, findData:{*findPtr}");

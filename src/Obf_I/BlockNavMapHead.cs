@@ -27,17 +27,17 @@ namespace Obf_I
         public int BlockMaxSize;
         public int Reserved;
         public int BlockCount;
-        public List<Obf_hd> BlockHeads;
+        public List<BlockHeadInfo> BlockHeads;
         public int BlockCountX;
         public int BlockCountZ;
         
         /// <summary>
-        /// The argument is the block count. For example, 4 blocks take 48 + 4 * sizeof(Obf_hd)
+        /// The argument is the block count. For example, 4 blocks take 48 + 4 * sizeof(BlockHeadInfo)
         /// bytes.
         /// </summary>
         public static unsafe int GetHeadSize(int otherHeightEntryCount)
         {
-            return 48 + (sizeof(Obf_hd) * otherHeightEntryCount);
+            return 48 + (sizeof(BlockHeadInfo) * otherHeightEntryCount);
         }
     
         public unsafe void Serialize(byte* intPtr, ref int outOffsetIndex, bool isSave)
@@ -76,7 +76,7 @@ namespace Obf_I
                     var blockHeadData = this.BlockHeads[i];
                     // Each block head reports its own byte size through tempCheckPoint, which
                     // moves the write position forward.
-                    blockHeadData.Obf_KIA(blockHeadDataPtr + blockHeadOffset, ref tempCheckPoint, isSave);
+                    blockHeadData.Serialize(blockHeadDataPtr + blockHeadOffset, ref tempCheckPoint, isSave);
                     blockHeadOffset += tempCheckPoint;
                 }
             }
@@ -103,14 +103,14 @@ namespace Obf_I
                 // A count of zero or less leaves BlockHeads unchanged.
                 if (this.BlockCount > 0)
                 {
-                    this.BlockHeads = new List<Obf_hd>(this.BlockCount);
+                    this.BlockHeads = new List<BlockHeadInfo>(this.BlockCount);
                     byte* blockHeadDataPtr = (byte*) (intGridHeadData + intIndex);
                     int blockHeadOffset = 0;
                     for (int i = 0; i < this.BlockCount; i++)
                     {
                         int tempCheckPoint = 0;
-                        Obf_hd blockHeadData = new Obf_hd();
-                        blockHeadData.Obf_KIA(blockHeadDataPtr + blockHeadOffset, ref tempCheckPoint, isSave);
+                        BlockHeadInfo blockHeadData = new BlockHeadInfo();
+                        blockHeadData.Serialize(blockHeadDataPtr + blockHeadOffset, ref tempCheckPoint, isSave);
                         blockHeadOffset += tempCheckPoint;
             
                         this.BlockHeads.Add(blockHeadData);
@@ -119,7 +119,7 @@ namespace Obf_I
             }
             
             // The reported size comes from GetHeadSize, not blockHeadOffset. The two agree only if
-            // each block head uses exactly sizeof(Obf_hd) bytes.
+            // each block head uses exactly sizeof(BlockHeadInfo) bytes.
             outOffsetIndex = GetHeadSize(this.BlockCount);
         }
 

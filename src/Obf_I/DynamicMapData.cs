@@ -110,8 +110,8 @@ namespace Obf_I
                         var readSizeBytes = 0;
                         // Bytes a block needs: its grid record count times sizeof(BlockNavGridData) plus its
                         // height record count times sizeof(DynamicHeightInfo).
-                        var needReadSize = blockHeadInfo.Obf_sdA * sizeof(BlockNavGridData) +
-                                           blockHeadInfo.Obf_tdA * sizeof(DynamicHeightInfo);
+                        var needReadSize = blockHeadInfo.NormalGridCount * sizeof(BlockNavGridData) +
+                                           blockHeadInfo.OtherHeightCount * sizeof(DynamicHeightInfo);
                         // Stops before reading past the buffer; blocks parsed so far stay usable.
                         if (fileSize - totalReadSizeBytes < needReadSize)
                         {
@@ -130,7 +130,7 @@ namespace Obf_I
 
                         // Each block is parsed at its own offset from the start of the buffer, not
                         // at the running total, which is used only for the size check.
-                        mapBlock.Serialize(ptr + blockHeadInfo.Obf_RdA, ref readSizeBytes, false);
+                        mapBlock.Serialize(ptr + blockHeadInfo.DataOffset, ref readSizeBytes, false);
                         totalReadSizeBytes += readSizeBytes;
                         dynamicMapData.MapBlockDict.Add(i, mapBlock);
                     }
@@ -463,14 +463,14 @@ namespace Obf_I
         {
             if (MapBlockDict.ContainsKey(blockIndex)) return GetMapBlock(blockIndex);
 
-            Obf_hd blockHeadInfo;
+            BlockHeadInfo blockHeadInfo;
             if (!TryGetBlockHeadInfo(blockIndex, out blockHeadInfo))
             {
                 GS_Debug.LogError(string.Format("headInfo is null! blockIndex:{0}", blockIndex));
                 return null;
             }
 
-            var blockSize = blockHeadInfo.Obf_lIA();
+            var blockSize = blockHeadInfo.GetDataSize();
 
             var blockPtr = SingletonMonoBehaviour<MemoryBufferFactory>.Instance.AllocateBlock(blockSize, MemoryTag.MapData);
 
@@ -485,7 +485,7 @@ namespace Obf_I
 
             // Block offsets are relative to the file's start offset, which matters when the map
             // sits inside a larger file.
-            FileStreamNI.SeekTo(m_kFilePtrInfo.FilePtr, m_kFilePtrInfo.StartOffset + blockHeadInfo.Obf_RdA, 0);
+            FileStreamNI.SeekTo(m_kFilePtrInfo.FilePtr, m_kFilePtrInfo.StartOffset + blockHeadInfo.DataOffset, 0);
 
             var readSize = FileStreamNI.ReadFile(m_kFilePtrInfo.FilePtr, blockPtr, blockSize);
 
@@ -550,7 +550,7 @@ namespace Obf_I
             m_kPendingUnloadList.Add(blockIndex);
         }
 
-        private bool TryGetBlockHeadInfo(int blockIndex, out Obf_hd blockHeadInfo)
+        private bool TryGetBlockHeadInfo(int blockIndex, out BlockHeadInfo blockHeadInfo)
         {
             if (MapHeadInfo == null)
             {

@@ -7,52 +7,52 @@ namespace Obf_I
     /// holds and how many other-height entries follow them. Three ints, 12 bytes.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public struct Obf_hd
+    public struct BlockHeadInfo
     {
-        public int Obf_RdA;
-        public int Obf_sdA;
+        public int DataOffset;
+        public int NormalGridCount;
 
         /// <summary>
         /// Where the block's other-height entries start in the file: right after its cells.
         /// </summary>
-        public unsafe int Obf_SdA => Obf_RdA + Obf_sdA * sizeof(BlockNavGridData);
+        public unsafe int OtherHeightDataOffset => DataOffset + NormalGridCount * sizeof(BlockNavGridData);
 
-        public int Obf_tdA;
+        public int OtherHeightCount;
 
         /// <summary>
         /// Saves or loads the three ints at intPtr; outOffsetIndex gets the bytes used.
         /// </summary>
-        public unsafe void Obf_KIA(byte* intPtr, ref int outOffsetIndex, bool isSave)
+        public unsafe void Serialize(byte* intPtr, ref int outOffsetIndex, bool isSave)
         {
             int* data = (int*)intPtr;
             if (isSave)
             {
-                data[0] = Obf_RdA;
-                data[1] = Obf_sdA;
-                data[2] = Obf_tdA;
+                data[0] = DataOffset;
+                data[1] = NormalGridCount;
+                data[2] = OtherHeightCount;
             }
             else
             {
-                Obf_RdA = data[0];
-                Obf_sdA = data[1];
-                Obf_tdA = data[2];
+                DataOffset = data[0];
+                NormalGridCount = data[1];
+                OtherHeightCount = data[2];
             }
-            outOffsetIndex = sizeof(Obf_hd);
+            outOffsetIndex = sizeof(BlockHeadInfo);
         }
 
         /// <summary>
         /// Bytes of the block's data: its cells then its other-height entries.
         /// </summary>
-        public unsafe int Obf_lIA()
+        public unsafe int GetDataSize()
         {
-            return Obf_sdA * sizeof(BlockNavGridData) + Obf_tdA * sizeof(DynamicHeightInfo);
+            return NormalGridCount * sizeof(BlockNavGridData) + OtherHeightCount * sizeof(DynamicHeightInfo);
         }
     }
 
     /// <summary>
     /// One slot of a block's index arrays: a GridAllocator index, 0 when unused.
     /// </summary>
-    public struct Obf_Gd
+    public struct GridIndexSlot
     {
         public uint Index;
     }
