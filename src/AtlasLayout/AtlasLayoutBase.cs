@@ -188,11 +188,11 @@ namespace AtlasLayout
                 var rects = new RectInt[count];
                 for (int i = 0; i < count; i++)
                 {
-                    int index = Obf_yAA.GetPackedId(i);
-                    Obf_yAA.GetPackedRect(i, Obf_YAA);
+                    int index = m_kPacker.GetPackedId(i);
+                    m_kPacker.GetPackedRect(i, m_kPackedRect);
                     // Each rect is stored at its packed id, not at i, so the result follows id
                     // order rather than packing order.
-                    rects[index] = Obf_YAA.ToRectInt();
+                    rects[index] = m_kPackedRect.ToRectInt();
                 }
                 return new PackResult(width, height, rects);
             }
@@ -201,7 +201,7 @@ namespace AtlasLayout
         public override void Release()
         {
             base.Release();
-            Obf_yAA = null;
+            m_kPacker = null;
         }
     }
     public class NodeAtlasLayout : AtlasLayoutBase

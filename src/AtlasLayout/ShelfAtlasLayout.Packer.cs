@@ -7,9 +7,9 @@ namespace AtlasLayout
 {
     public partial class ShelfAtlasLayout
     {
-        ShelfPacker Obf_yAA;
+        ShelfPacker m_kPacker;
         // Scratch rect that GetPackedRect copies into.
-        PackerRect Obf_YAA = new PackerRect();
+        PackerRect m_kPackedRect = new PackerRect();
 
         /// <summary>
         /// Packs every size with its index as id, growing the bin as NodeAtlasLayout does (a square
@@ -19,13 +19,13 @@ namespace AtlasLayout
         {
             while (width <= (int)MaxSize && height <= (int)MaxSize)
             {
-                if (Obf_yAA == null) Obf_yAA = new ShelfPacker(width, height, Padding);
-                else Obf_yAA.Reset(width, height, Padding);
+                if (m_kPacker == null) m_kPacker = new ShelfPacker(width, height, Padding);
+                else m_kPacker.Reset(width, height, Padding);
                 for (int i = 0; i < sizes.Count; i++)
                 {
-                    Obf_yAA.Add(sizes[i].x, sizes[i].y, i);
+                    m_kPacker.Add(sizes[i].x, sizes[i].y, i);
                 }
-                if (Obf_yAA.Pack() == sizes.Count)
+                if (m_kPacker.Pack() == sizes.Count)
                 {
                     return true;
                 }
@@ -41,17 +41,17 @@ namespace AtlasLayout
         /// </summary>
         protected override InsertResult? LayoutAdd(Vector2Int size)
         {
-            if (Obf_yAA == null)
+            if (m_kPacker == null)
             {
-                Obf_yAA = new ShelfPacker(Width, Height, Padding);
+                m_kPacker = new ShelfPacker(Width, Height, Padding);
             }
-            int packed = Obf_yAA.PackedCount;
-            Obf_yAA.Add(size.x, size.y, Count);
-            if (Obf_yAA.Pack() == packed)
+            int packed = m_kPacker.PackedCount;
+            m_kPacker.Add(size.x, size.y, Count);
+            if (m_kPacker.Pack() == packed)
             {
                 return null;
             }
-            return new InsertResult(-1, Obf_yAA.GetPackedRect(packed, Obf_YAA).ToRectInt());
+            return new InsertResult(-1, m_kPacker.GetPackedRect(packed, m_kPackedRect).ToRectInt());
         }
     }
 }

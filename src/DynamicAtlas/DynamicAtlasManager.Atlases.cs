@@ -7,9 +7,9 @@ using UnityEngine.UI;
 namespace DynamicAtlas {
   public partial class DynamicAtlasManager : SingletonMonoBehaviour<DynamicAtlasManager> {
     /// <summary>
-    /// 默认的动态图集，由<see cref="Obf_mhA"/>创建
+    /// 默认的动态图集，由<see cref="CreateDefaultAtlas"/>创建
     /// </summary>
-    private KeyedDynamicAtlas<string> Obf_wbA;
+    private KeyedDynamicAtlas<string> m_kDefaultAtlas;
 
     /// <summary>
     /// 所有存活的动态图集底层
@@ -41,8 +41,8 @@ namespace DynamicAtlas {
     /// <summary>
     /// 创建默认的动态图集
     /// </summary>
-    private void Obf_mhA() {
-      Obf_wbA = new SimpleKeyedDynamicAtlas<string>(AtlasTextureName);
+    private void CreateDefaultAtlas() {
+      m_kDefaultAtlas = new SimpleKeyedDynamicAtlas<string>(AtlasTextureName);
     }
 
     public void RegisterAtlas(IRuntimeAtlas atlas) {
@@ -74,7 +74,7 @@ namespace DynamicAtlas {
     /// 以名字取得（没有则创建）Texture2D 图集，并以纹理名为键值放入纹理。
     /// </summary>
     /// <returns>图集键值（图集名），纹理放不进图集时返回<c>null</c></returns>
-    private string Obf_phA(string atlasName, BOX_PACKER_TYPE packerType, Texture2D texture) {
+    private string AddToNamedAtlas(string atlasName, BOX_PACKER_TYPE packerType, Texture2D texture) {
       var atlas = FindAtlas<string>(atlasName) ?? new Texture2DDynamicAtlas<string>(atlasName, packerType);
       if (atlas.IndexOf(texture.name) < 0 && atlas.AddTexture(texture.name, texture) < 0) {
         return null;
@@ -119,7 +119,7 @@ namespace DynamicAtlas {
       }
       _Atlases.Clear();
       _KeyedAtlases.Clear();
-      Obf_wbA = null;
+      m_kDefaultAtlas = null;
     }
 
     private KeyedDynamicAtlas<T> FindAtlas<T>(string atlasName) {

@@ -41,15 +41,15 @@ namespace DynamicAtlas {
     [LuaExportWhiteList]
     public int Obf_NhA(Texture2D tex, string key) {
       // The default atlas is created lazily on the first insert, so callers need no setup step.
-      if (Obf_wbA == null) {
-        Obf_mhA();
+      if (m_kDefaultAtlas == null) {
+        CreateDefaultAtlas();
       }
 
       // Inserting a key that is already present returns its existing slot and copies nothing, so a
       // repeated call with the same key keeps the first texture.
-      int index = Obf_wbA.IndexOf(key);
+      int index = m_kDefaultAtlas.IndexOf(key);
       if (index == -1) {
-        index = Obf_wbA.AddTexture(key, tex);
+        index = m_kDefaultAtlas.AddTexture(key, tex);
       }
 
       return index;
@@ -60,7 +60,7 @@ namespace DynamicAtlas {
     /// </summary>
     public Rect? GetAtlasTextureRect(int index) {
       // This reads the default atlas without creating it, unlike Obf_NhA.
-      return Obf_wbA.GetTextureRect(index);
+      return m_kDefaultAtlas.GetTextureRect(index);
     }
 
     /// <summary>
@@ -98,7 +98,7 @@ namespace DynamicAtlas {
       }
 
       // 获取图集键值
-      var atlasKey = Obf_phA(atlasName, packerType, texture);
+      var atlasKey = AddToNamedAtlas(atlasName, packerType, texture);
       if (atlasKey == null) {
         return null;
       }

@@ -7,7 +7,7 @@ namespace Obf_I
         /// <summary>
         /// Grows the capacity by count slots (at least one); later growths add the same amount.
         /// </summary>
-        private void Obf_QjA(int count)
+        private void Expand(int count)
         {
             if (count <= 0)
                 count = OBJECT_POOL_MAX;
@@ -21,7 +21,7 @@ namespace Obf_I
         /// <summary>
         /// Forgets every index handed out, so Init can start again.
         /// </summary>
-        private void Obf_rjA()
+        private void ClearAll()
         {
             m_kFreeIndexList?.Clear();
             m_iTotalAllocCount = 0;

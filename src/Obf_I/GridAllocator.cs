@@ -30,7 +30,7 @@ namespace Obf_I
         {
             if (m_bInited) return;
             m_bInited = true;
-            Obf_QjA(initCount);
+            Expand(initCount);
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Obf_I
             // 1 fresh indices.
             if (m_uCurAllocIndex >= m_iTotalAllocCount - 1)
             {
-                Obf_QjA(m_iExpandSize);
+                Expand(m_iExpandSize);
                 if (m_uCurAllocIndex >= m_iTotalAllocCount - 1)
                 {
                     Debug.LogError("分配内存失败");
@@ -83,7 +83,7 @@ namespace Obf_I
 
         public void Reset()
         {
-            Obf_rjA();
+            ClearAll();
             Init(OBJECT_POOL_MAX);
         }
     }
