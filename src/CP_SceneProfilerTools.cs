@@ -199,7 +199,7 @@ public class CP_SceneProfilerTools : MonoBehaviour
     /// <summary>
     /// 切换到测试场景
     /// </summary>
-    void CameraTest(string a)
+    void CameraTest(string sceneName)
     {
         // The previous scene is released before the name is checked, so even an empty name unloads
         // what was there.
@@ -211,18 +211,18 @@ public class CP_SceneProfilerTools : MonoBehaviour
 
         // Names are lowercased so that asset lookups and the "sc" prefix check in
         // SceneManager_sceneLoaded match whatever case the list uses.
-        a = a.Trim().ToLower();
-        if (a.IsNullOrEmpty())
+        sceneName = sceneName.Trim().ToLower();
+        if (sceneName.IsNullOrEmpty())
         {
             bLoadingScene = false;
             return;
         }
 
-        curScene = a;
-        Debug.LogError("SceneTest StartLoadScene " + a);
-        nCurSceneLoadID = UT_ResourceLoadManager.Instance.LoadUObjectAsync(a + ".unity", (obj) =>
+        curScene = sceneName;
+        Debug.LogError("SceneTest StartLoadScene " + sceneName);
+        nCurSceneLoadID = UT_ResourceLoadManager.Instance.LoadUObjectAsync(sceneName + ".unity", (obj) =>
         {
-            Debug.LogError("SceneTest EndLoadScene " + a + " " + obj.ToString());
+            Debug.LogError("SceneTest EndLoadScene " + sceneName + " " + obj.ToString());
         });
 
         // If the load never started, the busy flag is cleared so that Update moves on. Otherwise

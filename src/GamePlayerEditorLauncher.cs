@@ -96,17 +96,17 @@ public class GamePlayerEditorLauncher : MonoBehaviour
         MuliThreadJobWork.DebugError = GS_Debug.LogError;
     }
 
-    int test = 0;
+    int frameCount = 0;
     void Update()
     {
-        test++;
+        frameCount++;
         Singleton<NewResourceManager>.Instance.Update(Time.deltaTime);
         Singleton<RD_GfxManager>.Instance.Update();
         SingletonMonoBehaviour<NW_CBBNetworkManager>.Instance.Obf_Xbd();
         Singleton<HLQS.QS_ProfilerRecord>.Instance.Update();
         // Heavier managers tick every other frame, halving their cost. LateUpdate uses the same
         // parity.
-        if (test % 2 == 0)
+        if (frameCount % 2 == 0)
         {
             UT_ResourceLoadManager.RunProcessObjectCallBack();
             SingletonMonoBehaviour<UT_PrefabPoolManager>.Instance.UpdateLogic();
@@ -119,7 +119,7 @@ public class GamePlayerEditorLauncher : MonoBehaviour
     {
         RD_Utils.LateUpdate();
         Singleton<RD_GfxManager>.Instance.LateUpdate();
-        if (test % 2 == 0)
+        if (frameCount % 2 == 0)
         {
             MapObjMgr.singleton.Obf_Nh();
         }
