@@ -248,7 +248,12 @@ public class TL_SceneDynamicModelChange : MonoBehaviour
             }
         }
 
-        // 释放 GFX 槽位
+        ReleaseAllGfxSlotBindings();
+    }
+
+    // 释放 GFX 槽位
+    private void ReleaseAllGfxSlotBindings()
+    {
         if (_gfxSlotIds != null)
         {
             for (int iGfxTypeIndex = 0; iGfxTypeIndex < _gfxSlotIds.Length; iGfxTypeIndex++)
@@ -269,16 +274,7 @@ public class TL_SceneDynamicModelChange : MonoBehaviour
     {
         int gfxSlotCount = m_kGfxSlotBindings != null ? m_kGfxSlotBindings.Length : 0;
         //释放上一次初始化分配的句柄与实例
-        if (_gfxSlotIds != null)
-        {
-            for (int oldTypeIndex = 0; oldTypeIndex < _gfxSlotIds.Length; oldTypeIndex++)
-            {
-                for (int oldClipIndex = 0; _gfxSlotIds[oldTypeIndex] != null && oldClipIndex < _gfxSlotIds[oldTypeIndex].Length; oldClipIndex++)
-                {
-                    ReleaseGfxSlotBindingClip(oldTypeIndex, oldClipIndex);
-                }
-            }
-        }
+        ReleaseAllGfxSlotBindings();
         // A handle of -1 means no handle is allocated for that clip.
         _gfxSlotIds = new long[gfxSlotCount][];
         _gfxInstanceIds = new RD_Gfx[gfxSlotCount][];
