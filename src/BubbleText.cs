@@ -248,14 +248,18 @@ public sealed class
     {
         if (m_textMesh != null)
         {
-            foreach (var item in m_textMesh._kFonts)
+            // The font list stays null until the SDF font has loaded.
+            if (m_textMesh._kFonts != null)
             {
-                if (item.Equals(newFont))
+                foreach (var item in m_textMesh._kFonts)
                 {
-                    m_fontRebuilt = true;
-                    if (Time.frameCount == m_lastBuildFrame)
-                        Rebuild();
-                    break;
+                    if (item.Equals(newFont))
+                    {
+                        m_fontRebuilt = true;
+                        if (Time.frameCount == m_lastBuildFrame)
+                            Rebuild();
+                        break;
+                    }
                 }
             }
         }

@@ -109,7 +109,11 @@ public class CA_CameraAnim : MonoBehaviour
         if (m_fOutBlendTime > 0.0f && m_fCurrentTime >= (m_fTotalTime - m_fOutBlendTime))
         {
             if (m_kCamera.Priority > 0)
+            {
                 m_kCamera.Priority = 0;
+                if (m_kCameraBrain != null)
+                    m_kCameraBrain.m_DefaultBlend.m_Time = m_fOutBlendTime;
+            }
         }
 
         if (m_fTotalTime <= m_fCurrentTime)

@@ -124,9 +124,8 @@ public class GMDebugShape : SingletonMonoBehaviour<GMDebugShape>
         GameObject shape = GameObject.CreatePrimitive(PrimitiveType.Cube);
         shape.transform.SetParent(transform);
         shape.transform.position = pos;
-        // The values are named half extents but applied as full scale, so the box drawn is halfx
-        // by halfy by halfz in total size.
-        shape.transform.localScale = halves;
+        // The unit cube is 1 across, so twice the half extents gives the box's full size.
+        shape.transform.localScale = halves * 2f;
         shape.transform.rotation = Quaternion.Euler(0, yaw, 0);
         shape.name = pos.ToString("F3");
 
@@ -150,7 +149,7 @@ public class GMDebugShape : SingletonMonoBehaviour<GMDebugShape>
                 Vector3 halves = new Vector3(halfx, halfy, halfz);
 
                 timedObj.gameObject.transform.position = pos;
-                timedObj.gameObject.transform.localScale = halves;
+                timedObj.gameObject.transform.localScale = halves * 2f;
                 timedObj.gameObject.transform.rotation = Quaternion.Euler(0, yaw, 0);
                 timedObj.gameObject.name = pos.ToString("F3");
                 

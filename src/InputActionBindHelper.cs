@@ -29,14 +29,19 @@ public class InputActionBindHelper : MonoBehaviour
     bool isLHeld = false;
     private ClickEvent ClickEventComponent;
     private Button buttonComponent;
+    // The manager and the names bound in Start, so OnDestroy can take the callbacks off again.
+    private MyInputSystemManager boundManager;
+    private string currentmap;
+    private string currentaction;
     public void Start()
     {
         ClickEventComponent = this.gameObject.GetComponent<ClickEvent>();
         buttonComponent = this.gameObject.GetComponent<Button>();
         // Map and action are picked by position in the manager's lists, so reordering maps or
         // actions in the asset silently retargets this helper; an index past the end throws here.
-        string currentmap = SingletonMonoBehaviour<MyInputSystemManager>.Instance.GetActionMaps()[selectedMapIndex];
-        string currentaction = SingletonMonoBehaviour<MyInputSystemManager>.Instance.GetActions(currentmap)[selectedActionIndex];
+        currentmap = SingletonMonoBehaviour<MyInputSystemManager>.Instance.GetActionMaps()[selectedMapIndex];
+        currentaction = SingletonMonoBehaviour<MyInputSystemManager>.Instance.GetActions(currentmap)[selectedActionIndex];
+        boundManager = SingletonMonoBehaviour<MyInputSystemManager>.Instance;
         // AutoBindClickEvent binds nothing in this method; only Manual and AutoBindButton
         // register callbacks.
         if (ConfigWay == InputConfigWay.Manual)
@@ -49,6 +54,19 @@ public class InputActionBindHelper : MonoBehaviour
         {
             SingletonMonoBehaviour<MyInputSystemManager>.Instance.BindCallback(currentmap, currentaction, RoInputActionEvent.performed, OnPerformed_InputActionSystem_AutoBindButton);
         }
+    }
+
+    private void OnDestroy()
+    {
+        // The manager lives on across scenes, so the callbacks bound in Start are taken off.
+        if (boundManager == null)
+        {
+            return;
+        }
+        boundManager.UnbindCallback(currentmap, currentaction, RoInputActionEvent.start, OnStarted_InputActionSystem);
+        boundManager.UnbindCallback(currentmap, currentaction, RoInputActionEvent.performed, OnPerformed_InputActionSystem);
+        boundManager.UnbindCallback(currentmap, currentaction, RoInputActionEvent.canceled, OnCanceled_InputActionSystem);
+        boundManager.UnbindCallback(currentmap, currentaction, RoInputActionEvent.performed, OnPerformed_InputActionSystem_AutoBindButton);
     }
 
     private void OnStarted_InputActionSystem(InputAction.CallbackContext ctx)

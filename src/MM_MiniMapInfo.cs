@@ -141,14 +141,18 @@ public class MM_MiniMapInfo : MonoBehaviour
             string miniMapInfoContent = luaContent.Substring(miniMapInfoStart, miniMapInfoEnd - miniMapInfoStart + 1);
             
             // 解析每个相机数据项 [n] = { ... }
+            var inspectorData = m_kCameraDataArray;
             m_kCameraDataArray = new List<MiniMapCameraData>();
-            // The list is replaced before parsing, so a file that yields zero cameras leaves it
-            // empty and the inspector data is already lost when the fallback runs.
             ParseCameraDataItems(miniMapInfoContent);
             
-            // An empty result counts as failure, so LoadCameraData then moves on to the next
-            // priority.
-            return m_kCameraDataArray.Count > 0;
+            // An empty result counts as failure: the inspector list is put back, and LoadCameraData
+            // then moves on to the next priority.
+            if (m_kCameraDataArray.Count > 0)
+            {
+                return true;
+            }
+            m_kCameraDataArray = inspectorData;
+            return false;
         }
         catch (Exception e)
         {

@@ -211,8 +211,8 @@ public class MUIBlockBuffer : MonoBehaviour
         
         if (!checkRootFlag)
         {
-            // With checking off, visibility is reset only when the previous Update did not request
-            // buffer data.
+            // With checking off, visibility is reset; lastNeedGenBufData is set only while the
+            // last switch turned checking on.
             if (!lastNeedGenBufData)
                 ClearPreZ();
 
@@ -566,9 +566,10 @@ public class MUIBlockBuffer : MonoBehaviour
             checkRootFlag = false;
         }
 
-        // Reached only on the frame the flag flips, so it records the request state at the last
-        // switch.
-        lastNeedGenBufData = MUIBlockMgr.needGenBufData;
+        // Reached only on the frame the flag flips, so it records whether checking was requested
+        // at the last switch; a switch off, even with buffer data still requested, lets
+        // GenAllPreZMesh show the hidden targets again.
+        lastNeedGenBufData = MUIBlockMgr.needGenBufData && MUIBlockMgr.applyRootFlag;
     }
 
     void OnDestroy()

@@ -178,8 +178,8 @@ public class MapTextFontCache
         this._kFonts = new List<HUD.Font.SdfFont>() { kSdfFont };
         //加载后备字体
         List<TMPro.TMP_FontAsset> kFallbackFonts = kSdfFont.GetFallbackFont();
-        // Atlas textures are only bound when fallbacks exist. Fonts past MaxFontCount, which is 8,
-        // stay in the list but have no texture slot.
+        // Every font's atlas texture is bound, the primary one's too when there are no fallbacks.
+        // Fonts past MaxFontCount, which is 8, stay in the list but have no texture slot.
         if (kFallbackFonts != null && kFallbackFonts.Count > 0)
         {
             for (int i = 0; i < kFallbackFonts.Count; i++)
@@ -188,11 +188,11 @@ public class MapTextFontCache
                 fallbackFont.Init(kFallbackFonts[i], FallbackFontParam);
                 this._kFonts.Add(fallbackFont);
             }
+        }
 
-            for (int i = 0; i < this._kFonts.Count && i < MaxFontCount; i++)
-            {
-                kMat.SetTexture(FontTexIds[i], this._kFonts[i].GetFontAtlasTex());
-            }
+        for (int i = 0; i < this._kFonts.Count && i < MaxFontCount; i++)
+        {
+            kMat.SetTexture(FontTexIds[i], this._kFonts[i].GetFontAtlasTex());
         }
     }
 

@@ -85,6 +85,32 @@ public class MyInputSystemManager : SingletonMonoBehaviour<MyInputSystemManager>
         return true;
 
     }
+
+    /// <summary>
+    /// Takes off a callback that BindCallback added; false when the map or action name is unknown.
+    /// </summary>
+    public bool UnbindCallback(string map, string action, RoInputActionEvent type, Action<InputAction.CallbackContext> callback)
+    {
+        if (!ActionMaps.ContainsKey(map) || !ActionMaps[map].ContainsKey(action))
+        {
+            return false;
+        }
+        switch (type)
+        {
+            case RoInputActionEvent.start:
+                ActionMaps[map][action].started -= callback;
+                break;
+            case RoInputActionEvent.canceled:
+                ActionMaps[map][action].canceled -= callback;
+                break;
+            case RoInputActionEvent.performed:
+                ActionMaps[map][action].performed -= callback;
+                break;
+            default:
+                return false;
+        }
+        return true;
+    }
     public bool Exists(string deviceAndphysicalKey)
     {
         return _allHotKeyToAssetPath.ContainsKey(deviceAndphysicalKey);

@@ -408,7 +408,8 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     private void _initResourceManager()
     {
         Singleton<HappyEngine.Runtime.NewRuntimeSystem.NewResourceManager>.Instance.Init();
-        _initDownloadManagerLateUpdate();
+        // The rest of the start-up runs once the URP asset has loaded (_onUrpAssetLoaded).
+        _loadRenderConfig();
     }
 
     private void _initLuaHotfix()

@@ -9,10 +9,12 @@ public class PS_Physics
 {
     static readonly int MAX_HITS = 2;
     /// <summary>
-    /// Shared hit buffer; only the two nearest candidates are examined, and concurrent callers
-    /// would overwrite each other.
+    /// Shared hit buffer; the hits are sorted by distance and only the two nearest candidates are
+    /// examined, and concurrent callers would overwrite each other.
     /// </summary>
-    static readonly RaycastHit[] s_Hits = new RaycastHit[MAX_HITS];
+    static readonly RaycastHit[] s_Hits = new RaycastHit[16];
+    static readonly System.Collections.Generic.IComparer<RaycastHit> s_ByDistance =
+        System.Collections.Generic.Comparer<RaycastHit>.Create((a, b) => a.distance.CompareTo(b.distance));
 
     public static float GroundAlignSpeed = 2f; // speed
 
@@ -43,9 +45,9 @@ public class PS_Physics
 
         var tScreenCenter = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
         var tRay = camera.ScreenPointToRay(tScreenCenter);
-        // RaycastNonAlloc gives hits in no guaranteed order, so the first accepted hit is not
-        // always the nearest.
+        // RaycastNonAlloc gives hits in no guaranteed order, so they are sorted nearest first.
         var tCount = Physics.RaycastNonAlloc(tRay, s_Hits, distance, layerMask);
+        System.Array.Sort(s_Hits, 0, tCount, s_ByDistance);
         tCount = Mathf.Min(tCount, MAX_HITS);
 
         int tIndex = 0;

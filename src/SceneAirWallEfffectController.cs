@@ -236,9 +236,11 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
                         continue;
                     }
 
+                    // Every id on the vertex is followed, since a replacer of the group may have
+                    // been enabled after the one being walked.
                     if (repIds.Length > 1)
                     {
-                        for (int i = 0; i < repIds.Length - 1; i++)
+                        for (int i = 0; i < repIds.Length; i++)
                         {
                             if (m_kTmpOverlapRepIds.Add(repIds[i]))
                             {

@@ -194,6 +194,7 @@ public class UM_SceneStreamManager : MonoBehaviour {
         }
 
         var materialArray = new Material[count];
+        MeshRenderer chunkRenderer = null;
 
         for (var j = 0; j < count; j++) {
             // Copied per pass so each callback fills its own material slot.
@@ -204,6 +205,11 @@ public class UM_SceneStreamManager : MonoBehaviour {
 
             void OnMaterialLoaded(Object m) {
                 materialArray[slot] = m as Material;
+                // The renderer keeps a copy of the array, so a slot filled after it was made is
+                // handed to it again.
+                if (chunkRenderer != null) {
+                    chunkRenderer.sharedMaterials = materialArray;
+                }
             }
         }
 
@@ -211,9 +217,8 @@ public class UM_SceneStreamManager : MonoBehaviour {
         var filter = tempObj.AddComponent<MeshFilter>();
         tempObj.transform.parent = transform;
         filter.sharedMesh = new Mesh();
-        // The renderer holds materialArray itself, so slots filled later by callbacks show up
-        // without reassigning.
-        tempObj.AddComponent<MeshRenderer>().sharedMaterials = materialArray;
+        chunkRenderer = tempObj.AddComponent<MeshRenderer>();
+        chunkRenderer.sharedMaterials = materialArray;
 
         chunks[index] = new SceneStreamChunk();
         chunks[index].Combines = combines.ToArray();

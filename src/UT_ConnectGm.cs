@@ -84,9 +84,9 @@ public class UT_ConnectGm : SingletonMonoBehaviour<UT_ConnectGm>
       instance.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.TcpKeepAliveTime, KeepAliveTime / 1000);
       instance.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.TcpKeepAliveInterval, KeepAliveInterval / 1000);
   }
-    int ConvertBytesToInt(byte[] bytes)
+    int ConvertBytesToInt(byte[] bytes, int offset = 0)
     {
-        return (bytes[0] << 24) | (bytes[1] << 16) | (bytes[2] << 8) | bytes[3];
+        return (bytes[offset] << 24) | (bytes[offset + 1] << 16) | (bytes[offset + 2] << 8) | bytes[offset + 3];
     }
     void write4Bytes(int value, byte[] outputBytes = null)
     {
@@ -129,31 +129,22 @@ public class UT_ConnectGm : SingletonMonoBehaviour<UT_ConnectGm>
         {
             try{
                 int numOfBytesRead = 0;
-                numOfBytesRead = await stream.ReadAsync(receiveBuffer, 0, 4);
-                if (numOfBytesRead <= 0)
+                // The header (length, then type) can arrive split across reads, so it is read until
+                // all 8 bytes are in.
+                while (numOfBytesRead < 8)
                 {
-                    Debug.LogError("Connection lost");
-                    isConnected = false;
-                    return;
-                }
-                if (numOfBytesRead != 4)
-                {
-                    continue;
+                    int read = await stream.ReadAsync(receiveBuffer, numOfBytesRead, 8 - numOfBytesRead);
+                    if (read <= 0)
+                    {
+                        Debug.LogError("Connection lost");
+                        isConnected = false;
+                        return;
+                    }
+                    numOfBytesRead += read;
                 }
                 Debug.Log("receiving"+numOfBytesRead);
                 var MSGLeigh = ConvertBytesToInt(receiveBuffer);
-                numOfBytesRead = await stream.ReadAsync(receiveBuffer, 0, 4);
-                if (numOfBytesRead <= 0)
-                {
-                    Debug.LogError("Connection lost");
-                    isConnected = false;
-                    return;
-                }
-                if (numOfBytesRead != 4)
-                {
-                    continue;
-                }
-                var MSGFlag = (MessageType)ConvertBytesToInt(receiveBuffer);
+                var MSGFlag = (MessageType)ConvertBytesToInt(receiveBuffer, 4);
                 int totalBytesRead = 0;
                 while (totalBytesRead < MSGLeigh)
                 {

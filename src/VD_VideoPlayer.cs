@@ -96,10 +96,11 @@ public class VD_VideoPlayer : MonoBehaviour
 
     void OnVideoEnd(VideoPlayer source)
     {
-        PlayEnd();
-        // PlayEnd already sets this flag; with alpha still above 0, Update then runs the fade-out
-        // and calls PlayEnd again, which finds no action left to invoke.
+        // The flag is set before the end action runs, so a video that the action starts keeps
+        // its own cleared flag. With alpha still above 0, Update then runs the fade-out and calls
+        // PlayEnd again, which finds no action left to invoke.
         m_bPlayEnd = true;
+        PlayEnd();
     }
 
     void OnError(VideoPlayer source, string message)

@@ -183,6 +183,10 @@ namespace AtlasLayout
             int count = sizes.Count;
             int width = (int)InitialSize;
             int height = (int)InitialSize;
+            // Packed into a new packer; a failed layout puts the current one back, so it still
+            // matches the rects that Build keeps.
+            var oldPacker = m_kPacker;
+            m_kPacker = null;
             if (Obf_gGA(ref width, ref height, sizes))
             {
                 var rects = new RectInt[count];
@@ -196,6 +200,7 @@ namespace AtlasLayout
                 }
                 return new PackResult(width, height, rects);
             }
+            m_kPacker = oldPacker;
             return null;
         }
         public override void Release()
@@ -216,11 +221,21 @@ namespace AtlasLayout
         }
         protected override PackResult? LayoutAll(IReadOnlyList<Vector2Int> sizes)
         {
+            // The current root and nodes are set aside, so a failed layout leaves them to match
+            // the rects that Build keeps.
+            var oldRoot = root;
+            var oldNodes = nodes;
+            root = null;
+            nodes = new List<MaxRectsBinPack>();
             var rects = LayoutRecursive((int)InitialSize, (int)InitialSize, sizes);
             if (rects != null)
             {
+                if (oldRoot != null) oldRoot.Release(true);
                 return new PackResult(root.Rect.width, root.Rect.height, rects);
             }
+            if (root != null) root.Release(true);
+            root = oldRoot;
+            nodes = oldNodes;
             return null;
         }
         RectInt[] LayoutRecursive(int width, int height, IReadOnlyList<Vector2Int> sizes)

@@ -458,12 +458,13 @@ namespace DORBENO
         /// <summary>
         /// Runs once per Update. A handle with a registered allDone fires when its pending set is
         /// empty. Handles that have an empty set but no allDone entry are also cleared and
-        /// recycled.
+        /// recycled. The callbacks run over a copy of the table, since one may open another
+        /// notice or Reset.
         /// </summary>
         private static void ResCallbackChecker()
         {
             var resList = new List<int>();
-            foreach (var pair in _sAllDoneCallbackDic)
+            foreach (var pair in _sAllDoneCallbackDic.ToList())
             {
                 var handleId = pair.Key;
                 if (_sHandleDic.TryGetValue(handleId, out HashSet<string> resKeys))
@@ -494,12 +495,15 @@ namespace DORBENO
             }
 
             // Distinct is needed because one handle can be collected by both passes above, and
-            // recycling it twice would let two requests share an id.
+            // recycling it twice would let two requests share an id. A handle that a callback's
+            // Reset already dropped is not recycled either.
             foreach (var handleId in resList.Distinct())
             {
                 _sAllDoneCallbackDic.Remove(handleId);
-                _sHandleDic.Remove(handleId);
-                RecycleHandleId(handleId);
+                if (_sHandleDic.Remove(handleId))
+                {
+                    RecycleHandleId(handleId);
+                }
             }
 
             // The list was local to this call, so clearing it here has no lasting effect.

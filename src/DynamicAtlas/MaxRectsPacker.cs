@@ -16,6 +16,10 @@ namespace DynamicAtlas
             int mayResizeIterations = (int)this.InitialSize;
             bool allPacked = false;
             int resize_max = (int)this.MaxSize;
+            // Packed into a new packer; a failed layout puts the current one back, so it still
+            // matches the rects that Build keeps.
+            var oldPacker = maxRectPacker;
+            maxRectPacker = null;
             do
             {
                 allPacked = PackRects(size, mayResizeIterations, sizes);
@@ -46,6 +50,7 @@ namespace DynamicAtlas
                 }
                 return new PackResult(maxRectPacker.Width, maxRectPacker.Height, rectArray);
             }
+            maxRectPacker = oldPacker;
             return null;
         }
 

@@ -1,5 +1,3 @@
-using System;
-
 namespace VlcPlayer
 {
     /// <summary>
@@ -15,7 +13,18 @@ namespace VlcPlayer
         public uint FrameRateDenominator;
         public uint Orientation;
         public uint Projection;
-        public IntPtr Viewpoint;
+        public VideoViewpoint Viewpoint;
         public uint Multiview;
+    }
+
+    /// <summary>
+    /// The native viewpoint, held inline in the video track: four floats in degrees.
+    /// </summary>
+    public struct VideoViewpoint
+    {
+        public float Yaw;
+        public float Pitch;
+        public float Roll;
+        public float FieldOfView;
     }
 }

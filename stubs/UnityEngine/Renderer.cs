@@ -8,8 +8,13 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public int sortingLayerID { get; set; }
         public int sortingOrder { get; set; }
-        // The renderer keeps the array it is given, so slots filled in later show up.
-        public Material[] sharedMaterials { get; set; } = new Material[0];
+        // The renderer keeps a copy of the array it is given and hands out copies, as Unity does.
+        Material[] m_SharedMaterials = new Material[0];
+        public Material[] sharedMaterials
+        {
+            get => (Material[])m_SharedMaterials.Clone();
+            set => m_SharedMaterials = (Material[])value.Clone();
+        }
         public Material sharedMaterial
         {
             get => sharedMaterials.Length > 0 ? sharedMaterials[0] : null;

@@ -47,6 +47,12 @@ namespace Game.Tests
                     for (int j = 0; j < i; j++)
                         Assert.False(Overlap(r, layout.GetRect(j).Value), layout.GetType().Name);
                 }
+
+                // A Build that cannot fit keeps the layout it had, so a later Add goes beside the kept rects.
+                Assert.False(layout.Build(new[] { new Vector2Int(5000, 5000) }), layout.GetType().Name);
+                int added = layout.Add(new Vector2Int(16, 16));
+                for (int j = 0; added >= 0 && j < sizes.Count; j++)
+                    Assert.False(Overlap(layout.GetRect(added).Value, layout.GetRect(j).Value), layout.GetType().Name);
             }
 
             // Adding one at a time grows the node layout the same way.
@@ -102,6 +108,15 @@ namespace Game.Tests
             Assert.Equal(new Rect(0.5f, 0f, 0.25f, 0.5f), atlas.GetUV(2));
             atlas.Reset();
             Assert.Equal(0, atlas.Count);
+
+            // A single texture that grows the atlas keeps the pixels copied before it.
+            var grown = new CompressedRuntimeAtlas("grow", BOX_PACKER_TYPE.GreedyCol) { Padding = 0 };
+            Assert.Equal(0, grown.Add(Solid(200, 200, Color.red, TextureFormat.DXT5)));
+            Assert.Equal(1, grown.Add(Solid(200, 200, Color.green, TextureFormat.DXT5)));
+            var grownPixels = (Texture2D)grown.Texture;
+            Assert.Equal(512, grownPixels.width);
+            Assert.Equal(Color.red, grownPixels.GetPixel(10, 10));
+            Assert.Equal(Color.green, grownPixels.GetPixel((int)(grown.GetUV(1).Value.x * 512) + 10, (int)(grown.GetUV(1).Value.y * 256) + 10));
         }
 
         [Fact]

@@ -166,6 +166,8 @@ namespace Game.Tests
             Assert.Equal(21, vcam.Priority);
             EngineLoop.Run(2);
             Assert.Equal(0, vcam.Priority);
+            // The brain blends away over the out-blend time.
+            Assert.Equal(0.2f, node.cinemachineBrain.m_DefaultBlend.m_Time);
             Assert.Equal(0, calls);
             EngineLoop.Run(7);
             Assert.Equal(1, calls);
@@ -377,6 +379,15 @@ namespace Game.Tests
             unit.InitUnit(9, 1);
             Assert.True(PS_Physics.RaycastScreenCenter(camera, 100, 1 << Monster, true, out long uuid, out _, out float y, out _));
             Assert.Equal((9L, 2.5f), (uuid, y));
+            // The nearest unit under the crosshair is hit, whatever order the units were made in.
+            foreach ((int id, float height) in new[] { (10, 5f), (11, 7f) })
+            {
+                var nearer = new GameObject("Unit_" + id).AddComponent<CP_ColliderBase>();
+                Child<SphereCollider>(nearer.transform, "body", Monster).transform.position = new Vector3(0, height, 0);
+                nearer.InitUnit(id, 1);
+            }
+            Assert.True(PS_Physics.RaycastScreenCenter(camera, 100, 1 << Monster, true, out uuid, out _, out y, out _));
+            Assert.Equal((11L, 7.5f), (uuid, y));
             Assert.True(PS_Physics.SnapToGround(new Vector3(-1, 1, 0), Vector3.up, new Vector3(0, 0.2f, 0), 2, 1 << Ground, out _, out y, out _, out _, out _, out _, out float qw));
             // Facing the move (+x) on flat ground.
             Assert.Equal((0f, 0.70711f), (y, qw), new FloatTuple());

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Fenlevo.RegularGM;
 using HappyEngine;
 using HappyEngine.Base;
+using HappyEngine.Runtime.NewRuntimeSystem;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -141,6 +143,31 @@ namespace Game.Tests
             Assert.False(panel.activeSelf);
         }
 
+        // GM-3 (senior button, Obf_Bb): set up again, as each time its panel reopens, one click still calls back once.
+        [Fact]
+        public void SeniorButtonSetUpTwiceCallsBackOncePerClick()
+        {
+            Directory.CreateDirectory(Application.streamingAssetsPath);
+            File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "GMSBItem.prefab"), "");
+            GameObject template = Template("GMSeniorButton");
+            Node(template, "Button").AddComponent<Button>();
+            Node(template, "Button/Text").AddComponent<Text>();
+            var widget = new Obf_Bb { Obf_Wi = template };
+            Obf_Bb button = null;
+            widget.Init(() => button = widget.Obf_WbD<Obf_Bb>(null, true));
+            var calls = new List<int>();
+            for (int open = 0; open < 2; open++)
+            {
+                button.Obf_kM(values => calls.Add(values.Length), "Go");
+                EngineLoop.Run(1);
+                NewResourceManager.Instance.Update(Time.deltaTime);
+                UT_ResourceLoadManager.RunProcessObjectCallBack();
+            }
+            button.Obf_xi.transform.Find("Button").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(new[] { 0 }, calls);
+            Assert.Equal("Go", button.Obf_xi.transform.Find("Button/Text").GetComponent<Text>().text);
+        }
+
         // GM-3/GM-4 (profiler overlay, Obf_xA, ticked by GMManager): every tenth frame it fills one row per figure, a row being a
         // copy of the monitor-row prefab (Obf_YA) under its content.
         [Fact]
@@ -228,8 +255,10 @@ namespace Game.Tests
             Assert.Equal(4f, marker.Single(t => t.GetComponent<BoxCollider>() != null).localScale.y);
             Assert.Equal(new Vector3(1, 4, 2), marker.Single(t => t.GetComponent<SphereCollider>() != null).position);
 
-            shapes.AddDebugPolyNodes(3, 0, 3, 0, 1, 1, 1);
+            shapes.AddDebugPolyNodes(3, 0, 3, 0, 1, 2, 1);
             Transform box = shapes.transform.Cast<Transform>().Except(marker).Single();
+            // Half extents of 1, 2, 1 make a box 2 by 4 by 2.
+            Assert.Equal(new Vector3(2, 4, 2), box.localScale);
             EngineLoop.Run(30);
             Assert.Equal(new Vector3(3, 0, 3), box.position);
             EngineLoop.Run(31);

@@ -379,9 +379,16 @@ namespace Game.Tests
                 Assert.Equal(0f, covered.GetComponent<CanvasGroup>().alpha);
                 Assert.Null(beside.GetComponent<CanvasGroup>());
                 Assert.Equal(1f, before.GetComponent<CanvasGroup>().alpha);
+
+                // Checking turned off while buffer data is still asked for shows the target again.
+                MUIBlockMgr.applyRootFlag = false;
+                Frame();
+                Assert.False(buffer.GenAllPreZMesh(cmd, ref renderingData));
+                Assert.Equal(1f, covered.GetComponent<CanvasGroup>().alpha);
             }
             finally
             {
+                MUIBlockMgr.applyRootFlag = true;
                 blocks.RemoveBlockAll();
                 MUIBlockMgr.blockTrans.Clear();
                 MUIBlockMgr.blockDataDirty = false;

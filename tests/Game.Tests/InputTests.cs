@@ -178,6 +178,14 @@ namespace Game.Tests
             EngineLoop.Run(1);
             Key(keyboard, UnityEngine.InputSystem.Key.Escape, false);
             Assert.Equal(new[] { ClickEvent.ClickEventType.Down, ClickEvent.ClickEventType.Up }, events);
+            // A destroyed helper's callbacks leave the manager, which lives on.
+            events.Clear();
+            UnityEngine.Object.Destroy(back);
+            EngineLoop.Run(1);
+            Key(keyboard, UnityEngine.InputSystem.Key.Escape, true);
+            EngineLoop.Run(1);
+            Key(keyboard, UnityEngine.InputSystem.Key.Escape, false);
+            Assert.Empty(events);
 
             Directory.CreateDirectory(Application.persistentDataPath);
             string id = asset.actionMaps[0].actions[0].bindings[0].id.ToString();

@@ -179,6 +179,8 @@ namespace Game.Tests
             var fonts = new MapTextFontCache();
             var labels = new MapTextMesh("labels");
             labels.Init(fonts, new Material(), config, 2);
+            // A font rebuilt before the mesh's SDF font has loaded leaves the mesh alone.
+            HUD_DisplayMgr.FontRebuiltEvent(font);
             fonts._kFonts = new List<SdfFont> { font };
 
             MDoublyList<MTextData>.ListNode node = labels.CreateText();
@@ -201,6 +203,26 @@ namespace Game.Tests
             Assert.Null(node);
             Assert.Empty(v);
             labels.Release();
+
+            // The loaded SDF font's atlas goes to the material's first font slot, fallbacks or none.
+            WriteAsset("sdf font.asset", "m_EditorClassIdentifier: Stubs::HUD.Font.SdfFont");
+            var atlas = new Texture2D(4, 4);
+            var material = new Material();
+            var loads = new HappyEngine.HLAsset.Loader("font");
+            loads.BeginRecord(true);
+            var cache = new MapTextFontCache();
+            cache.Init(material, config);
+            loads.EndRecord();
+            var ids = new List<long>();
+            loads.OnFinish(done => ids.AddRange(done));
+            EngineLoop.Run(1);
+            loads.Update();
+            var loaded = (SdfFont)UT_ResourceLoadManager.Instance.GetIDObject(Assert.Single(ids));
+            loaded.sourceFont = ScriptableObject.CreateInstance<TMPro.TMP_FontAsset>();
+            loaded.sourceFont.atlasTexture = atlas;
+            UT_ResourceLoadManager.RunProcessObjectCallBack();
+            Assert.Same(atlas, material.GetTexture(MapTextFontCache.FontTexIds[0]));
+            cache.Release();
         }
 
         // MAP-3: the scene's Lua-table file gives the camera list, exponents included.
@@ -238,6 +260,15 @@ MiniMapInfo = {
                 Assert.Equal(2, info.Count);
                 Assert.True(info.RemoveMiniMapData(1));
                 Assert.Equal(1, info.Count);
+
+                // A table whose cameras cannot be read keeps the inspector's cameras.
+                File.WriteAllText(Path.Combine(dir, "sc_town.lua"), "MiniMapInfo = {\n    [1] = { CameraAspect = 1-2 },\n}");
+                var inspector = new GameObject("inspector minimap");
+                inspector.SetActive(false);
+                var configured = inspector.AddComponent<MM_MiniMapInfo>();
+                configured.m_kCameraDataArray.Add(new MiniMapCameraData { m_iCamPixelWidth = 77 });
+                inspector.SetActive(true);
+                Assert.Equal(77, Assert.Single(configured.m_kCameraDataArray).m_iCamPixelWidth);
             }
             finally
             {

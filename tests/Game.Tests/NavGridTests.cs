@@ -316,6 +316,20 @@ namespace Game.Tests
             Assert.Equal(new[] { 24 }, WallVertexCounts(walls));
             Assert.True(a.m_bIsReplaced);
             Assert.False(b.m_bIsReplaced);
+
+            // A group enabled in order, the last touching only the one before it, stays whole when
+            // a replacer touching only the first joins it: five cells in a row.
+            walls.EnableReplacer(b);
+            var d = aStar.GetUsableGridReplacer();
+            d.AddReplacerData(5, 1, false, 0, 0);
+            d.AddReplacerData(6, 1, false, 0, 0);
+            walls.EnableReplacer(d);
+            Assert.Equal(new[] { 40 }, WallVertexCounts(walls));
+            var e = aStar.GetUsableGridReplacer();
+            e.AddReplacerData(2, 1, false, 0, 0);
+            e.AddReplacerData(3, 1, false, 0, 0);
+            walls.EnableReplacer(e);
+            Assert.Equal(new[] { 48 }, WallVertexCounts(walls));
             UnityEngine.Object.DestroyImmediate(aStar.gameObject);
         }
 

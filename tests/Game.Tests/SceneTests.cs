@@ -222,6 +222,14 @@ namespace Game.Tests
             Assert.NotNull(chunk);
             Assert.Equal(2, chunk.GetComponent<MeshFilter>().sharedMesh.subMeshCount);
             Assert.Equal(2, chunk.GetComponent<MeshRenderer>().sharedMaterials.Length);
+
+            // The materials load after the chunk's renderer is made, and reach it.
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Application.streamingAssetsPath).FullName, "rock.mat"), "");
+            File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "moss.mat"), "");
+            EngineLoop.Run(1);
+            HappyEngine.Runtime.NewRuntimeSystem.NewResourceManager.Instance.Update(Time.deltaTime);
+            UT_ResourceLoadManager.RunProcessObjectCallBack();
+            Assert.Equal(new[] { "rock", "moss" }, chunk.GetComponent<MeshRenderer>().sharedMaterials.Select(m => m?.name));
         }
 
         // SC-7

@@ -193,6 +193,17 @@ namespace Game.Tests
             VersionNoticeUtil.SaveFile(flaky, "n7.bin");
             Assert.True(VersionNoticeUtil.TryLoadFileByName("n7.bin", out byte[] saved));
             Assert.Equal(flaky, saved);
+
+            // An all-done callback that opens the notice again runs once, and the second opening ends too.
+            int done = 0;
+            VersionNoticeUtil.ShowNoticeDetail(notice, null, null, n =>
+            {
+                if (++done == 1)
+                    VersionNoticeUtil.ShowNoticeDetail(notice, null, null, again => done += 10);
+            });
+            Media.RunUntil(() => { VersionNoticeUtil.Update(); return done >= 11; }, 10);
+            VersionNoticeUtil.Update();
+            Assert.Equal(11, done);
         }
 
         // The next Update after Reset works on emptied tables (it threw on nulled ones).
@@ -312,6 +323,11 @@ namespace Game.Tests
                 (type, json) = ReadFrame(stream);
                 Assert.Equal(13, type);
                 Assert.Contains("\"SceneNam\":\"sc_denglu_001\"", json);
+                // A header that arrives split across two reads still makes one whole frame.
+                stream.Write(new byte[] { 0, 0 }, 0, 2);
+                await Task.Delay(400);
+                stream.Write(new byte[] { 0, 0, 0, 0, 0, 13 }, 0, 6);
+                Assert.Equal(13, ReadFrame(stream).type);
 
                 // A hotfix asked for by the GM server is refused, which ends the client's loop.
                 SendFrame(stream, 7, "3");

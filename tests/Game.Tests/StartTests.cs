@@ -81,11 +81,25 @@ function GameMain.OnDestroy() end
         [Fact]
         public void GameMainInitsModulesAndLaunchesLua()
         {
-            GameMain main = StartGameMain();
-            Assert.Same(main, GameMain.Instance);
-            Assert.Equal(1, LuaNumber("inits"));
-            Assert.True(LuaNumber("updates") >= 2);
-            Assert.True((bool)Field(Manager(main), "_isTheWholeGameReady"));
+            // The module manager applies the URP asset before the rest of its start.
+            Directory.CreateDirectory(Application.streamingAssetsPath);
+            File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "universalrp-mediumquality.asset"),
+                "MonoBehaviour:\n  m_EditorClassIdentifier: Unity.RenderPipelines.Universal.Runtime::UnityEngine.Rendering.Universal.UniversalRenderPipelineAsset\n");
+            UnityEngine.Rendering.GraphicsSettings.renderPipelineAsset = null;
+            try
+            {
+                GameMain main = StartGameMain();
+                Assert.Same(main, GameMain.Instance);
+                Assert.Equal(1, LuaNumber("inits"));
+                Assert.True(LuaNumber("updates") >= 2);
+                Assert.True((bool)Field(Manager(main), "_isTheWholeGameReady"));
+                Assert.IsType<UnityEngine.Rendering.Universal.UniversalRenderPipelineAsset>(UnityEngine.Rendering.GraphicsSettings.renderPipelineAsset);
+            }
+            finally
+            {
+                UnityEngine.Rendering.GraphicsSettings.renderPipelineAsset = null;
+                QualitySettings.renderPipeline = null;
+            }
         }
 
         [Fact]

@@ -180,6 +180,22 @@ namespace Game.Tests
             Assert.Equal(1, ends);
             Assert.False(player.enabled);
             Assert.True(LC_WorldManager.Instance.m_kMainCamera.enabled);
+
+            // An end action that plays the next video: that video loads and ends with its own action.
+            int nextEnds = 0;
+            player.PlayVideo("intro.prefab", () => player.PlayVideo("intro.prefab", () => nextEnds++));
+            for (int played = 0; played < 2; played++)
+            {
+                for (int i = 0; i < 5 && !player.enabled; i++)
+                {
+                    EngineLoop.Run(1);
+                    HappyEngine.Runtime.NewRuntimeSystem.NewResourceManager.Instance.Update(Time.deltaTime);
+                    UT_ResourceLoadManager.RunProcessObjectCallBack();
+                }
+                Assert.True(player.enabled);
+                end(video);
+            }
+            Assert.Equal(1, nextEnds);
         }
 
         // The platform decoder's audio: a ramp 0, 1, 2, ... interleaved over two channels.

@@ -84,10 +84,11 @@ namespace Fenlevo.RegularGM {
       _bindComponenet<Text>("m_BtnText", "Button/Text");
     }
     /// <summary>
-    /// m_ValueCount and the click listeners build up across calls. A second Setup grows the array
-    /// and adds another invoke per click.
+    /// Each call counts the values again and replaces the click listener, so a panel opened again
+    /// still invokes the callback once per click.
     /// </summary>
     void Setup(UnityAction<object[]> a, string b = "OK", params Obf_cb[] c) {
+      m_ValueCount = 0;
       for (int i = 0; i < c.Length; ++i) {
         m_Items[i].Obf_Rm(c[i]);
         if (c[i].Obf_qi == ItemType.InputField || c[i].Obf_qi == ItemType.DropDown) {
@@ -95,6 +96,7 @@ namespace Fenlevo.RegularGM {
         }
       }
       _getComponent<Text>("m_BtnText").text = b;
+      _getComponent<Button>("m_Button").onClick.RemoveAllListeners();
       _getComponent<Button>("m_Button").onClick.AddListener(() => {
         // The output order follows the item order. Input items give a string, and dropdown items
         // give their selected index as an int, not its text.

@@ -110,8 +110,8 @@ namespace IxdeVio.Base
         }
 
         /// <summary>
-        /// A null context never counts as current, so callbacks that arrive after OnDestroy cleared
-        /// the contexts do nothing.
+        /// A null context never counts as current, and OnDestroy bumps every token, so callbacks
+        /// that arrive after OnDestroy do nothing.
         /// </summary>
         private bool IsPlayRequestCurrent(PlayerChannelContext context, int token)
         {
@@ -355,7 +355,8 @@ namespace IxdeVio.Base
         {
             base.OnDestroy();
             // The in-flight loads are stopped before the players close, so no coroutine touches a
-            // closed player. Pending download callbacks find a null context afterwards and exit.
+            // closed player. Each play token is bumped, so a pending download callback, which
+            // holds its context, finds its request no longer current and exits.
             foreach (var kvp in m_channelContexts)
             {
                 var entry = kvp.Value;
@@ -363,6 +364,8 @@ namespace IxdeVio.Base
                 {
                     continue;
                 }
+
+                entry.playRequestToken++;
 
                 if (entry.playCoroutine != null)
                 {

@@ -126,12 +126,15 @@ namespace DynamicAtlas.RUN_TIME_ABLE.Atlas
             if (_atlas == null || _atlas.width != width || _atlas.height != height)
             {
                 // 如果尺寸不匹配，创建新的图集
-                if (_atlas != null)
-                {
-                    UnityEngine.Object.Destroy(_atlas);
-                }
-
+                var oldAtlas = _atlas;
                 _atlas = new Texture2D(width, height, _format, false);
+                if (oldAtlas != null)
+                {
+                    // Rects already placed keep their positions when the atlas grows, so their
+                    // pixels are carried over before the old texture goes.
+                    Graphics.CopyTexture(oldAtlas, 0, 0, 0, 0, Mathf.Min(oldAtlas.width, width), Mathf.Min(oldAtlas.height, height), _atlas, 0, 0, 0, 0);
+                    UnityEngine.Object.Destroy(oldAtlas);
+                }
                 Debug.Log($"[CompressedTextureAtlas] Created {width}x{height} atlas, format: {_format}");
                 return true;
             }
