@@ -204,7 +204,9 @@ public class LuaDynamicScrollList : DynamicListBase
 			for (int i = 0; i < tmpCount; ++i)
 			{
 				// Always removes the last active slot, so the slots that remain keep their
-				// dictCellIndex entries.
+				// dictCellIndex entries. The removed slot's entry goes, since the pooled cell that
+				// fills it again may be another one.
+				dictCellIndex.Remove(itemsActive.Count - 1);
 				Recycle(itemsActive[itemsActive.Count - 1]);
 			}
 		}

@@ -721,7 +721,7 @@ public class MUIBlockBuffer : MonoBehaviour
     public void RefreshMeshrenderers(List<MeshRenderer> mrs)
     {
         readyMRs.Clear();
-        readyMRs.AddRange(allMRsTest.allMRs);
+        readyMRs.AddRange(mrs);
     }
 
     public void RefreshMeshrenderers(MeshRenderer[] mrs)

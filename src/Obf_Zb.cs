@@ -387,10 +387,11 @@ public partial class Obf_Zb : HappyEngine.Base.IModuleAppearanceSettings
     private void _unregisterLuaInterface()
     {
         LA_LuaManager.Instance.DoLuaFunc("GameMain", "OnDestroy", true, true);
-        // Clearing the cached Lua delegates makes focus and pause re-fetch them from the Lua state
-        // that is set up next.
+        // Clearing the cached Lua delegates makes focus, pause and language re-fetch them from the
+        // Lua state that is set up next.
         _onApplicationFocusDelegate = null;
         _onApplicationPauseDelegate = null;
+        _languageFunc = null;
         LA_LuaManager.Instance.UnInit(true);
     }
 

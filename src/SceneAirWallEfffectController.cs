@@ -441,8 +441,8 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
         m_kTmpMeshRepIdsPair.Clear();
         var overlapMap = m_kTmpMeshRepIdsPair;
         // Gives each group a number from 1 to count. A replacer that starts a new group takes the
-        // next number, and its vertex-sharers join that group. Example: A and B share a vertex, C
-        // stands alone, so A=1, B=1, C=2.
+        // next number, and the vertex-sharers of each replacer join that replacer's group. Example:
+        // A and B share a vertex, C stands alone, so A=1, B=1, C=2.
         foreach (var repId in m_kTmpOverlapRepIds)
         {
             if (!m_kAllGridReplacers.TryGetValue(repId, out var replacer))
@@ -467,7 +467,7 @@ public class SceneAirWallEfffectController : SingletonMonoBehaviour<SceneAirWall
                 {
                     if (!overlapMap.ContainsKey(repIds[i]))
                     {
-                        overlapMap.Add(repIds[i], count);
+                        overlapMap.Add(repIds[i], overlapMap[replacer.m_iUsId]);
                     }
                 }
             }

@@ -64,17 +64,24 @@ public class UT_ConnectGm : SingletonMonoBehaviour<UT_ConnectGm>
         }
     }
 
-    Task StartConnect()
+    async Task StartConnect()
     {
-        tcpClient = new TcpClient(ServerIp, ServerPort);
-        stream = tcpClient.GetStream();
-        isConnected = tcpClient.Connected;
-        Debug.Log("Connected to server "+isConnected);
-        if(isConnected)
+        try
         {
-            SetSocketKeepAliveValues(tcpClient.Client,true,15000, 5000);
+            tcpClient = new TcpClient();
+            await tcpClient.ConnectAsync(ServerIp, ServerPort);
+            stream = tcpClient.GetStream();
+            isConnected = tcpClient.Connected;
+            Debug.Log("Connected to server "+isConnected);
+            if(isConnected)
+            {
+                SetSocketKeepAliveValues(tcpClient.Client,true,15000, 5000);
+            }
         }
-        return Task.CompletedTask;
+        catch (Exception e) when (e is SocketException || e is PlatformNotSupportedException)
+        {
+            Debug.LogError("GM connection failed: " + e.Message);
+        }
     }
     private void SetSocketKeepAliveValues(Socket instance, bool KeepAliveEnable, int KeepAliveTime, int KeepAliveInterval)
   {

@@ -438,8 +438,17 @@ public class UT_ResourceLoadManager: IResourceLoad
     [LuaExportWhiteList]
     public void OnLoadCdnFileToPath(string fileName, string savePath, Action<int> onProgress, Action<string> callback, string md5 = null)
     {
-        // savePath and md5 are not passed on; the request is the same as OnLoadCdnFile.
-        DownloadManager.Instance.ReqDownCdnFiles(fileName, onProgress, callback);
+        // md5 is not passed on; the downloaded file is copied to savePath, whose path the callback
+        // then gets.
+        DownloadManager.Instance.ReqDownCdnFiles(fileName, onProgress, path =>
+        {
+            if (path != null)
+            {
+                System.IO.File.Copy(path, savePath, true);
+                path = savePath;
+            }
+            callback?.Invoke(path);
+        });
     }
     
     

@@ -931,9 +931,19 @@ namespace DORBENO
                         return;
                     }
 
-                    // A null or empty body never reaches here. Any other unparseable text throws
-                    // out of this lambda, and FinishAllDoneCallback is then not called.
-                    var noticeData = JsonConvert.DeserializeObject<Notice>(noticeStr);
+                    // A null or empty body never reaches here. Any other unparseable text ends the
+                    // request like a failed one.
+                    Notice noticeData;
+                    try
+                    {
+                        noticeData = JsonConvert.DeserializeObject<Notice>(noticeStr);
+                    }
+                    catch (Exception e)
+                    {
+                        FinishAllDoneCallback(handleId);
+                        HappyEngine.GS_Debug.LogError($"Failed to parse notice, id:{noticeId}, error:{e.Message}");
+                        return;
+                    }
                     if (noticeData.code == 200)
                     {
                         // The notice is filled from the detail before its resources are queued, so

@@ -266,6 +266,7 @@ namespace Obf_H {
     /// </summary>
     public void Clear() {
       _DynAtlas.Reset();
+      _Map.Clear();
     }
 
     /// <summary>

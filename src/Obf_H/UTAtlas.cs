@@ -234,6 +234,7 @@ namespace Obf_H
         }
         public override void Reset()
         {
+            rects.Clear();
             boxPacker.Clear();
         }
         /// <summary>
@@ -279,7 +280,7 @@ namespace Obf_H
             foreach (int num in cacheUpdateRects)
             {
                 // Value is read without a null check, so every cached id must still exist in the
-                // packer; removing an id does not clear its cached UV here.
+                // packer. A removed id keeps its rect; Reset drops the cached UVs with the rects.
                 UnityEngine.RectInt value = boxPacker.GetRect(num).Value;
                 rects[num] = new UnityEngine.Rect((float)value.x / (float)_atlas.width, (float)value.y / (float)_atlas.height, (float)value.width / (float)_atlas.width, (float)value.height / (float)_atlas.height);
             }

@@ -277,6 +277,7 @@ namespace Obf_k {
                 internalClient.Protocol.Obf_PdD(receivedBytes);
                 
                 this.RaiseDatagramReceived(internalClient, receivedBytes);
+                this.RaisePlaintextReceived(internalClient, receivedBytes);
                 this.ContinueReadBuffer(internalClient, networkStream);
             }
             // A client closed while its read completes has no remote end point any more; that is

@@ -141,6 +141,10 @@ namespace Game.Tests
             Assert.Equal(-1, atlas.AddTexture("icon", Solid(8, 8, Color.red)));
             Assert.True(atlas.Remove("icon"));
             Assert.False(atlas.Remove("icon"));
+            // Cleared, a key is added again and its UV is that of its new rect.
+            atlas.Clear();
+            Assert.Equal(0, atlas.AddTexture("icon", Solid(16, 16, Color.red)));
+            Assert.Equal(new Rect(0f, 0f, 16f / atlas.Atlas.Texture.width, 16f / atlas.Atlas.Texture.height), atlas.GetTextureRect(0));
             atlas.Release();
         }
 

@@ -118,6 +118,8 @@ namespace Game.Tests
                     foreach (string m in e.ClientState.Protocol.Obf_qdD())
                         messages.Add(m);
                 };
+                var texts = new BlockingCollection<string>();
+                server.PlaintextReceived += (sender, e) => texts.Add(e.Datagram);
                 server.Start();
                 using (var client = new TcpClient())
                 {
@@ -127,6 +129,9 @@ namespace Game.Tests
                     byte[] first = Frame("{\"method\":\"Dump\"}"), second = Frame("a"), third = Frame("b");
                     stream.Write(first, 0, 3);
                     stream.Flush();
+                    // The bytes read also come as text.
+                    Assert.True(texts.TryTake(out string text, 5000));
+                    Assert.Equal(Encoding.Default.GetString(first, 0, 3), text);
                     Thread.Sleep(50);
                     stream.Write(first, 3, first.Length - 3);
                     var both = new byte[second.Length + third.Length];

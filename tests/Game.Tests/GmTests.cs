@@ -166,6 +166,14 @@ namespace Game.Tests
             button.Obf_xi.transform.Find("Button").GetComponent<Button>().onClick.Invoke();
             Assert.Equal(new[] { 0 }, calls);
             Assert.Equal("Go", button.Obf_xi.transform.Find("Button/Text").GetComponent<Text>().text);
+
+            // Set up with no copy made, the template itself is sized and set up.
+            widget.Obf_kM(values => calls.Add(values.Length), "Ok");
+            EngineLoop.Run(1);
+            NewResourceManager.Instance.Update(Time.deltaTime);
+            UT_ResourceLoadManager.RunProcessObjectCallBack();
+            Assert.Equal("Ok", template.transform.Find("Button/Text").GetComponent<Text>().text);
+            Assert.Equal(180f, template.GetComponent<RectTransform>().sizeDelta.x);
         }
 
         // GM-3/GM-4 (profiler overlay, Obf_xA, ticked by GMManager): every tenth frame it fills one row per figure, a row being a

@@ -385,6 +385,11 @@ namespace Game.Tests
                 Frame();
                 Assert.False(buffer.GenAllPreZMesh(cmd, ref renderingData));
                 Assert.Equal(1f, covered.GetComponent<CanvasGroup>().alpha);
+
+                // The renderers to check are the ones handed in.
+                var wall = new GameObject("wall").AddComponent<MeshRenderer>();
+                buffer.RefreshMeshrenderers(new List<MeshRenderer> { wall });
+                Assert.Equal(new[] { wall }, buffer.readyMRs);
             }
             finally
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using HappyEngine.Base;
 using Obf_I;
 using UnityEngine;
@@ -330,6 +331,23 @@ namespace Game.Tests
             e.AddReplacerData(3, 1, false, 0, 0);
             walls.EnableReplacer(e);
             Assert.Equal(new[] { 48 }, WallVertexCounts(walls));
+
+            // A link (x) between two groups is dropped: the group of a and b keeps d, which only b
+            // touches, though c's group was numbered before b was visited.
+            PF_AStar.GridReplacer Replacer(params (int x, int z)[] cells)
+            {
+                PF_AStar.GridReplacer r = aStar.GetUsableGridReplacer();
+                foreach (var (x, z) in cells)
+                    r.AddReplacerData(x, z, false, 0, 0);
+                walls.EnableReplacer(r);
+                return r;
+            }
+            Replacer((0, 3), (1, 3));
+            Replacer((0, 3), (0, 5));
+            Replacer((0, 5), (1, 5));
+            Replacer((3, 3), (4, 3));
+            walls.DisableReplacer(Replacer((1, 3), (3, 3)));
+            Assert.Equal(new[] { 24, 48, 48 }, WallVertexCounts(walls).OrderBy(n => n));
             UnityEngine.Object.DestroyImmediate(aStar.gameObject);
         }
 

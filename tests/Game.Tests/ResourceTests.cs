@@ -80,6 +80,14 @@ namespace Game.Tests
             FilePtrInfo file = manager.OpenFilePtr("user.bytes");
             Assert.Equal(3, file.FileSize);
             manager.CloseFile("user.bytes");
+
+            // A CDN file asked for at a save path is stored there.
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "notice.json"), "{}");
+            string saveTo = Path.Combine(Application.persistentDataPath, "saved.json"), stored = null;
+            manager.OnLoadCdnFileToPath("notice.json", saveTo, null, path => stored = path);
+            Assert.Equal(saveTo, stored);
+            Assert.Equal("{}", File.ReadAllText(saveTo));
         }
 
         // RES-1: the per-call cap is the caller's to set; the rest wait for the next call.

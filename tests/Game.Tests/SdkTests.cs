@@ -204,6 +204,12 @@ namespace Game.Tests
             Media.RunUntil(() => { VersionNoticeUtil.Update(); return done >= 11; }, 10);
             VersionNoticeUtil.Update();
             Assert.Equal(11, done);
+
+            // A detail answered with an error page instead of JSON ends its opening too.
+            VersionNoticeUtil.InitNoticeUtilFromCsharp(null, (path, onComplete, headers, body, key) => onComplete(true, "<html>502 Bad Gateway</html>"));
+            VersionNotice failed = null;
+            VersionNoticeUtil.ShowNoticeDetail(notice, null, null, n => failed = n);
+            Assert.Same(notice, failed);
         }
 
         // The next Update after Reset works on emptied tables (it threw on nulled ones).
@@ -343,10 +349,14 @@ namespace Game.Tests
             }
         }
 
-        // The client stops when the peer closes (a zero-byte header read spun forever).
+        // The client stops when the peer closes (a zero-byte header read spun forever), or when none listens.
         [Fact]
         public async Task GmClientStopsWhenThePeerCloses()
         {
+            // With no GM server listening, the refused connection is logged.
+            SingletonMonoBehaviour<UT_ConnectGm>.Instance.Initialize();
+            Media.RunUntil(() => m_Logs.Any(l => l.StartsWith("GM connection failed")), 10);
+            Assert.Contains(m_Logs, l => l.StartsWith("GM connection failed"));
             var listener = OpenGmPeer();
             try
             {

@@ -124,7 +124,8 @@ function GameMain.OnDestroy() end
         [Fact]
         public void RequestRestartRestartsOnTheNextFrameAndSkipsItsUpdate()
         {
-            GameMain main = StartGameMain();
+            GameMain main = StartGameMain(LaunchLua + "languages = 0 function OnChangeLanguage() languages = languages + 1 end");
+            LanguageMain.SetLanguage(LanguageMain.GetCurLanguage());
             XLua.LuaEnv before = SingletonMonoBehaviour<LA_LuaManager>.Instance.GetLuaEnv();
             int ticks = (int)Field(Manager(main), "_tickSystemIndex");
             main.RequestRestart();
@@ -135,6 +136,9 @@ function GameMain.OnDestroy() end
             Assert.Equal(1, LuaNumber("inits"));
             EngineLoop.Run(1);
             Assert.Equal(ticks + 1, (int)Field(Manager(main), "_tickSystemIndex"));
+            // A language change after the restart reaches the new state's handler.
+            LanguageMain.SetLanguage(LanguageMain.GetCurLanguage());
+            Assert.Equal(1, LuaNumber("languages"));
         }
 
         [Fact]

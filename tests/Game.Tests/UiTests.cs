@@ -66,6 +66,10 @@ namespace Game.Tests
             scroll.verticalScrollbar.value = 0.5f; // rows 7..12: the pooled cell shows again
             Assert.Equal(6, Shown().Count);
             Assert.Equal(new long[] { 0, 1, 2, 3, 4, 15, 16, 17, 18, 19, 7, 8, 9, 10, 11, 12 }, env.Global.Get<long[]>("shown"));
+            // Two slots recycled and taken again swap their pooled cells, so both rows are filled anew.
+            list.UpdateScrollView(420, 650, 0);
+            list.UpdateScrollView(420, 770, 0);
+            Assert.Equal(new long[] { 11, 12 }, env.Global.Get<long[]>("shown").Skip(16));
         }
 
         // UI-3

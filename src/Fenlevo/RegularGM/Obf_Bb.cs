@@ -63,7 +63,7 @@ namespace Fenlevo.RegularGM {
           for (int i = 0; i < count; ++i) {
             m_Items.Add(item.Obf_WbD<Obf_ZA>(parent.transform, true));
           }
-          Obf_xi.GetComponent<RectTransform>().sizeDelta = new Vector2(Obf_VbD(), ItemHeight);
+          parent.GetComponent<RectTransform>().sizeDelta = new Vector2(Obf_VbD(), ItemHeight);
           // The button is moved after the newly added items so it stays at the end of the layout.
           _getComponent<Button>("m_Button").transform.SetAsLastSibling();
           Setup(a, b, c);
